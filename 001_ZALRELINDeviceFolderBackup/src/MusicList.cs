@@ -1,0 +1,36 @@
+namespace ZALRELIN.Device.FolderBackup
+{
+	using ZALRELIN.Device.Base;
+
+	internal class MusicList : ObjectKeyMediaList<Music, IAudio>, IAudioList
+	{
+
+		const string musicFolder = "Music";
+
+		#region 变量
+		private MusicManager owner;
+		private long maxId;
+		#endregion
+
+		internal MusicList(MusicManager owner)
+		{
+			this.owner = owner;
+		}
+
+		public IAudio Add(string destFileName)
+		{
+			return Add(destFileName, MediaCategoryType.Audio);
+		}
+
+		public IAudio Add(string destFileName, MediaCategoryType category)
+		{
+			// New items go under Music on the card root, joined with '/'.
+			var path = Util.PathCombile(owner.Device.StorageInfos.Card.RootPath, Util.PathCombile(musicFolder, destFileName));
+			// maxId is never raised by loading, so ids given here can repeat ids from OnLoad.
+			Music item = new Music(owner, ++maxId, path, MediaCategoryType.Audio);
+			Add(item);
+
+			return item;
+		}
+	}
+}

@@ -1,0 +1,21 @@
+using ZALRELIN.Device;
+using ZALRELIN.Device.DeviceConnection;
+using ZALRELIN.Log;
+using ZALRELIN.Common;
+using ZALRELIN.Device.DataEraser.PrivateData;
+using ZALRELIN.Task;
+using ZALRELIN.Data.SQLite;
+
+namespace ZALRELIN.Device.DataEraser
+{
+    /// <summary>
+    /// Picks the pattern written over free space: all zero, all one, file content or random data.
+    /// </summary>
+    enum FillDataType
+    {
+        Zero = 0x0,
+        One = 0x1,
+        File = 0x2,
+        Rand = 0x3
+    }
+}

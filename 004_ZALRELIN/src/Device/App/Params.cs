@@ -1,0 +1,10 @@
+namespace ZALRELIN.Device.App
+{
+    [System.Reflection.ObfuscationAttribute()]
+    abstract class Params
+    {
+        protected Params()
+        {
+        }
+    }
+}

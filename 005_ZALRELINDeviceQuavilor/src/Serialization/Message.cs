@@ -1,0 +1,9 @@
+namespace ZALRELIN.Device.Quavilor.Serialization
+{
+    /// <summary>
+    /// Empty type with no members.
+    /// </summary>
+    internal class Message
+    {
+    }
+}

@@ -1,0 +1,15 @@
+using System.Windows.Forms;
+using TunesGo.Downloader;
+
+namespace TunesGo.Controls
+{
+    /// <summary>
+    /// Direction of a media transfer between a device and iTunes.
+    /// </summary>
+    public enum OperateType : int
+    {
+        DeviceToDevice,
+        iTunesToDevice,
+        DeviceToiTunes
+    }
+}

@@ -1,0 +1,22 @@
+using System.Windows.Forms;
+using TunesGo.Downloader;
+
+namespace TunesGo.Controls
+{
+    /// <summary>
+    /// None shows no bar. AccurateProgress shows a determinate bar. Waitting shows an indeterminate
+    /// bar.
+    /// </summary>
+    public enum ProgressType : int
+    {
+        None,
+        /// <summary>
+        /// 精确进度条
+        /// </summary>
+        AccurateProgress,
+        /// <summary>
+        /// 不精确进度条
+        /// </summary>
+        Waitting
+    }
+}

@@ -1,0 +1,12 @@
+namespace TunesGo.DeviceRes.Information.Contact
+{
+    /// <summary>
+    /// Conflict means a matching item exists but its data differs.
+    /// </summary>
+    public enum IsExsit
+    {
+        Yes,
+        No,
+        Conflict
+    }
+}

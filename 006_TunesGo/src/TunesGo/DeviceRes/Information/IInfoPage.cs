@@ -1,0 +1,7 @@
+namespace TunesGo.DeviceRes.Information
+{
+    public interface IInfoPage : IResPage
+    {
+        void LoadData(IResNode resNode);
+    }
+}

@@ -1,0 +1,9 @@
+using System.Drawing.Drawing2D;
+namespace TunesGo
+{
+    public enum IconSize
+    {
+        Large,
+        Small   
+    }
+}

@@ -1,0 +1,8 @@
+namespace TunesGo
+{
+    public enum InfoType
+    {
+        Contact,     
+        SMS        
+    }
+}

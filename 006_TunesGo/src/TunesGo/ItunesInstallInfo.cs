@@ -1,0 +1,130 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+
+namespace TunesGo
+{
+    public   class ItunesInstallInfo
+    {
+        /// <summary>
+        /// Returns the package-style iTunes folder name, or an empty string when neither the
+        /// installed app path nor the Packages folder yields one.
+        /// </summary>
+        public static string GetiTunesDirName()
+        {
+            string ret = string.Empty;
+
+
+            try
+            {
+                string apth = ZALRELIN.iTunesApp.iTunesAppHelper.GetiTunesAPPPathDir();
+                Trace.WriteLine("<GetiTunesDirName> iTunes Path: " + apth);
+                if (!string.IsNullOrEmpty(apth))
+                {
+                    apth = Path.GetFileName(apth);
+                    Trace.WriteLine("<GetiTunesDirName> iTunes Path: " + apth);
+                    // Keeps only the first and last underscore-separated parts, so a folder named
+                    // "a_b_c" gives "a_c". Names with fewer than three parts fall through to the
+                    // directory scan below.
+                    string[] dirs = apth.Split(new char[] { '_' }, StringSplitOptions.RemoveEmptyEntries);
+                    if (dirs != null && dirs.Length > 2)
+                    {
+                        ret = string.Format("{0}_{1}", dirs[0], dirs[dirs.Length - 1]);
+                    }
+
+                }
+
+                if (string.IsNullOrEmpty(ret))
+                {
+                    string uhr = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
+                    // Goes up from the roaming AppData folder so that Local\Packages is looked up
+                    // beside it.
+                    uhr = Path.GetDirectoryName(uhr);
+                    uhr = Path.Combine(uhr, "Local\\Packages");
+
+                    if (Directory.Exists(uhr))
+                    {
+
+                        foreach (var i in Directory.GetDirectories(uhr))
+                        {
+                            string name = Path.GetFileName(i);
+
+                            // Case-insensitive prefix match. The first matching directory in
+                            // enumeration order wins.
+                            if (name.ToLower().StartsWith("appleinc.itunes"))
+                            {
+                                ret = name;
+                                break;
+                            }
+                        }
+
+                    }
+
+                }
+
+            }
+            catch (Exception ex)
+            {
+                // Any failure is only logged. The method still returns whatever was found before
+                // the exception, possibly empty.
+                Trace.WriteLine("<GetiTunesDirName> " + ex.Message);
+                Trace.WriteLine(ex.StackTrace);
+            }
+
+            Trace.WriteLine("<GetiTunesDirName> Get win10 directory name: " + ret);
+            return ret;
+        }
+
+
+        static string GetAppleComputerDirPath()
+        {
+            string pApplicationData = Path.GetDirectoryName(Environment.GetFolderPath
+                (Environment.SpecialFolder.ApplicationData));
+
+
+            string winStoreDir = GetiTunesDirName();
+            string sLibrary = "Library";
+
+            string winStoreFolderPath = Path.Combine(pApplicationData, string.Format(sLibrary, winStoreDir));
+            if (!Directory.Exists(winStoreFolderPath))
+            {
+                Trace.WriteLine("<GetApplePreferencesDirPath> Path does't exist: " + winStoreFolderPath);
+            }
+
+            return winStoreFolderPath;
+
+
+
+
+        }
+
+
+
+
+
+        public static string GetApplePreferencesDirPath()
+        {
+            // The path is returned even when it does not exist, so callers must check it before
+            // use.
+            string p = Path.Combine(GetAppleComputerDirPath(), "Preferences");
+            if (!Directory.Exists(p))
+            {
+                Trace.WriteLine("<GetApplePreferencesDirPath> Path does't exist: " + p);
+            }
+
+            return p;
+        }
+
+
+        public static string GetAppleiTunesDirPath()
+        {
+            string p = Path.Combine(GetAppleComputerDirPath(), "iTunes");
+            if (!Directory.Exists(p))
+            {
+                Trace.WriteLine("<GetApplePreferencesDirPath> Path does't exist: " + p);
+            }
+
+            return p;
+        }
+    }
+}

@@ -1,0 +1,30 @@
+using System.Windows.Forms;
+using TunesGo.Controls;
+using TunesGo.DeviceRes.Information.Contact;
+using TunesGo.Downloader.CancelableTasks;
+using TunesGo.ToolBox.BackupAndRestore.Restore;
+using ZALRELIN.Const;
+using ZALRELIN.Device;
+using ZALRELIN.Device.Backup;
+using ZALRELIN.ToolBox;
+using ZALRELIN.ToolBox.BackupAndRestore;
+using ZALRELIN.ToolBox.Restore;
+using wd = System.Drawing;
+using wf = System.Windows.Forms;
+
+namespace TunesGo.ToolBox.BackupAndRestore.Restore
+{
+    /// <summary>
+    ///  Choose the backup files that needed to restore
+    /// </summary>
+    public enum BackupFileType
+    {
+        /// <summary>
+        /// Formats of backup files that can be restored. Each one needs its own reader.
+        /// </summary>
+        OldTunesGo,                  // TunesGo previous version
+        TunesGo,                     // TunesGo new version
+        MobileGo,                    // MobileGo backup file
+        MobileTrans                  // MobileTrans backup files
+    }
+}

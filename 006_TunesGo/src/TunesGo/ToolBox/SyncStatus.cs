@@ -1,0 +1,13 @@
+namespace TunesGo.ToolBox
+{
+    /// <summary>
+    /// Progress of a sync job.
+    /// </summary>
+    public enum SyncStatus
+    {
+        Wait,
+        Syncing,
+        Canceled,
+        Finished
+    }
+}

@@ -1,0 +1,5 @@
+namespace ZALRELIN.TaskManagement
+{
+    //Task progress change
+    public delegate void CancelableTaskProgressChangedEventHandler(object sender, CancelableTaskProgressChangedEventArgs e);
+}

@@ -1,0 +1,9 @@
+namespace ZALRELIN.TaskManagement
+{
+    /// <summary>
+    /// TaskType must derive from TaskItem. TaskStepType is the task's step enum.
+    /// </summary>
+    public delegate void TaskStepChangedEventHandler<TaskType, TaskStepType>(object sender,
+            TaskStepChangedEventArgs<TaskType, TaskStepType> e)
+            where TaskType : TaskItem;
+}

@@ -1,0 +1,4 @@
+namespace DORLAVIO.Tar
+{
+    public delegate void ProgressMessageHandler(TarArchive archive, TarEntry entry, string message);
+}

@@ -1,0 +1,4 @@
+namespace ZALRELIN.Device.BlackBerry
+{
+    public delegate void DecryptCompletedHandler(object sender, DecryptCompletedEventArgs e);
+}
