@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Forms;
 using System.Security.Cryptography;
-using DORLAVIO.License;
 
 namespace TunesGo
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using DORLAVIO.Ctrls;
-using DORLAVIO.SysHook;
 using DORLAVIO.Localization;
 using System.ComponentModel;
 using System.Drawing;

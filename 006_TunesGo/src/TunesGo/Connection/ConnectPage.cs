@@ -11,7 +11,6 @@ using ZALRELIN.Common;
 using ZALRELIN.Device;
 using DORLAVIO.Localization;
 using DORLAVIO.Ctrls;
-using DORLAVIO.Ctrls.Style;
 using DrFone.RootHelper;
 using System.Drawing;
 using TunesGo.DeviceRes.App;

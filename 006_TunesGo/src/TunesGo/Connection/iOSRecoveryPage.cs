@@ -4,9 +4,7 @@ using ZALRELIN.Device;
 using ZALRELIN.Diagnostics;
 
 using DORLAVIO.Ctrls;
-using DORLAVIO.Debug;
 using DORLAVIO.Localization;
-using DORLAVIO.Skins;
 
 namespace TunesGo.Connection
 {

@@ -5,9 +5,7 @@ using System.Windows.Forms;
 using ZALRELIN.Device;
 using ZALRELIN.Diagnostics;
 using DORLAVIO.Ctrls;
-using DORLAVIO.Debug;
 using DORLAVIO.Localization;
-using DORLAVIO.Skins;
 
 namespace TunesGo.Connection
 {

@@ -9,9 +9,7 @@ using System.Diagnostics;
 
 
 using DORLAVIO.Localization;
-using DORLAVIO.Ctrls.Localization;
 using DORLAVIO.Ctrls;
-using DORLAVIO.Ctrls.Dialogs;
 
 using ZALRELIN.Device;
 using ZALRELIN.Device.Management;

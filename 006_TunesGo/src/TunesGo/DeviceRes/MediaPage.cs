@@ -9,7 +9,6 @@ using DORLAVIO;
 using DORLAVIO.Ctrls;
 using DORLAVIO.Forms;
 using DORLAVIO.Localization;
-using DORLAVIO.Diagnostics;
 using ZALRELIN.Common;
 using ZALRELIN.Device;
 

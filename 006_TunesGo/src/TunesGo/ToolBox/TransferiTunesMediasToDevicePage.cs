@@ -16,7 +16,6 @@ using ZALRELIN.MediaOperation;
 using ZALRELIN.Serialization;
 using ZALRELIN.UI.Main;
 using DORLAVIO.Ctrls;
-using DORLAVIO.Ctrls.Html;
 using DORLAVIO.Localization;
 
 namespace TunesGo.ToolBox

@@ -4,7 +4,6 @@ using ZALRELIN.Common;
 using ZALRELIN.Device;
 using DORLAVIO.Localization;
 using DORLAVIO.Ctrls;
-using DORLAVIO.Threading;
 using TunesGo.DeviceRes.Photo;
 using TunesGo.DeviceRes.Photo.PhotoPage;
 namespace TunesGo.DeviceRes.GifMaker {

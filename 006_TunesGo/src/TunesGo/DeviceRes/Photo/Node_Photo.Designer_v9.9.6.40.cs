@@ -77,7 +77,7 @@ PhotoPage photoPage;
   /// The photo page is built on first request and reused afterwards, so every call returns the same
   /// page for this node.
   /// </summary>
-  public override  DORLAVIO.Ctrls.IResPage ResPage
+  public override  IResPage ResPage
   {get
    {  if (photoPage ==  null) photoPage =  new PhotoPage(this);
       return photoPage;

@@ -5,7 +5,6 @@ using ZALRELIN.Common;
 using ZALRELIN.Device;
 using ZALRELIN.Device.Utility;
 using DORLAVIO.Ctrls;
-using DORLAVIO.Ctrls.Win;
 using DORLAVIO.Localization;
 using TunesGo.Pages;
 

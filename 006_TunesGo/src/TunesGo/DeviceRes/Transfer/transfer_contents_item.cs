@@ -6,7 +6,6 @@ using Microsoft.Win32;
 using System.Windows.Forms;
 
 using DORLAVIO;
-using DORLAVIO.Control;
 using DORLAVIO.Localization;
 
 using ZALRELIN.Device;

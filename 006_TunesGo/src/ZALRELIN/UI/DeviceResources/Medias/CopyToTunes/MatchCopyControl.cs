@@ -14,8 +14,7 @@ namespace ZALRELIN.UI.DeviceResources.Medias.CopyToTunes
     using ZALRELIN.UI.Main;
     using ZALRELIN.Properties;
     using DORLAVIO.Ctrls;
-    using DORLAVIO.Ctrls.GHeader;
-    using DORLAVIO.Diagrams;
+    using static DORLAVIO.Ctrls.GHeader;
     using System.ComponentModel;
 
     [ToolboxItem(true)]

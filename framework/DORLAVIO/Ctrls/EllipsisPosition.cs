@@ -1,0 +1,7 @@
+namespace DORLAVIO.Ctrls
+{
+	public enum EllipsisPosition
+	{
+		End
+	}
+}

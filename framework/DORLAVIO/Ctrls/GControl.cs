@@ -1,0 +1,291 @@
+using System;
+using System.ComponentModel;
+using System.Drawing;
+using System.Windows.Forms;
+using DORLAVIO.Engine;
+using DORLAVIO.Forms;
+
+namespace DORLAVIO.Ctrls
+{
+	/// <summary>
+	/// Base of the skinned controls: a WinForms control that sits in an IGControlContainer, draws
+	/// its skin images (blank when the skin has none) and tracks hover and press.
+	/// </summary>
+	public class GControl : ScrollableControl
+	{
+		private static ToolTip toolTip;
+		private string skinName = string.Empty;
+		private string backgroundSkin = string.Empty;
+		private string toolTipText = string.Empty;
+		private bool visibleCore = true;
+		private bool loaded;
+		private bool hot;
+		private bool pressed;
+		private BorderStyle borderStyle = BorderStyle.None;
+		private Color borderColor = Color.FromArgb(204, 204, 204);
+
+		public event EventHandler Load;
+		public event EventHandler LanguageChanged;
+		public new event SkinPaintEventHandler Paint;
+
+		public GControl()
+		{
+			SetStyle(ControlStyles.UserPaint | ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer
+				| ControlStyles.ResizeRedraw | ControlStyles.SupportsTransparentBackColor, true);
+		}
+
+		[Browsable(false)]
+		public new IGControlContainer Parent
+		{
+			get { return base.Parent as IGControlContainer; }
+			set
+			{
+				IGControlContainer old = Parent;
+				if (old == value)
+					return;
+				if (old != null)
+					old.GControls.Remove(this);
+				if (value != null)
+					value.GControls.Add(this);
+			}
+		}
+
+		/// <summary>The WinForms parent, whatever its kind.</summary>
+		internal Control ParentControl
+		{
+			get { return ((Control)this).Parent; }
+		}
+
+		[DefaultValue("")]
+		public virtual string SkinName
+		{
+			get { return skinName; }
+			set { skinName = value ?? string.Empty; OnSkinChanged(EventArgs.Empty); }
+		}
+
+		[DefaultValue("")]
+		public virtual string BackgroundSkin
+		{
+			get { return backgroundSkin; }
+			set { backgroundSkin = value ?? string.Empty; Invalidate(); }
+		}
+
+		[DefaultValue("")]
+		public string ToolTip
+		{
+			get { return toolTipText; }
+			set
+			{
+				toolTipText = value ?? string.Empty;
+				if (toolTip == null)
+					toolTip = new ToolTip();
+				toolTip.SetToolTip(this, toolTipText);
+			}
+		}
+
+		[DefaultValue(false)]
+		public bool DockWithMargin { get; set; }
+
+		[DefaultValue(BorderStyle.None)]
+		public BorderStyle BorderStyle
+		{
+			get { return borderStyle; }
+			set { borderStyle = value; Invalidate(); }
+		}
+
+		public Color BorderColor
+		{
+			get { return borderColor; }
+			set { borderColor = value; Invalidate(); }
+		}
+
+		/// <summary>The mouse is over the control.</summary>
+		[Browsable(false)]
+		public bool Hot
+		{
+			get { return hot; }
+		}
+
+		/// <summary>The left mouse button went down on the control and is still held.</summary>
+		[Browsable(false)]
+		public bool Pressed
+		{
+			get { return pressed; }
+		}
+
+		/// <summary>A control that takes clicks; the host form does not drag its window there.</summary>
+		[Browsable(false)]
+		public virtual bool Pressable
+		{
+			get { return false; }
+		}
+
+		/// <summary>The control's own visibility, whatever its parents show.</summary>
+		[Browsable(false)]
+		public bool VisibleCore
+		{
+			get { return visibleCore; }
+			set { Visible = value; }
+		}
+
+		protected override void SetVisibleCore(bool value)
+		{
+			visibleCore = value;
+			base.SetVisibleCore(value);
+		}
+
+		public object SafeInvoke(Delegate method, params object[] args)
+		{
+			return SafeCall(this, method, args);
+		}
+
+		public object SafeInvoke(MethodInvoker method)
+		{
+			return SafeCall(this, method, null);
+		}
+
+		public void SafeBeginInvoke(Delegate method, params object[] args)
+		{
+			SafeBeginCall(this, method, args);
+		}
+
+		public void SafeBeginInvoke(MethodInvoker method)
+		{
+			SafeBeginCall(this, method, null);
+		}
+
+		/// <summary>Runs method on the control's thread; nothing when the control is gone.</summary>
+		internal static object SafeCall(Control control, Delegate method, object[] args)
+		{
+			if (control.IsDisposed || control.Disposing)
+				return null;
+			if (control.InvokeRequired)
+			{
+				if (!control.IsHandleCreated)
+					return null;
+				try
+				{
+					return control.Invoke(method, args);
+				}
+				catch (ObjectDisposedException)
+				{
+					return null;
+				}
+			}
+			return method.DynamicInvoke(args);
+		}
+
+		internal static void SafeBeginCall(Control control, Delegate method, object[] args)
+		{
+			if (control.IsDisposed || control.Disposing || !control.IsHandleCreated)
+				return;
+			try
+			{
+				control.BeginInvoke(method, args);
+			}
+			catch (ObjectDisposedException)
+			{
+			}
+			catch (InvalidOperationException)
+			{
+			}
+		}
+
+		protected virtual void OnSkinChanged(EventArgs e)
+		{
+			Invalidate();
+		}
+
+		protected override void OnCreateControl()
+		{
+			base.OnCreateControl();
+			if (!loaded)
+			{
+				loaded = true;
+				OnLanguageChanged(EventArgs.Empty);
+				OnLoad(EventArgs.Empty);
+			}
+		}
+
+		protected virtual void OnLoad(EventArgs e)
+		{
+			Load?.Invoke(this, e);
+		}
+
+		/// <summary>Called once the control is created, to set its localized texts.</summary>
+		protected virtual void OnLanguageChanged(EventArgs args)
+		{
+			OnLoadLanguage(args);
+			LanguageChanged?.Invoke(this, args);
+		}
+
+		/// <summary>Where a control loads its localized texts.</summary>
+		protected virtual void OnLoadLanguage(EventArgs e)
+		{
+		}
+
+		protected override void OnMouseEnter(EventArgs e)
+		{
+			hot = true;
+			Invalidate();
+			base.OnMouseEnter(e);
+		}
+
+		protected override void OnMouseLeave(EventArgs e)
+		{
+			hot = false;
+			Invalidate();
+			base.OnMouseLeave(e);
+		}
+
+		protected override void OnMouseDown(MouseEventArgs e)
+		{
+			if (e.Button == MouseButtons.Left)
+			{
+				pressed = true;
+				Invalidate();
+			}
+			base.OnMouseDown(e);
+		}
+
+		protected override void OnMouseUp(MouseEventArgs e)
+		{
+			if (pressed)
+			{
+				pressed = false;
+				Invalidate();
+			}
+			base.OnMouseUp(e);
+		}
+
+		protected override void OnPaintBackground(PaintEventArgs e)
+		{
+			base.OnPaintBackground(e);
+			Image image = SkinEngine.GetSkinImage(BackgroundSkin);
+			if (image != null)
+				e.Graphics.DrawImage(image, ClientRectangle);
+		}
+
+		protected override void OnPaint(PaintEventArgs e)
+		{
+			base.OnPaint(e);
+			if (borderStyle != BorderStyle.None)
+				OnPaintBorder(new SkinPaintEventArgs(e.Graphics, ClientRectangle));
+			Paint?.Invoke(this, new SkinPaintEventArgs(e.Graphics, e.ClipRectangle));
+		}
+
+		/// <summary>Draws the one-pixel border in BorderColor.</summary>
+		protected virtual void OnPaintBorder(SkinPaintEventArgs e)
+		{
+			using (Pen pen = new Pen(borderColor))
+				e.Graphics.DrawRectangle(pen, 0, 0, Width - 1, Height - 1);
+		}
+
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing && toolTip != null && toolTipText.Length > 0)
+				toolTip.SetToolTip(this, null);
+			base.Dispose(disposing);
+		}
+	}
+}

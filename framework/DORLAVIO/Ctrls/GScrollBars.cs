@@ -1,0 +1,10 @@
+namespace DORLAVIO.Ctrls
+{
+	public enum GScrollBars
+	{
+		None,
+		Horizontal,
+		Vertical,
+		Both
+	}
+}

@@ -1,0 +1,8 @@
+namespace DORLAVIO.Forms
+{
+	public enum WindowAnimateType
+	{
+		None,
+		Fade
+	}
+}
