@@ -3,7 +3,6 @@ using MobileDevice;
 
 using ZALRELIN.Device.Base;
 using ZALRELIN.Device.Connection;
-using DORLAVIO.Tasks;
 
 using IO=System.IO;
 

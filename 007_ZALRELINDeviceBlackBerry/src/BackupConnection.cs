@@ -1,7 +1,6 @@
 using System;
 using ZALRELIN.Device.Base;
 using ZALRELIN.Device.Connection;
-using DORLAVIO.Tasks;
 
 using IO=System.IO;
 

@@ -1,8 +1,6 @@
 using System;
 using System.Drawing;
 
-using DORLAVIO.Utility;
-using DORLAVIO.Tasks;
 
 using ZALRELIN.Device.Connection;
 using ZALRELIN.Device.Base;

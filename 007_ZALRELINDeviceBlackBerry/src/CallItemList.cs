@@ -4,7 +4,6 @@ using BDCalllogRecord = ZALRELIN.Device.BlackBerry.Serialization.CalllogRecord;
 
 using IO=System.IO;
 using ZALRELIN.Device.Base;
-using DORLAVIO.Tasks;
 
 namespace ZALRELIN.Device.BlackBerry
 {

@@ -1,6 +1,5 @@
 using System;
 
-using DORLAVIO.Tasks;
 using ZALRELIN.Device.Base;
 
 using BDCalllogRecord = ZALRELIN.Device.BlackBerry.Serialization.CalllogRecord;

@@ -6,7 +6,6 @@ using IO=System.IO;
 using System.Diagnostics;
 
 using ZALRELIN.Device.Base;
-using DORLAVIO.Tasks;
 
 namespace ZALRELIN.Device.BlackBerry
 {
