@@ -21,6 +21,11 @@ namespace DORLAVIO.Ctrls
 			get { return gControls; }
 		}
 
+		IGControlContainer IGControlContainer.Parent
+		{
+			get { return Parent as IGControlContainer; }
+		}
+
 		/// <summary>The innermost visible G control under a client point, or null.</summary>
 		public GControl GetControlAtPoint(Point point)
 		{

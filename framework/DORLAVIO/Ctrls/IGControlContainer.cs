@@ -4,5 +4,8 @@ namespace DORLAVIO.Ctrls
 	public interface IGControlContainer
 	{
 		GControls GControls { get; }
+
+		/// <summary>The container holding this one, or null.</summary>
+		IGControlContainer Parent { get; }
 	}
 }
