@@ -5,6 +5,7 @@ using ZALRELIN.Device.IOS;
 using ZALRELIN.Device.DataEraser;
 using ZALRELIN.Device.iTunesBackup;
 using ZALRELIN.Device.DataEraser.Common;
+using System.IO;
 
 namespace ZALRELIN.Device.DataEraser
 {

@@ -41,7 +41,7 @@ namespace ZALRELIN.Device.DataEraser.FullWipe
             bool ret = false;
             if (CreateResetSettingFiles())
             {
-                Loger.WriteLine("Start Resotre resetting files : " + BackupPath, Common.LogLevel.Debug);
+                Loger.WriteLine("Start Resotre resetting files : " + BackupPath, ZALRELIN.Common.LogLevel.Debug);
                 IAsyncTask restore = owner.Device.IOSConnection.Restore(ExpectTaskState.ResetSetting, BackupPath, string.Empty, null, null);
                 ret = ExecuteTask(restore, RemainWeight);
                 if (ret == false)
@@ -57,11 +57,11 @@ namespace ZALRELIN.Device.DataEraser.FullWipe
 
         private bool CreateResetSettingFiles()
         {
-            Loger.WriteLine("Start CreateResetSettingFiles", Common.LogLevel.Debug);
+            Loger.WriteLine("Start CreateResetSettingFiles", ZALRELIN.Common.LogLevel.Debug);
 
             try
             {
-                Loger.WriteLine("Backup dir is : " + BackupPath, Common.LogLevel.Debug);
+                Loger.WriteLine("Backup dir is : " + BackupPath, ZALRELIN.Common.LogLevel.Debug);
                 // The folder is created before the reset files are written into it.
                 if (!Directory.Exists(BackupPath))
                 {
@@ -285,7 +285,7 @@ namespace ZALRELIN.Device.DataEraser.FullWipe
             }
             else
             {
-                Loger.WriteLine("AddResetFileRecord failed: file not exist: " + devpath, Common.LogLevel.Error);
+                Loger.WriteLine("AddResetFileRecord failed: file not exist: " + devpath, ZALRELIN.Common.LogLevel.Error);
             }
         }
     }

@@ -31,7 +31,7 @@ namespace ZALRELIN.Device.DataEraser.FullWipe
                 IMobilePrepareSaveSync databaseSvc = android.SmsManager;
                 if (databaseSvc != null)
                 {
-                    Loger.WriteLine("Android start SMS Earse...", Common.LogLevel.Debug);
+                    Loger.WriteLine("Android start SMS Earse...", ZALRELIN.Common.LogLevel.Debug);
                     // Waits up to two minutes per service, and the code does not check the
                     // WaitDone result. A timeout still moves on to the next service.
                     databaseSvc.PrepareSave(PurposeOfPrepareSave.EraseDataOnDevice, null, null).WaitDone(1000 * 60 * 2);
@@ -43,7 +43,7 @@ namespace ZALRELIN.Device.DataEraser.FullWipe
                 databaseSvc = android.CallManager as IMobilePrepareSaveSync;
                 if (databaseSvc != null)
                 {
-                    Loger.WriteLine("Android start CallHistory Earse...", Common.LogLevel.Debug);
+                    Loger.WriteLine("Android start CallHistory Earse...", ZALRELIN.Common.LogLevel.Debug);
                     databaseSvc.PrepareSave(PurposeOfPrepareSave.EraseDataOnDevice, null, null).WaitDone(1000 * 60 * 2);
                     OnStepChanged(0.2);
                 }
@@ -51,7 +51,7 @@ namespace ZALRELIN.Device.DataEraser.FullWipe
                 databaseSvc = android.CalendarManager;
                 if (databaseSvc != null)
                 {
-                    Loger.WriteLine("Android start Calender Earse...", Common.LogLevel.Debug);
+                    Loger.WriteLine("Android start Calender Earse...", ZALRELIN.Common.LogLevel.Debug);
                     databaseSvc.PrepareSave(PurposeOfPrepareSave.EraseDataOnDevice, null, null).WaitDone(1000 * 60 * 2);
                     OnStepChanged(0.2);
                 }
@@ -59,7 +59,7 @@ namespace ZALRELIN.Device.DataEraser.FullWipe
                 databaseSvc = android.ContactManager;
                 if (databaseSvc != null)
                 {
-                    Loger.WriteLine("Android start Contact Earse...", Common.LogLevel.Debug);
+                    Loger.WriteLine("Android start Contact Earse...", ZALRELIN.Common.LogLevel.Debug);
                     databaseSvc.PrepareSave(PurposeOfPrepareSave.EraseDataOnDevice, null, null).WaitDone(1000 * 60 * 2);
                     OnStepChanged(0.2);
                 }

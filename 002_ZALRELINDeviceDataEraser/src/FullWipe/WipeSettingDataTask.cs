@@ -33,7 +33,7 @@ namespace ZALRELIN.Device.DataEraser.FullWipe
                 IRestoreFactorySettings sysSettingsService = owner.AndroidDevice.Settings as IRestoreFactorySettings;
                 if (sysSettingsService != null)
                 {
-                    Loger.WriteLine("Android start RestoreFactory...", Common.LogLevel.Debug);
+                    Loger.WriteLine("Android start RestoreFactory...", ZALRELIN.Common.LogLevel.Debug);
                     // Waits up to five minutes, and the code does not check the WaitDone result,
                     // so a timeout still counts as success.
                     sysSettingsService.RestoreFactory(RestoreFactoryOptions.None, null, null).WaitDone(1000 * 60 * 5);

@@ -6,6 +6,7 @@ using ZALRELIN.Device.IOS;
 using ZALRELIN.Device.IOS.Protocols;
 using ZALRELIN.Common;
 using MobileWork = ZALRELIN.Device.MobileWork;
+using System.IO;
 
 namespace ZALRELIN.Device.DataEraser.SpaceClean
 {

@@ -47,7 +47,7 @@ namespace ZALRELIN.Device.DataEraser.SpaceClean.CompressPhoto
                     }
                     catch (Exception ex)
                     {
-                        Common.Loger.WriteLine("CompressPhotoTask create save old photo dir failed: ", ex);
+                        ZALRELIN.Common.Loger.WriteLine("CompressPhotoTask create save old photo dir failed: ", ex);
                         return false;
                     }
                 }
@@ -84,7 +84,7 @@ namespace ZALRELIN.Device.DataEraser.SpaceClean.CompressPhoto
 
                                         if (isneedDeleted == false)
                                         {
-                                            Common.Loger.WriteLine("CompressionImage failed: " + compresspath, Common.LogLevel.Bug);
+                                            ZALRELIN.Common.Loger.WriteLine("CompressionImage failed: " + compresspath, ZALRELIN.Common.LogLevel.Bug);
                                         }
                                         else
                                         {
@@ -93,7 +93,7 @@ namespace ZALRELIN.Device.DataEraser.SpaceClean.CompressPhoto
                                     }
                                     else
                                     {
-                                        Common.Loger.WriteLine("CompressionImage: WriteNew failed;" + compresspath, Common.LogLevel.Bug);
+                                        ZALRELIN.Common.Loger.WriteLine("CompressionImage: WriteNew failed;" + compresspath, ZALRELIN.Common.LogLevel.Bug);
                                     }
                                 }
                                 src.Close();
@@ -118,7 +118,7 @@ namespace ZALRELIN.Device.DataEraser.SpaceClean.CompressPhoto
                         }
                         else
                         {
-                            Common.Loger.WriteLine("Compress photo GetFile failed: " + photo.Path, Common.LogLevel.Bug);
+                            ZALRELIN.Common.Loger.WriteLine("Compress photo GetFile failed: " + photo.Path, ZALRELIN.Common.LogLevel.Bug);
                         }
                     }
 
@@ -157,13 +157,13 @@ namespace ZALRELIN.Device.DataEraser.SpaceClean.CompressPhoto
                 }
                 else
                 {
-                    Common.Loger.WriteLine("CompressionImage failed: srcstream is null", Common.LogLevel.Bug);
+                    ZALRELIN.Common.Loger.WriteLine("CompressionImage failed: srcstream is null", ZALRELIN.Common.LogLevel.Bug);
                     isneedDeleted = false;
                 }
             }
             catch (Exception ex)
             {
-                Common.Loger.WriteLine("CompressionImage failed: " + ex.Message, Common.LogLevel.Bug);
+                ZALRELIN.Common.Loger.WriteLine("CompressionImage failed: " + ex.Message, ZALRELIN.Common.LogLevel.Bug);
                 isneedDeleted = false;
             }
             return isneedDeleted;

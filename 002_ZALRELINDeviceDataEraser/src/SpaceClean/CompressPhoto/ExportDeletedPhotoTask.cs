@@ -57,7 +57,7 @@ namespace ZALRELIN.Device.DataEraser.SpaceClean.CompressPhoto
                     }
                     catch (Exception ex)
                     {
-                        Common.Loger.WriteLine("ExportDeletedPhotoTask create save photo dir failed: ", ex);
+                        ZALRELIN.Common.Loger.WriteLine("ExportDeletedPhotoTask create save photo dir failed: ", ex);
                         return false;
                     }
                 }

@@ -4,6 +4,7 @@ using ZALRELIN.AppData.WeChat;
 using ZALRELIN.Device;
 using ZALRELIN.Device.SocialApp;
 using System.Diagnostics;
+using System.IO;
 
 namespace ZALRELIN.AppData.Data
 {

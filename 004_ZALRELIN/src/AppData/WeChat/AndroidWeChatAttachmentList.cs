@@ -7,6 +7,7 @@ namespace ZALRELIN.AppData.WeChat
     using ZALRELIN.Device;
     using ZALRELIN.Device.Devices;
     using ZALRELIN.Device.SocialApp;
+    using System.IO;
 
     /// <summary>
     /// Attachment collection for one message item. Every attachment added here is bound to that

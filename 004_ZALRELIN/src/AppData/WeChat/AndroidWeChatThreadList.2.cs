@@ -13,6 +13,8 @@ namespace ZALRELIN.AppData.WeChat
     using ZALRELIN.AppData.Data;
     using System.IO;
     using System.Xml;
+    using System.Data.SQLite;
+    using ZALRELIN.Common.Data;
 
     /// <summary>
     /// Merges chats recovered from the deleted-message database into the owner's thread list. It

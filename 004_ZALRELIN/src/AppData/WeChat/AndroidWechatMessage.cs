@@ -6,6 +6,7 @@ namespace ZALRELIN.AppData.WeChat
     using ZALRELIN.Device;
     using ZALRELIN.Common;
     using System.IO;
+    using ZALRELIN.Common.Data;
 
     /// <summary>
     /// Reads chats and messages from an Android message database opened in WAL mode with Unix-epoch

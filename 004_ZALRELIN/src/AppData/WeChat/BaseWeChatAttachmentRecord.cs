@@ -7,6 +7,7 @@ using ZALRELIN.Common.Data;
 using ZALRELIN.Device;
 using ZALRELIN.Data;
 using ZALRELIN.Device.SocialApp;
+using ZALRELIN.Device.Base;
 
 namespace ZALRELIN.AppData.WeChat
 {

@@ -3,6 +3,7 @@ using ZALRELIN.Device.SocialApp;
 using ZALRELIN.Common;
 using System;
 using ZALRELIN.AppData.Common;
+using System.IO;
 
 namespace ZALRELIN.AppData.WeChat
 {
