@@ -1,0 +1,4 @@
+namespace ZALRELIN.Device
+{
+	public delegate bool AsyncTaskFunc(AsyncTask task);
+}

@@ -1,0 +1,4 @@
+namespace ZALRELIN.Device
+{
+	public delegate bool AsyncTaskWorkCallback(AsyncTask task, object userState);
+}

@@ -1,0 +1,226 @@
+using System;
+using System.ComponentModel;
+using System.Diagnostics;
+using System.Threading;
+
+namespace ZALRELIN.Device
+{
+	/// <summary>
+	/// Runs OnWork once, on a worker thread or inline, and raises Completed with the outcome: a cancel
+	/// gives Cancelled, an exception Failed with the error, otherwise OnWork's answer.
+	/// </summary>
+	public abstract class BaseAsyncTask : IAsyncTask, IAsyncTaskExecution, ISyncTaskEvents, IDisposable
+	{
+		private readonly ManualResetEvent doneEvent = new ManualResetEvent(false);
+		private int started;
+		private volatile bool cancelled;
+		private volatile bool completed;
+		private SyncCompletedEventArgs completedArgs;
+
+		protected BaseAsyncTask(SyncCompletedHandler completed, object userState)
+		{
+			this.UserState = userState;
+			if (completed != null)
+			{
+				this.Completed += completed;
+			}
+		}
+
+		public event SyncCompletedHandler Completed;
+
+		public event ProgressChangedEventHandler ProgressChanged;
+
+		public event IAsyncTaskStepEventHandler StepChanged;
+
+		public string Name { get; set; }
+
+		public object UserState { get; protected set; }
+
+		public bool IsCancelled
+		{
+			get { return this.cancelled; }
+			protected set { this.cancelled = value; }
+		}
+
+		public bool IsStarted
+		{
+			get { return this.started != 0; }
+		}
+
+		public bool IsCompleted
+		{
+			get { return this.completed; }
+		}
+
+		/// <summary>The percent last reported through ProgressChanged.</summary>
+		public int LastPercent { get; private set; }
+
+		/// <summary>The outcome, once the task is done.</summary>
+		internal SyncCompletedEventArgs CompletedArgs
+		{
+			get { return this.completedArgs; }
+		}
+
+		public void Start()
+		{
+			this.Start(false);
+		}
+
+		/// <summary>Starts the task; synchronous runs it on the calling thread and returns when done.</summary>
+		public virtual void Start(bool synchronous)
+		{
+			if (!synchronous && this.QueueToScheduler())
+			{
+				return;
+			}
+			if (!this.TryMarkStarted())
+			{
+				return;
+			}
+			if (synchronous)
+			{
+				this.Run();
+			}
+			else
+			{
+				Thread thread = new Thread(this.Run);
+				thread.IsBackground = true;
+				thread.Name = this.Name ?? this.GetType().Name;
+				thread.Start();
+			}
+		}
+
+		/// <summary>Starts the task and, for ExpectTaskState.Completed, waits until it is done.</summary>
+		public IAsyncTask Start(ExpectTaskState state)
+		{
+			this.Start(state == ExpectTaskState.Completed);
+			return this;
+		}
+
+		/// <summary>Hands an asynchronous start to a scheduler; false when there is none.</summary>
+		internal virtual bool QueueToScheduler()
+		{
+			return false;
+		}
+
+		/// <summary>Marks the task started; false when it already was.</summary>
+		internal bool TryMarkStarted()
+		{
+			return Interlocked.Exchange(ref this.started, 1) == 0;
+		}
+
+		public virtual void Cancel()
+		{
+			this.cancelled = true;
+		}
+
+		public bool WaitDone()
+		{
+			return this.WaitDone(Timeout.Infinite);
+		}
+
+		public bool WaitDone(int millisecondsTimeout)
+		{
+			this.Start();
+			if (!this.doneEvent.WaitOne(millisecondsTimeout))
+			{
+				return false;
+			}
+			return this.completedArgs.Result == SyncResult.Success;
+		}
+
+		public abstract bool ExecuteTask(IAsyncTask task);
+
+		protected abstract bool OnWork(object workUserState);
+
+		internal virtual object WorkUserState
+		{
+			get { return null; }
+		}
+
+		internal void Run()
+		{
+			SyncCompletedEventArgs args;
+			try
+			{
+				bool success = !this.cancelled && this.OnWork(this.WorkUserState);
+				SyncResult result = this.cancelled ? SyncResult.Cancelled : (success ? SyncResult.Success : SyncResult.Failed);
+				args = new SyncCompletedEventArgs(this.UserState, result, 0, null);
+			}
+			catch (Exception ex)
+			{
+				Trace.WriteLine(string.Format("{0} failed: {1}", this.GetType().Name, ex));
+				args = new SyncCompletedEventArgs(this.UserState, SyncResult.Failed, -1, ex.Message, ex);
+			}
+			this.Complete(args);
+		}
+
+		/// <summary>Records the outcome, raises Completed, then releases the waiters.</summary>
+		protected void Complete(SyncCompletedEventArgs args)
+		{
+			this.started = 1;
+			this.completedArgs = args;
+			this.completed = true;
+			try
+			{
+				this.OnCompleted(args);
+			}
+			catch (Exception ex)
+			{
+				Trace.WriteLine(string.Format("{0} completed handler failed: {1}", this.GetType().Name, ex));
+			}
+			finally
+			{
+				this.doneEvent.Set();
+			}
+		}
+
+		protected virtual void OnCompleted(SyncCompletedEventArgs e)
+		{
+			SyncCompletedHandler handler = this.Completed;
+			if (handler != null)
+			{
+				handler(this, e);
+			}
+		}
+
+		public void OnProgress(int percent)
+		{
+			this.OnProgress(new ProgressChangedEventArgs(percent, this.UserState));
+		}
+
+		public void OnProgress(ProgressChangedEventArgs e)
+		{
+			this.LastPercent = e.ProgressPercentage;
+			ProgressChangedEventHandler handler = this.ProgressChanged;
+			if (handler != null)
+			{
+				handler(this, e);
+			}
+		}
+
+		protected IAsyncTaskStepEventArgs OnStepChanged(IAsyncTaskStepEventArgs e)
+		{
+			IAsyncTaskStepEventHandler handler = this.StepChanged;
+			if (handler != null)
+			{
+				handler(this, e);
+			}
+			if (e.Cancel)
+			{
+				this.Cancel();
+			}
+			return e;
+		}
+
+		public void Dispose()
+		{
+			this.Dispose(true);
+			GC.SuppressFinalize(this);
+		}
+
+		protected virtual void Dispose(bool disposing)
+		{
+		}
+	}
+}

@@ -1,0 +1,4 @@
+namespace ZALRELIN.Device
+{
+	public delegate void DataItemChangeEventHandler(object sender, DataItemChangeEventArgs e);
+}

@@ -1,0 +1,4 @@
+namespace ZALRELIN.Device
+{
+	public delegate void DataItemCommitEventHandler(object sender, DataItemCommitEventArgs e);
+}

@@ -1,0 +1,4 @@
+namespace ZALRELIN.Device
+{
+	public delegate void IAsyncTaskStepEventHandler(object sender, IAsyncTaskStepEventArgs e);
+}

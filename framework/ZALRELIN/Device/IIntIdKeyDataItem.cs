@@ -1,0 +1,7 @@
+namespace ZALRELIN.Device
+{
+	public interface IIntIdKeyDataItem : IDataItem
+	{
+		int Id { get; }
+	}
+}

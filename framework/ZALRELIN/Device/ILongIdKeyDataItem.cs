@@ -1,0 +1,7 @@
+namespace ZALRELIN.Device
+{
+	public interface ILongIdKeyDataItem : IDataItem
+	{
+		long Id { get; }
+	}
+}

@@ -1,0 +1,8 @@
+namespace ZALRELIN.Device
+{
+	/// <summary>A resource whose changes are written back to the device.</summary>
+	public interface IMobileWriteSync : IMobileSync
+	{
+		IAsyncTask Save(SyncCompletedHandler completed, object userState);
+	}
+}

@@ -1,0 +1,7 @@
+namespace ZALRELIN.Device
+{
+	public interface IObjectIdKeyDataItem : IDataItem
+	{
+		object Id { get; }
+	}
+}

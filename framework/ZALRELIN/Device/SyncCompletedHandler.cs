@@ -1,0 +1,4 @@
+namespace ZALRELIN.Device
+{
+	public delegate void SyncCompletedHandler(object sender, SyncCompletedEventArgs e);
+}

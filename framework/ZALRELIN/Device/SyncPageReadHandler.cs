@@ -1,0 +1,4 @@
+namespace ZALRELIN.Device
+{
+	public delegate void SyncPageReadHandler(object sender, SyncPageReadEventArgs e);
+}
