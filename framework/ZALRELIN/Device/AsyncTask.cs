@@ -56,10 +56,19 @@ namespace ZALRELIN.Device
 		/// <summary>The scheduler that runs this task once started, if any.</summary>
 		public IAsyncTaskScheduler Scheduler { get; internal set; }
 
+		/// <summary>With a count set, each ExecuteTask(task) without a weight fills 1/StepCount of the progress.</summary>
+		public int StepCount { get; set; }
+
 		/// <summary>The part of the whole progress not yet given to steps.</summary>
 		public double RemainWeight
 		{
 			get { return Math.Max(0.0, 1.0 - this.doneWeight); }
+		}
+
+		/// <summary>RemainWeight in percent.</summary>
+		public double RemainingProgressPercentage
+		{
+			get { return this.RemainWeight * 100; }
 		}
 
 		internal override object WorkUserState
@@ -96,10 +105,10 @@ namespace ZALRELIN.Device
 			}
 		}
 
-		/// <summary>Runs the task to its end as a step of this one, without progress of its own.</summary>
+		/// <summary>Runs the task to its end as a step of this one (see StepCount for its progress).</summary>
 		public override bool ExecuteTask(IAsyncTask task)
 		{
-			return this.Execute(task, 0.0, false);
+			return this.StepCount > 0 ? this.Execute(task, 1.0 / this.StepCount, true) : this.Execute(task, 0.0, false);
 		}
 
 		/// <summary>Runs the task as a step worth the given weight; its progress fills that share.</summary>
@@ -166,6 +175,12 @@ namespace ZALRELIN.Device
 		{
 			this.doneWeight += weight;
 			this.OnProgress(Math.Min(100, (int)(this.doneWeight * 100)));
+		}
+
+		/// <summary>Adds the given percent to the progress.</summary>
+		public void OnProgressIncrement(double percent)
+		{
+			this.OnStepChanged(percent / 100);
 		}
 
 		public IAsyncTaskStepEventArgs OnStepChanged(string stepName, object step, TaskCompletedStatus status)

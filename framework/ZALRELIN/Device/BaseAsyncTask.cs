@@ -12,6 +12,7 @@ namespace ZALRELIN.Device
 	public abstract class BaseAsyncTask : IAsyncTask, IAsyncTaskExecution, ISyncTaskEvents, IDisposable
 	{
 		private readonly ManualResetEvent doneEvent = new ManualResetEvent(false);
+		private readonly ManualResetEvent cancelEvent = new ManualResetEvent(false);
 		private int started;
 		private volatile bool cancelled;
 		private volatile bool completed;
@@ -34,12 +35,22 @@ namespace ZALRELIN.Device
 
 		public string Name { get; set; }
 
+		/// <summary>Whether WaitDone starts a task that was not started yet.</summary>
+		public bool AutoStart { get; set; } = true;
+
 		public object UserState { get; protected set; }
 
 		public bool IsCancelled
 		{
 			get { return this.cancelled; }
-			protected set { this.cancelled = value; }
+			protected set
+			{
+				this.cancelled = value;
+				if (value)
+				{
+					this.cancelEvent.Set();
+				}
+			}
 		}
 
 		public bool IsStarted
@@ -111,7 +122,7 @@ namespace ZALRELIN.Device
 
 		public virtual void Cancel()
 		{
-			this.cancelled = true;
+			this.IsCancelled = true;
 		}
 
 		public bool WaitDone()
@@ -121,7 +132,10 @@ namespace ZALRELIN.Device
 
 		public bool WaitDone(int millisecondsTimeout)
 		{
-			this.Start();
+			if (this.AutoStart)
+			{
+				this.Start();
+			}
 			if (!this.doneEvent.WaitOne(millisecondsTimeout))
 			{
 				return false;
@@ -144,8 +158,7 @@ namespace ZALRELIN.Device
 			try
 			{
 				bool success = !this.cancelled && this.OnWork(this.WorkUserState);
-				SyncResult result = this.cancelled ? SyncResult.Cancelled : (success ? SyncResult.Success : SyncResult.Failed);
-				args = new SyncCompletedEventArgs(this.UserState, result, 0, null);
+				args = this.GetCompletedEventArgs(success);
 			}
 			catch (Exception ex)
 			{
@@ -155,9 +168,32 @@ namespace ZALRELIN.Device
 			this.Complete(args);
 		}
 
+		/// <summary>The outcome a task that ended with the given success would report.</summary>
+		public SyncCompletedEventArgs GetCompletedEventArgs(bool success)
+		{
+			SyncResult result = this.cancelled ? SyncResult.Cancelled : (success ? SyncResult.Success : SyncResult.Failed);
+			return new SyncCompletedEventArgs(this.UserState, result, 0, null);
+		}
+
+		/// <summary>Ends the task now, from its work, with the given success; later ends are ignored.</summary>
+		protected void DoComplete(bool success)
+		{
+			this.Complete(this.GetCompletedEventArgs(success));
+		}
+
+		/// <summary>Waits the given milliseconds, or less when the task is cancelled meanwhile.</summary>
+		protected void Sleep(int millisecondsTimeout)
+		{
+			this.cancelEvent.WaitOne(millisecondsTimeout);
+		}
+
 		/// <summary>Records the outcome, raises Completed, then releases the waiters.</summary>
 		protected void Complete(SyncCompletedEventArgs args)
 		{
+			if (this.completed)
+			{
+				return;
+			}
 			this.started = 1;
 			this.completedArgs = args;
 			this.completed = true;

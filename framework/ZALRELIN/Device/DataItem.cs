@@ -32,6 +32,12 @@ namespace ZALRELIN.Device
 			set { this.record = value; }
 		}
 
+		/// <summary>The record with the changes not yet accepted.</summary>
+		public T CurrentRecord
+		{
+			get { return this.Record; }
+		}
+
 		/// <summary>The record as it was before the changes not yet accepted.</summary>
 		public T OriginalRecord
 		{

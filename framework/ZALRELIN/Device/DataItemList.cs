@@ -101,6 +101,33 @@ namespace ZALRELIN.Device
 			this.Remove(this.items[index]);
 		}
 
+		/// <summary>Takes the item out of the list without tracking it as deleted.</summary>
+		public bool ListRemove(T item)
+		{
+			if (!this.items.Contains(item))
+			{
+				return false;
+			}
+			this.Drop(item, false);
+			return true;
+		}
+
+		public void ListRemoveAt(int index)
+		{
+			this.Drop(this.items[index], false);
+		}
+
+		/// <summary>
+		/// Saves each changed item through its own Save, reporting each; when all succeeded the
+		/// changes are accepted.
+		/// </summary>
+		public virtual IAsyncTask Save(SyncCompletedHandler allCompleted, SyncItemCompletedHandler itemCompleted, object userState)
+		{
+			AsyncTask task = new AsyncTask((t, s) => this.SaveItems(t, itemCompleted), null, allCompleted, userState);
+			task.Start();
+			return task;
+		}
+
 		/// <summary>Removes every item, tracking the removal as Remove does.</summary>
 		public virtual void Clear()
 		{
@@ -203,6 +230,40 @@ namespace ZALRELIN.Device
 		public void CopyTo(Array array, int index)
 		{
 			((ICollection)this.items).CopyTo(array, index);
+		}
+
+		private bool SaveItems(AsyncTask task, SyncItemCompletedHandler itemCompleted)
+		{
+			List<T> changed = new List<T>();
+			foreach (KeyValuePair<int, T> pair in this.deleted.ToArray())
+			{
+				changed.Add(pair.Value);
+			}
+			foreach (T item in this.items.ToArray())
+			{
+				if (item.ItemState != DataItemState.Unchanged)
+				{
+					changed.Add(item);
+				}
+			}
+			bool success = true;
+			foreach (T item in changed)
+			{
+				if (task.IsCancelled)
+				{
+					return false;
+				}
+				IMobileItemSync sync = item as IMobileItemSync;
+				if (sync != null)
+				{
+					success &= task.ExecuteTask(sync.Save(itemCompleted, task.UserState), 1.0 / changed.Count);
+				}
+			}
+			if (success)
+			{
+				this.AcceptChanges();
+			}
+			return success;
 		}
 
 		/// <summary>Called for each item that joins the list.</summary>

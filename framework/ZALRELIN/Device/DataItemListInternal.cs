@@ -6,6 +6,7 @@ namespace ZALRELIN.Device
 	public abstract class DataItemListInternal : IDataItemList, IDataItemListInternal
 	{
 		private int syncVersion;
+		protected SyncState syncState;
 
 		public event DataItemChangeEventHandler ItemChanging;
 

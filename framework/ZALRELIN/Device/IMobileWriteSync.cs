@@ -3,6 +3,6 @@ namespace ZALRELIN.Device
 	/// <summary>A resource whose changes are written back to the device.</summary>
 	public interface IMobileWriteSync : IMobileSync
 	{
-		IAsyncTask Save(SyncCompletedHandler completed, object userState);
+		IAsyncTask Save(SyncCompletedHandler completed = null, object userState = null);
 	}
 }

@@ -4,8 +4,6 @@ namespace ZALRELIN.Device.Base
 	public abstract class ReadSyncDataItemList<T, TI> : DataItemList<T, TI>, IMobileReadSync
 		where T : class, TI, IDataItem
 	{
-		protected SyncState syncState;
-
 		public SyncState SyncState
 		{
 			get { return this.syncState; }

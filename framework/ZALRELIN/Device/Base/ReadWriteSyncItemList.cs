@@ -24,7 +24,7 @@ namespace ZALRELIN.Device.Base
 			return this.Save(completed, null, userState);
 		}
 
-		public IAsyncTask Save(SyncCompletedHandler allCompleted, SyncItemCompletedHandler itemCompleted, object userState)
+		public override IAsyncTask Save(SyncCompletedHandler allCompleted, SyncItemCompletedHandler itemCompleted, object userState)
 		{
 			AsyncTask task = new AsyncTask((t, s) => this.DoSave(t, itemCompleted), null, allCompleted, userState);
 			task.Start();
