@@ -31,13 +31,13 @@ namespace ZALRELIN.Device.FolderBackup
             get { return device; }
         }
 
-        public IAsyncTask ClearAll(ZALRELIN.Device.Base.SyncCompletedHandler completed, object userState)
+        public IAsyncTask ClearAll(ZALRELIN.Device.SyncCompletedHandler completed, object userState)
         {
             // Clearing is refused because the backup folder is only read, never written.
             throw new NotSupportedException("Old BackupDevice is read Only");
         }
 
-        public IAsyncTask PrepareSave(PurposeOfPrepareSave purpose, ZALRELIN.Device.Base.SyncCompletedHandler completed, object userState)
+        public IAsyncTask PrepareSave(PurposeOfPrepareSave purpose, ZALRELIN.Device.SyncCompletedHandler completed, object userState)
         {
             throw new InvalidOperationException("Old BackupDevice is read Only");
         }
@@ -52,7 +52,7 @@ namespace ZALRELIN.Device.FolderBackup
             get { throw new NotImplementedException(); }
         }
 
-        public IAsyncTask Hangup(ZALRELIN.Device.Base.SyncCompletedHandler completed)
+        public IAsyncTask Hangup(ZALRELIN.Device.SyncCompletedHandler completed)
         {
             throw new NotSupportedException("Old BackupDevice is read Only");
         }
@@ -85,7 +85,7 @@ namespace ZALRELIN.Device.FolderBackup
             this.owner = owner;
         }
 
-        protected override bool OnLoad(ZALRELIN.Device.Base.AsyncTask task, object userState)
+        protected override bool OnLoad(ZALRELIN.Device.AsyncTask task, object userState)
         {
             // Empties the list first, so loading again replaces the items rather than appending
             // duplicates.
@@ -142,16 +142,16 @@ namespace ZALRELIN.Device.FolderBackup
             return target;
         }
 
-        protected override bool OnSave(ZALRELIN.Device.Base.AsyncTask task, object userState)
+        protected override bool OnSave(ZALRELIN.Device.AsyncTask task, object userState)
         {
             throw new NotSupportedException();
         }
 
-        public override ZALRELIN.Device.Base.MobileSyncSupports SyncSupports
+        public override ZALRELIN.Device.MobileSyncSupports SyncSupports
         {
             get
             {
-                return Base.MobileSyncSupports.ReadSync;
+                return MobileSyncSupports.ReadSync;
             }
         }
     }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using ZALRELIN.Device.Base;
 using ZALRELIN.Device.FolderBackup.Data;
 using LT = DORLAVIO.Logging.LogTracer;
 

@@ -72,7 +72,7 @@ namespace ZALRELIN.Device.FolderBackup
             }
         }
 
-        public IAsyncTask Load(Base.SyncCompletedHandler callback, object userState)
+        public IAsyncTask Load(SyncCompletedHandler callback, object userState)
         {
             // The account, group, label and contact lists load together as one task. OnLoaded
             // records whether all of them succeeded.
@@ -85,11 +85,11 @@ namespace ZALRELIN.Device.FolderBackup
             return task;
         }
 
-        private void OnLoaded(object sender, ZALRELIN.Device.Base.SyncCompletedEventArgs e)
+        private void OnLoaded(object sender, ZALRELIN.Device.SyncCompletedEventArgs e)
         {
             // A partly failed load leaves the state Half, so callers can tell that the lists are
             // incomplete.
-            if (e.Result == ZALRELIN.Device.Base.SyncResult.Success)
+            if (e.Result == ZALRELIN.Device.SyncResult.Success)
                 syncState = SyncState.ReAssembled;
             else
                 syncState = SyncState.Half;
@@ -99,7 +99,7 @@ namespace ZALRELIN.Device.FolderBackup
         /// Clears only the in-memory lists and never touches the backup file. The casts require
         /// each list to derive from the cast type, or a null reference is thrown.
         /// </summary>
-        public IAsyncTask ClearAll(ZALRELIN.Device.Base.SyncCompletedHandler callback, object userState)
+        public IAsyncTask ClearAll(ZALRELIN.Device.SyncCompletedHandler callback, object userState)
         {
             (accountList as List<IContactAccount>).Clear();
             (contactList as DataItemList<Contact, IContact>).ListClear();
@@ -114,7 +114,7 @@ namespace ZALRELIN.Device.FolderBackup
             return new DummyAsyncTask(true, callback, userState);
         }
 
-        public IAsyncTask PrepareSave(PurposeOfPrepareSave purpose, Base.SyncCompletedHandler completed, object userState)
+        public IAsyncTask PrepareSave(PurposeOfPrepareSave purpose, SyncCompletedHandler completed, object userState)
         {
             throw new InvalidOperationException("Old BackupDevice is read Only");
         }

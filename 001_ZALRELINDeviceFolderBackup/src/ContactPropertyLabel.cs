@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using ZALRELIN.Device.Base;
 using ZALRELIN.Device.FolderBackup.Data;
 using ML = DORLAVIO.Localization.ML;
 using LT = DORLAVIO.Logging.LogTracer;

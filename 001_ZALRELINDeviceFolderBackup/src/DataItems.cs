@@ -7,7 +7,7 @@ namespace ZALRELIN.Device.FolderBackup
 	using ZALRELIN.Device.Base;
 	using ZALRELIN.Device.Base.Utility;
 
-	internal abstract class DeviceObject<T> : Base.DataItem<T>
+	internal abstract class DeviceObject<T> : DataItem<T>
 			where T : class, ICloneable, new()
 	{
 		public IAsyncTask Save(SyncItemCompletedHandler completed, object userState)

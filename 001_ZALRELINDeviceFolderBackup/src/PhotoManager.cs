@@ -25,7 +25,7 @@ namespace ZALRELIN.Device.FolderBackup
 
        public const string PhotoListName = "AndroidPhoto.dat";
 
-       protected override bool OnLoad(Task.AsyncTask task, object userState)
+       protected override bool OnLoad(AsyncTask task, object userState)
        {
            folders.ListClear();
            favorites.ListClear();
@@ -100,7 +100,7 @@ namespace ZALRELIN.Device.FolderBackup
 
 
 
-       protected override bool OnSave(Task.AsyncTask task, object userState)
+       protected override bool OnSave(AsyncTask task, object userState)
        {
            throw new NotSupportedException();
        }

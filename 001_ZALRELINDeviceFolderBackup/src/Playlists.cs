@@ -20,7 +20,7 @@ namespace ZALRELIN.Device.FolderBackup
 
         public const string PlayListName = "PlayList.dat";
 
-        protected override bool OnLoad(Task.AsyncTask task, object userState)
+        protected override bool OnLoad(AsyncTask task, object userState)
         {
             this.ListClear();
             string fileName = Path.Combine(device.Path, PlayListName);
@@ -80,7 +80,7 @@ namespace ZALRELIN.Device.FolderBackup
         int maxId;
 
 
-        protected override bool OnSave(Task.AsyncTask task, object userState)
+        protected override bool OnSave(AsyncTask task, object userState)
         {
             throw new NotSupportedException();
         }

@@ -30,7 +30,7 @@ namespace ZALRELIN.Device.Quavilor
             string path = Path.Combine(this.owner.Device.BackupFilePath, "APPLICATION");
             if (Directory.Exists(path))
             {
-                this.syncState = Base.SyncState.Synchronizing;
+                this.syncState = SyncState.Synchronizing;
                 List<string> appFiles = this.GetAppFiles(path);
                 if (appFiles.Count > 0)
                 {
@@ -72,7 +72,7 @@ namespace ZALRELIN.Device.Quavilor
                 }
             }
 
-            this.syncState = Base.SyncState.Synchronized;
+            this.syncState = SyncState.Synchronized;
             return true;
         }
 

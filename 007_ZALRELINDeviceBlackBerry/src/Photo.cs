@@ -74,7 +74,7 @@ namespace ZALRELIN.Device.BlackBerry
 			}
 		}
 
-		object ZALRELIN.Device.Base.IObjectIdKeyDataItem.Id
+		object ZALRELIN.Device.IObjectIdKeyDataItem.Id
 		{
 			get
 			{

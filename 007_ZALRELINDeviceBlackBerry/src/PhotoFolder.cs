@@ -79,7 +79,7 @@ namespace ZALRELIN.Device.BlackBerry
 			}
 		}
 
-		object ZALRELIN.Device.Base.IObjectIdKeyDataItem.Id
+		object ZALRELIN.Device.IObjectIdKeyDataItem.Id
 		{
 			get
 			{

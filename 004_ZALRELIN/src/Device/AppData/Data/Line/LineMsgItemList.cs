@@ -147,12 +147,12 @@ namespace ZALRELIN.Device.AppData.Data.Line {
 
 		#region IMobileListSync 成员
 
-		public Base.MobileSyncSupports SyncSupports {
-			get { return Base.MobileSyncSupports.All; }
+		public MobileSyncSupports SyncSupports {
+			get { return MobileSyncSupports.All; }
 		}
 
-		public Base.MobileSyncMethods SupportSyncMethods {
-			get { return Base.MobileSyncMethods.None; }
+		public MobileSyncMethods SupportSyncMethods {
+			get { return MobileSyncMethods.None; }
 		}
 
 		public IAsyncTask Save(SyncCompletedHandler completed, object userState) {

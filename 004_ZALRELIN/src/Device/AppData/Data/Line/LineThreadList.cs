@@ -152,10 +152,10 @@ namespace ZALRELIN.Device.AppData.Data.Line {
 		#region IMobileListSync 成员
 
 		public MobileSyncMethods SupportSyncMethods {
-			get { return Base.MobileSyncMethods.None; }
+			get { return MobileSyncMethods.None; }
 		}
 
-		public Base.MobileSyncSupports SyncSupports {
+		public MobileSyncSupports SyncSupports {
 			get { return MobileSyncSupports.All; }
 		}
 

@@ -112,12 +112,12 @@ namespace ZALRELIN.Device.AppData.Data.Snapchat
             return list.GetEnumerator();
         }
 
-        public ZALRELIN.Device.Base.MobileSyncSupports SyncSupports
+        public ZALRELIN.Device.MobileSyncSupports SyncSupports
         {
             get { return MobileSyncSupports.Read; }
         }
 
-        public ZALRELIN.Device.Base.MobileSyncMethods SupportSyncMethods
+        public ZALRELIN.Device.MobileSyncMethods SupportSyncMethods
         {
             get { return MobileSyncMethods.Loading; }
         }
