@@ -35,6 +35,15 @@ namespace ZALRELIN.Device
 
 		public string Name { get; set; }
 
+		/// <summary>What the work produced; a SyncResult set here is the outcome reported.</summary>
+		public object Result { get; set; }
+
+		/// <summary>Reported with the outcome.</summary>
+		public int ErrorCode { get; set; }
+
+		/// <summary>Reported with the outcome.</summary>
+		public string ErrorText { get; set; }
+
 		/// <summary>Whether WaitDone starts a task that was not started yet.</summary>
 		public bool AutoStart { get; set; } = true;
 
@@ -172,7 +181,11 @@ namespace ZALRELIN.Device
 		public SyncCompletedEventArgs GetCompletedEventArgs(bool success)
 		{
 			SyncResult result = this.cancelled ? SyncResult.Cancelled : (success ? SyncResult.Success : SyncResult.Failed);
-			return new SyncCompletedEventArgs(this.UserState, result, 0, null);
+			if (this.Result is SyncResult)
+			{
+				result = (SyncResult)this.Result;
+			}
+			return new SyncCompletedEventArgs(this.UserState, result, this.ErrorCode, this.ErrorText);
 		}
 
 		/// <summary>Ends the task now, from its work, with the given success; later ends are ignored.</summary>

@@ -1,9 +1,10 @@
+using System;
 using System.ComponentModel;
 
 namespace ZALRELIN.Device
 {
 	/// <summary>Work that runs apart from its caller and reports progress and completion.</summary>
-	public interface IAsyncTask
+	public interface IAsyncTask : IDisposable
 	{
 		event SyncCompletedHandler Completed;
 

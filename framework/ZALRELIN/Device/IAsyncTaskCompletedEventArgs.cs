@@ -7,12 +7,14 @@ namespace ZALRELIN.Device
 			: base(task is AsyncTask ? ((AsyncTask)task).Name : null, task, result.Status)
 		{
 			this.Task = task;
-			this.Result = result.Result;
+			BaseAsyncTask done = task as BaseAsyncTask;
+			this.Result = done != null && done.Result != null ? done.Result : result.Result;
 			this.ErrorText = result.ErrorText;
 		}
 
 		public IAsyncTask Task { get; private set; }
 
-		public SyncResult? Result { get; private set; }
+		/// <summary>What the task produced, or else its outcome.</summary>
+		public object Result { get; private set; }
 	}
 }

@@ -4,5 +4,7 @@ namespace ZALRELIN.Device
 	public interface IMobilePrepareSaveSync
 	{
 		IAsyncTask PrepareSave(PurposeOfPrepareSave purpose, SyncCompletedHandler completed = null, object userState = null);
+
+		IAsyncTask ClearAll(SyncCompletedHandler completed = null, object userState = null);
 	}
 }
