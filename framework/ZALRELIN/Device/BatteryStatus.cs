@@ -1,0 +1,10 @@
+namespace ZALRELIN.Device
+{
+    public enum BatteryStatus
+    {
+        Unknown = 0,
+        Charging,
+        Discharging,
+        Full,
+    }
+}

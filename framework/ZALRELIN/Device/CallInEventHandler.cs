@@ -1,0 +1,6 @@
+using System;
+
+namespace ZALRELIN.Device
+{
+    public delegate void CallInEventHandler(object sender, EventArgs e);
+}

@@ -1,0 +1,4 @@
+namespace ZALRELIN.Device
+{
+    public delegate void ConnectionStepChangedEventHandler(object sender, ConnectionStepChangedEventArgs e);
+}

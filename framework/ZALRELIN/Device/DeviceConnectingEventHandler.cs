@@ -1,0 +1,4 @@
+namespace ZALRELIN.Device
+{
+    public delegate void DeviceConnectingEventHandler(object sender, DeviceConnectingEventArgs e);
+}

@@ -1,0 +1,8 @@
+namespace ZALRELIN.Device
+{
+    public enum DeviceDriverInstallState
+    {
+        Unknown = 0,
+        Installed,
+    }
+}

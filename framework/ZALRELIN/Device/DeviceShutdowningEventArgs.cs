@@ -1,0 +1,14 @@
+using System.ComponentModel;
+
+namespace ZALRELIN.Device
+{
+    public class DeviceShutdowningEventArgs : CancelEventArgs
+    {
+        public DeviceShutdowningEventArgs(DeviceShutdownKind kind)
+        {
+            Kind = kind;
+        }
+
+        public DeviceShutdownKind Kind { get; private set; }
+    }
+}

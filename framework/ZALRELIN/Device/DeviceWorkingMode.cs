@@ -1,0 +1,9 @@
+namespace ZALRELIN.Device
+{
+    public enum DeviceWorkingMode
+    {
+        Normal = 0,
+        Recovery,
+        DFU,
+    }
+}

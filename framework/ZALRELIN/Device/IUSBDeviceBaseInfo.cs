@@ -1,0 +1,7 @@
+namespace ZALRELIN.Device
+{
+    public interface IUSBDeviceBaseInfo : IDeviceBaseInfo
+    {
+        DeviceNodeInfo DeviceNode { get; }
+    }
+}

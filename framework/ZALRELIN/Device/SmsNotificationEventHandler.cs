@@ -1,0 +1,4 @@
+namespace ZALRELIN.Device
+{
+    public delegate void SmsNotificationEventHandler(object sender, SmsNotificationEventArgs e);
+}

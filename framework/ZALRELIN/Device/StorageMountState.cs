@@ -1,0 +1,8 @@
+namespace ZALRELIN.Device
+{
+    public enum StorageMountState
+    {
+        Unknown = 0,
+        DonotNeed,
+    }
+}

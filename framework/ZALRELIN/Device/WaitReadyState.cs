@@ -1,0 +1,8 @@
+namespace ZALRELIN.Device
+{
+    public enum WaitReadyState
+    {
+        DeviceWorking = 0,
+        Trusted,
+    }
+}
