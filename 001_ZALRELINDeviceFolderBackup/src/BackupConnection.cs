@@ -28,7 +28,7 @@ namespace ZALRELIN.Device.FolderBackup
                 return DeviceConnectPrepareStatus.NoDevice;
         }
 
-        protected override bool DoConnect(IAsyncTaskExecution task, DeviceConnectionToStatus toStatus, IntPtr wndOwner, Base.ConnectionOptions options)
+        protected override bool DoConnect(IAsyncTaskExecution task, DeviceConnectionToStatus toStatus, IntPtr wndOwner, ConnectionOptions options)
         {
             DeviceConnectionStatus oldStatus = this.Status;
             // Connecting again when already online returns at once, without raising the connected
@@ -72,7 +72,7 @@ namespace ZALRELIN.Device.FolderBackup
             return false;
         }
 
-        protected override bool DoWaitReady(IAsyncTaskExecution task, WaitReadyState expectState, IntPtr wndOwner, Base.ConnectionOptions options)
+        protected override bool DoWaitReady(IAsyncTaskExecution task, WaitReadyState expectState, IntPtr wndOwner, ConnectionOptions options)
         {
             //virtual device will not be removed
             return IsValidatedPath;

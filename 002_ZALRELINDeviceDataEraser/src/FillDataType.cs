@@ -1,5 +1,4 @@
 using ZALRELIN.Device;
-using ZALRELIN.Device.DeviceConnection;
 using ZALRELIN.Log;
 using ZALRELIN.Common;
 using ZALRELIN.Device.DataEraser.PrivateData;

@@ -195,7 +195,7 @@ namespace ZALRELIN.Device.Quavilor
             set;
         }
 
-        public Base.IO.IFileService DocumentSystem
+        public IFileService DocumentSystem
         {
             get { throw new NotSupportedException(); }
         }

@@ -42,7 +42,7 @@ namespace ZALRELIN.Device.Quavilor
         }
 
 
-        public IAsyncTask TransferAppList(Base.IMobileDevice destDevice, List<IDeviceAppItem> srcAppList, SyncAppListHandle callbackFailedHandle, SyncCompletedHandler complted, object userstate)
+        public IAsyncTask TransferAppList(IMobileDevice destDevice, List<IDeviceAppItem> srcAppList, SyncAppListHandle callbackFailedHandle, SyncCompletedHandler complted, object userstate)
         {
             throw new NotSupportedException();
         }

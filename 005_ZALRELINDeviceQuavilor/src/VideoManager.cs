@@ -141,7 +141,7 @@ namespace ZALRELIN.Device.Quavilor
             get
             {
                 return ZALRELIN.Conversion.EPEncodeParams.Build(device.DeviceInfo.ScreenSize,
-                    MediaType.Video, ZALRELIN.Device.Base.MobilePlatformID.GalaxyS);
+                    MediaType.Video, MobilePlatformID.GalaxyS);
 
             }
         }

@@ -186,10 +186,10 @@ namespace TunesGo
 
 				// A null device shows every section button. Otherwise each button needs its own
 				// bit in Capacitabilities, for example 8 for Apps and 8192 for Music.
-				btnApps.Visible = (currentDevice == null || (currentDevice.Capacitabilities & 8L) == 8L);
-				btnPhoto.Visible = (currentDevice == null || (currentDevice.Capacitabilities & 4096L) == 4096L);
-				btnMusic.Visible = (currentDevice == null || (currentDevice.Capacitabilities & 8192L) == 8192L);
-				btnVideo.Visible = (currentDevice == null || (currentDevice.Capacitabilities & 16384L) == 16384L);
+				btnApps.Visible = (currentDevice == null || ((long)currentDevice.Capacitabilities & 8L) == 8L);
+				btnPhoto.Visible = (currentDevice == null || ((long)currentDevice.Capacitabilities & 4096L) == 4096L);
+				btnMusic.Visible = (currentDevice == null || ((long)currentDevice.Capacitabilities & 8192L) == 8192L);
+				btnVideo.Visible = (currentDevice == null || ((long)currentDevice.Capacitabilities & 16384L) == 16384L);
 				if (currentDevice != null)
 				{
 					lbDeviceName.Text = currentDevice.Connection.DeviceInfo.DisplayName;

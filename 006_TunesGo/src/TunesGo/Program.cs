@@ -29,7 +29,6 @@ using ZALRELIN.Device.Management;
 using ZALRELIN;
 using TComm =  TunesGo.Common;
 using Ws.Connection.Hub;
-using DevCompCommon = DeviceCompatibility.DevCompCommon;
 using Prg = DORLAVIO.ProgressForms; 
 using ZALRELIN.Common;
 using ZALRELIN.UI.DataCollectUtil;

@@ -34,7 +34,7 @@ namespace TunesGo.DeviceInfo
 
             // The screen overlay is shown only when the device reports the ScreenshotInProgress
             // capability; RefreshDeviceScreen checks the same flag.
-            this.imgScreen.Visible = (this.device.Capacitabilities & MobileCapacitability.ScreenshotInProgress) == MobileCapacitability.ScreenshotInProgress;
+            this.imgScreen.Visible = (this.device.Capacitabilities & DeviceCapacitabilities.ScreenshotInProgress) == DeviceCapacitabilities.ScreenshotInProgress;
 
             this.LoadDeviceImage();
             this.RefreshDeviceScreenShot();
@@ -245,7 +245,7 @@ namespace TunesGo.DeviceInfo
         private void RefreshDeviceScreen(object state)
         {
             // device not supports screen shot
-            if (this.device == null || (this.device.Capacitabilities & MobileCapacitability.ScreenshotInProgress) != MobileCapacitability.ScreenshotInProgress)
+            if (this.device == null || (this.device.Capacitabilities & DeviceCapacitabilities.ScreenshotInProgress) != DeviceCapacitabilities.ScreenshotInProgress)
                 return;
             try
             {

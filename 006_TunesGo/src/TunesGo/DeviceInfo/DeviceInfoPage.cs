@@ -15,7 +15,6 @@ using DORLAVIO.Ctrls.Dialogs;
 
 using ZALRELIN.Device;
 using ZALRELIN.Device.Management;
-using ZALRELIN.Device.Capacitabilities;
 using ZALRELIN.Common;
 using ZALRELIN.UI.Main;
 using ZALRELIN.Data.Configuration;
@@ -148,7 +147,7 @@ namespace TunesGo.DeviceInfo
             // Without the Library capability the photo backup button is hidden and the transfer
             // button moves up into its slot. Top is assigned before hiding, so the slot it takes
             // is the backup button's designer position, 259.
-            if ((device.Capacitabilities & MobileCapacitabilityType.Library) != MobileCapacitabilityType.Library)
+            if ((device.Capacitabilities & DeviceCapacitabilities.Library) != DeviceCapacitabilities.Library)
             {
 
                 btnCopyMusicToOtherDevice.Top = btnBackUpPhoto.Top;

@@ -13,7 +13,6 @@ using DORLAVIO.Localization;
 using ZALRELIN.UI.Main;
 using ZALRELIN.UI.DataCollectUtil;
 using TunesGo.Device;
-using ZALRELIN.Device.DeviceConnection;
 using ZALRELIN.Device.Apple;
 using ZALRELIN.Device.Android;
 using System.Drawing;

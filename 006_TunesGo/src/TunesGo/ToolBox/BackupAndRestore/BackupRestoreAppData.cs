@@ -45,7 +45,7 @@ namespace TunesGo.ToolBox.BackupAndRestore
 
             if (IsCancelled) return;
 
-            if ((sourceDevice.Capacitabilities & MobileCapacitability.DaemonManager) == MobileCapacitability.DaemonManager)
+            if ((sourceDevice.Capacitabilities & DeviceCapacitabilities.DaemonManager) == DeviceCapacitabilities.DaemonManager)
             {
                 if (sourceDevice.DaemonManager != null)
                 {
@@ -57,7 +57,7 @@ namespace TunesGo.ToolBox.BackupAndRestore
                 }
             }
 
-            if ((destDevice.Capacitabilities & MobileCapacitability.DaemonManager) == MobileCapacitability.DaemonManager)
+            if ((destDevice.Capacitabilities & DeviceCapacitabilities.DaemonManager) == DeviceCapacitabilities.DaemonManager)
             {
                 if (destDevice.DaemonManager != null)
                 {

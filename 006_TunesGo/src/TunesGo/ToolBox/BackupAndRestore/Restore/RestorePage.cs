@@ -450,7 +450,7 @@ namespace TunesGo.ToolBox.BackupAndRestore.Restore
 				// The restore-mode switch needs both this capability bit and a device implementing
 				// IMobileRestoreMode. restoreMode stays non-null whenever the cast succeeds, and
 				// task_Completed leaves restore mode based on that field alone.
-				bool flag = (this.destDevice.Capacitabilities & 16777216L) == 16777216L;
+				bool flag = ((long)this.destDevice.Capacitabilities & 16777216L) == 16777216L;
 				this.restoreMode = (this.destDevice as IMobileRestoreMode);
 				if (flag && this.restoreMode != null)
 				{
