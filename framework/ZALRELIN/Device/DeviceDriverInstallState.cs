@@ -1,8 +1,10 @@
 namespace ZALRELIN.Device
 {
+    /// <summary>
+    /// State of the PC driver a device needs; nothing here installs drivers.
+    /// </summary>
     public enum DeviceDriverInstallState
     {
         Unknown = 0,
-        Installed,
     }
 }

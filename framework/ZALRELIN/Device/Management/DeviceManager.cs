@@ -5,9 +5,11 @@ using System.Runtime.InteropServices;
 namespace ZALRELIN.Device.Management
 {
     /// <summary>
-    /// The devices plugged in now. Device sources report what they see; each scan adds the new
-    /// ones to Devices and raises DeviceInserted, and drops the ones no source reports any more
-    /// and raises DeviceRemoved. A source reports the same object for the same device every time.
+    /// The devices plugged in now. Device sources report the devices they know, the same object
+    /// for the same device every time; a device is present while a source reports it and its
+    /// connection finds it (ConnectPrepareCheck is not NoDevice). Each scan adds the new ones to
+    /// Devices and raises DeviceInserted, and drops the ones no longer present and raises
+    /// DeviceRemoved.
     /// </summary>
     public static class DeviceManager
     {
@@ -116,7 +118,13 @@ namespace ZALRELIN.Device.Management
             {
                 foreach (Func<IEnumerable<IMobileDevice>> source in sources)
                 {
-                    present.AddRange(source());
+                    foreach (IMobileDevice device in source())
+                    {
+                        if (device.Connection.ConnectPrepareCheck() != DeviceConnectPrepareStatus.NoDevice)
+                        {
+                            present.Add(device);
+                        }
+                    }
                 }
             }
 
