@@ -4,7 +4,8 @@ namespace ZALRELIN.Device
 {
     /// <summary>
     /// Base info filled from what the device reports when it is found. The product version is
-    /// kept as OSVersion, 0.0 when it is not a version.
+    /// kept as OSVersion, 0.0 when it is not a version; the generation, phone numbers and
+    /// built-in storage flag are not kept, as nothing reads them.
     /// </summary>
     public class DeviceBaseInfo : IDeviceBaseInfo, IDisposable
     {
