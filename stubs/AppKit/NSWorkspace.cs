@@ -1,0 +1,45 @@
+// Stand-in for Xamarin.Mac's AppKit.NSWorkspace: opens files and folders with the desktop's opener (xdg-open).
+using System;
+using System.Diagnostics;
+using System.IO;
+
+namespace AppKit
+{
+	public class NSWorkspace : Foundation.NSObject
+	{
+		private static readonly NSWorkspace sharedWorkspace = new NSWorkspace();
+
+		public static NSWorkspace SharedWorkspace
+		{
+			get { return sharedWorkspace; }
+		}
+
+		/// <summary>Shows the file in its folder; the opener shows the folder itself.</summary>
+		public bool SelectFile(string fullPath, string rootFullPath)
+		{
+			return OpenFile(string.IsNullOrEmpty(rootFullPath) ? Path.GetDirectoryName(fullPath) : rootFullPath);
+		}
+
+		public bool OpenFile(string fullPath)
+		{
+			if (!File.Exists(fullPath) && !Directory.Exists(fullPath))
+			{
+				return false;
+			}
+			try
+			{
+				ProcessStartInfo info = new ProcessStartInfo("xdg-open", "\"" + fullPath + "\"");
+				info.UseShellExecute = false;
+				using (Process.Start(info))
+				{
+				}
+				return true;
+			}
+			catch (Exception e)
+			{
+				Trace.WriteLine("NSWorkspace.OpenFile " + fullPath + ": " + e.Message);
+				return false;
+			}
+		}
+	}
+}
