@@ -22,18 +22,26 @@ namespace Foundation
 			}
 			try
 			{
-				XmlReaderSettings settings = new XmlReaderSettings { DtdProcessing = DtdProcessing.Ignore, XmlResolver = null };
-				using (XmlReader reader = XmlReader.Create(path, settings))
+				using (Stream stream = File.OpenRead(path))
 				{
-					XElement root = XDocument.Load(reader).Root;
-					XElement first = root == null ? null : (root.Name == "plist" ? root.Elements().FirstOrDefault() : root);
-					return first == null ? null : Read(first) as NSDictionary;
+					return Load(stream);
 				}
 			}
 			catch (XmlException e)
 			{
 				System.Diagnostics.Trace.WriteLine("NSDictionary.FromFile " + path + ": " + e.Message);
 				return null;
+			}
+		}
+
+		internal static NSDictionary Load(Stream stream)
+		{
+			XmlReaderSettings settings = new XmlReaderSettings { DtdProcessing = DtdProcessing.Ignore, XmlResolver = null };
+			using (XmlReader reader = XmlReader.Create(stream, settings))
+			{
+				XElement root = XDocument.Load(reader).Root;
+				XElement first = root == null ? null : (root.Name == "plist" ? root.Elements().FirstOrDefault() : root);
+				return first == null ? null : Read(first) as NSDictionary;
 			}
 		}
 
@@ -47,11 +55,11 @@ namespace Foundation
 		{
 			try
 			{
-				XDocument doc = new XDocument(
-					new XDocumentType("plist", "-//Apple//DTD PLIST 1.0//EN", "http://www.apple.com/DTDs/PropertyList-1.0.dtd", null),
-					new XElement("plist", new XAttribute("version", "1.0"), Write(this)));
 				string target = useAuxiliaryFile ? path + ".tmp" : path;
-				doc.Save(target);
+				using (Stream stream = File.Create(target))
+				{
+					Save(stream);
+				}
 				if (useAuxiliaryFile)
 				{
 					if (File.Exists(path))
@@ -67,6 +75,13 @@ namespace Foundation
 				System.Diagnostics.Trace.WriteLine("NSDictionary.WriteToFile " + path + ": " + e.Message);
 				return false;
 			}
+		}
+
+		internal void Save(Stream stream)
+		{
+			new XDocument(
+				new XDocumentType("plist", "-//Apple//DTD PLIST 1.0//EN", "http://www.apple.com/DTDs/PropertyList-1.0.dtd", null),
+				new XElement("plist", new XAttribute("version", "1.0"), Write(this))).Save(stream);
 		}
 
 		private static NSObject Read(XElement e)
