@@ -1,0 +1,8 @@
+// Stand-in for the Gracenote SDK: metadata languages.
+namespace GracenoteSDK
+{
+	public enum GnLanguage
+	{
+		kLanguageEnglish
+	}
+}

@@ -1,0 +1,8 @@
+// Stand-in for the Gracenote SDK: locale groups.
+namespace GracenoteSDK
+{
+	public enum GnLocaleGroup
+	{
+		kLocaleGroupMusic
+	}
+}

@@ -1,0 +1,8 @@
+// Stand-in for the Gracenote SDK: per-file progress states.
+namespace GracenoteSDK
+{
+	public enum GnMusicIdFileCallbackStatus
+	{
+		kMusicIdFileCallbackStatusProcessingComplete
+	}
+}

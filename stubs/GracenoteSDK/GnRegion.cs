@@ -1,0 +1,8 @@
+// Stand-in for the Gracenote SDK: metadata regions.
+namespace GracenoteSDK
+{
+	public enum GnRegion
+	{
+		kRegionDefault
+	}
+}

@@ -1,0 +1,7 @@
+// Stand-in for the Gracenote SDK: data-match results (never produced here).
+namespace GracenoteSDK
+{
+	public class GnResponseDataMatches
+	{
+	}
+}

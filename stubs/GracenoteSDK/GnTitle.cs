@@ -1,0 +1,8 @@
+// Stand-in for the Gracenote SDK title.
+namespace GracenoteSDK
+{
+	public class GnTitle
+	{
+		public string Display { get; internal set; }
+	}
+}
