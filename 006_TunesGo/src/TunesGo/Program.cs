@@ -18,7 +18,6 @@ using DORLAVIO.Engine;
  
 using WsAppF   = Syromex.AppFramework.Foundation;
 using WsLUpt = Syromex.LiveUpdate;
-using Org.Mentalis.Network.ProxySocket;
 using WsAppFoundation;
 using DORLAVIO.Forms.Employ;
 using DORLAVIO.Reg;
@@ -28,8 +27,6 @@ using USBDebugRes = Syromex.DrFone.USBDebugGuide.USBDebugResUpdateHelper;
 using ZALRELIN.Device.Management;
 using ZALRELIN;
 using TComm =  TunesGo.Common;
-using Ws.Connection.Hub;
-using DevCompCommon = DeviceCompatibility.DevCompCommon;
 using Prg = DORLAVIO.ProgressForms; 
 using ZALRELIN.Common;
 using ZALRELIN.UI.DataCollectUtil;

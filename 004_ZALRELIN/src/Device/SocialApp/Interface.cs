@@ -1,6 +1,5 @@
 using ZALRELIN.IO;
 using ZALRELIN.Device.AppData;
-using UniAlert;
 
 namespace ZALRELIN.Device.SocialApp
 {

@@ -5,7 +5,6 @@ using DORLAVIO.SysHook;
 using DORLAVIO.Localization;
 using System.ComponentModel;
 using System.Drawing;
-using iWsAppRoot;
 using Syromex.CBS;
 
 namespace TunesGo.About

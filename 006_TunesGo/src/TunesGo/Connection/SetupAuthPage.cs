@@ -8,14 +8,9 @@ using ZALRELIN.Ctrls;
 using ZALRELIN.Device;
 using Syromex.CBS;
 using Syromex.DrFone.USBDebugGuide;
-using iWsTransfer;
-using iTunesLib;
-using iWsManagement;
 using TunesGo;
 using ZALRELIN.Apple.Base;
 using ZALRELIN.Ext;
-using iTransfer;
-using iWsAppRoot;
 
 
 namespace TunesGo.Connection

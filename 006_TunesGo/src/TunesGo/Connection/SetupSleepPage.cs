@@ -6,13 +6,9 @@ using System.Drawing;
 using ZALRELIN.Ctrls;
 using ZALRELIN.Device;
 using Syromex.CBS;
-using iWsTransfer;
 using TunesGo;
 using ZALRELIN.Apple.Base;
 using ZALRELIN.Ext;
-using iTransfer;
-using Vobsub;
-using iWsAppRoot;
 namespace TunesGo.Connection
 {
 	/// <summary>

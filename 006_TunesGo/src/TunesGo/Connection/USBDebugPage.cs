@@ -7,13 +7,10 @@ using ZALRELIN.Ctrls;
 using ZALRELIN.Device;
 using Syromex.CBS;
 using Syromex.DrFone.USBDebugGuide;
-using iWsTransfer;
 using Syromex.DrFone.USBDebugGuideCore;
 using TunesGo;
 using ZALRELIN.Apple.Base;
 using ZALRELIN.Ext;
-using iTransfer;
-using iWsAppRoot;
 namespace TunesGo.Connection
 {
 	public class USBDebugPage : BasePage

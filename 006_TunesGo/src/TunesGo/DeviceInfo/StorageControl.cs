@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using IOSDevice;
 using ZALRELIN.Device;
 using DORLAVIO.Ctrls;
 using DORLAVIO.Localization;

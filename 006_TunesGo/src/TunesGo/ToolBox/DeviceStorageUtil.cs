@@ -1,6 +1,5 @@
 using ZALRELIN;
 using ZALRELIN.Device;
-using DevicePro.Property;
 
 namespace TunesGo.ToolBox
 {

@@ -1,11 +1,7 @@
 using System;
-using System.Diagrams.Contents;
-using System.Diagrams.Layouts;
-using System.Diagrams.Links;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using MobileDevice;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using TunesGo.DeviceRes.Photo.Controls;

@@ -11,7 +11,6 @@ using System.ComponentModel;
 
 using DORLAVIO.Localization;
 using DORLAVIO.Ctrls;
-using Utility;
 using ZALRELIN.Device;
 using ZALRELIN.Common;
 using ZALRELIN.UI.MediaPlay;

@@ -6,7 +6,6 @@ using System.ComponentModel;
 using TunesGo.Properties;
 using ZALRELIN.Device.Android;
 using TunesGo.Modules.DeviceManagement;
-using TunesGoImpl;
 
 namespace TunesGo.ToolBox.BackupAndRestore
 {

@@ -1,6 +1,5 @@
 namespace TunesGo.ToolBox.BackupAndRestore
 {
-    using Modules.ConnectionHub.Utils;
     using System;
     using System.Collections;
     using System.Collections.Generic;

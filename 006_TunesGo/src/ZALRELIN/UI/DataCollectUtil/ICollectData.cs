@@ -5,7 +5,6 @@ using System.Diagnostics;
 using System.Windows;
 using Syromex.AppFramework;
 using Syromex.AppFramework.Collect;
-using Syromex.AppFramework.FileOpration;
 using ZALRELIN.Device;
 
 namespace ZALRELIN.UI.DataCollectUtil

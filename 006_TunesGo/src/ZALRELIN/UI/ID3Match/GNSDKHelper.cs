@@ -5,7 +5,6 @@ using GracenoteSDK;
 using System.Windows.Forms;
 using System.Diagnostics;
 using System.Threading;
-using SolutionProcessor;
 using ZALRELIN.Common;
 using ZALRELIN.Device;
 using TunesGo;

@@ -5,8 +5,6 @@ using System.IO;
 using System.Reflection;
 using Microsoft.Office.Interop.Outlook;
 using Microsoft.Win32;
-using MobileDevice.Common;
-using MobileDevice.Utility;
 using Trace = System.Diagnostics.Trace;
 using Exception = System.Exception;
 using ZALRELIN.Device;
