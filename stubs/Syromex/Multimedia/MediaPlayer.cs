@@ -2,7 +2,6 @@
 using System;
 using System.ComponentModel;
 using System.Diagnostics;
-using System.Globalization;
 using System.Timers;
 
 namespace Syromex.Multimedia
@@ -44,19 +43,10 @@ namespace Syromex.Multimedia
 			audioInfo = null;
 			try
 			{
-				ProcessStartInfo info = new ProcessStartInfo("ffprobe",
-					"-v error -show_entries format=duration -of default=noprint_wrappers=1:nokey=1 \"" + fileName + "\"");
-				info.UseShellExecute = false;
-				info.RedirectStandardOutput = true;
-				using (Process p = Process.Start(info))
+				double? length = Ffmpeg.Duration(fileName);
+				if (length.HasValue)
 				{
-					string output = p.StandardOutput.ReadToEnd().Trim();
-					p.WaitForExit();
-					double length;
-					if (p.ExitCode == 0 && double.TryParse(output, NumberStyles.Float, CultureInfo.InvariantCulture, out length))
-					{
-						audioInfo = new AudioInfo(length);
-					}
+					audioInfo = new AudioInfo(length.Value);
 				}
 			}
 			catch (Exception e)
