@@ -1,0 +1,13 @@
+using System.Runtime.InteropServices;
+
+namespace Microsoft.Office.Interop.Outlook
+{
+    /// <summary>
+    /// A member of an Outlook distribution list. Late-bound: members are reached through IDispatch by name, so the names must stay Outlook's.
+    /// </summary>
+    [ComImport, Guid("00063045-0000-0000-C000-000000000046"), InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
+    public interface Recipient
+    {
+        string EntryID { get; }
+    }
+}
