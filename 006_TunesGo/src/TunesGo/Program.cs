@@ -18,7 +18,6 @@ using DORLAVIO.Engine;
  
 using WsAppF   = Syromex.AppFramework.Foundation;
 using WsLUpt = Syromex.LiveUpdate;
-using WsAppFoundation;
 using DORLAVIO.Forms.Employ;
 using DORLAVIO.Reg;
 using Syromex.CBS;

@@ -7,7 +7,6 @@ using Newtonsoft.Json.Linq;
 using TunesGo.DeviceRes.Photo.Controls;
 using TunesGo.Util;
 using Syromex.CBS;
-using WsAppFoundation;
 using DORLAVIO.Ctrls;
 using DORLAVIO.Localization;
 using ZALRELIN.Device;

@@ -15,7 +15,6 @@ namespace TunesGo.DeviceRes.Photo
     using ZALRELIN.Device;
     using ZALRELIN.UI.DataCollectUtil;
     using ZALRELIN.UI.Main;
-    using WsAppFoundation;
     using DORLAVIO.Ctrls;
     using DORLAVIO.Localization;
 

@@ -6,7 +6,6 @@ namespace TunesGo.DeviceRes.Transfer
     using System.IO;
     using ZALRELIN.Common;
     using ZALRELIN.Device;
-    using WsAppFoundation;
     using System.Linq;
 
     public class TransferPlayListTask : TransferBaseMediaTask

@@ -1,7 +1,7 @@
 // Stand-in for the Google Analytics tracker: events are written to the log, nothing is sent.
 using System.Diagnostics;
 
-namespace WsAppFoundation
+namespace TunesGo
 {
 	public class GATracker
 	{
