@@ -1,4 +1,4 @@
-// Stand-in for the support (CBS) server: a sent message is written as a text file into a local outbox folder, and the send completes.
+// Stand-in for the support (CBS) server: a sent message is written as a text file, with its attachments beside it, into a local outbox folder, and the send completes.
 using System;
 using System.Diagnostics;
 using System.IO;
@@ -31,13 +31,20 @@ namespace Syromex.CBS
 					text.AppendLine("From: " + mail.From);
 					text.AppendLine("To: " + string.Join(", ", mail.To.ToArray()));
 					text.AppendLine("Subject: " + mail.Subject);
-					foreach (object attachment in mail.Attachments)
+					string name = Path.Combine(OutboxPath, DateTime.Now.ToString("yyyyMMdd-HHmmss-fff"));
+					for (int i = 0; i < mail.Attachments.Count; i++)
 					{
-						text.AppendLine("Attachment: " + attachment);
+						string attachment = name + "-attachment" + (i + 1);
+						using (Stream input = mail.Attachments[i].OpenRead(FileOptions.SequentialScan))
+						using (Stream output = File.Create(attachment))
+						{
+							input.CopyTo(output);
+						}
+						text.AppendLine("Attachment: " + Path.GetFileName(attachment));
 					}
 					text.AppendLine();
 					text.AppendLine(mail.Body);
-					string file = Path.Combine(OutboxPath, DateTime.Now.ToString("yyyyMMdd-HHmmss-fff") + ".txt");
+					string file = name + ".txt";
 					File.WriteAllText(file, text.ToString());
 					Trace.WriteLine("Support mail kept in " + file);
 					e = new SyncCompletedEventArgs(userState, SyncResult.Success, 0, null);

@@ -1,5 +1,6 @@
 // Stand-in for the support server client's mail message.
 using System.Collections.Generic;
+using ZALRELIN.Device;
 
 namespace Syromex.CBS
 {
@@ -8,7 +9,7 @@ namespace Syromex.CBS
 		public EmailInfo()
 		{
 			To = new List<string>();
-			Attachments = new List<object>();
+			Attachments = new List<IFileProvider>();
 		}
 
 		public string From { get; set; }
@@ -19,7 +20,6 @@ namespace Syromex.CBS
 
 		public string Body { get; set; }
 
-		/// <summary>File providers of the attached files.</summary>
-		public List<object> Attachments { get; private set; }
+		public List<IFileProvider> Attachments { get; private set; }
 	}
 }
