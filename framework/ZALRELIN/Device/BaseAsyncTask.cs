@@ -14,6 +14,7 @@ namespace ZALRELIN.Device
 		private readonly ManualResetEvent doneEvent = new ManualResetEvent(false);
 		private readonly ManualResetEvent cancelEvent = new ManualResetEvent(false);
 		private int started;
+		private int ending;
 		private volatile bool cancelled;
 		private volatile bool completed;
 		private SyncCompletedEventArgs completedArgs;
@@ -203,7 +204,7 @@ namespace ZALRELIN.Device
 		/// <summary>Records the outcome, raises Completed, then releases the waiters.</summary>
 		protected void Complete(SyncCompletedEventArgs args)
 		{
-			if (this.completed)
+			if (Interlocked.Exchange(ref this.ending, 1) != 0)
 			{
 				return;
 			}

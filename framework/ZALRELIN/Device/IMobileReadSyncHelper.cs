@@ -3,12 +3,12 @@ namespace ZALRELIN.Device
 	public static class IMobileReadSyncHelper
 	{
 		/// <summary>
-		/// Loads the resource unless it is already loaded and the kind does not force a reload; then
-		/// the returned task is already done and succeeded.
+		/// Loads the resource, unless the kind is AutoLoad and it is already loaded; then the returned
+		/// task is already done and succeeded.
 		/// </summary>
 		public static IAsyncTask Load(this IMobileReadSync sync, SyncLoadKind kind = SyncLoadKind.AutoLoad, SyncCompletedHandler completed = null, object userState = null)
 		{
-			if (kind != SyncLoadKind.ForceLoad && sync.SyncState == SyncState.Loaded)
+			if (kind == SyncLoadKind.AutoLoad && sync.SyncState == SyncState.Loaded)
 			{
 				return new DummyAsyncTask(true, completed, userState);
 			}
