@@ -166,7 +166,7 @@ namespace TunesGo.DeviceRes.Transfer
         private void TransferLabels()
         {
             //INIT LABELS
-            IMobileListSync ms = destDevice.ContactManager.Labels as IMobileListSync;
+            IMobileSync ms = destDevice.ContactManager.Labels as IMobileSync;
             if (ms != null)
             {
                 foreach (IContactPropertyLabel label in sourceDevice.ContactManager.Labels)
@@ -196,7 +196,7 @@ namespace TunesGo.DeviceRes.Transfer
         /// </summary>
         private void TransferAccounts()
         {
-            IMobileListSync ms = destDevice.ContactManager.Accounts as IMobileListSync;
+            IMobileSync ms = destDevice.ContactManager.Accounts as IMobileSync;
             if (ms != null)
             {
                 foreach (IContactAccount account in sourceDevice.ContactManager.Accounts)

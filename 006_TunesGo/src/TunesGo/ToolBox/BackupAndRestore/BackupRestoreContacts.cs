@@ -169,7 +169,7 @@ namespace TunesGo.ToolBox.BackupAndRestore
 		/// </summary>
 		private void TransferLabels()
 		{
-			IMobileListSync labels = this.destDevice.ContactManager.Labels as IMobileListSync;
+			IMobileSync labels = this.destDevice.ContactManager.Labels as IMobileSync;
 			if (labels != null)
 			{
 				foreach (IContactPropertyLabel label in this.sourceDevice.ContactManager.Labels)
@@ -197,7 +197,7 @@ namespace TunesGo.ToolBox.BackupAndRestore
 		}
 		private void TransferAccounts()
 		{
-			IMobileListSync accounts = this.destDevice.ContactManager.Accounts as IMobileListSync;
+			IMobileSync accounts = this.destDevice.ContactManager.Accounts as IMobileSync;
 			if (accounts != null)
 			{
 				foreach (IContactAccount account in this.sourceDevice.ContactManager.Accounts)
@@ -400,7 +400,7 @@ namespace TunesGo.ToolBox.BackupAndRestore
 
 			// Lists that only support ListSync are written in one save after the loop, so on those
 			// devices nothing reaches the device until every contact has been processed.
-			if ((((IMobileListSync)destContacts).SupportSyncMethods & MobileSyncMethods.ListSync) == MobileSyncMethods.ListSync)
+			if ((((IMobileSync)destContacts).SupportSyncMethods & MobileSyncMethods.ListSync) == MobileSyncMethods.ListSync)
 			{
 				this.curTask = destContacts.Save(null);
 				if (this.curTask != null)
