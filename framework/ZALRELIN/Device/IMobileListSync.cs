@@ -1,10 +1,8 @@
 namespace ZALRELIN.Device
 {
 	/// <summary>A list whose changes are written back to the device as a whole or item by item.</summary>
-	public interface IMobileListSync : IMobileReadSync, IMobileWriteSync
+	public interface IMobileListSync : IMobileSync
 	{
-		MobileSyncMethods SupportSyncMethods { get; }
-
 		IAsyncTask Save(SyncCompletedHandler allCompleted, SyncItemCompletedHandler itemCompleted, object userState);
 	}
 }

@@ -1,11 +1,8 @@
 namespace ZALRELIN.Device
 {
-	/// <summary>A resource kept in step with the device.</summary>
-	public interface IMobileSync
+	/// <summary>A resource read from the device whose changes are also written back to it.</summary>
+	public interface IMobileSync : IMobileReadSync, IMobileWriteSync
 	{
-		MobileSyncSupports SyncSupports { get; }
-
-		/// <summary>Changes whenever the content changes, so holders can tell their copy is old.</summary>
-		int SyncVersion { get; }
+		MobileSyncMethods SupportSyncMethods { get; }
 	}
 }

@@ -1,7 +1,7 @@
 namespace ZALRELIN.Device
 {
 	/// <summary>A resource whose changes are written back to the device.</summary>
-	public interface IMobileWriteSync : IMobileSync
+	public interface IMobileWriteSync
 	{
 		IAsyncTask Save(SyncCompletedHandler completed = null, object userState = null);
 	}
