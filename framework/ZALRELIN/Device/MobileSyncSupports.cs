@@ -23,6 +23,7 @@ namespace ZALRELIN.Device
 		WriteSupport = Write,
 		Sync = Write,
 		PhoneSync = Write,
+		Download = Write,
 		AddNew = 0x4,
 		Delete = 0x8,
 		Clear = 0x10,

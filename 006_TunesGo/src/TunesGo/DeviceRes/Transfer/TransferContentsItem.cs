@@ -392,7 +392,7 @@ namespace TunesGo.DeviceRes.Transfer
 			try
 			{
 				if (sourceManager != null && (this.sourceDevice.Capacitabilities & itemCapacitab) == itemCapacitab
-						&& (sourceManager.SyncSupports & SyncKind.Load) == SyncKind.Load)
+						&& (sourceManager.SyncSupports & MobileSyncSupports.Load) == MobileSyncSupports.Load)
 				{
 					retVal = true;
 					this.sourceManager = sourceManager;
@@ -637,7 +637,7 @@ namespace TunesGo.DeviceRes.Transfer
 		{
 			DestState = UpdateState.Loaded;
 			// The destination must accept downloads, otherwise nothing can be written to it.
-			if ((destManager.SyncSupports & SyncKind.Download) != SyncKind.Download)
+			if ((destManager.SyncSupports & MobileSyncSupports.Download) != MobileSyncSupports.Download)
 			{
 				this.CanTransfer = false;
 			}

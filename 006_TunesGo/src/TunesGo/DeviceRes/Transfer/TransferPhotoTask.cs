@@ -72,7 +72,7 @@ namespace TunesGo.DeviceRes.Transfer
             string maxStorageRootPath = IStorageSpaceInfosHelper.GetMaxAvailableStorageRootPath(destDevice.StorageInfos);
             string cardRootPath = sourceDevice.StorageInfos.Card.RootPath;
 
-            bool isSupportTransaction = (dstMgr.SupportSyncMethods & SyncMethod.PublicTransaction) == SyncMethod.PublicTransaction;
+            bool isSupportTransaction = (dstMgr.SupportSyncMethods & MobileSyncMethods.PublicTransaction) == MobileSyncMethods.PublicTransaction;
             IMobileTransaction trans = null;
             if (isSupportTransaction)
             {
@@ -271,7 +271,7 @@ namespace TunesGo.DeviceRes.Transfer
             finally
             {
                 //FileManager，在迁移视屏后相机相册没有保存。
-                if ((destDevice.PhotoManager.SupportSyncMethods & (SyncMethod.PublicList | SyncMethod.PublicItem)) == SyncMethod.PublicList)
+                if ((destDevice.PhotoManager.SupportSyncMethods & (MobileSyncMethods.PublicList | MobileSyncMethods.PublicItem)) == MobileSyncMethods.PublicList)
                 {
                     IAsyncTask prjTask = ((IMobileListSync)destDevice.PhotoManager).Save();
                     if (prjTask != null)

@@ -38,10 +38,10 @@ namespace TunesGo.DeviceRes.Transfer
             bool inTransation = false;
             IMusicManager toMusicManager = this.destDevice.MusicManager;
 
-            // Transactions are used only when the target both reports SyncMethods.Transaction and
+            // Transactions are used only when the target both reports MobileSyncMethods.Transaction and
             // its music manager actually implements IMobileTransaction; otherwise work is saved
             // item by item and batchCount stays at 50 without being used.
-            bool flag2 = ((IMobileSync)toMusicManager).SupportSyncMethods.HasFlag(SyncMethods.Transaction);
+            bool flag2 = ((IMobileSync)toMusicManager).SupportSyncMethods.HasFlag(MobileSyncMethods.Transaction);
             IMobileTransaction transaction = null;
             int batchCount = 50;
             if (flag2)
@@ -162,7 +162,7 @@ namespace TunesGo.DeviceRes.Transfer
 
                 // A target that syncs whole lists but not single items needs one more save of the
                 // entire music manager before changes reach the device.
-                if ((this.destDevice.MusicManager.SupportSyncMethods & (SyncMethods.List | SyncMethods.Item)) == SyncMethods.List)
+                if ((this.destDevice.MusicManager.SupportSyncMethods & (MobileSyncMethods.List | MobileSyncMethods.Item)) == MobileSyncMethods.List)
                 {
                     task = this.destDevice.MusicManager.Save(null, null, null);
                     if (task != null)
@@ -322,7 +322,7 @@ namespace TunesGo.DeviceRes.Transfer
                 return;
             }
 
-            bool isAddToPlaylist = ((IMobileSync)this.targetPlayLists).SupportSyncMethods.HasFlag(SyncMethods.Item);
+            bool isAddToPlaylist = ((IMobileSync)this.targetPlayLists).SupportSyncMethods.HasFlag(MobileSyncMethods.Item);
             foreach (IPlaylist playlist1 in playlists)
             {
                 IPlaylist dstPlaylist = null;

@@ -101,7 +101,7 @@ namespace TunesGo.ToolBox.BackupAndRestore
             Loger.WriteLine("Transfer Application Try Save", LogLevel.TRANSFER_RESTORE_MEDIA);
             // Masking with ReadWrite and comparing to Write is true only when Write is supported
             // and Read is not; a collection supporting both never saves here.
-            if ((destDevice.AppManager.Applications.SupportSyncMethods & SyncMethod.ReadWrite) == SyncMethod.Write)
+            if ((destDevice.AppManager.Applications.SupportSyncMethods & MobileSyncMethods.ReadWrite) == MobileSyncMethods.Write)
             {
 
                 IAsyncTask saveTask = destDevice.AppManager.Applications.Save(null);

@@ -566,7 +566,7 @@ namespace TunesGo.ToolBox.BackupAndRestore
         {
             // True only when Write is supported without Read, so collections that both read and
             // write are not saved here.
-            if ((this.destDevice.AppManager.Applications.SupportSyncMethods & SyncMethod.ReadWrite) == SyncMethod.Write)
+            if ((this.destDevice.AppManager.Applications.SupportSyncMethods & MobileSyncMethods.ReadWrite) == MobileSyncMethods.Write)
             {
                 IAsyncTask task = this.destDevice.AppManager.Applications.Save(null);
                 Loger.WriteLine("Transfer Applications Save", LogLevel.TRANSFER_RESTORE_APPDATA);

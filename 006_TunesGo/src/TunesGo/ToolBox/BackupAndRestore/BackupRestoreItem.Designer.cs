@@ -644,7 +644,7 @@ namespace TunesGo.ToolBox.BackupAndRestore
         protected virtual bool LoadSourceStat(IMobileReadSync sourceManager, bool forceReload)
         {
             bool ret = false;
-            if (sourceManager!=null && (sourceDevice.Capacitabilities & itemCapacitab) == itemCapacitab && ((sourceManager.SyncSupports & SyncSupports.Load) == SyncSupports.Load))
+            if (sourceManager!=null && (sourceDevice.Capacitabilities & itemCapacitab) == itemCapacitab && ((sourceManager.SyncSupports & MobileSyncSupports.Load) == MobileSyncSupports.Load))
             {
                 ret = true;
                 this.sourceManager = sourceManager;
@@ -853,7 +853,7 @@ namespace TunesGo.ToolBox.BackupAndRestore
         {
             DestState = UpdateState.Loaded;
 
-            if ((destManager.SyncSupports & SyncSupports.Sync) != SyncSupports.Sync)
+            if ((destManager.SyncSupports & MobileSyncSupports.Sync) != MobileSyncSupports.Sync)
             {
                 CanTransfer = false;
             }

@@ -76,7 +76,7 @@ namespace TunesGo.ToolBox.BackupAndRestore
             string srcExternalRootPath = sourceDevice.StorageInfos.Card.RootPath;
 
             //目的设备需要同步
-            bool needWriteSync = ((dstMgr.SupportSyncMethods & SyncMethod.Transaction) == SyncMethod.Transaction);
+            bool needWriteSync = ((dstMgr.SupportSyncMethods & MobileSyncMethods.Transaction) == MobileSyncMethods.Transaction);
             IMobileTransaction tran = null;
             if (needWriteSync)
             {
@@ -294,7 +294,7 @@ namespace TunesGo.ToolBox.BackupAndRestore
                 // The list-level save runs only when the target supports BatchAPI and does not
                 // support SingleAPI. It runs even after an error or cancel, so queued additions
                 // are still pushed.
-                if ((destDevice.PhotoManager.SupportSyncMethods & (SyncMethod.BatchAPI | SyncMethod.SingleAPI)) == SyncMethod.BatchAPI)
+                if ((destDevice.PhotoManager.SupportSyncMethods & (MobileSyncMethods.BatchAPI | MobileSyncMethods.SingleAPI)) == MobileSyncMethods.BatchAPI)
                 {
                     IAsyncTask task = ((IMobileListSync)destDevice.PhotoManager).Save(null, null, null);
                     if (task != null)

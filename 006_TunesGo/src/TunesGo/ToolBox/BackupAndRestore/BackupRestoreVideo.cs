@@ -45,7 +45,7 @@ namespace TunesGo.ToolBox.BackupAndRestore
 
             // Transactions are used only when the manager both advertises TransactionSync and
             // implements IMobileTransaction.
-            bool isUseTransaction = (destMovieMgr.SupportSyncMethods & MobileSyncMethodsMask.TransactionSync) == MobileSyncMethodsMask.TransactionSync;
+            bool isUseTransaction = (destMovieMgr.SupportSyncMethods & MobileSyncMethods.TransactionSync) == MobileSyncMethods.TransactionSync;
             IMobileTransaction transaction = null;
             if (isUseTransaction)
             {
@@ -252,7 +252,7 @@ namespace TunesGo.ToolBox.BackupAndRestore
                 }
                 else
                 {
-                    if ((destDevice.VideoManager.SupportSyncMethods & (MobileSyncMethodsMask.BatchListSync | MobileSyncMethodsMask.ItemSync)) == MobileSyncMethodsMask.BatchListSync)
+                    if ((destDevice.VideoManager.SupportSyncMethods & (MobileSyncMethods.BatchListSync | MobileSyncMethods.ItemSync)) == MobileSyncMethods.BatchListSync)
                     {
                         curTask = destDevice.VideoManager.Save(null, null, null);
                         if (curTask != null)
