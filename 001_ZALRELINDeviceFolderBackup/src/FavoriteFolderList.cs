@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using ZALRELIN.ServiceModel;
 using ZALRELIN.Device.Base;
-using ZALRELIN.Task;
 
 namespace ZALRELIN.Device.FolderBackup
 {

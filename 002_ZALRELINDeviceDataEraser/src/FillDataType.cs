@@ -2,7 +2,6 @@ using ZALRELIN.Device;
 using ZALRELIN.Log;
 using ZALRELIN.Common;
 using ZALRELIN.Device.DataEraser.PrivateData;
-using ZALRELIN.Task;
 using ZALRELIN.Data.SQLite;
 
 namespace ZALRELIN.Device.DataEraser

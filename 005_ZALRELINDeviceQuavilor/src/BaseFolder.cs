@@ -1,4 +1,3 @@
-using ZALRELIN.Device.Base.Tasks;
 
 namespace ZALRELIN.Device.Quavilor
 {

@@ -3,7 +3,6 @@ using System.IO;
 using System.Drawing;
 
 using ZALRELIN.Device.Base.Utility;
-using ZALRELIN.Device.Base.Tasks;
 
 namespace ZALRELIN.Device.Quavilor
 {

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 
-using ZALRELIN.Device.Base.Tasks;
 
 namespace ZALRELIN.Device.Quavilor
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 
-using ZALRELIN.Device.Base.Tasks;
 using ZALRELIN.Device.Base;
 using ZALRELIN.Conversion;
 

@@ -5,7 +5,6 @@ using System.Diagnostics;
 
 using ZALRELIN.Device.Base;
 using ZALRELIN.Device.SocialApp;
-using ZALRELIN.Device.Tasks;
 
 namespace ZALRELIN.Device.AppData.Data.WhatsApp
 {

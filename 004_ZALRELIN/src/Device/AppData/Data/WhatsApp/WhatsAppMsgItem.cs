@@ -2,7 +2,6 @@ using System;
 
 using ZALRELIN.Device.Base;
 using ZALRELIN.Device.SocialApp;
-using ZALRELIN.Device.Tasks;
 
 namespace ZALRELIN.Device.AppData.Data.WhatsApp
 {
