@@ -11,7 +11,7 @@ namespace ZALRELIN.Device.FolderBackup
     /// <summary>
     /// App list loaded from the binary index file; saving always throws.
     /// </summary>
-    class AppItemList :ReadWriteSyncItemList<AppItem, IDeviceAppItem>
+    class AppItemList :ReadWriteSyncItemList<AppItem, IDeviceAppItem>, IAppItemList
     {
         AppManager owner;
         public AppItemList(AppManager owner)

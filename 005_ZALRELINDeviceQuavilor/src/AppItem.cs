@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using ZALRELIN.Device.Base;
 using ZALRELIN.Device.Base.IO;
-using ZALRELIN.Device.Base.Media;
 using ZALRELIN.Device.Quavilor.Serialization;
 
 namespace ZALRELIN.Device.Quavilor
@@ -18,7 +17,7 @@ namespace ZALRELIN.Device.Quavilor
             : base(fullName)
         {
             this.owner = owner;
-            this.MediaType = ZALRELIN.Device.Base.Media.MediaType.Apps;
+            this.MediaType = MediaType.Apps;
         }
 
         /// <summary>
@@ -30,7 +29,7 @@ namespace ZALRELIN.Device.Quavilor
             this.Record = record;
         }
 
-        public IAsyncTask Put(Base.Media.IFileProvider source, ZALRELIN.Device.Base.Media.AppInstallMedia appInstallMedia, AppInstallOptions options, Base.SyncCompletedHandler completed, object userState)
+        public IAsyncTask Put(IFileProvider source, AppInstallMedia appInstallMedia, AppInstallOptions options, SyncCompletedHandler completed, object userState)
         {
             throw new NotSupportedException();
         }
@@ -142,9 +141,9 @@ namespace ZALRELIN.Device.Quavilor
             }
         }
 
-        public Base.AppAttributes AppAttributes
+        public AppAttributes AppAttributes
         {
-            get { return Base.AppAttributes.None; }
+            get { return AppAttributes.None; }
         }
 
         public IDictionary<string, string> Permissions
@@ -195,7 +194,7 @@ namespace ZALRELIN.Device.Quavilor
             set;
         }
 
-        public Base.IO.IFileService DocumentSystem
+        public IFileService DocumentSystem
         {
             get { throw new NotSupportedException(); }
         }

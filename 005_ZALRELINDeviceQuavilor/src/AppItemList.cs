@@ -143,7 +143,7 @@ namespace ZALRELIN.Device.Quavilor
             throw new NotSupportedException();
         }
 
-        public bool IsInstalled(Base.Media.IFileProvider source)
+        public bool IsInstalled(IFileProvider source)
         {
             return false;
         }

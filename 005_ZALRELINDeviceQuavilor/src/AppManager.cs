@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using ZALRELIN.Device.Base;
-using ZALRELIN.Device.Base.Media;
 
 namespace ZALRELIN.Device.Quavilor
 {
@@ -42,7 +41,7 @@ namespace ZALRELIN.Device.Quavilor
         }
 
 
-        public IAsyncTask TransferAppList(Base.IMobileDevice destDevice, List<IDeviceAppItem> srcAppList, SyncAppListHandle callbackFailedHandle, SyncCompletedHandler complted, object userstate)
+        public IAsyncTask TransferAppList(IMobileDevice destDevice, List<IDeviceAppItem> srcAppList, SyncAppListHandle callbackFailedHandle, SyncCompletedHandler complted, object userstate)
         {
             throw new NotSupportedException();
         }

@@ -2,7 +2,7 @@ using ZALRELIN.Device.Base.Tasks;
 
 namespace ZALRELIN.Device.Quavilor
 {
-    internal class MusicList : DataItemList<Music, IAudio>, IAudioList
+    internal class MusicList : ObjectKeyMediaList<Music, IAudio>, IAudioList
     {
         private MusicManager owner;
 
@@ -12,5 +12,15 @@ namespace ZALRELIN.Device.Quavilor
         }
 
         public MusicManager MusicManager { get { return owner; } }
+
+        public IAudio Add(string destFileName)
+        {
+            throw new System.NotSupportedException();
+        }
+
+        public IAudio Add(string destFileName, MediaCategoryType category)
+        {
+            throw new System.NotSupportedException();
+        }
     }
 }

@@ -220,7 +220,7 @@ namespace ZALRELIN.Device.BlackBerry
 		{
 			get
 			{
-				if (MediaType == ZALRELIN.Device.Base.MediaType.Video)
+				if (MediaType == MediaType.Video)
 				{
 					return MediaCategoryType.Video;
 				}
@@ -324,10 +324,10 @@ namespace ZALRELIN.Device.BlackBerry
 			switch (photoInfo.Type)
 			{
 			case ZALRELIN.Device.BlackBerry.PhotoType.Picture:
-				Record.type = ZALRELIN.Device.Base.MediaType.Photo;
+				Record.type = MediaType.Photo;
 				break;
 			case ZALRELIN.Device.BlackBerry.PhotoType.Video:
-				Record.type = ZALRELIN.Device.Base.MediaType.Video;
+				Record.type = MediaType.Video;
 				break;
 			}
 			if (!string.IsNullOrEmpty(photoInfo.Path))

@@ -126,7 +126,7 @@ namespace ZALRELIN.Device.BlackBerry
 			}
 		}
 
-		IPhotoList ZALRELIN.Device.Base.IPhotoFolder.Items
+		IPhotoList IPhotoFolder.Items
 		{
 			get
 			{

@@ -36,6 +36,21 @@ namespace ZALRELIN.Device.BlackBerry
 		{
 			get { return MobileSyncMethods.Synchronous | MobileSyncMethods.Asynchronous; }
 		}
+
+		public IPlaylist Add(string name)
+		{
+			throw new NotSupportedException();
+		}
+
+		public IAsyncTask Save(SyncCompletedHandler completed, object userState)
+		{
+			throw new NotSupportedException();
+		}
+
+		public IAsyncTask Save(SyncCompletedHandler allCompleted, SyncItemCompletedHandler itemCompleted, object userState)
+		{
+			throw new NotSupportedException();
+		}
 		#endregion
 
 		protected override bool OnLoad(AsyncTask task, object userState)

@@ -23,5 +23,15 @@ namespace ZALRELIN.Device.BlackBerry
         {
             this.folder = folder;
         }
+
+        public IVideo Add(string destFileName)
+        {
+            throw new System.NotSupportedException();
+        }
+
+        public IVideo Add(string destFileName, MediaCategoryType category)
+        {
+            throw new System.NotSupportedException();
+        }
     }
 }

@@ -48,7 +48,7 @@ namespace ZALRELIN.Device.DataEraser.SpaceClean.CompressPhoto
                             IIOSPhoto iosphoto = item as IIOSPhoto;
                             // The photo is treated as an IIOSPhoto with no null check, so every
                             // camera item is expected to implement that interface.
-                            if ((iosphoto.PhotoState & MediaStateType.Hidden) != MediaStateType.Hidden && (iosphoto.PhotoState & MediaStateType.Editing) != MediaStateType.Editing)
+                            if ((iosphoto.PhotoState & IOSPhotoState.Hidden) != IOSPhotoState.Hidden && (iosphoto.PhotoState & IOSPhotoState.Editing) != IOSPhotoState.Editing)
                             {
                                 if (owner.Owner.Device.BaseDevice.FileService.FileExists(item.Path))
                                 {

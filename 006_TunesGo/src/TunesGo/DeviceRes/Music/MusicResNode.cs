@@ -230,7 +230,7 @@ namespace TunesGo.DeviceRes.Music
         private bool CheckPlaylistHasSameName(string expectTitle)
         {
             bool hasSameName = false;
-            IPlaylistCollection lists = musicMainPage.IsApplePlatform ? musicMainPage.Device.MediaManager.Playlists : musicMainPage.Device.MusicManager.Playlists;
+            IPlaylists lists = musicMainPage.IsApplePlatform ? musicMainPage.Device.MediaManager.Playlists : musicMainPage.Device.MusicManager.Playlists;
             foreach (IPlaylist list in lists)
             {
                 if (list != playlist && list.Title == expectTitle)

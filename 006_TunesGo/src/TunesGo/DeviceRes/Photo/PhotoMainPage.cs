@@ -367,7 +367,7 @@ namespace TunesGo.DeviceRes.Photo
             CategoryNode parentNode = node.ParentNode as CategoryNode;
             IPhotoAlbum album = node.Album;
 
-            bool canRename = ((album.Attributes & TunesGo.FolderAttributes.FolderAttrHideable) == TunesGo.FolderAttributes.FolderAttrHideable);
+            bool canRename = ((album.Attributes & MediaAttributes.FolderAttrHideable) == MediaAttributes.FolderAttrHideable);
             
             if (canRename && e.Label == null)
             {
@@ -642,8 +642,8 @@ namespace TunesGo.DeviceRes.Photo
                 }
             }
             // Delete and Rename follow the album's Deleteable and Renameable attribute flags.
-            miDelete.Enabled = selectedNode is IAlbumNode && ((((selectedNode as IAlbumNode).Album.Attributes) & FolderAttributes.FolderAttrDeleteable) == FolderAttributes.FolderAttrDeleteable);
-            miRename.Enabled = selectedNode is IAlbumNode && ((((selectedNode as IAlbumNode).Album.Attributes) & FolderAttributes.FolderAttrRenameable) == FolderAttributes.FolderAttrRenameable);
+            miDelete.Enabled = selectedNode is IAlbumNode && ((((selectedNode as IAlbumNode).Album.Attributes) & MediaAttributes.FolderAttrDeleteable) == MediaAttributes.FolderAttrDeleteable);
+            miRename.Enabled = selectedNode is IAlbumNode && ((((selectedNode as IAlbumNode).Album.Attributes) & MediaAttributes.FolderAttrRenameable) == MediaAttributes.FolderAttrRenameable);
             miNewAlbum.Enabled = true;
 
             PhotoPage page = resPages.ActivePage as PhotoPage;
@@ -810,7 +810,7 @@ namespace TunesGo.DeviceRes.Photo
 
                 // For hideable albums no save goes to the device. The node is removed locally at
                 // once.
-                if ((album.Attributes & TunesGo.FolderAttributes.FolderAttrHideable) == TunesGo.FolderAttributes.FolderAttrHideable)
+                if ((album.Attributes & MediaAttributes.FolderAttrHideable) == MediaAttributes.FolderAttrHideable)
                 {
                     // 如果是可以隐藏的 则不必向服务器保存 直接删除本地
                     SafeAlbumDelete();
@@ -890,7 +890,7 @@ namespace TunesGo.DeviceRes.Photo
         {
             if (e.KeyCode == Keys.Delete)
             {
-                miDelete.Enabled = selectedNode is IAlbumNode && ((((selectedNode as IAlbumNode).Album.Attributes) & FolderAttributes.FolderAttrDeleteable) == FolderAttributes.FolderAttrDeleteable);
+                miDelete.Enabled = selectedNode is IAlbumNode && ((((selectedNode as IAlbumNode).Album.Attributes) & MediaAttributes.FolderAttrDeleteable) == MediaAttributes.FolderAttrDeleteable);
                 if (miDelete.Enabled)
                 {
                     miDelete_Click(miDelete, null);
@@ -920,7 +920,7 @@ namespace TunesGo.DeviceRes.Photo
 
         private void tvRes_MouseDoubleClick(object sender, MouseEventArgs e)
         {
-            miRename.Enabled = (selectedNode is IAlbumNode && ((((selectedNode as IAlbumNode).Album.Attributes) & FolderAttributes.FolderAttrRenameable)) == FolderAttributes.FolderAttrRenameable);
+            miRename.Enabled = (selectedNode is IAlbumNode && ((((selectedNode as IAlbumNode).Album.Attributes) & MediaAttributes.FolderAttrRenameable)) == MediaAttributes.FolderAttrRenameable);
             if (miRename.Enabled)
             {
                 miRename_Click(miRename, e);
@@ -969,7 +969,7 @@ namespace TunesGo.DeviceRes.Photo
                 folder = device.PhotoManager.Folders.GetLibraryFolder();
             }
 
-            if ((folder.Attributes & FolderAttributes.FolderAttrAddItem) != FolderAttributes.FolderAttrAddItem)
+            if ((folder.Attributes & MediaAttributes.FolderAttrAddItem) != MediaAttributes.FolderAttrAddItem)
                 return;
 
             string[] pathList = page.GetPhotoFiles((string[])e.Data.GetData(DataFormats.FileDrop));
@@ -1010,7 +1010,7 @@ namespace TunesGo.DeviceRes.Photo
             if (page.IsRootNode)
                 folder = device.PhotoManager.Folders.GetLibraryFolder();
 
-            if ((folder.Attributes & FolderAttributes.FolderAttrAddItem) != FolderAttributes.FolderAttrAddItem)
+            if ((folder.Attributes & MediaAttributes.FolderAttrAddItem) != MediaAttributes.FolderAttrAddItem)
                 return;
 
             // iOS Camera Roll never accepts drops.

@@ -235,9 +235,9 @@ namespace TunesGo.DeviceRes.Photo
             // Delete is allowed for the library, device folders, and non-favorite children of a
             // device node. On Android delete is always allowed.
             bool isCameraFolder = this.currentFolder != null
-                && (this.currentFolder.Attributes & MediaFolderAttributes.Normal) == MediaFolderAttributes.Normal;
+                && (this.currentFolder.Attributes & MediaAttributes.Normal) == MediaAttributes.Normal;
             bool isLibraryFolder = this.currentFolder != null
-                && (this.currentFolder.Attributes & MediaFolderAttributes.Library) == MediaFolderAttributes.Library;
+                && (this.currentFolder.Attributes & MediaAttributes.Library) == MediaAttributes.Library;
             if (!isLibraryFolder && this.currentFolder != null)
             {
                 if (currentFolder.Category == MediaFolderCategory.Category_Device)
@@ -299,7 +299,7 @@ namespace TunesGo.DeviceRes.Photo
             {
                 // Delete is enabled if at least one selected item is changeable and not from a
                 // camera stream category.
-                if ((item.Photo.Attributes & DataItemAttributes.Changeable) == DataItemAttributes.Changeable &&
+                if ((item.Photo.Attributes & MediaAttributes.Changeable) == MediaAttributes.Changeable &&
                     item.Category != MediaFolderCategory.Category_CamStream &&
                     item.Category != MediaFolderCategory.Category_CamShortStream)
                 {
@@ -1985,7 +1985,7 @@ namespace TunesGo.DeviceRes.Photo
             foreach (IPhotoFolder folder in pm.Folders)
             {
                 if (folder != this.currentFolder
-                    && (folder.Attributes & MediaFolderAttributes.Normal) == MediaFolderAttributes.Normal
+                    && (folder.Attributes & MediaAttributes.Normal) == MediaAttributes.Normal
                     && folder.Category != MediaFolderCategory.Category_Library)
                 {
                     AddAlbumMenuItem(folder);
@@ -1997,7 +1997,7 @@ namespace TunesGo.DeviceRes.Photo
             {
                 foreach (IFavoriteFolder folder in pm.FavoriteFolders)
                 {
-                    if (folder != this.currentFolder && (folder.Attributes & MediaFolderAttributes.Normal) == MediaFolderAttributes.Normal)
+                    if (folder != this.currentFolder && (folder.Attributes & MediaAttributes.Normal) == MediaAttributes.Normal)
                     {
                         // Within a device-category folder, other device-category favorites are not
                         // offered as targets.
@@ -2417,7 +2417,7 @@ namespace TunesGo.DeviceRes.Photo
             for (int i = items.Count - 1; i >= 0; i--)
             {
                 PhotoListItem item = items[i] as PhotoListItem;
-                if ((item.Photo.Attributes & DataItemAttributes.Changeable) != DataItemAttributes.Changeable)
+                if ((item.Photo.Attributes & MediaAttributes.Changeable) != MediaAttributes.Changeable)
                 {
                     items.Remove(item);
                     continue;

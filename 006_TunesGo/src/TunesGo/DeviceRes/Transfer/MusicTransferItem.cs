@@ -138,7 +138,7 @@ namespace TunesGo.DeviceRes.Transfer
 
         protected override void OnDestStatLoad(IMobileReadSync destManager)
         {
-            MusicManager taskMusic = destDevice.MusicManager;
+            IMusicManager taskMusic = destDevice.MusicManager;
             for (int i = 0; i < taskMusic.Musics.Count; i++)
             {
                 if (taskMusic.Musics[i] != null)

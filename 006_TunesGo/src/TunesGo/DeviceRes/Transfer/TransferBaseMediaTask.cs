@@ -192,7 +192,7 @@ namespace TunesGo.DeviceRes.Transfer
           {
             // Only edited iOS photos are checked here. needConvert is overwritten, so an edited
             // photo whose primary file is not HEIC is uploaded unconverted.
-            if ((iosPhoto.PhotoState & IOSPhotoStates.AdjustmentState) == IOSPhotoStates.AdjustmentState)
+            if ((iosPhoto.PhotoState & IOSPhotoState.AdjustmentState) == IOSPhotoState.AdjustmentState)
             {
               var orgFile = iosPhoto.GetFile(IOSPhotoFileType.PrimaryState);
               needConvert = HEIF.IsHEICFile(IFileProviderHelper.GetFileName(orgFile));

@@ -479,7 +479,7 @@ namespace TunesGo.DeviceRes.Transfer
 
             // For iOS photos whose JPEG original is valid, that rendition's name and extension are
             // used instead of the stored file.
-            if (iosPhoto != null && (iosPhoto.PhotoState & IOSMediaState.JpegOriginalValid) == IOSMediaState.JpegOriginalValid)
+            if (iosPhoto != null && (iosPhoto.PhotoState & IOSPhotoState.JpegOriginalValid) == IOSPhotoState.JpegOriginalValid)
             {
                 var resFile = iosPhoto.GetFile(IOSPhotoFileType.JPEGOriginal);
                 if (resFile != null)

@@ -220,8 +220,8 @@ namespace TunesGo.DeviceRes.Transfer
             string srcfileExt = System.IO.Path.GetExtension(sourceMedia.Path);
             // Both devices have to report metadata support before the source file name is kept;
             // otherwise the target name is built from the title plus the source extension.
-            bool flag = (this.destDevice.VideoManager.Capacitabilities & MediaCapacitabilities.Metadata) == MediaCapacitabilities.Metadata;
-            if (!(((this.sourceDevice.VideoManager.Capacitabilities & MediaCapacitabilities.Metadata) == MediaCapacitabilities.Metadata) && flag))
+            bool flag = (this.destDevice.VideoManager.Capacitabilities & MediaCapacitability.Metadata) == MediaCapacitability.Metadata;
+            if (!(((this.sourceDevice.VideoManager.Capacitabilities & MediaCapacitability.Metadata) == MediaCapacitability.Metadata) && flag))
             {
                 fileName = sourceMedia.Title + srcfileExt;
             }

@@ -131,7 +131,7 @@ namespace TunesGo.DeviceRes.Transfer
 
         protected override void OnDestStatLoad(IMobileReadSync destManager)
         {
-            Win7VideoManager taskVideo = destDevice.VideoManager;
+            IVideoManager taskVideo = destDevice.VideoManager;
             for (int b = 0; b < taskVideo.Folders.Count; b++)
             {
                 for (int c = 0; c < taskVideo.Folders[b].Items.Count; c++)

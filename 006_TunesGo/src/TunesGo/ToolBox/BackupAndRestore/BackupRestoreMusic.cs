@@ -207,8 +207,8 @@ namespace TunesGo.ToolBox.BackupAndRestore
             string saveMusicName = destFileName; //auto rename invalid file.
             string extentionName = Path.GetExtension(sourceMedia.Path);
 
-            bool isSrcSupportVideoAlbumManager = ((sourceDevice.VideoManager.Capacitabilities & MediaCapacitabilities.Transfer) == MediaCapacitabilities.Transfer);
-            bool isDstSupportVideoAlbumManager = ((destDevice.VideoManager.Capacitabilities & MediaCapacitabilities.Transfer) == MediaCapacitabilities.Transfer);
+            bool isSrcSupportVideoAlbumManager = ((sourceDevice.VideoManager.Capacitabilities & MediaCapacitability.Transfer) == MediaCapacitability.Transfer);
+            bool isDstSupportVideoAlbumManager = ((destDevice.VideoManager.Capacitabilities & MediaCapacitability.Transfer) == MediaCapacitability.Transfer);
 
             // Unless both devices support video transfer, the file is named from the track title
             // plus the source extension. For example, title "Song" with path ".../a.m4a" gives
@@ -239,7 +239,7 @@ namespace TunesGo.ToolBox.BackupAndRestore
             {
                 // An explicit device path is built only for restores to a destination that
                 // supports Transfer. Otherwise the bare file name goes to Add.
-                if (backupRestoreItem.CurTransferType != TransferType.Backup && (destMusicMgr.Capacitabilities & MediaCapacitabilities.Transfer) == MediaCapacitabilities.Transfer)
+                if (backupRestoreItem.CurTransferType != TransferType.Backup && (destMusicMgr.Capacitabilities & MediaCapacitability.Transfer) == MediaCapacitability.Transfer)
                 {
                     string destpath = destDevice.FileManager.Path.Combine(GetRootPath(sourceMedia, destDevice), TGConfig.AppConfig.DeviceMediaPath.MusicPath);
                     saveMusicName = destDevice.FileManager.Path.Combine(destpath, saveMusicName);

@@ -84,13 +84,13 @@ namespace TunesGo.ToolBox.BackupAndRestore
                 needWriteSync = (tran != null);
             }
 
-            bool srcCanistabilities = (bool)((srcMgr.Capacitabilities & MediaCapacitabilities.Category) == MediaCapacitabilities.Category);
+            bool srcCanistabilities = (bool)((srcMgr.Capacitabilities & MediaCapacitability.Category) == MediaCapacitability.Category);
 
-            bool dstCanCategory = (bool)((dstMgr.Capacitabilities & MediaCapacitabilities.Category) == MediaCapacitabilities.Category);
+            bool dstCanCategory = (bool)((dstMgr.Capacitabilities & MediaCapacitability.Category) == MediaCapacitability.Category);
 
-            bool dstCanSmartCategory = (bool)((dstMgr.Capacitabilities & MediaCapacitabilities.SmartCategory) == MediaCapacitabilities.SmartCategory);
+            bool dstCanSmartCategory = (bool)((dstMgr.Capacitabilities & MediaCapacitability.SmartCategory) == MediaCapacitability.SmartCategory);
 
-            bool dstCanFavorite = (bool)((destDevice.PhotoManager.Capacitabilities & MediaCapacitabilities.Favorite) == MediaCapacitabilities.Favorite);
+            bool dstCanFavorite = (bool)((destDevice.PhotoManager.Capacitabilities & MediaCapacitability.Favorite) == MediaCapacitability.Favorite);
 
             if (!dstCanFavorite)
             {
@@ -369,7 +369,7 @@ namespace TunesGo.ToolBox.BackupAndRestore
             IPhotoManager dstPhotoMgr = destDevice.PhotoManager;
 
             bool isSupportFavorite = (null != srcPhotoMgr.FavoriteFolders);
-            bool srcCanCategoryInfo = (bool)((srcPhotoMgr.Capacitabilities & MediaCapacitabilities.Category) == MediaCapacitabilities.Category);
+            bool srcCanCategoryInfo = (bool)((srcPhotoMgr.Capacitabilities & MediaCapacitability.Category) == MediaCapacitability.Category);
 
             if (isSupportFavorite)
             {
@@ -534,7 +534,7 @@ namespace TunesGo.ToolBox.BackupAndRestore
             // than from the media item.
             if (sourceMedia is IIOSPhoto screenShot)
             {
-                if ((screenShot.PhotoState & IOSPhotState.ScreenShot) == IOSPhotState.ScreenShot)
+                if ((screenShot.PhotoState & IOSPhotoState.ScreenShot) == IOSPhotoState.ScreenShot)
                 {
                     IFileProvider provider = screenShot.GetFile(IOSPhotoFileType.Source);
                     if (provider != null)
@@ -567,7 +567,7 @@ namespace TunesGo.ToolBox.BackupAndRestore
                     }
                     destFileName = System.IO.UnixPath.ChangeExtension(destFileName, dstExt);
                 }
-                else if ((destDevice.PhotoManager.Capacitabilities & MediaCapacitabilities.AutoConvertUnrecognizedFile) == MediaCapacitabilities.AutoConvertUnrecognizedFile)
+                else if ((destDevice.PhotoManager.Capacitabilities & MediaCapacitability.AutoConvertUnrecognizedFile) == MediaCapacitability.AutoConvertUnrecognizedFile)
                 {
                     return null;
                 }
@@ -610,7 +610,7 @@ namespace TunesGo.ToolBox.BackupAndRestore
             IVideoFolder dstFolder;
             // On smart-category targets, videos go to the Library folder; a Camera folder is
             // created only if no Library folder exists.
-            if ((destDevice.VideoManager.Capacitabilities & MediaCapacitabilities.SmartCategory) == MediaCapacitabilities.SmartCategory)
+            if ((destDevice.VideoManager.Capacitabilities & MediaCapacitability.SmartCategory) == MediaCapacitability.SmartCategory)
             {
                 dstFolder = FindFolder(destDevice.VideoManager.Folders, MediaFolderCategory.Library);
                 if(dstFolder == null)
@@ -654,8 +654,8 @@ namespace TunesGo.ToolBox.BackupAndRestore
             }
             string destFileName = sourceMedia.FileName;
             string fileName = destFileName;
-            bool dstCanCategory = (bool)((destDevice.VideoManager.Capacitabilities & MediaCapacitabilities.Category) == MediaCapacitabilities.Category);
-            bool srcCanCategory = (bool)((sourceDevice.VideoManager.Capacitabilities & MediaCapacitabilities.Category) == MediaCapacitabilities.Category);
+            bool dstCanCategory = (bool)((destDevice.VideoManager.Capacitabilities & MediaCapacitability.Category) == MediaCapacitability.Category);
+            bool srcCanCategory = (bool)((sourceDevice.VideoManager.Capacitabilities & MediaCapacitability.Category) == MediaCapacitability.Category);
             // Unless both sides have category info, the name is rebuilt from the title and
             // extension. For example, the title "clip" with the extension "mov" gives "clip.mov".
             if (!(srcCanCategory && dstCanCategory))

@@ -1,0 +1,16 @@
+using ZALRELIN.Device.Base;
+
+namespace ZALRELIN.Device
+{
+    /// <summary>
+    /// A folder an app keeps its data in.
+    /// </summary>
+    public interface IAppDataItem : IDataItem
+    {
+        string Directory { get; }
+
+        string Path { get; }
+
+        StoreMedium StoreMedium { get; }
+    }
+}

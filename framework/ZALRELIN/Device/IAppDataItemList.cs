@@ -1,0 +1,9 @@
+using ZALRELIN.Device.Base;
+
+namespace ZALRELIN.Device
+{
+    public interface IAppDataItemList : IMobileList<IAppDataItem>
+    {
+        IAppDataItem Add(string directory, string path, StoreMedium storeMedium);
+    }
+}

@@ -1,0 +1,8 @@
+using ZALRELIN.Device.Base;
+
+namespace ZALRELIN.Device
+{
+    public interface IAppListManager : IMobileResManager
+    {
+    }
+}

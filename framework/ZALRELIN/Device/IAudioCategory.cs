@@ -1,0 +1,9 @@
+using ZALRELIN.Device.Base;
+
+namespace ZALRELIN.Device
+{
+    public interface IAudioCategory : ITitledObject
+    {
+        int Id { get; }
+    }
+}

@@ -1,0 +1,9 @@
+using System.Collections;
+
+namespace ZALRELIN.Device
+{
+    public interface IAudioCategoryList : ICollection
+    {
+        IAudioCategory this[int index] { get; }
+    }
+}

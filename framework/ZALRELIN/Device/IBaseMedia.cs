@@ -1,0 +1,11 @@
+using ZALRELIN.Device.Base;
+
+namespace ZALRELIN.Device
+{
+    public interface IBaseMedia : IRenamableTitledObject, ITimeObject, IMobileItemSync, IThumbnailMedia
+    {
+        StoreMedium StoreMedium { get; }
+
+        MediaAttributes Attributes { get; }
+    }
+}

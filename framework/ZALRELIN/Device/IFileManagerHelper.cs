@@ -1,0 +1,23 @@
+using ZALRELIN.Device.Base;
+
+namespace ZALRELIN.Device
+{
+    public static class IFileManagerHelper
+    {
+        /// <summary>
+        /// Copies a device file to a local file.
+        /// </summary>
+        public static IAsyncTask ReadFile(this IFileManager fileManager, string deviceFile, string fileName, SyncCompletedHandler completed)
+        {
+            return fileManager.GetFile(deviceFile, new FileConsumer(fileName), completed, null);
+        }
+
+        /// <summary>
+        /// Deletes a device folder with all it holds.
+        /// </summary>
+        public static bool DeleteDirectory(this IFileManager fileManager, string path)
+        {
+            return fileManager.DeleteDirectory(path, true);
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace ZALRELIN.Device
+{
+    /// <summary>
+    /// The file system an app keeps its documents in.
+    /// </summary>
+    public interface IFileService
+    {
+    }
+}

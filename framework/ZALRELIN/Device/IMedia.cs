@@ -1,0 +1,9 @@
+using ZALRELIN.Device.Base;
+
+namespace ZALRELIN.Device
+{
+    public interface IMedia : IFileMedia, IObjectIdKeyDataItem
+    {
+        MediaCategoryType Category { get; }
+    }
+}

@@ -1,0 +1,11 @@
+namespace ZALRELIN.Device
+{
+    public interface IMediaCapacitability
+    {
+        string[] SupportFileExtensions { get; }
+
+        IEncodeParams EncodeParams { get; }
+
+        MediaCapacitability Capacitabilities { get; }
+    }
+}

@@ -1,0 +1,8 @@
+using System.Collections.Generic;
+
+namespace ZALRELIN.Device
+{
+    public interface IMediaCategoryList : IEnumerable<IMediaCategory>
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace ZALRELIN.Device
+{
+    public interface IMediaFolder : IBaseFolder
+    {
+        string Path { get; }
+    }
+}

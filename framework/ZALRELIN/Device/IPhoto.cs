@@ -1,0 +1,7 @@
+namespace ZALRELIN.Device
+{
+    public interface IPhoto : IVisualMedia
+    {
+        PhotoOrientation Orientation { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace ZALRELIN.Device
+{
+    public interface IPhotoFolder : IMediaFolder, IPhotoAlbum
+    {
+        IPhotoList Items { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace ZALRELIN.Device
+{
+    public interface IPlayableMedia : IMedia, IBaseMetaInfo
+    {
+        double Duration { get; }
+    }
+}

@@ -1,0 +1,13 @@
+using ZALRELIN.Device.Base;
+
+namespace ZALRELIN.Device
+{
+    public interface IPlaylist : IBaseFolder, ITimeObject
+    {
+        PlaylistType Type { get; }
+
+        bool IsSmart { get; }
+
+        IPlaylistItems Items { get; }
+    }
+}

@@ -1,0 +1,13 @@
+using ZALRELIN.Device.Base;
+
+namespace ZALRELIN.Device
+{
+    public interface IPlaylistItem : IObjectIdKeyDataItem, IMobileItemSync
+    {
+        object MediaId { get; }
+
+        int Order { get; set; }
+
+        IPlayableMedia Media { get; }
+    }
+}

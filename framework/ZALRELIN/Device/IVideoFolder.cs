@@ -1,0 +1,7 @@
+namespace ZALRELIN.Device
+{
+    public interface IVideoFolder : IMediaFolder
+    {
+        IVideoList Items { get; }
+    }
+}
