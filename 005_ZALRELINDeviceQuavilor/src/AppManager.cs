@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using ZALRELIN.Device.Base;
-using ZALRELIN.Device.Base.Media;
 
 namespace ZALRELIN.Device.Quavilor
 {

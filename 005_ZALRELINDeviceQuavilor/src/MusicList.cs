@@ -1,7 +1,7 @@
 
 namespace ZALRELIN.Device.Quavilor
 {
-    internal class MusicList : DataItemList<Music, IAudio>, IAudioList
+    internal class MusicList : ObjectKeyMediaList<Music, IAudio>, IAudioList
     {
         private MusicManager owner;
 
@@ -11,5 +11,15 @@ namespace ZALRELIN.Device.Quavilor
         }
 
         public MusicManager MusicManager { get { return owner; } }
+
+        public IAudio Add(string destFileName)
+        {
+            throw new System.NotSupportedException();
+        }
+
+        public IAudio Add(string destFileName, MediaCategoryType category)
+        {
+            throw new System.NotSupportedException();
+        }
     }
 }
