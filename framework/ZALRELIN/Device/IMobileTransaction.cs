@@ -13,7 +13,7 @@ namespace ZALRELIN.Device
 		IAsyncTask Commit(SyncCompletedHandler completed = null, object userState = null);
 
 		/// <summary>Writes the gathered changes, the given number at a time.</summary>
-		IAsyncTask Commit(int batchCount, SyncCompletedHandler completed, object userState);
+		IAsyncTask Commit(int batchCount, SyncCompletedHandler completed, object userState = null);
 
 		/// <summary>Drops the gathered changes.</summary>
 		void Rollback();
