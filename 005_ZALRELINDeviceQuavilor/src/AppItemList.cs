@@ -30,7 +30,7 @@ namespace ZALRELIN.Device.Quavilor
             string path = Path.Combine(this.owner.Device.BackupFilePath, "APPLICATION");
             if (Directory.Exists(path))
             {
-                this.syncState = Base.SyncState.Synchronizing;
+                this.syncState = SyncState.Synchronizing;
                 List<string> appFiles = this.GetAppFiles(path);
                 if (appFiles.Count > 0)
                 {
@@ -72,7 +72,7 @@ namespace ZALRELIN.Device.Quavilor
                 }
             }
 
-            this.syncState = Base.SyncState.Synchronized;
+            this.syncState = SyncState.Synchronized;
             return true;
         }
 
@@ -143,7 +143,7 @@ namespace ZALRELIN.Device.Quavilor
             throw new NotSupportedException();
         }
 
-        public bool IsInstalled(Base.Media.IFileProvider source)
+        public bool IsInstalled(IFileProvider source)
         {
             return false;
         }

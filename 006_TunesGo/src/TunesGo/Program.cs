@@ -17,8 +17,6 @@ using DORLAVIO.Engine;
  
 using WsAppF   = Syromex.AppFramework.Foundation;
 using WsLUpt = Syromex.LiveUpdate;
-using Org.Mentalis.Network.ProxySocket;
-using WsAppFoundation;
 using DORLAVIO.Reg;
 using Syromex.CBS;
 using AppMD = ZALRELIN.Device.Android.Root.WsAndroidRL;
@@ -26,8 +24,6 @@ using USBDebugRes = Syromex.DrFone.USBDebugGuide.USBDebugResUpdateHelper;
 using ZALRELIN.Device.Management;
 using ZALRELIN;
 using TComm =  TunesGo.Common;
-using Ws.Connection.Hub;
-using DevCompCommon = DeviceCompatibility.DevCompCommon;
 using ZALRELIN.Common;
 using ZALRELIN.UI.DataCollectUtil;
 

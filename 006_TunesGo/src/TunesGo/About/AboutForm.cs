@@ -4,7 +4,6 @@ using DORLAVIO.Ctrls;
 using DORLAVIO.Localization;
 using System.ComponentModel;
 using System.Drawing;
-using iWsAppRoot;
 using Syromex.CBS;
 
 namespace TunesGo.About

@@ -13,7 +13,6 @@ using DORLAVIO.Ctrls;
 
 using ZALRELIN.Device;
 using ZALRELIN.Device.Management;
-using ZALRELIN.Device.Capacitabilities;
 using ZALRELIN.Common;
 using ZALRELIN.UI.Main;
 using ZALRELIN.Data.Configuration;
@@ -146,7 +145,7 @@ namespace TunesGo.DeviceInfo
             // Without the Library capability the photo backup button is hidden and the transfer
             // button moves up into its slot. Top is assigned before hiding, so the slot it takes
             // is the backup button's designer position, 259.
-            if ((device.Capacitabilities & MobileCapacitabilityType.Library) != MobileCapacitabilityType.Library)
+            if ((device.Capacitabilities & DeviceCapacitabilities.Library) != DeviceCapacitabilities.Library)
             {
 
                 btnCopyMusicToOtherDevice.Top = btnBackUpPhoto.Top;
