@@ -29,6 +29,11 @@ namespace DORLAVIO.Ctrls
 			SetStyle(ControlStyles.StandardDoubleClick, false);
 		}
 
+		protected override Size DefaultSize
+		{
+			get { return new Size(75, 23); }
+		}
+
 		[DefaultValue("")]
 		public string GlyphSkin
 		{

@@ -31,6 +31,11 @@ namespace DORLAVIO.Ctrls
 			Controls.Add(box);
 		}
 
+		protected override Size DefaultSize
+		{
+			get { return new Size(121, 24); }
+		}
+
 		[Browsable(false)]
 		public ComboBox.ObjectCollection Items
 		{

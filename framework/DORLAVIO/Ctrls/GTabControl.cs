@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using System.Windows.Forms.VisualStyles;
 
 namespace DORLAVIO.Ctrls
 {
@@ -97,8 +96,17 @@ namespace DORLAVIO.Ctrls
 		{
 			foreach (KeyValuePair<GTabPage, Rectangle> tab in Tabs(e.Graphics))
 			{
-				TabRenderer.DrawTabItem(e.Graphics, tab.Value, tab.Key.Text, Font, tab.Key == selected ? TabItemState.Selected : TabItemState.Normal);
+				Rectangle r = tab.Value;
+				bool current = tab.Key == selected;
+				if (!current)
+					r.Inflate(0, -2);
+				r.Offset(0, current ? 0 : 2);
+				e.Graphics.FillRectangle(current ? SystemBrushes.Window : SystemBrushes.Control, r);
+				e.Graphics.DrawRectangle(SystemPens.ControlDark, r.X, r.Y, r.Width - 1, r.Height);
+				TextRenderer.DrawText(e.Graphics, tab.Key.Text, Font, r, ForeColor,
+					TextFormatFlags.HorizontalCenter | TextFormatFlags.VerticalCenter | TextFormatFlags.SingleLine | TextFormatFlags.NoPrefix);
 			}
+			e.Graphics.DrawLine(SystemPens.ControlDark, 0, TabHeight - 1, Width, TabHeight - 1);
 			base.OnPaint(e);
 		}
 	}

@@ -36,6 +36,11 @@ namespace DORLAVIO.Ctrls
 			Controls.Add(box);
 		}
 
+		protected override Size DefaultSize
+		{
+			get { return new Size(100, 24); }
+		}
+
 		public override string Text
 		{
 			get { return box.Text; }
