@@ -254,7 +254,7 @@ namespace DORLAVIO.Ctrls
 		public void EndUpdate()
 		{
 			if (updating > 0 && --updating == 0 && layoutPending)
-				LayoutItems();
+				OnItemsChanged();
 		}
 
 		public void Sort(IComparer comparer)
@@ -512,6 +512,11 @@ namespace DORLAVIO.Ctrls
 		/// <summary>Called by the body when its items change.</summary>
 		internal void OnItemsChanged()
 		{
+			if (updating > 0)
+			{
+				layoutPending = true;
+				return;
+			}
 			bool selectionLost = false;
 			HashSet<GCustomListViewItem> now = new HashSet<GCustomListViewItem>(items);
 			foreach (GCustomListViewItem item in new List<GCustomListViewItem>(attached))
