@@ -1,9 +1,7 @@
 using ZALRELIN.Device;
-using ZALRELIN.Device.DeviceConnection;
 using ZALRELIN.Log;
 using ZALRELIN.Common;
 using ZALRELIN.Device.DataEraser.PrivateData;
-using ZALRELIN.Task;
 using ZALRELIN.Data.SQLite;
 
 namespace ZALRELIN.Device.DataEraser

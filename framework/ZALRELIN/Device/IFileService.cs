@@ -1,7 +1,8 @@
 namespace ZALRELIN.Device
 {
     /// <summary>
-    /// The file system an app keeps its documents in.
+    /// The document storage of an app on the device. No member is used yet: the readers that have
+    /// one throw NotSupportedException.
     /// </summary>
     public interface IFileService
     {
