@@ -132,7 +132,7 @@ namespace ZALRELIN.Device.SEAndroid
                             {
                                 // Only apps with neither the System nor the UpgradeSystem
                                 // attribute are removed. Updated system apps stay on the device.
-                                if (((AndroidDataAppAttributes.System | AndroidDataAppAttributes.UpgradeSystem) & device.AppManager.Applications[i].AppAttributes) == 0)
+                                if (((AppAttributes.System | AppAttributes.UpgradeSystem) & device.AppManager.Applications[i].AppAttributes) == 0)
                                 {
                                     removes.Add(device.AppManager.Applications[i]);
                                 }

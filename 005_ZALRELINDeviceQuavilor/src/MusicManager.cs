@@ -121,5 +121,15 @@ namespace ZALRELIN.Device.Quavilor
         }
 
         public MobileSyncMethods SupportSyncMethods { get { return MobileSyncMethods.Partial | MobileSyncMethods.Cover; } }
+
+        public IAsyncTask Save(SyncCompletedHandler completed, object userState)
+        {
+            throw new NotSupportedException();
+        }
+
+        public IAsyncTask Save(SyncCompletedHandler allCompleted, SyncItemCompletedHandler itemCompleted, object userState)
+        {
+            throw new NotSupportedException();
+        }
     }
 }

@@ -40,7 +40,7 @@ namespace ZALRELIN.Device.DataEraser.FullWipe
                         break;
                     }
                     // Developed apps are skipped both times.
-                    if ((item.AppAttributes & AppAttribute.DevelopedApp) != AppAttribute.DevelopedApp)
+                    if ((item.AppAttributes & AppAttributes.DevelopedApp) != AppAttributes.DevelopedApp)
                     {
                         if (!base.ExecuteTask(new UnInstallAppTask(item, null, null, null), 0.0))
                             Loger.WriteLine("UnInstall app failed: " + item.DisplayName, LogLevel.Error);
@@ -48,7 +48,7 @@ namespace ZALRELIN.Device.DataEraser.FullWipe
                     // Each app is uninstalled twice with a short pause between; only a failure on
                     // the second try marks the task as failed and stops the loop.
                     base.Sleep(10);
-                    if ((item.AppAttributes & AppAttribute.DevelopedApp) != AppAttribute.DevelopedApp)
+                    if ((item.AppAttributes & AppAttributes.DevelopedApp) != AppAttributes.DevelopedApp)
                     {
                         if (!base.ExecuteTask(new UnInstallAppTask(item, null, null, null), 0.0))
                         {

@@ -46,7 +46,7 @@ namespace ZALRELIN.Device.DataEraser.SpaceClean
                         }
 
                         // System apps are left out of both the total and the reported items.
-                        if ((app.AppAttributes & AppAttribute.System_App) != AppAttribute.System_App)
+                        if ((app.AppAttributes & AppAttributes.System_App) != AppAttributes.System_App)
                         {
                             // Each app counts three sizes, e.g. 40 MB binary + 15 MB data + 5 MB
                             // cache adds 60 MB.

@@ -1,7 +1,6 @@
 using System.Drawing;
 using System.Drawing.Imaging;
 using ZALRELIN.Device;
-using ZALRELIN.Device.Base;
 
 namespace ZALRELIN.Conversion
 {

@@ -8,5 +8,9 @@ namespace ZALRELIN.Device
         None = 0,
         Active = 1,
         Mask_CanSoloCopy = 2,
+        System_App = 4,
+        System = System_App,
+        UpgradeSystem = 8,
+        DevelopedApp = 0x10,
     }
 }

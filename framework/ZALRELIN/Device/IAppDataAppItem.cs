@@ -1,5 +1,3 @@
-using ZALRELIN.Device.Base;
-
 namespace ZALRELIN.Device
 {
     /// <summary>

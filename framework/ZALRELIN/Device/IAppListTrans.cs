@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using ZALRELIN.Device.Base;
 
 namespace ZALRELIN.Device
 {

@@ -1,8 +1,8 @@
-using ZALRELIN.Device.Base;
+using System.Collections.Generic;
 
 namespace ZALRELIN.Device
 {
-    public interface IAudioList : IMobileList<IAudio>
+    public interface IAudioList : IMobileList<IAudio>, IDataItemList, IEnumerable<IAudio>
     {
         IAudio Add(string destFileName);
 

@@ -1,8 +1,6 @@
-using ZALRELIN.Device.Base;
-
 namespace ZALRELIN.Device
 {
-    public interface IBaseFolder : IRenamableTitledObject, IObjectIdKeyDataItem, IMobileItemSync
+    public interface IBaseFolder : IRenamableTitledObject, IObjectIdKeyDataItem, IRecoveryDataItem, IMobileItemSync
     {
         MediaFolderCategory Category { get; }
 

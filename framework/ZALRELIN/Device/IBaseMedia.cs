@@ -1,8 +1,6 @@
-using ZALRELIN.Device.Base;
-
 namespace ZALRELIN.Device
 {
-    public interface IBaseMedia : IRenamableTitledObject, ITimeObject, IMobileItemSync, IThumbnailMedia
+    public interface IBaseMedia : IRenamableTitledObject, ITimeObject, IRecoveryDataItem, IMobileItemSync, IThumbnailMedia
     {
         StoreMedium StoreMedium { get; }
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ZALRELIN.Device.Base;
 
 namespace ZALRELIN.Device
 {

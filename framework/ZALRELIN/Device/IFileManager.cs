@@ -1,7 +1,6 @@
 using System.Drawing;
 using System.IO;
 using System.Security.Authentication;
-using ZALRELIN.Device.Base;
 
 namespace ZALRELIN.Device
 {

@@ -1,5 +1,4 @@
 using System.IO;
-using ZALRELIN.Device.Base;
 
 namespace ZALRELIN.Device
 {

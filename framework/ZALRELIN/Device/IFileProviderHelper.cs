@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using ZALRELIN.Device.Base;
 
 namespace ZALRELIN.Device
 {

@@ -1,13 +1,11 @@
-using ZALRELIN.Device.Base;
-
 namespace ZALRELIN.Device
 {
     /// <summary>
     /// The media library of a device that keeps all its media in one database (as iOS does).
     /// </summary>
-    public interface IMediaLibManager : IMobileResManager, IMobileReadSync, IMobileSync, IMobileTransaction
+    public interface IMediaLibManager : IMobileResManager, IMobileSync, IMobileTransaction
     {
-        IMobileList<IPlayableMedia> Medias { get; }
+        IPlayableMediaList Medias { get; }
 
         IPlaylists Playlists { get; }
 

@@ -1,8 +1,6 @@
-using ZALRELIN.Device.Base;
-
 namespace ZALRELIN.Device
 {
-    public interface IMusicManager : IMobileResManager, IMobileReadSync, IMobileSync, IMobileWriteSync, IMobileListSync, IMediaCapacitability
+    public interface IMusicManager : IMobileResManager, IMobileListSync, IMediaCapacitability
     {
         IAudioList Musics { get; }
 

@@ -1,9 +1,9 @@
 using System;
-using ZALRELIN.Device.Base;
+using System.Collections.Generic;
 
 namespace ZALRELIN.Device
 {
-    public interface IPhotoList : IMobileList<IPhoto>
+    public interface IPhotoList : IMobileList<IPhoto>, IDataItemList, IEnumerable<IPhoto>
     {
         IPhoto Add(string destFileName);
 

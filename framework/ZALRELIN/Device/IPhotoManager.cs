@@ -1,8 +1,6 @@
-using ZALRELIN.Device.Base;
-
 namespace ZALRELIN.Device
 {
-    public interface IPhotoManager : IMobileResManager, IMobileListSync, IMobileSync, IMobileReadSync, IMobileWriteSync, IFavoriteManager, IMediaCapacitability
+    public interface IPhotoManager : IMobileResManager, IMobileListSync, IFavoriteManager, IMediaCapacitability
     {
         IPhotoFolderList Folders { get; }
 

@@ -1,8 +1,8 @@
-using ZALRELIN.Device.Base;
+using System.Collections.Generic;
 
 namespace ZALRELIN.Device
 {
-    public interface IPlaylistItems : IMobileList<IPlaylistItem>
+    public interface IPlaylistItems : IMobileList<IPlaylistItem>, IDataItemList, IEnumerable<IPlaylistItem>
     {
         IPlaylistItem Add(object mediaId);
 

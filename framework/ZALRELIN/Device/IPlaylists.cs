@@ -1,8 +1,8 @@
-using ZALRELIN.Device.Base;
+using System.Collections.Generic;
 
 namespace ZALRELIN.Device
 {
-    public interface IPlaylists : IMobileList<IPlaylist>, IMobileReadSync, IMobileSync, IMobileWriteSync
+    public interface IPlaylists : IMobileList<IPlaylist>, IDataItemList, IEnumerable<IPlaylist>, IMobileListSync
     {
         IPlaylist Add(string name);
 

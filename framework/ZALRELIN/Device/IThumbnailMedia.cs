@@ -1,5 +1,4 @@
 using System.Drawing;
-using ZALRELIN.Device.Base;
 
 namespace ZALRELIN.Device
 {

@@ -1,8 +1,8 @@
-using ZALRELIN.Device.Base;
+using System.Collections.Generic;
 
 namespace ZALRELIN.Device
 {
-    public interface IVideoFolderList : IMobileList<IVideoFolder>
+    public interface IVideoFolderList : IMobileList<IVideoFolder>, IDataItemList, IEnumerable<IVideoFolder>
     {
         IVideoFolder CameraFolder { get; }
 

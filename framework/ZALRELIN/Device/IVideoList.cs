@@ -1,8 +1,8 @@
-using ZALRELIN.Device.Base;
+using System.Collections.Generic;
 
 namespace ZALRELIN.Device
 {
-    public interface IVideoList : IMobileList<IVideo>
+    public interface IVideoList : IMobileList<IVideo>, IDataItemList, IEnumerable<IVideo>
     {
         IVideo Add(string destFileName);
 

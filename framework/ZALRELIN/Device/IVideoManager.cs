@@ -1,8 +1,6 @@
-using ZALRELIN.Device.Base;
-
 namespace ZALRELIN.Device
 {
-    public interface IVideoManager : IMobileResManager, IMobileReadSync, IMobileSync, IMobileWriteSync, IMobileListSync, IMediaCapacitability
+    public interface IVideoManager : IMobileResManager, IMobileListSync, IMediaCapacitability
     {
         IVideoFolderList Folders { get; }
 

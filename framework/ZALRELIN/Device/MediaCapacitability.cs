@@ -38,6 +38,7 @@ namespace ZALRELIN.Device
         HasVideo = Video,
         Favorite = 0x80000,
         HasFavorite = Favorite,
+        LikeAFavorite = Favorite,
         BasedFilesystem = 0x100000,
         SupportPhotoStream = 0x200000,
         SupportErase = 0x400000,

@@ -422,7 +422,7 @@ namespace TunesGo.DeviceRes.Photo
 
             // Devices with the LikeAFavorite capability create albums as favorites under the
             // library folder. The add fails, and nothing is shown, if there is no library folder.
-            if ((device.PhotoManager.Capacitabilities & PhotoCapabilities.LikeAFavorite) != PhotoCapabilities.LikeAFavorite)
+            if ((device.PhotoManager.Capacitabilities & MediaCapacitability.LikeAFavorite) != MediaCapacitability.LikeAFavorite)
             {                
                 newAlbum = device.PhotoManager.Folders.Add(albumName, MediaFolderCategory.PhotoLibrary);
             }

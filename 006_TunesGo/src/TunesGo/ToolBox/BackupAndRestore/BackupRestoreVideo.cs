@@ -53,8 +53,8 @@ namespace TunesGo.ToolBox.BackupAndRestore
                 isUseTransaction = transaction != null;
             }
             // Despite the name, this flag tests the source manager's folder capability.
-            bool hasDestFolderStorage = (srcMgr.Capacitabilities & MediaCapacitabilityMask.Folder) == MediaCapacitabilityMask.Folder;
-            bool isDestVideoFolderSupported = (destMovieMgr.Capacitabilities & MediaCapacitabilityMask.Folder) == MediaCapacitabilityMask.Folder;
+            bool hasDestFolderStorage = (srcMgr.Capacitabilities & MediaCapacitability.Folder) == MediaCapacitability.Folder;
+            bool isDestVideoFolderSupported = (destMovieMgr.Capacitabilities & MediaCapacitability.Folder) == MediaCapacitability.Folder;
             IVideoFolder defaultFolder = null;
             foreach (IVideoFolder folder in destMovieMgr.Folders)
             {
@@ -163,7 +163,7 @@ namespace TunesGo.ToolBox.BackupAndRestore
                         // On folder-capable destinations, each file's folder is replaced by the
                         // configured video path under that file's root. This overrides the folder
                         // chosen above.
-                        if ((destMovieMgr.Capacitabilities & MediaCapacitabilityMask.Folder) == MediaCapacitabilityMask.Folder)
+                        if ((destMovieMgr.Capacitabilities & MediaCapacitability.Folder) == MediaCapacitability.Folder)
                         {
                             var destRoot = GetRootPath(media, destDevice, true, 0);
                             var folderPath = destDevice.FileManager.Path.Combine(destRoot, TGConfig.AppConfig.DeviceMediaPath.VideoPath);
@@ -288,8 +288,8 @@ namespace TunesGo.ToolBox.BackupAndRestore
                 return null;
             var srcFileName = (sourceMedia as IFileMedia).FileName;
             var fileName = srcFileName;
-            var isDestHaveManager = (destDevice.VideoManager.Capacitabilities & MediaCapacitabilityMask.Folder) == MediaCapacitabilityMask.Folder;
-            if (!(((sourceDevice.VideoManager.Capacitabilities & MediaCapacitabilityMask.Folder) == MediaCapacitabilityMask.Folder) && isDestHaveManager))
+            var isDestHaveManager = (destDevice.VideoManager.Capacitabilities & MediaCapacitability.Folder) == MediaCapacitability.Folder;
+            if (!(((sourceDevice.VideoManager.Capacitabilities & MediaCapacitability.Folder) == MediaCapacitability.Folder) && isDestHaveManager))
             {
                 fileName = sourceMedia.Title + "." + (sourceMedia as IFileMedia).Extension;
             }
