@@ -1,0 +1,10 @@
+namespace ZALRELIN.Device
+{
+    public enum AccountKind
+    {
+        Local,
+        system = Local,
+        Phone,
+        Sim
+    }
+}

@@ -1,0 +1,9 @@
+namespace ZALRELIN.Device
+{
+    public enum BookmarkKind
+    {
+        System,
+        Preset,
+        Bookmarkbar
+    }
+}

@@ -1,0 +1,10 @@
+namespace ZALRELIN.Device
+{
+    public enum BookmarkType
+    {
+        Item,
+        Dirent,
+        Folder = Dirent,
+        ReadingListItem
+    }
+}

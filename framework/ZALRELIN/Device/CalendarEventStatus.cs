@@ -1,0 +1,8 @@
+namespace ZALRELIN.Device
+{
+    public enum CalendarEventStatus
+    {
+        Tentative,
+        Confirmed
+    }
+}

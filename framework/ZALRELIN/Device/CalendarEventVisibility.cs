@@ -1,0 +1,8 @@
+namespace ZALRELIN.Device
+{
+    public enum CalendarEventVisibility
+    {
+        Private = 2,
+        Public = 3
+    }
+}

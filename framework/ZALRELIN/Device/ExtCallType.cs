@@ -1,0 +1,9 @@
+namespace ZALRELIN.Device
+{
+    public enum ExtCallType
+    {
+        None,
+        Normal = None,
+        Android
+    }
+}

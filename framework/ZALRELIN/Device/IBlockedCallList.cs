@@ -1,0 +1,9 @@
+namespace ZALRELIN.Device
+{
+    /// <summary>
+    /// Numbers whose calls are blocked.
+    /// </summary>
+    public interface IBlockedCallList
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace ZALRELIN.Device
+{
+    /// <summary>
+    /// The phone's call blocking.
+    /// </summary>
+    public interface IBlockedListManager
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace ZALRELIN.Device
+{
+    public interface IBrowserHistory : IRenamableTitledObject, IDataItem, IRecoveryDataItem, IIntIdKeyDataItem, IMobileItemSync, IThumbnailMedia
+    {
+        string Url { get; }
+    }
+}

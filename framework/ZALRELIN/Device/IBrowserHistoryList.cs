@@ -1,0 +1,6 @@
+namespace ZALRELIN.Device
+{
+    public interface IBrowserHistoryList : IMobileList<IBrowserHistory>, IDataItemList, IMobileListSync
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace ZALRELIN.Device
+{
+    public interface IBrowserMarkManager
+    {
+        IBookmarkList Bookmarks { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace ZALRELIN.Device
+{
+    public interface ICalendarReminderItem : IDataItem
+    {
+        long Minutes { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace ZALRELIN.Device
+{
+    public interface ICallManager : IMobileResManager
+    {
+        ICallItemList CallLog { get; }
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace ZALRELIN.Device
+{
+    public interface IContactDateProperty : INamedProperty
+    {
+        DateTime Value { get; set; }
+    }
+}

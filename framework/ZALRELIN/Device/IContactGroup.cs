@@ -1,0 +1,7 @@
+namespace ZALRELIN.Device
+{
+    public interface IContactGroup : IAccount, IDataItem, IRecoveryDataItem, IMobileItemSync
+    {
+        string Name { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace ZALRELIN.Device
+{
+    public interface IContactIMProperty : IContactNormalProperty
+    {
+        string ServiceProvider { get; set; }
+    }
+}

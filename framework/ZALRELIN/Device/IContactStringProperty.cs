@@ -1,0 +1,7 @@
+namespace ZALRELIN.Device
+{
+    public interface IContactStringProperty : IContactProperty
+    {
+        string Value { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace ZALRELIN.Device
+{
+    public interface IContactStringPropertyList : IContactPropertyList<IContactStringProperty>
+    {
+        IContactStringProperty Add(string value);
+    }
+}

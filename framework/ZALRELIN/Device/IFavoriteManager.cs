@@ -1,0 +1,7 @@
+namespace ZALRELIN.Device
+{
+    public interface IFavoriteManager
+    {
+        IFavoriteFolders FavoriteFolders { get; }
+    }
+}

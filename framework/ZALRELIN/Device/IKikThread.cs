@@ -1,0 +1,7 @@
+namespace ZALRELIN.Device
+{
+    public interface IKikThread : IMsgThread
+    {
+        int Id { get; }
+    }
+}

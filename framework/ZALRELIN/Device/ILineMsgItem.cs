@@ -1,0 +1,7 @@
+namespace ZALRELIN.Device
+{
+    public interface ILineMsgItem : IMsgItem2
+    {
+        int Id { get; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace ZALRELIN.Device
+{
+    public interface ILineThread : IMsgThread
+    {
+        int Id { get; }
+        string UID { get; }
+    }
+}

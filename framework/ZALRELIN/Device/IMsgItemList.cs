@@ -1,0 +1,7 @@
+namespace ZALRELIN.Device
+{
+    public interface IMsgItemList : IMobileList<IMsgItem>, IDataItemList, IMobileListSync
+    {
+        IMsgItem Add(string number, string body);
+    }
+}

@@ -1,0 +1,7 @@
+namespace ZALRELIN.Device
+{
+    public interface IMsgThreadList : IMobileList<IMsgThread>, IDataItemList, IMobileListSync
+    {
+        IMsgThread Find(string[] numbers);
+    }
+}

@@ -1,0 +1,8 @@
+namespace ZALRELIN.Device
+{
+    public interface INamedPropertyList<TI> : IContactPropertyList<TI>
+    {
+        TI Add(string name);
+        TI Add(int labelId);
+    }
+}

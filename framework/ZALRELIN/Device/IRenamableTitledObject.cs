@@ -1,0 +1,7 @@
+namespace ZALRELIN.Device
+{
+    public interface IRenamableTitledObject : ITitledObject
+    {
+        new string Title { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace ZALRELIN.Device
+{
+    public interface ITimeObject
+    {
+        DateTime AddedTime { get; }
+        DateTime ModifiedTime { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace ZALRELIN.Device
+{
+    public interface ITitledObject
+    {
+        string Title { get; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace ZALRELIN.Device
+{
+    /// <summary>
+    /// The phone's voicemail.
+    /// </summary>
+    public interface IVoicemailManager
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace ZALRELIN.Device
+{
+    public interface IWhatsappThread : IMsgThread
+    {
+        int Id { get; }
+    }
+}

@@ -1,0 +1,43 @@
+namespace ZALRELIN.Device
+{
+    public enum MsgType
+    {
+        unknown,
+        Text,
+        TEXT = Text,
+        textmsgtype = Text,
+        Image,
+        IMAGE = Image,
+        Photo = Image,
+        imgmsgtype = Image,
+        Video,
+        VIDEO = Video,
+        videomsgtype = Video,
+        Voice,
+        VOICE = Voice,
+        Audio = Voice,
+        voicemsgtype = Voice,
+        GIF,
+        Document,
+        FILE = Document,
+        Location,
+        SharedLocation = Location,
+        Emoji,
+        Emotion = Emoji,
+        emojimsgtype = Emoji,
+        VCard,
+        vCard = VCard,
+        cardmsgtype = VCard,
+        Notice,
+        NOTICE_MSG = Notice,
+        systemnoticemsgtype = Notice,
+        GroupEvent,
+        CallHistory,
+        CallRecord = CallHistory,
+        voicecallmsgtype,
+        videocallmsgtype,
+        FriendRequest,
+        GroupInvite,
+        GroupInviteLinkCreated
+    }
+}
