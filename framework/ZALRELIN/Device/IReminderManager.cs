@@ -1,6 +1,10 @@
 namespace ZALRELIN.Device
 {
+    /// <summary>
+    /// The phone's reminders.
+    /// </summary>
     public interface IReminderManager
     {
+        IReminderList Reminders { get; }
     }
 }
