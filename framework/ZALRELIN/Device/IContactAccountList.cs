@@ -7,5 +7,6 @@ namespace ZALRELIN.Device
         IContactAccount this[int index] { get; }
         IContactAccount Add();
         IContactAccount Add(string name);
+        void Add(IContactAccount account);
     }
 }

@@ -4,6 +4,7 @@ namespace ZALRELIN.Device
     {
         IContactGroup Add();
         IContactGroup Add(string name);
+        void Add(IContactGroup group);
         IContactGroup Find(int id);
         IContactGroup Find(string name);
     }

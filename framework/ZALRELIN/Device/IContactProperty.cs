@@ -2,5 +2,6 @@ namespace ZALRELIN.Device
 {
     public interface IContactProperty : IDataItem, IIntIdKeyDataItem
     {
+        new int Id { get; set; }
     }
 }
