@@ -1,8 +1,7 @@
 namespace ZALRELIN.Device
 {
     /// <summary>
-    /// The document storage of an app on the device. No member is used yet: the readers that have
-    /// one throw NotSupportedException.
+    /// The file system an app keeps its documents in.
     /// </summary>
     public interface IFileService
     {
