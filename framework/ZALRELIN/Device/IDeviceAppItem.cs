@@ -1,6 +1,4 @@
-using System;
 using System.Collections.Generic;
-using ZALRELIN.Device.Base;
 
 namespace ZALRELIN.Device
 {

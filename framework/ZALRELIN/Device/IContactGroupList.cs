@@ -1,0 +1,11 @@
+namespace ZALRELIN.Device
+{
+    public interface IContactGroupList : IMobileList<IContactGroup>, IDataItemList, IMobileListSync
+    {
+        IContactGroup Add();
+        IContactGroup Add(string name);
+        void Add(IContactGroup group);
+        IContactGroup Find(int id);
+        IContactGroup Find(string name);
+    }
+}

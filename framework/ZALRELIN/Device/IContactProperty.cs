@@ -1,0 +1,7 @@
+namespace ZALRELIN.Device
+{
+    public interface IContactProperty : IDataItem, IIntIdKeyDataItem
+    {
+        new int Id { get; set; }
+    }
+}
