@@ -7,6 +7,7 @@ using System.Reflection;
 using ZALRELIN.Configuration;
 using ZALRELIN.Device;
 using DORLAVIO.Forms; 
+using DORLAVIO.Server;
 using System.Drawing.Text;  
 using System.Threading;
 using DORLAVIO.Localization;
