@@ -119,7 +119,7 @@ namespace Syromex.LiveUpdate
 
                 if (progressBar.Value != 100 || e.Error != null)
                 {
-                    TunesGo.MsgBox.ShowInfo(ML.GetText("INF_DownloadUpdateFileFail", "Failed to download file.Please check if the Internet connection is correct."));
+                    DORLAVIO.Ctrls.MsgBox.ShowInfo(ML.GetText("INF_DownloadUpdateFileFail", "Failed to download file.Please check if the Internet connection is correct."));
                     this.Close();
                     if (File.Exists(this.liveUpdateMgr.FileName))
                     { File.Delete(this.liveUpdateMgr.FileName); }
@@ -169,7 +169,7 @@ namespace Syromex.LiveUpdate
             }
             else
             {
-                 TunesGo.MsgBox.ShowError(ML.GetText("INF_LiveUpdateConfigInvalid", "The LiveUpdate.ini config file is incorrect."));
+                 DORLAVIO.Ctrls.MsgBox.ShowError(ML.GetText("INF_LiveUpdateConfigInvalid", "The LiveUpdate.ini config file is incorrect."));
                  this.Close();
             }
         }
@@ -187,7 +187,7 @@ namespace Syromex.LiveUpdate
 
         private void SetUpdate(string fileName)
         {
-            if (TunesGo.MsgBox.Show(ML.GetText("INF_DownCompleted", "Download completed.However,the program is running.Please click OK to terminate the program and install the new version.Click Cancel to install it next time."), MessageBoxButtons.OKCancel) == DialogResult.OK)
+            if (DORLAVIO.Ctrls.MsgBox.Show(ML.GetText("INF_DownCompleted", "Download completed.However,the program is running.Please click OK to terminate the program and install the new version.Click Cancel to install it next time."), MessageBoxButtons.OKCancel) == DialogResult.OK)
             {
                 this.updateFileName = fileName;
                 Application.ApplicationExit += new EventHandler(OnApplicationExit);
@@ -337,7 +337,7 @@ namespace Syromex.LiveUpdate
                 Close();
                 return;
             }
-            if(TunesGo.MsgBox.Show(ML.GetText("INF_Areyousurecancel","Are you sure to cancel?"),MessageBoxButtons.OKCancel) == DialogResult.OK)
+            if(DORLAVIO.Ctrls.MsgBox.Show(ML.GetText("INF_Areyousurecancel","Are you sure to cancel?"),MessageBoxButtons.OKCancel) == DialogResult.OK)
             {
                 this.liveUpdateMgr.Abort();
                 Close();

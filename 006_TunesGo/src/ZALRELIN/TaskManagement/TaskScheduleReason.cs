@@ -10,6 +10,7 @@ namespace ZALRELIN.TaskManagement
         /// Request task
         /// </summary>
         TaskRequest,
+        TaskStart = TaskRequest,
 
         /// <summary>
         /// Task finish

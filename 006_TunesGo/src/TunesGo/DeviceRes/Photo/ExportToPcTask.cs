@@ -8,7 +8,7 @@ namespace TunesGo.DeviceRes.Photo
     using System.IO;
     using System.Threading;
     using System.Windows.Forms;
-    using TGConfig;
+    using global::TGConfig;
     using TunesGo.Controls;
     using TunesGo.DeviceRes.MediaCommon;
     using ZALRELIN.Common;

@@ -392,7 +392,7 @@ namespace ZALRELIN.UI.ID3Match
             get
             {
                 // A per-user writable folder for the log and user.txt, created on first access.
-                string configPath = System.IO.Path.Combine(TGConfig.MyAppDataPath, "GNSDK");
+                string configPath = System.IO.Path.Combine(TunesGo.TGConfig.MyAppDataPath, "GNSDK");
                 if (!System.IO.Directory.Exists(configPath))
                 {
                     System.IO.Directory.CreateDirectory(configPath);

@@ -53,7 +53,7 @@ namespace ZALRELIN.UI.ID3Match
         {
             get
             {
-                string baseDir = System.IO.Path.Combine(TGConfig.MyAppDataPath, "MusicInfo");
+                string baseDir = System.IO.Path.Combine(TunesGo.TGConfig.MyAppDataPath, "MusicInfo");
                 if (!Directory.Exists(baseDir))
                 {
                     Directory.CreateDirectory(baseDir);
@@ -73,7 +73,7 @@ namespace ZALRELIN.UI.ID3Match
                 catch (Exception e)
                 {
                     Trace.WriteLine(e);
-                    File.Delete(Path.Combine(Path.Combine(TGConfig.MyAppDataPath, "MusicInfo"), "TunesGoMusicInfo.sqlite"));
+                    File.Delete(Path.Combine(Path.Combine(TunesGo.TGConfig.MyAppDataPath, "MusicInfo"), "TunesGoMusicInfo.sqlite"));
                     return string.Empty;
                 }
                 return dbPath;
@@ -84,7 +84,7 @@ namespace ZALRELIN.UI.ID3Match
         {
             try
             {
-                string baseDir = System.IO.Path.Combine(TGConfig.MyAppDataPath, "MusicInfo");
+                string baseDir = System.IO.Path.Combine(TunesGo.TGConfig.MyAppDataPath, "MusicInfo");
                 Trace.WriteLine(baseDir);
                 if (!Directory.Exists(baseDir))
                 {
@@ -106,7 +106,7 @@ namespace ZALRELIN.UI.ID3Match
             }
             finally
             {
-                File.Delete(Path.Combine(Path.Combine(TGConfig.MyAppDataPath, "MusicInfo"), "TunesGoMusicInfo.sqlite"));
+                File.Delete(Path.Combine(Path.Combine(TunesGo.TGConfig.MyAppDataPath, "MusicInfo"), "TunesGoMusicInfo.sqlite"));
             }
 
         }

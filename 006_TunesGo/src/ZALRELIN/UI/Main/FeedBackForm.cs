@@ -21,8 +21,8 @@ namespace ZALRELIN.UI.Main
 {
     public class FeedBackForm : GHostForm
     {
-        private static string logfile = Path.Combine(TGConfig.MyAppDataPath, "logs/" + Application.ProductName + ".log");
-        private static string dumpfile = Path.Combine(TGConfig.MyAppDataPath, "logs/" + Application.ProductName + ".dmp");
+        private static string logfile = Path.Combine(TunesGo.TGConfig.MyAppDataPath, "logs/" + Application.ProductName + ".log");
+        private static string dumpfile = Path.Combine(TunesGo.TGConfig.MyAppDataPath, "logs/" + Application.ProductName + ".dmp");
         private FeedBackToCBS.FeedbackState feedbackState;
 
         private IContainer components;

@@ -8,7 +8,7 @@ using Syromex.CBS;
 using DORLAVIO.Ctrls;
 using DORLAVIO.Localization;
 using Global = TunesGo.Global;
-using MsgBox = TunesGo.MsgBox;
+using MsgBox = DORLAVIO.Ctrls.MsgBox;
 
 namespace ZALRELIN.UI.Main
 {

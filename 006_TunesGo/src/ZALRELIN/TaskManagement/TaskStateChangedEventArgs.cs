@@ -1,0 +1,14 @@
+namespace ZALRELIN.TaskManagement
+{
+    public class TaskStateChangedEventArgs : TaskEventArgs
+    {
+        public TaskStateChangedEventArgs(TaskItem item) : base(item)
+        {
+        }
+
+        public TaskItem Item
+        {
+            get { return TaskItem; }
+        }
+    }
+}
