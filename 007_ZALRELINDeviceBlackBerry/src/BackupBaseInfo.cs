@@ -1,5 +1,4 @@
 using System;
-using MobileDevice;
 
 using ZALRELIN.Device.Base;
 using ZALRELIN.Device.Connection;

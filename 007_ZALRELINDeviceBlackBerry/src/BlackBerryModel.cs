@@ -31,6 +31,7 @@ namespace ZALRELIN.Device.BlackBerry
     public enum PhotoType
     {
         Photo,
+        Picture = Photo,
         Video,
     }
 

@@ -1,6 +1,5 @@
 using System;
 
-using MD=MobileDevice;
 using BDCalllogRecord = ZALRELIN.Device.BlackBerry.Serialization.CalllogRecord;
 using ZALRELIN.Device.Base.Utility;
 using ZALRELIN.Device.Base;

@@ -139,6 +139,10 @@ namespace ZALRELIN.Device.BlackBerry
         }
     }
 
+}
+
+namespace ZALRELIN.Device.BlackBerry.Serialization
+{
     /// <summary>
     /// 文件内容
     /// </summary>

@@ -2,8 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using ZALRELIN.Device.Base;
-using ZALRELIN.Diagnostics;
-using ZALRELIN.Scripting;
 
 namespace ZALRELIN.Device.BlackBerry
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using MD=MobileDevice;
 using IO=System.IO;
 using System.Diagnostics;
 

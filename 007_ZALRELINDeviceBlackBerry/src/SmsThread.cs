@@ -3,7 +3,6 @@ using ZALRELIN.Device.BlackBerry;
 using ZALRELIN.Device.BlackBerry.Serialization;
 using ZALRELIN.Device.Base;
 using ZALRELIN.Device.Base.Utility;
-using ZALRELIN.Device.Base.Contact;
 
 namespace ZALRELIN.Device.BlackBerry
 {
