@@ -3,7 +3,6 @@ using System.IO;
 using System.Drawing;
 
 using ZALRELIN.Device.Base;
-using ZALRELIN.Utilities.Image;
 
 namespace ZALRELIN.Device.BlackBerry
 {

@@ -1,9 +1,7 @@
 using System;
 using System.Drawing;
 
-using ZALRELIN.Device.BaseDevice;
 using ZALRELIN.Device.BlackBerry.Archive;
-using ZALRELIN.Device.BlackBerry.Exchange;
 
 namespace ZALRELIN.Device.BlackBerry
 {

@@ -54,6 +54,17 @@ namespace ZALRELIN.Device.BlackBerry
             get { return MobileSyncSupports.ReadSupport | MobileSyncSupports.WriteSupport; }
         }
 
+        public IAsyncTask Load(SyncCompletedHandler completed, object userState)
+        {
+            // The events are read with the calendars, by the manager.
+            return owner.Load(completed, userState);
+        }
+
+        public IAsyncTask Save(SyncCompletedHandler completed, object userState)
+        {
+            return Save(new SyncCompletedHandler(OnSaveItems) + completed, null, userState);
+        }
+
         #endregion IMobileListSync Members
 
         #region ICalendarList Members

@@ -5,7 +5,6 @@ using System.Data.SQLite;
 using ZALRELIN.Device;
 using ZALRELIN.Common.Data;
 
-using DORLAVIO.Zip;
 
 
 namespace ZALRELIN.Device.BlackBerry

@@ -4,7 +4,6 @@ using System.IO;
 
 using ZALRELIN.Device;
 using ZALRELIN.Device.Base;
-using ZALRELIN.DeviceParser;
 
 namespace ZALRELIN.Device.BlackBerry
 {

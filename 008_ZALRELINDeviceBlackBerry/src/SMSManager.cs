@@ -1,7 +1,6 @@
 using System;
 using System.Data.SQLite;
 
-using ZALRELIN.Utilities;
 using ZALRELIN.Device.Base;
 using ZALRELIN.Device.BlackBerry;
 

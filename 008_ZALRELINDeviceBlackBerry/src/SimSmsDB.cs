@@ -13,7 +13,6 @@ using System.Security.Cryptography;
 using System.Drawing;
 using ZALRELIN.Device;
 using ZALRELIN.Common.Data;
-using ZALRELIN.Multimedia;
 using ZALRELIN.Common;
 
 namespace ZALRELIN.Device.BlackBerry

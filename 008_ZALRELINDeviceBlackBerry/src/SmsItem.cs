@@ -1,5 +1,4 @@
 using System;
-using ZALRELIN.Utilities;
 
 using ZALRELIN.Device.Base;
 

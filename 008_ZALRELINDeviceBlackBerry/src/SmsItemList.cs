@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Data.SQLite;
-using ZALRELIN.Utilities;
 
 using ZALRELIN.Device.Base;
 using ZALRELIN.Device.BlackBerry;

@@ -1,6 +1,5 @@
 using System;
 using System.Data.SQLite;
-using ZALRELIN.Utilities;
 using ZALRELIN.Device.Base;
 
 namespace ZALRELIN.Device.BlackBerry

@@ -2,7 +2,6 @@ using System;
 using System.Data.SQLite;
 using ZALRELIN.Device.Base;
 using System.IO;
-using ZALRELIN.DataType;
 using ZALRELIN.Device;
 using System.Drawing;
 

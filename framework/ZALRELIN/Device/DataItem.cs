@@ -64,6 +64,14 @@ namespace ZALRELIN.Device
 			get { return this.itemState != DataItemState.Unchanged; }
 		}
 
+		/// <summary>
+		/// Items that cannot be written on their own report failure; the writable ones have their own Save.
+		/// </summary>
+		public virtual IAsyncTask Save(SyncItemCompletedHandler completed, object userState)
+		{
+			return new DummyAsyncTask(false, completed, userState);
+		}
+
 		/// <summary>Whether the item was read back from deleted data.</summary>
 		public RecoveryDataItemState RecoveryState { get; set; }
 

@@ -24,6 +24,12 @@ namespace ZALRELIN.Device
 		public TI this[int index]
 		{
 			get { return this.items[index]; }
+			set
+			{
+				this.items[index].Detach();
+				((T)value).Attach(this);
+				this.items[index] = (T)value;
+			}
 		}
 
 		public object SyncRoot

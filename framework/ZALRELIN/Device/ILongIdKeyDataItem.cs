@@ -1,7 +1,10 @@
 namespace ZALRELIN.Device
 {
-	public interface ILongIdKeyDataItem : IDataItem
+	/// <summary>
+	/// Marks an item keyed by a number; its one implementer, a music category, gives the key through
+	/// its own interface.
+	/// </summary>
+	public interface ILongIdKeyDataItem
 	{
-		long Id { get; }
 	}
 }

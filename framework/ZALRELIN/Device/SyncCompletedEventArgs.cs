@@ -19,6 +19,12 @@ namespace ZALRELIN.Device
 			this.ErrorText = errorText ?? (error != null ? error.Message : null);
 		}
 
+		/// <summary>The fuller form some callers use; nothing reads the sync object, percent or sync result.</summary>
+		public SyncCompletedEventArgs(object userState, object syncObject, SyncResult result, int errorCode, string errorText, Exception error, int percent, object syncResult)
+			: this(userState, result, errorCode, errorText, error)
+		{
+		}
+
 		public SyncResult Result { get; private set; }
 
 		public int ErrorCode { get; private set; }

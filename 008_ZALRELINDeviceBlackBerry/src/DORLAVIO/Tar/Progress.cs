@@ -1,3 +1,5 @@
+using ICSharpCode.SharpZipLib.Tar;
+
 namespace DORLAVIO.Tar
 {
     public delegate void ProgressMessageHandler(TarArchive archive, TarEntry entry, string message);
