@@ -116,12 +116,16 @@ namespace ZALRELIN.Device
 			}
 		}
 
-		/// <summary>Marks an unchanged item modified and tells its list.</summary>
+		/// <summary>
+		/// Marks an unchanged item modified and tells its list. The stored record is kept as it is:
+		/// an item whose Record getter rebuilds the record from its own lists (a contact) may be
+		/// filling those lists from that record.
+		/// </summary>
 		public virtual void SetModified()
 		{
 			if (this.itemState == DataItemState.Unchanged)
 			{
-				this.KeepOriginal((T)this.Record.Clone());
+				this.KeepOriginal((T)this.record.Clone());
 				this.itemState = DataItemState.Modified;
 			}
 			this.NotifyOwner(DataItemAction.Modify);
