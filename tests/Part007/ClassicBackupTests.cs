@@ -113,5 +113,37 @@ namespace ZALRELIN.Tests.Part007
             Assert.True(photo.Get(new MutableFileInfo(copy), null, null).WaitDone());
             Assert.Equal(jpeg, File.ReadAllBytes(copy));
         }
+
+        [Fact]
+        public void RecordCutShortEndsItsDatabaseAndTheRecordsBeforeItLoad()
+        {
+            byte[] call = Record(Text(12, "5551234"));
+            string path = WriteBackup(Path.Combine(dir, "cut.bbb"),
+                Tuple.Create("Phone Call Logs", call.Concat(call.Take(call.Length - 2)).ToArray()));
+
+            var device = (BlackBerryDevice)new BackupFileInfo(path).Device;
+
+            Assert.True(((IMobileReadSync)device.CallManager.CallLog).Load(null, null).WaitDone());
+            Assert.Equal("5551234", device.CallManager.CallLog.Cast<ICallItem>().Single().Number);
+        }
+
+        [Fact]
+        public void EncryptedBackupIsToldAndGivesNoRecords()
+        {
+            string path = Path.Combine(dir, "locked.bbb");
+            using (var zip = new ICSharpCode.SharpZipLib.Zip.ZipOutputStream(File.Create(path)) { Password = "secret" })
+            {
+                zip.PutNextEntry(new ICSharpCode.SharpZipLib.Zip.ZipEntry("Databases/Phone Call Logs.dat"));
+                byte[] call = Record(Text(12, "5551234"));
+                zip.Write(call, 0, call.Length);
+            }
+            var info = new BackupFileInfo(path);
+
+            IMobileDevice device = info.Device;
+
+            Assert.True(info.IsEncryption);
+            Assert.True(((IMobileReadSync)device.CallManager.CallLog).Load(null, null).WaitDone());
+            Assert.Empty(device.CallManager.CallLog.Cast<ICallItem>());
+        }
     }
 }
