@@ -1,6 +1,5 @@
 using System;
 using System.Drawing;
-using ZALRELIN.Device.Backup;
 
 namespace ZALRELIN.Device.FolderBackup
 {

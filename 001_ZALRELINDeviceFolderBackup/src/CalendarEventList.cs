@@ -7,7 +7,7 @@ namespace ZALRELIN.Device.FolderBackup
     /// <summary>
     /// Event list built from the CalEvents table of the manager's dataset.
     /// </summary>
-    class CalendarEventList : ReadWriteSyncItemList<CalendarEvent, ICalendarEvent>
+    class CalendarEventList : ReadWriteSyncItemList<CalendarEvent, ICalendarEvent>, ICalendarEventList
     {
         /// <summary>
         /// This name is not used by the shown code; events come from the calendar data file.

@@ -6,7 +6,7 @@ namespace ZALRELIN.Device.FolderBackup
     /// <summary>
     /// Calendar list that always loads empty, because the data file's calendars are not read.
     /// </summary>
-    class CalendarList : ReadWriteSyncItemList<Calendar, ICalendar>
+    class CalendarList : ReadWriteSyncItemList<Calendar, ICalendar>, ICalendarList
     {
         CalendarManager owner;
         /// <summary>

@@ -4,7 +4,6 @@ using ZALRELIN.Common;
 using ZALRELIN.Device.Base;
 using ZALRELIN.Device.Base.Utility;
 using ZALRELIN.Device.FolderBackup.Data;
-using ZALRELIN.Device.FolderBackup.Data.ContactsDataSetTableAdapters;
 
 namespace ZALRELIN.Device.FolderBackup
 {

@@ -1,7 +1,6 @@
 using System;
 using ZALRELIN.Common;
 using ZALRELIN.Device.Base;
-using ZALRELIN.Device.Base.Messaging;
 using ZALRELIN.Device.FolderBackup.Data;
 
 namespace ZALRELIN.Device.FolderBackup

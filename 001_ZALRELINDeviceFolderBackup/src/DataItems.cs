@@ -30,11 +30,11 @@ namespace ZALRELIN.Device.FolderBackup
 			: this()
 
 		{
-			Record.Title = Path.GetFileNameWithoutExtension(fullName);
-			Record.FileName = Path.GetFileName(fullName);
+			Record.Title = System.IO.Path.GetFileNameWithoutExtension(fullName);
+			Record.FileName = System.IO.Path.GetFileName(fullName);
 			// Extension is stored without the dot, e.g. "song.mp3" gives "mp3"; no extension gives
 			// an empty string.
-			Record.Extension = Path.GetExtension(fullName).TrimStart(new[] { '.' });
+			Record.Extension = System.IO.Path.GetExtension(fullName).TrimStart(new[] { '.' });
 			Record.Path = fullName;
 			// Stored times are UTC; the AddedTime and ModifiedTime properties convert back to
 			// local time.
@@ -346,7 +346,7 @@ namespace ZALRELIN.Device.FolderBackup
 		public MediaFolder(string fullName, MediaFolderCategory category)
 			: this()
 		{
-			Record.Title = Path.GetFileNameWithoutExtension(fullName);
+			Record.Title = System.IO.Path.GetFileNameWithoutExtension(fullName);
 			// Leading slashes are removed so the stored path is relative.
 			Record.Path = fullName.TrimStart(new char[] { '/' });
 			Record.Category = category;

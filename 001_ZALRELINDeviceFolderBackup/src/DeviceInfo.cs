@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Data.OleDb;
 using System.IO;
-using ZALRELIN.Collector;
-using ZALRELIN.Device.Common;
 
 namespace ZALRELIN.Device.FolderBackup
 {

@@ -1,7 +1,5 @@
 using System;
 using ZALRELIN.Device.Base;
-using ZALRELIN.Drawing;
-using ZALRELIN.ServiceModel;
 
 namespace ZALRELIN.Device.FolderBackup
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ZALRELIN.ServiceModel;
 using ZALRELIN.Device.Base;
 
 namespace ZALRELIN.Device.FolderBackup

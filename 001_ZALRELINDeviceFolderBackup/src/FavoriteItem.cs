@@ -1,6 +1,4 @@
 using ZALRELIN.Device.Base;
-using ZALRELIN.Data;
-using ZALRELIN.ServiceModel;
 
 namespace ZALRELIN.Device.FolderBackup
 {

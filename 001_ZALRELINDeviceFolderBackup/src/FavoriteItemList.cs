@@ -1,7 +1,5 @@
 using System;
 using ZALRELIN.Device.Base;
-using ZALRELIN.ServiceModel;
-using ZALRELIN.Data;
 
 namespace ZALRELIN.Device.FolderBackup
 {

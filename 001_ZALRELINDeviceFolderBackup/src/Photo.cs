@@ -1,6 +1,5 @@
 using System;
 using System.Drawing;
-using ZALRELIN.Data;
 using ZALRELIN.Device.Base;
 
 namespace ZALRELIN.Device.FolderBackup

@@ -1,8 +1,5 @@
 using System;
-using ZALRELIN.Data;
 using ZALRELIN.Device.Base;
-using ZALRELIN.ServiceModel;
-using ZALRELIN.Properties;
 
 namespace ZALRELIN.Device.FolderBackup
 {

@@ -2,11 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Xml;
-using ZALRELIN.Data;
 using ZALRELIN.Device.Base;
-using ZALRELIN.Properties;
-using ZALRELIN.ServiceModel;
-using ZALRELIN.Multimedia;
 
 namespace ZALRELIN.Device.FolderBackup
 {

@@ -2,10 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.IO;
-using ZALRELIN.Data;
 using ZALRELIN.Device.Base;
-using ZALRELIN.Multimedia;
-using ZALRELIN.ServiceModel;
 
 namespace ZALRELIN.Device.FolderBackup
 {

@@ -2,9 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Xml.Serialization;
-using ZALRELIN.Data;
-using ZALRELIN.Drawing;
-using ZALRELIN.ServiceModel;
 
 namespace ZALRELIN.Device.FolderBackup
 {

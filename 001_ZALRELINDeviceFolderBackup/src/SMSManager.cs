@@ -3,7 +3,6 @@ using System.IO;
 
 using ZALRELIN.Device.Base;
 using ZALRELIN.Device.FolderBackup.Data;
-using ZALRELIN.Device.FolderBackup.Data.SmsDataSetTableAdapters;
 
 namespace ZALRELIN.Device.FolderBackup
 {

@@ -1,7 +1,6 @@
 using System;
 
 using ZALRELIN.Device.FolderBackup.Data;
-using ZALRELIN.Device.FolderBackup.Data.SmsDataSetTableAdapters;
 using ZALRELIN.Device.Base;
 using ZALRELIN.Device.Base.Utility;
 
