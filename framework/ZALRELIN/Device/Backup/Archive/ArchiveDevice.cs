@@ -32,12 +32,12 @@ namespace ZALRELIN.Device.Backup.Archive
             this.FileManager = new ArchiveFileManager(this);
             this.ContactManager = new ContactManager(this);
             this.SmsManager = new SmsManager(this);
-//TMP            this.CallManager = new CallManager(this);
-//TMP            this.CalendarManager = new CalendarManager(this);
-//TMP            this.MusicManager = new MusicManager(this);
-//TMP            this.PhotoManager = new PhotoManager(this);
-//TMP            this.VideoManager = new VideoManager(this);
-//TMP            this.AppManager = new AppManager(this);
+            this.CallManager = new CallManager(this);
+            this.CalendarManager = new CalendarManager(this);
+            this.MusicManager = new MusicManager(this);
+            this.PhotoManager = new PhotoManager(this);
+            this.VideoManager = new VideoManager(this);
+            this.AppManager = new AppManager(this);
         }
 
         /// <summary>The device of a backup file, unpacked when first used and packed again on Dispose.</summary>
