@@ -69,7 +69,7 @@ namespace ZALRELIN.Device
 			this.OnItemChanged(new DataItemChangeEventArgs(DataItemAction.Add, item));
 		}
 
-		/// <summary>Adds a new item given by its interface; it must be a T.</summary>
+		/// <summary>Adds a new item given as TI, which must be a T.</summary>
 		public void Add(TI item)
 		{
 			this.Add((T)item);
