@@ -1,5 +1,4 @@
 using ZALRELIN.Device.Base;
-using ZALRELIN.Storages;
 
 namespace ZALRELIN.Device.Quavilor
 {

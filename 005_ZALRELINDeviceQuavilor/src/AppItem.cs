@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using ZALRELIN.Device.Base;
-using ZALRELIN.Device.Base.IO;
 using ZALRELIN.Device.Quavilor.Serialization;
 
 namespace ZALRELIN.Device.Quavilor
@@ -34,7 +33,7 @@ namespace ZALRELIN.Device.Quavilor
             throw new NotSupportedException();
         }
 
-        public override ZALRELIN.Device.Base.IO.FileManager FileManager
+        public override FileManager FileManager
         {
             get { return this.owner.Device.FileManager; }
         }

@@ -1,7 +1,5 @@
 using System;
 using ZALRELIN.Device.Base;
-using ZALRELIN.Device.Base.IO;
-using ZALRELIN.Device.Base.Media;
 using ZALRELIN.Device.Base.Utility;
 using ZALRELIN.Device.Quavilor.Serialization;
 

@@ -44,7 +44,7 @@ namespace ZALRELIN.Device.Quavilor
             }
             else
             {
-                List<CallLog> datas = this.owner.Device.FileManager.ParseDBContent<CallLog>(ParseDecryptType.CallLog, "calllog", string.Empty);
+                CallLog[] datas = this.owner.Device.FileManager.ParseDBContent<CallLog>(ParseDecryptType.CallLog, "calllog", string.Empty);
                 foreach (Serialization.CallLog callLog in datas)
                 {
                     CalllogRecord record = new CalllogRecord(callLog);

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 
 using ZALRELIN.Device.Base;
-using ZALRELIN.Device.Quavilor.Command;
 using ZALRELIN.Device.Quavilor.Serialization;
 
 namespace ZALRELIN.Device.Quavilor

@@ -1,5 +1,4 @@
 using ZALRELIN.Device.Base;
-using ZALRELIN.Device.Quavilor.Command;
 using ZALRELIN.Device.Quavilor.Serialization;
 
 namespace ZALRELIN.Device.Quavilor

@@ -4,7 +4,6 @@ using System.Xml.Serialization;
 
 using ZALRELIN.Common;
 using ZALRELIN.Device.Base;
-using ZALRELIN.Device.Quavilor.Command;
 using ZALRELIN.Device.Quavilor.Serialization;
 using ZALRELIN.Device.Quavilor.Serialization.Serializaiton3;
 

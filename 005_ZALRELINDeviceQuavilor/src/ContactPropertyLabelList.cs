@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 using DORLAVIO.Localization;
 using ZALRELIN.Device.Base;
-using ZALRELIN.Device.Quavilor.Command;
 
 
 namespace ZALRELIN.Device.Quavilor

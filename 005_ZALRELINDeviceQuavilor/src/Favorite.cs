@@ -3,7 +3,6 @@ using System.Drawing;
 
 using DORLAVIO.Localization;
 using ZALRELIN.Device.Base;
-using ZALRELIN.Storages;
 
 namespace ZALRELIN.Device.Quavilor
 {

@@ -3,7 +3,6 @@ using System.IO;
 using DORLAVIO.Localization;
 using ZALRELIN.Device.Base;
 using ZALRELIN.Common;
-using ZALRELIN.Storages;
 using ZALRELIN.Device.Quavilor;
 
 namespace ZALRELIN.Device.Quavilor

@@ -5,7 +5,6 @@ using ZALRELIN.Common;
 
 using DORLAVIO.Localization;
 using ZALRELIN.Device.Base;
-using ZALRELIN.Storages;
 
 namespace ZALRELIN.Device.Quavilor
 {
@@ -23,8 +22,8 @@ namespace ZALRELIN.Device.Quavilor
             {
                 id = id,
                 Title = name,
-                FileName = Path.GetFileName(path),
-                Extension = Path.GetExtension(path).TrimStart(new char[] { '.' }),
+                FileName = System.IO.Path.GetFileName(path),
+                Extension = System.IO.Path.GetExtension(path).TrimStart(new char[] { '.' }),
                 Path = path,
                 AddedTime = createTime,
                 MediaType = mediaType,
@@ -46,9 +45,9 @@ namespace ZALRELIN.Device.Quavilor
             this.Record.AddedTime = photoInfo.CreateTime;
             // Extension and FileName are taken from Path before the null or empty check below, so
             // a null Path leaves both null or throws on TrimStart.
-            this.Record.Extension = Path.GetExtension(photoInfo.Path).TrimStart(new char[] { '.' });
+            this.Record.Extension = System.IO.Path.GetExtension(photoInfo.Path).TrimStart(new char[] { '.' });
             this.Record.Title = photoInfo.Title;
-            this.Record.FileName = Path.GetFileName(photoInfo.Path);
+            this.Record.FileName = System.IO.Path.GetFileName(photoInfo.Path);
             Record.StoreMedium = StoreMedium.Memory;
             // Types other than Photo and Video leave MediaType unchanged.
             switch (photoInfo.Type)

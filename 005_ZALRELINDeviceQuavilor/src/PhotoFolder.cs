@@ -4,7 +4,6 @@ using System.IO;
 
 using DORLAVIO.Localization;
 using ZALRELIN.Device.Base;
-using ZALRELIN.Storages;
 
 namespace ZALRELIN.Device.Quavilor
 {

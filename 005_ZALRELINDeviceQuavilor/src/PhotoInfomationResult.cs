@@ -1,5 +1,4 @@
 using System;
-using ZALRELIN.IO.PhoneBook;
 namespace ZALRELIN.Device.Quavilor
 {
     [global::System.Reflection.Obfuscation]

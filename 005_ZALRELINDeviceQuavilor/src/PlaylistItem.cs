@@ -1,7 +1,6 @@
 using System;
 
 using ZALRELIN.Device.Base;
-using ZALRELIN.Storages;
 
 namespace ZALRELIN.Device.Quavilor
 {

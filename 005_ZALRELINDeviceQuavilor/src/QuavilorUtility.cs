@@ -28,6 +28,10 @@ namespace ZALRELIN.Device.Quavilor
         /// </summary>
         None = 0,
         /// <summary>
+        /// Not yet decided (the connection works it out on first read)
+        /// </summary>
+        Undefined = None,
+        /// <summary>
         /// Kies1.0(Kies2.0)
         /// </summary>
         Kies1 = 1,
@@ -73,19 +77,5 @@ namespace ZALRELIN.Device.Quavilor
         Failed = 9,
         NotSupport = 10,
         AsyncLoading = 11
-    }
-
-    /// <summary>
-    /// 压缩类型
-    /// </summary>
-    [global::System.Reflection.Obfuscation]
-    public enum ZipType
-    {
-        /// <summary>
-        /// non means no compression.
-        /// </summary>
-        non = 0,
-        GZip = 1,
-        ZLib = 2
     }
 }

@@ -2,7 +2,6 @@ using System;
 using System.Xml.Serialization;
 using ZALRELIN.Device.Quavilor.Serialization;
 using ZALRELIN.Device.Quavilor.Utility;
-using ZALRELIN.Device.Quavilor.Connection;
 
 namespace ZALRELIN.Device.Quavilor
 {

@@ -1,6 +1,5 @@
 using System;
 using ZALRELIN.Device.Base;
-using ZALRELIN.Device.Quavilor.BackupFile;
 using ZALRELIN.Device.Quavilor.Serialization;
 using System.Xml.Serialization;
 using DORLAVIO.Localization;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using ZALRELIN.Device.Base;
-using ZALRELIN.Device.Quavilor.Connection;
 using ZALRELIN.Device.Quavilor.Serialization;
 using ZALRELIN.Device.Quavilor.Utility;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using ZALRELIN.Device.Base;
-using ZALRELIN.Device.Quavilor.BackupFile;
 using ZALRELIN.Device.Quavilor.Serialization;
 using System.Xml.Serialization;
 

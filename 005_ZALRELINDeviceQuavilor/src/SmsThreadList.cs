@@ -6,7 +6,6 @@ using System.Diagnostics;
 using System.Xml.Serialization;
 using System.Threading;
 using ZALRELIN.Device.Base;
-using ZALRELIN.Device.Quavilor.Connection;
 using ZALRELIN.Device.Quavilor.Serialization;
 using ZALRELIN.Device.Quavilor.Utility;
 
@@ -151,7 +150,7 @@ namespace ZALRELIN.Device.Quavilor
                 : base(callback, userState)
             {
                 threadList = thread;
-                this.userState = userState;                
+                this.UserState = userState;                
                 device = threadList.Owner.Device;
             }
 
@@ -341,7 +340,7 @@ namespace ZALRELIN.Device.Quavilor
                     // with whatever was loaded before the error.
                     threadList.AcceptChanges();
                     threadList.syncState = SyncState.SyncCompleted;
-                    return ret && base.OnWork(userState);
+                    return ret && base.OnWork(workUserState);
                 }
 
                 finally

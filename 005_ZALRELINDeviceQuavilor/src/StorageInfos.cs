@@ -1,5 +1,4 @@
 using System;
-using ZALRELIN.Device.Quavilor.BackupFile;
 
 namespace ZALRELIN.Device.Quavilor
 {

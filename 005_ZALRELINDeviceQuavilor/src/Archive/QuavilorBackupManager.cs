@@ -6,7 +6,6 @@ using System.IO;
 using ZALRELIN.Device.Quavilor.Utility;
 using ZALRELIN.Configuration;
 using ZALRELIN.Device;
-using ZALRELIN.Utility;
 using ZALRELIN.Device.Quavilor.Archive;
 using ZALRELIN.Device.Quavilor.Serialization;
 

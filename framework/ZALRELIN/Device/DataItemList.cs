@@ -63,6 +63,12 @@ namespace ZALRELIN.Device
 			this.OnItemChanged(new DataItemChangeEventArgs(DataItemAction.Add, item));
 		}
 
+		/// <summary>Adds a new item given as its interface type.</summary>
+		public void Add(TI item)
+		{
+			this.Add((T)item);
+		}
+
 		/// <summary>Adds a loaded item, left unchanged.</summary>
 		public void ListAdd(T item)
 		{

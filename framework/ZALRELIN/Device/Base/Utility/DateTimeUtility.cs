@@ -17,7 +17,7 @@ namespace ZALRELIN.Device.Base.Utility
             return DateTime.SpecifyKind(time, time.Kind == DateTimeKind.Utc ? DateTimeKind.Utc : DateTimeKind.Local).ToUniversalTime();
         }
 
-        public static DateTime UtcToLocal(DateTime time)
+        public static DateTime UtcToLocal(this DateTime time)
         {
             if (time == DateTime.MinValue || time == DateTime.MaxValue)
             {
