@@ -113,7 +113,9 @@ namespace ZALRELIN.Device
 		{
 			if (this.itemState == DataItemState.Unchanged)
 			{
-				this.KeepOriginal((T)this.Record.Clone());
+				// The stored record, not the Record getter: items that rebuild their record on read
+				// (contacts) are marked modified by the lists they fill while being built.
+				this.KeepOriginal((T)this.record.Clone());
 				this.itemState = DataItemState.Modified;
 			}
 			this.NotifyOwner(DataItemAction.Modify);
