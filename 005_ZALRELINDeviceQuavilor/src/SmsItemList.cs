@@ -141,6 +141,7 @@ namespace ZALRELIN.Device.Quavilor
             /// works for a thread's own list.
             /// </summary>
             public LoadSMSItemAsyncTask(SmsItemList smsList, SyncCompletedHandler callback, object userState)
+                : base(callback, userState)
             {
                 owner = smsList;
                 complete = callback;

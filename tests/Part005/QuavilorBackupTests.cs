@@ -3,6 +3,7 @@ using System.IO;
 using System.IO.Compression;
 using System.Linq;
 using System.Text;
+using System.Threading;
 using Xunit;
 using ZALRELIN.Common.Data;
 using ZALRELIN.Configuration;
@@ -240,7 +241,9 @@ namespace ZALRELIN.Tests.Part005
             Load(threads);
             ISmsThread thread = threads.Find(3);
             Assert.Equal(new[] { "5550101", "5550102" }, thread.Numbers);
-            Load(thread.Items);
+            ManualResetEvent loaded = new ManualResetEvent(false);
+            thread.Items.Load((sender, e) => loaded.Set(), null);
+            Assert.True(loaded.WaitOne(20000));
             ISmsItem sms = thread.Items.Cast<ISmsItem>().Single(i => i.SmsType == SmsType.SMS);
             Assert.Equal("Hello", sms.Body);
             Assert.Equal(new DateTime(2020, 1, 2, 3, 4, 5, DateTimeKind.Utc), sms.Time.ToUniversalTime());
