@@ -34,12 +34,11 @@ namespace ZALRELIN.Tests.Part005
             return Convert.ToBase64String(Encoding.UTF8.GetBytes(s));
         }
 
-        private string Write(string relPath, string text)
+        private void Write(string relPath, string text)
         {
             string path = Path.Combine(bak, relPath);
             Directory.CreateDirectory(Path.GetDirectoryName(path));
             File.WriteAllText(path, text);
-            return path;
         }
 
         /// <summary>backupHistoryInfo.xml; version null leaves KiesVersion out (a Kies1 backup).</summary>
@@ -181,14 +180,6 @@ namespace ZALRELIN.Tests.Part005
             History(null);
             string xml = PhoneBook(false);
             Container("Contacts.spb", zipType == null ? Encoding.UTF8.GetBytes(xml) : Gzip(xml), "0.95", zipType);
-            AssertContactAnn(Open().ContactManager);
-        }
-
-        [Fact]
-        public void AnUnencryptedContactFileIsReadAsItIs()
-        {
-            History(null);
-            Write("Contacts.spb", PhoneBook(false));
             AssertContactAnn(Open().ContactManager);
         }
 
@@ -353,7 +344,7 @@ namespace ZALRELIN.Tests.Part005
         }
 
         [Fact]
-        public void ALoneContactFileIsItsOwnBackupAndTheSearchStopsThreeLevelsDown()
+        public void ALoneUnencryptedContactFileIsItsOwnBackupAndTheSearchStopsThreeLevelsDown()
         {
             History(null);
             Write("Contacts.spb", PhoneBook(false));
