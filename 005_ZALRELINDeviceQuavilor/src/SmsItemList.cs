@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using ZALRELIN.Device.Base;
-using ZALRELIN.Device.Quavilor.Connection;
 using ZALRELIN.Device.Quavilor.Serialization;
 using ZALRELIN.Device.Quavilor.Utility;
 
@@ -142,6 +141,7 @@ namespace ZALRELIN.Device.Quavilor
             /// works for a thread's own list.
             /// </summary>
             public LoadSMSItemAsyncTask(SmsItemList smsList, SyncCompletedHandler callback, object userState)
+                : base(callback, userState)
             {
                 owner = smsList;
                 complete = callback;

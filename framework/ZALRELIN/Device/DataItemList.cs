@@ -24,6 +24,12 @@ namespace ZALRELIN.Device
 		public TI this[int index]
 		{
 			get { return this.items[index]; }
+			set
+			{
+				this.items[index].Detach();
+				((T)value).Attach(this);
+				this.items[index] = (T)value;
+			}
 		}
 
 		public object SyncRoot
@@ -61,6 +67,12 @@ namespace ZALRELIN.Device
 			this.Insert(item);
 			SetState(item, DataItemState.New);
 			this.OnItemChanged(new DataItemChangeEventArgs(DataItemAction.Add, item));
+		}
+
+		/// <summary>Adds a new item given as TI, which must be a T.</summary>
+		public void Add(TI item)
+		{
+			this.Add((T)item);
 		}
 
 		/// <summary>Adds a loaded item, left unchanged.</summary>
