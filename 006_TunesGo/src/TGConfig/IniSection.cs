@@ -2,7 +2,7 @@ using DORLAVIO.Configuration;
 
 namespace TGConfig
 {
-    /// <summary>One [section] of the program's ini file; bools are kept as 0/1.</summary>
+    /// <summary>One [section] of the program's ini file.</summary>
     public class IniSection
     {
         private readonly IniConfig ini;
@@ -36,12 +36,12 @@ namespace TGConfig
 
         public bool ReadBool(string key, bool defaultValue)
         {
-            return ini.ReadInt(name, key, defaultValue ? 1 : 0) != 0;
+            return ini.ReadBool(name, key, defaultValue);
         }
 
         public void WriteBool(string key, bool value)
         {
-            ini.WriteInt(name, key, value ? 1 : 0);
+            ini.WriteBool(name, key, value);
         }
     }
 }

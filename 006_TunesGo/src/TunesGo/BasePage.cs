@@ -16,13 +16,28 @@ namespace TunesGo
         public virtual IMobileDevice Device
         {
             get { return device; }
-            set { device = value; }
+            set
+            {
+                device = value;
+                DeviceChangedHander();
+            }
         }
 
         public int SyncVersion
         {
             get { return gc; }
             set { gc = value; }
+        }
+
+        /// <summary>Called when Device is set.</summary>
+        protected virtual void DeviceChangedHander()
+        {
+        }
+
+        /// <summary>Lays the docked controls out again.</summary>
+        protected void DockControls()
+        {
+            PerformLayout();
         }
 
         /// <summary>The other connected phones whose photos can be written to.</summary>

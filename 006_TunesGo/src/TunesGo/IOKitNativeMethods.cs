@@ -3,7 +3,6 @@ using System.Security.Cryptography;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using System.Windows;
-using Const = ZALRELIN.Device.RestorePerform.Const;
 namespace TunesGo
 {
     //

@@ -5,6 +5,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Reflection;
 using ZALRELIN.Configuration;
+using DORLAVIO.Configuration;
 using ZALRELIN.Device;
 using DORLAVIO.Forms; 
 using DORLAVIO.Server;
@@ -24,7 +25,6 @@ using AppMD = ZALRELIN.Device.Android.Root.WsAndroidRL;
 using USBDebugRes = Syromex.DrFone.USBDebugGuide.USBDebugResUpdateHelper;
 using ZALRELIN.Device.Management;
 using ZALRELIN;
-using TComm =  TunesGo.Common;
 using ZALRELIN.Common;
 using ZALRELIN.UI.DataCollectUtil;
 

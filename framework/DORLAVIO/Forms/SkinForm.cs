@@ -14,12 +14,14 @@ namespace DORLAVIO.Forms
 	{
 		private static readonly WindowTransition defaultTransition = new WindowTransition();
 		private readonly WindowTransition exitTransition = new WindowTransition();
+		private readonly WindowTransition appearTransition = new WindowTransition();
 
 		public event EventHandler LanguageChanged;
 
 		public SkinForm()
 		{
 			exitTransition.AnimateType = defaultTransition.AnimateType;
+			appearTransition.AnimateType = defaultTransition.AnimateType;
 		}
 
 		public static TextRenderingHint DefaultTextRenderingHint { get; set; } = TextRenderingHint.SystemDefault;
@@ -27,6 +29,12 @@ namespace DORLAVIO.Forms
 		public static WindowTransition DefaultTransition
 		{
 			get { return defaultTransition; }
+		}
+
+		[Browsable(false)]
+		public WindowTransition AppearTransition
+		{
+			get { return appearTransition; }
 		}
 
 		[Browsable(false)]

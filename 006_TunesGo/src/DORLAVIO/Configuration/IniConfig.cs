@@ -38,6 +38,12 @@ namespace DORLAVIO.Configuration
             }
         }
 
+        /// <summary>The ini file's path.</summary>
+        public string FileName
+        {
+            get { return fileName; }
+        }
+
         public string ReadValue(string section, string key, string defaultValue)
         {
             List<KeyValuePair<string, string>> keys = GetSection(section, false);
@@ -46,6 +52,12 @@ namespace DORLAVIO.Configuration
         }
 
         public void WriteValue(string section, string key, string value)
+        {
+            lock (sections)
+                Write(section, key, value);
+        }
+
+        private void Write(string section, string key, string value)
         {
             List<KeyValuePair<string, string>> keys = GetSection(section, true);
             int index = keys.FindIndex(k => string.Equals(k.Key, key, StringComparison.OrdinalIgnoreCase));
@@ -68,6 +80,20 @@ namespace DORLAVIO.Configuration
             WriteValue(section, key, value.ToString(CultureInfo.InvariantCulture));
         }
 
+        public bool ReadBool(string section, string key, bool defaultValue)
+        {
+            string value = ReadValue(section, key, null);
+            bool result;
+            if (bool.TryParse(value, out result))
+                return result;
+            return ReadInt(section, key, defaultValue ? 1 : 0) != 0;
+        }
+
+        public void WriteBool(string section, string key, bool value)
+        {
+            WriteInt(section, key, value ? 1 : 0);
+        }
+
         public DateTime ReadDateTime(string section, string key, DateTime defaultValue)
         {
             DateTime value;
@@ -81,7 +107,8 @@ namespace DORLAVIO.Configuration
 
         public void DeleteSection(string section)
         {
-            if (sections.RemoveAll(s => string.Equals(s.Key, section, StringComparison.OrdinalIgnoreCase)) > 0)
+            lock (sections)
+                if (sections.RemoveAll(s => string.Equals(s.Key, section, StringComparison.OrdinalIgnoreCase)) > 0)
                 Save();
         }
 

@@ -89,7 +89,7 @@ namespace Syromex.LiveUpdate
             for (int i = 0; i <= 100; ++i)
             {
                 this.progressBar.Style = ProgressBarStyle.Blocks;
-                this.lblProgressMsg.Text = saveDownLoadingText + string.Format(saveDownLoadingPercent, UpdateUtils.GetFileSizeStr(i*fileInfo.Length/100), UpdateUtils.GetFileSizeStr(fileInfo.Length));
+                this.lblProgressMsg.Text = saveDownLoadingText + string.Format(saveDownLoadingPercent, Global.GetFileSizeStr(i*fileInfo.Length/100), Global.GetFileSizeStr(fileInfo.Length));
                 this.progressBar.Value = i;
             }
             this.SetUpdate(exeFile);
@@ -100,7 +100,7 @@ namespace Syromex.LiveUpdate
             if(e.ProgressPercentage > 0)
             {
                 this.progressBar.Style = ProgressBarStyle.Blocks;
-                this.lblProgressMsg.Text = saveDownLoadingText + string.Format(saveDownLoadingPercent, UpdateUtils.GetFileSizeStr(e.BytesReceived), UpdateUtils.GetFileSizeStr(e.TotalBytesToReceive));                
+                this.lblProgressMsg.Text = saveDownLoadingText + string.Format(saveDownLoadingPercent, Global.GetFileSizeStr(e.BytesReceived), Global.GetFileSizeStr(e.TotalBytesToReceive));                
             }
             this.progressBar.Value = e.ProgressPercentage;
         }
@@ -192,7 +192,7 @@ namespace Syromex.LiveUpdate
                 this.updateFileName = fileName;
                 Application.ApplicationExit += new EventHandler(OnApplicationExit);
                 Form[] binding = new Form[Application.OpenForms.Count];
-                Application.OpenForms.CopyTo(binding, 0);
+                ((System.Collections.ICollection)Application.OpenForms).CopyTo(binding, 0);
                 foreach (Form f in binding)
                 {
                     f.Close();

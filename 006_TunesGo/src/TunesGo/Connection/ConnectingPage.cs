@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Forms;
 using ZALRELIN.Device;
-using ZALRELIN.Device.Agent;
+using DORLAVIO.Ctrls;
 
 
 namespace TunesGo.Connection

@@ -4,13 +4,10 @@ using DORLAVIO.Ctrls;
 using DORLAVIO.Localization;
 using System.ComponentModel;
 using System.Drawing;
-using ZALRELIN.Ctrls;
 using ZALRELIN.Device;
 using Syromex.CBS;
 using Syromex.DrFone.USBDebugGuide;
 using TunesGo;
-using ZALRELIN.Apple.Base;
-using ZALRELIN.Ext;
 
 
 namespace TunesGo.Connection

@@ -3,12 +3,9 @@ using DORLAVIO.Ctrls;
 using DORLAVIO.Localization;
 using System.ComponentModel;
 using System.Drawing;
-using ZALRELIN.Ctrls;
 using ZALRELIN.Device;
 using Syromex.CBS;
 using TunesGo;
-using ZALRELIN.Apple.Base;
-using ZALRELIN.Ext;
 namespace TunesGo.Connection
 {
 	/// <summary>

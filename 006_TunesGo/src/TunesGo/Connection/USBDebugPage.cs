@@ -3,14 +3,11 @@ using System.Windows.Forms;
 using DORLAVIO.Ctrls;
 using System.ComponentModel;
 using System.Drawing;
-using ZALRELIN.Ctrls;
 using ZALRELIN.Device;
 using Syromex.CBS;
 using Syromex.DrFone.USBDebugGuide;
 using Syromex.DrFone.USBDebugGuideCore;
 using TunesGo;
-using ZALRELIN.Apple.Base;
-using ZALRELIN.Ext;
 namespace TunesGo.Connection
 {
 	public class USBDebugPage : BasePage

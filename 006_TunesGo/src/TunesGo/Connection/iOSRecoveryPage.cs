@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using ZALRELIN.Device;
-using ZALRELIN.Diagnostics;
 
 using DORLAVIO.Ctrls;
 using DORLAVIO.Localization;

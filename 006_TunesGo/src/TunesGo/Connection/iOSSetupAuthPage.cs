@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using ZALRELIN.Device;
-using ZALRELIN.Diagnostics;
 using DORLAVIO.Ctrls;
 using DORLAVIO.Localization;
 

@@ -15,16 +15,13 @@ using ZALRELIN.Device;
 using ZALRELIN.Device.Management;
 using ZALRELIN.Common;
 using ZALRELIN.UI.Main;
-using ZALRELIN.Data.Configuration;
 using ZALRELIN.UI.DeviceResources.Medias.CopyToTunes;
 using TunesGo;
 using TunesGo.ToolBox;
 using TunesGo.Controls;
 using TunesGo.DeviceRes.MediaCommon;
 using TunesGo.DeviceRes.Transfer;
-using ZALRELIN.UI.Main.Types;
 using ZALRELIN.UI.DataCollectUtil;
-using ZALRELIN.UI.DeviceResources.Apps;
 using TunesGo.DeviceRes.Photo;
 
 namespace TunesGo.DeviceInfo

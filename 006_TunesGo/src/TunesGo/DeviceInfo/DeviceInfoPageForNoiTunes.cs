@@ -817,7 +817,7 @@ namespace TunesGo.DeviceInfo
             // offline current device for every type.
             if (ZALRELIN.Device.Management.DeviceManager.Devices.Count == 0)
             {
-                TunesGo.Controls.MsgBox.ShowInfo(ML.GetText("INF_NoDeviceDetected", "No device detected."));
+                MsgBox.ShowInfo(ML.GetText("INF_NoDeviceDetected", "No device detected."));
                 return;
             }
             transfer(LibraryType.Podcast);

@@ -8,6 +8,7 @@ using Syromex.AppFramework.Services;
 
 using TunesGo;
 using DORLAVIO.Localization;
+using DORLAVIO.Ctrls;
 using Microsoft.Win32;
 
 namespace ZALRELIN.UI.Main

@@ -1,0 +1,19 @@
+using System.Drawing;
+using DORLAVIO.Engine;
+
+namespace TunesGo.Properties
+{
+    /// <summary>The program's built-in pictures: the skin's image of that name, else a blank of the picture's size.</summary>
+    internal static class Resources
+    {
+        internal static Image DefaultPhone
+        {
+            get { return SkinEngine.LoadImage("DefaultPhone") ?? new Bitmap(180, 360); }
+        }
+
+        internal static Image DefaultAndroidPhone
+        {
+            get { return SkinEngine.LoadImage("DefaultAndroidPhone") ?? new Bitmap(180, 360); }
+        }
+    }
+}
