@@ -24,7 +24,7 @@ namespace ZALRELIN.Device.Backup.Archive
 
         public void Add(TI item)
         {
-            this.Add((T)item);
+            base.Add((T)item);
         }
 
         public TI Find(int id)
@@ -48,7 +48,7 @@ namespace ZALRELIN.Device.Backup.Archive
                 fill(record);
             }
             T item = (T)this.Contact.CreateProperty(record);
-            this.Add(item);
+            base.Add(item);
             return item;
         }
 

@@ -18,7 +18,7 @@ namespace ZALRELIN.Device.Backup.Archive
                 id = System.Math.Max(id, (int)item.Id);
             }
             PlaylistItem added = new PlaylistItem(this.playlist, new PlaylistItemRecord { Id = id + 1, MediaId = int.Parse(mediaId.ToString()), Order = this.Count });
-            this.Add(added);
+            base.Add(added);
             return added;
         }
 
