@@ -8,6 +8,8 @@ using ZALRELIN.Device.Management;
 
 namespace ZALRELIN.Tests.Framework
 {
+    // DeviceManager is one for the process: its tests run one at a time.
+    [Collection("DeviceManager")]
     public class DeviceManagerTests
     {
         [Fact]

@@ -1,0 +1,47 @@
+// Stand-in for a phone plugged into this machine (an iPhone over usbmux/lockdown or an Android phone over adb):
+// the phone keeps its data in a folder here, in the program's own archive layout (see ArchiveDevice).
+using System;
+using System.Drawing;
+using System.IO;
+using ZALRELIN.Device.Backup.Archive;
+using ZALRELIN.Device.Connection;
+
+namespace ZALRELIN.Device
+{
+    /// <summary>
+    /// A phone whose data is the archive folder it is kept in: DeviceInfo.xml tells its identity,
+    /// the XML files its contacts, messages and media, Files its file system. It is plugged in
+    /// while the folder is there. Screenshot.png in the folder is its screen, when present.
+    /// </summary>
+    public abstract class StandInPhone : ArchiveDevice
+    {
+        protected StandInPhone(string folder, string storageRoot)
+            : base(folder, storageRoot)
+        {
+            this.DeviceInfo = new ArchiveDeviceInfo(this);
+            this.Connection = new PhoneConnection(this);
+        }
+
+        /// <summary>The screen: Screenshot.png of the folder, or a plain screen showing the phone's name.</summary>
+        public override Bitmap GetScreenshot()
+        {
+            string file = this.GetDataFile("Screenshot.png");
+            if (File.Exists(file))
+            {
+                using (Image image = Image.FromFile(file))
+                {
+                    return new Bitmap(image);
+                }
+            }
+            Size size = this.DeviceInfo.ScreenSize.IsEmpty ? new Size(1080, 1920) : this.DeviceInfo.ScreenSize;
+            Bitmap screen = new Bitmap(size.Width / 4, size.Height / 4);
+            using (Graphics g = Graphics.FromImage(screen))
+            using (Font font = new Font(FontFamily.GenericSansSerif, 12))
+            {
+                g.Clear(Color.FromArgb(32, 48, 64));
+                g.DrawString(this.DeviceInfo.DisplayName, font, Brushes.White, new RectangleF(8, 8, screen.Width - 16, screen.Height - 16));
+            }
+            return screen;
+        }
+    }
+}
