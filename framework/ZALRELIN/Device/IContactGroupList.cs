@@ -1,6 +1,8 @@
+using System.Collections.Generic;
+
 namespace ZALRELIN.Device
 {
-    public interface IContactGroupList : IMobileList<IContactGroup>, IDataItemList, IMobileListSync
+    public interface IContactGroupList : IMobileList<IContactGroup>, IDataItemList, IMobileListSync, IEnumerable<IContactGroup>
     {
         IContactGroup Add();
         IContactGroup Add(string name);

@@ -4,7 +4,6 @@ using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
 using TunesGo.DeviceRes.Files;
-using TunesGo.DeviceRes.Utils;
 using ZALRELIN.Device;
 using DORLAVIO.Ctrls;
 using DORLAVIO.Localization;

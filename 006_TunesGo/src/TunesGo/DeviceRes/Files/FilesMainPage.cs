@@ -18,12 +18,10 @@ namespace TunesGo.DeviceRes.Files
     using Syromex.CBS;
     using TunesGo.Util;
     using TunesGo.DeviceRes.MediaCommon;
-    using ZALRELIN.Device.BackupRestore;
     using System.Timers;
     using DORLAVIO.Ctrls;
     using DORLAVIO.Forms;
     using DORLAVIO.Localization;
-    using TunesGo.Configuration;
     public class FilesMainPage : NavigatePage
     {
         private const string RootNodeName = "PhoneFolderMarks";

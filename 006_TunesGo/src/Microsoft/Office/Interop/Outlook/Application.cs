@@ -5,7 +5,7 @@ namespace Microsoft.Office.Interop.Outlook
     /// <summary>
     /// The Outlook application. Late-bound: members are reached through IDispatch by name, so the names must stay Outlook's.
     /// </summary>
-    [ComImport, Guid("00063001-0000-0000-C000-000000000046"), InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
+    [ComImport, Guid("00063001-0000-0000-C000-000000000046"), InterfaceType(ComInterfaceType.InterfaceIsIDispatch), CoClass(typeof(ApplicationClass))]
     public interface Application : _Application
     {
     }

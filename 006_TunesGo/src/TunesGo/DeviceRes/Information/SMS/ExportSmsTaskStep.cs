@@ -11,5 +11,6 @@ namespace TunesGo.DeviceRes.Information.SMS
         Exporting,
         ExportCompleted,
         NoRegister,
+        ScanFolder,
     }
 }

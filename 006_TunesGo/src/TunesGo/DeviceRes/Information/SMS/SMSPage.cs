@@ -6,9 +6,7 @@ using DORLAVIO.Ctrls;
 using DORLAVIO.Localization;
 using ZALRELIN.Device;
 using ZALRELIN.Device.Android;
-using ZALRELIN.Econvert;
 using System.Threading;
-using System.IO.PathHelper;
 using System.Diagnostics;
 using System.Drawing.Drawing2D;
 using System.Reflection;
@@ -19,7 +17,6 @@ using System.Collections.Generic;
 using ZALRELIN.Common;
 using TunesGo.Controls;
 using ZALRELIN.UI.DataCollectUtil;
-using ZALRELIN.MsgUtils;
 
 namespace TunesGo.DeviceRes.Information.SMS
 {
@@ -118,6 +115,7 @@ namespace TunesGo.DeviceRes.Information.SMS
             InitializeComponent();
             this.infoMainPage = infoMainPage;
             this.smsNode = smsNode;
+            this.device = infoMainPage.Device;
             // The handler is attached to the device's SMS manager for this page's lifetime;
             // notifications can arrive on a worker thread.
             device.SmsManager.SmsNotification += SmsManager_SmsNotification;
