@@ -46,9 +46,10 @@ namespace ZALRELIN.Device.Backup.Archive
             get { return this.IsFolder && ((DirectoryInfo)this.info).GetDirectories().Length > 0; }
         }
 
+        /// <summary>Where the entry leads: itself, as an archive holds no links.</summary>
         public string ShortCutPath
         {
-            get { return string.Empty; }
+            get { return this.Path; }
         }
 
         public DateTime CreationTime

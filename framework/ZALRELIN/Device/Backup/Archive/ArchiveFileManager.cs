@@ -62,7 +62,12 @@ namespace ZALRELIN.Device.Backup.Archive
         public bool Rename(string existingFileName, string newFileName)
         {
             string from = this.Local(existingFileName);
-            string to = this.Local(newFileName);
+            // A bare name renames the entry in its own folder, as the explorer asks.
+            string to = newFileName.IndexOfAny(new char[] { '/', '\\' }) < 0 ? System.IO.Path.Combine(System.IO.Path.GetDirectoryName(from), newFileName) : this.Local(newFileName);
+            if (Directory.Exists(to) || File.Exists(to))
+            {
+                return false;
+            }
             if (Directory.Exists(from))
             {
                 Directory.Move(from, to);
@@ -178,7 +183,7 @@ namespace ZALRELIN.Device.Backup.Archive
             return ArchiveTask.Run(() => ArchiveFiles.Thumbnail(this.Local(path), storage, resolution), completed, userState);
         }
 
-        /// <summary>Finds the files and folders under the path whose names hold the key, ignoring case; each folder's finds are one page.</summary>
+        /// <summary>Finds the files and folders under the path whose names hold the key, ignoring case; each folder's finds (their paths) are one page.</summary>
         public IAsyncTask Search(string path, string key, SyncCompletedHandler completed, SyncPageReadHandler pageCompleted, object userState)
         {
             AsyncTask task = null;
@@ -189,7 +194,7 @@ namespace ZALRELIN.Device.Backup.Archive
                 while (folders.Count > 0 && !t.IsCancelled)
                 {
                     string folder = folders.Dequeue();
-                    List<IDeviceFileInfo> found = new List<IDeviceFileInfo>();
+                    List<string> found = new List<string>();
                     foreach (IDeviceFileInfo info in this.GetFileAndDirectories(folder))
                     {
                         if (info.IsFolder)
@@ -198,7 +203,7 @@ namespace ZALRELIN.Device.Backup.Archive
                         }
                         if (info.Name.IndexOf(key, StringComparison.OrdinalIgnoreCase) >= 0)
                         {
-                            found.Add(info);
+                            found.Add(info.Path);
                         }
                     }
                     if (found.Count > 0 && pageCompleted != null)
