@@ -304,6 +304,7 @@ namespace TunesGo
 
             // Only iOS and Android devices pass the connection filter.
             ConnectionFilter.PlatformFilter = MobilePlatformID.iOS | MobilePlatformID.Android; 
+            DeviceManager.RegisterDeviceSource(StandInPhones.GetDevices);
             SkinForm.DefaultTextRenderingHint = System.Drawing.Text.TextRenderingHint.ClearTypeGridFit;
             SkinForm.DefaultTransition.AnimateType = WindowAnimateType.Fade;
 
