@@ -77,6 +77,7 @@ namespace TGConfig
         /// <summary>The cache file for a download, named from its URL.</summary>
         public string GetCachedFileName(string dir, string url, bool keepExtension)
         {
+            url = url ?? string.Empty;
             return GetCachedFileName(dir, url, keepExtension ? Path.GetExtension(new Uri(url, UriKind.RelativeOrAbsolute).IsAbsoluteUri ? new Uri(url).AbsolutePath : url) : string.Empty);
         }
 

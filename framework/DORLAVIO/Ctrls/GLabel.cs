@@ -41,7 +41,7 @@ namespace DORLAVIO.Ctrls
 			set { autoEllipsis = value; Invalidate(); }
 		}
 
-		/// <summary>Keeps the width and makes the height fit the wrapped text.</summary>
+		/// <summary>Keeps the width and makes the height fit the wrapped text, unless the dock sets the height.</summary>
 		[DefaultValue(false)]
 		public bool AutoHeight
 		{
@@ -97,7 +97,7 @@ namespace DORLAVIO.Ctrls
 			{
 				Size = GetPreferredSize(Size.Empty);
 			}
-			else if (autoHeight)
+			else if (autoHeight && Dock != DockStyle.Fill && Dock != DockStyle.Left && Dock != DockStyle.Right)
 			{
 				int width = Math.Max(1, Width - Padding.Horizontal);
 				Size size = TextRenderer.MeasureText(Text.Length == 0 ? " " : Text, Font, new Size(width, int.MaxValue), TextFormatFlags.WordBreak | TextFormatFlags.NoPrefix);

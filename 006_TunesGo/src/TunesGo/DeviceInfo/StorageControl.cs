@@ -34,7 +34,8 @@ namespace TunesGo.DeviceInfo
         {
             if (e.Status == TaskCompletedStatus.Completed)
             {
-                UpdateUIData();
+                // The load completes on a worker thread; the bar and label are set on the UI thread.
+                SafeInvoke(new MethodInvoker(UpdateUIData));
                 loading = false;
             }
         }
