@@ -1,6 +1,6 @@
 namespace TGConfig
 {
-    /// <summary>[DeviceMediaPath]: the folders on an Android phone's card that media go to.</summary>
+    /// <summary>[DeviceMediaPath]: the folders on an Android phone's card that media go to (Preferences' defaults).</summary>
     public class DeviceMediaPathConfig
     {
         private readonly IniSection ini;
@@ -26,31 +26,31 @@ namespace TGConfig
 
         public string MusicPath
         {
-            get { return ini.Read("MusicPath", "Music"); }
+            get { return ini.Read("MusicPath", "/Music"); }
             set { ini.Write("MusicPath", value); }
         }
 
         public string VideoPath
         {
-            get { return ini.Read("VideoPath", "Movies"); }
+            get { return ini.Read("VideoPath", "/Video"); }
             set { ini.Write("VideoPath", value); }
         }
 
         public string PodCastsPath
         {
-            get { return ini.Read("PodCastsPath", "Podcasts"); }
+            get { return ini.Read("PodCastsPath", "/Podcast"); }
             set { ini.Write("PodCastsPath", value); }
         }
 
         public string TVShowsPath
         {
-            get { return ini.Read("TVShowsPath", "TV Shows"); }
+            get { return ini.Read("TVShowsPath", "/TVShows"); }
             set { ini.Write("TVShowsPath", value); }
         }
 
         public string iTunesUPath
         {
-            get { return ini.Read("iTunesUPath", "iTunes U"); }
+            get { return ini.Read("iTunesUPath", "/iTunesU"); }
             set { ini.Write("iTunesUPath", value); }
         }
     }

@@ -3,8 +3,8 @@ using System.IO;
 namespace TunesGo
 {
     /// <summary>
-    /// Keeps the program to one running copy: the first copy holds a lock on a file named after
-    /// the mutex until it exits.
+    /// Keeps the program to one running copy for the user: the first copy holds a lock on a file
+    /// named after the mutex, in the user's data folder, until it exits.
     /// </summary>
     public static class AppMutex
     {
@@ -16,7 +16,7 @@ namespace TunesGo
             FileStream file = null;
             try
             {
-                file = new FileStream(Path.Combine(Path.GetTempPath(), name + ".lock"), FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite);
+                file = new FileStream(Path.Combine(TGConfig.MyAppDataPath, name + ".lock"), FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite);
                 file.Lock(0, 1);
                 lockFile = file;
                 return false;
