@@ -58,7 +58,15 @@ namespace ZALRELIN.Device
 		/// <summary>Adds a new item.</summary>
 		public virtual void Add(T item)
 		{
-			this.Insert(item);
+			this.Insert(item, this.items.Count);
+			SetState(item, DataItemState.New);
+			this.OnItemChanged(new DataItemChangeEventArgs(DataItemAction.Add, item));
+		}
+
+		/// <summary>Adds a new item at the index.</summary>
+		public void Insert(int index, T item)
+		{
+			this.Insert(item, index);
 			SetState(item, DataItemState.New);
 			this.OnItemChanged(new DataItemChangeEventArgs(DataItemAction.Add, item));
 		}
@@ -66,7 +74,7 @@ namespace ZALRELIN.Device
 		/// <summary>Adds a loaded item, left unchanged.</summary>
 		public void ListAdd(T item)
 		{
-			this.Insert(item);
+			this.Insert(item, this.items.Count);
 			this.OnItemChanged(new DataItemChangeEventArgs(DataItemAction.Add, item));
 		}
 
@@ -320,11 +328,11 @@ namespace ZALRELIN.Device
 			}
 		}
 
-		private void Insert(T item)
+		private void Insert(T item, int index)
 		{
 			this.OnItemChanging(new DataItemChangeEventArgs(DataItemAction.Add, item));
 			item.Attach(this);
-			this.items.Add(item);
+			this.items.Insert(index, item);
 			this.OnAddItem(item);
 		}
 

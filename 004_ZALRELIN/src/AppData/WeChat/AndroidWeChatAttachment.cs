@@ -5,14 +5,10 @@ namespace ZALRELIN.AppData.WeChat
     using System.Drawing;
     using System.IO;
     using ZALRELIN.AppData.Data;
-    using ZALRELIN.AppData.Medias;
     using ZALRELIN.Common;
     using ZALRELIN.Common.Data;
     using ZALRELIN.Device;
-    using ZALRELIN.Device.Devices;
-    using ZALRELIN.Device.Profiles;
     using ZALRELIN.Device.SocialApp;
-    using ZALRELIN.Device.Storage;
 
     /// <summary>
     /// Wraps one attachment record of a message item for the media and sync interfaces. Path,

@@ -2,10 +2,8 @@ namespace ZALRELIN.AppData.WeChat
 {
     using System;
     using ZALRELIN.AppData.Data;
-    using ZALRELIN.AppData.Medias;
     using ZALRELIN.Common;
     using ZALRELIN.Device;
-    using ZALRELIN.Device.Devices;
     using ZALRELIN.Device.SocialApp;
     using System.IO;
 

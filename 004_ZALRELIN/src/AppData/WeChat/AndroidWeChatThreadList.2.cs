@@ -5,9 +5,7 @@ namespace ZALRELIN.AppData.WeChat
     using ZALRELIN.Device.SocialApp;
     using ZALRELIN.Device;
     using ZALRELIN.Device.App;
-    using ZALRELIN.Device.Devices;
     using ZALRELIN.Common;
-    using ZALRELIN.Device.Profiles;
     using System.Collections;
     using ZALRELIN.AppData.WeChat;
     using ZALRELIN.AppData.Data;

@@ -12,7 +12,7 @@ namespace ZALRELIN.AppData.WeChat
     /// with equal chat times still sort in a fixed order.
     /// </summary>
     internal class AndroidWeChatThreadList :
-        DataItemList<AndroidWeChatThread, ISocialAppWeChatThread>, ISocialAppWeChatThreadList
+        DataItemList<AndroidWeChatThread, ISocialAppWeChatThread>, ISocialAppWeChatThreadList, IMobileStatistics
     {
         private AndroidWeChatManager owner;
         private SyncState syncState;

@@ -218,7 +218,7 @@ namespace ZALRELIN.AppData.WeChat
                         {
                             // In a one-to-one chat an unknown sender is taken to be the other
                             // party. In group chats it is marked "UnKnown".
-                            if (newThread.ThreadType == ZALRELIN.Device.SocialApp.ISocialAppWeChatThread.Type.OneToOne)
+                            if (newThread.ThreadType == ZALRELIN.Device.SocialApp.SocialAppWeChatThreadType.Singal)
                             {
                                 newnMessess.Sender = newThread.ChatId;
                             }

@@ -1,5 +1,4 @@
 using System;
-using ZALRELIN.IO;
 
 namespace ZALRELIN.Device.AppData
 {
@@ -25,6 +24,7 @@ namespace ZALRELIN.Device.AppData
     public enum LoadKind
     {
         iOS,
+        IOS = iOS,
         Android
     }
 

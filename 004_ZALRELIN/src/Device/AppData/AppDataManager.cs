@@ -10,7 +10,6 @@ using ZALRELIN.Device.AppData.Data.Gmail;
 using ZALRELIN.Device.AppData.Common;
 using ZALRELIN.Device.AppData.Data.Snapchat;
 
-using IOSBackup;
 namespace ZALRELIN.Device.AppData
 {
     public class AppDataManager

@@ -1,4 +1,3 @@
-using ZALRELIN.IO;
 using ZALRELIN.Device.AppData;
 
 namespace ZALRELIN.Device.SocialApp

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Collections;
-using ZALRELIN.IO;
 using ZALRELIN.Device.AppData;
 
 
@@ -133,6 +132,7 @@ namespace ZALRELIN.Device.SocialApp
     public enum SocialAppWeChatThreadType
     {
         Normal,
+        Singal = Normal,
         Room,
         News,
         Subscription

@@ -6,7 +6,7 @@ namespace ZALRELIN.Device.Base
     /// <summary>The kind of media a file is, told by its MIME type or extension.</summary>
     public static class MediaTypeHelper
     {
-        public static MediaType MediaTypeByMimeType(string mimeType)
+        public static MediaType MediaTypeByMimeType(this string mimeType)
         {
             if (string.IsNullOrEmpty(mimeType))
             {

@@ -1,9 +1,7 @@
 using System;
 using System.Windows.Forms;
 
-using ZALRELIN.IO;
 using ZALRELIN.Device.Base;
-using ZALRELIN.Device.Core;
 
 namespace ZALRELIN.Device.AppData.Data.Chrome
 {

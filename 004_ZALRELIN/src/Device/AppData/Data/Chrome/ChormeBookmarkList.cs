@@ -1,6 +1,5 @@
 using System;
 
-using ZALRELIN.Device.Core;
 using ZALRELIN.Device.Base;
 
 namespace ZALRELIN.Device.AppData.Data.Chrome

@@ -2,8 +2,6 @@ using System;
 using ZALRELIN.Common;
 using ZALRELIN.Device;
 using ZALRELIN.Device.Base;
-using ZALRELIN.Device.Utility.Tasks;
-using ZALRELIN.Device.Utility.Xml;
 using System.Runtime.Versioning;
 using System.Runtime.CompilerServices;
 

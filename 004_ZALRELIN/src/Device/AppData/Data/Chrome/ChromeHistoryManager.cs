@@ -4,7 +4,6 @@ using ZALRELIN.Common;
 using ZALRELIN.Common.Data;
 using ZALRELIN.Device;
 using ZALRELIN.Device.Base;
-using ZALRELIN.Device.Utility.Tasks;
 using System.Runtime.Versioning;
 using System.Runtime.CompilerServices;
 

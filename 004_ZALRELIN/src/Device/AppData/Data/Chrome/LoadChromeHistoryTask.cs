@@ -8,7 +8,6 @@ using ZALRELIN.Common;
 using ZALRELIN.Common.Data;
 using ZALRELIN.Device;
 using ZALRELIN.Device.Base;
-using ZALRELIN.Device.Utility.Tasks;
 
 namespace ZALRELIN.Device.AppData.Data.Chrome
 {

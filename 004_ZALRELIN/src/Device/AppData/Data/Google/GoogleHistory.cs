@@ -2,13 +2,9 @@ using System;
 using System.Data.Common;
 using System.Data.SQLite;
 using ZALRELIN.Common;
-using ZALRELIN.Common.Collections.Generic;
 using ZALRELIN.Common.Data;
 using ZALRELIN.Device;
 using ZALRELIN.Device.Base;
-using ZALRELIN.Device.Utility.Tasks;
-using ZALRELIN.Device.Utility.Xml;
-using ZALRELIN.Device.VirtualFileSystem;
 using System.Runtime.Versioning;
 using System.Runtime.CompilerServices;
 

@@ -1,5 +1,4 @@
 using System;
-using ZALRELIN.Device.AppData.Base;
 using ZALRELIN.Device.Base;
 
 namespace ZALRELIN.Device.AppData.Data.Google

@@ -1,10 +1,7 @@
 using System;
 
-using ZALRELIN.Device.Common;
 using ZALRELIN.Common;
 using ZALRELIN.Device.Base;
-using ZALRELIN.Device.Core;
-using ZALRELIN.IO;
 using ZALRELIN.Device.AppData.Data.Kik.AndroidKik;
 
 namespace ZALRELIN.Device.AppData.Data.Kik

@@ -1,6 +1,4 @@
-using ZALRELIN.IO;
 using ZALRELIN.Device.Base;
-using ZALRELIN.Device.Core;
 
 namespace ZALRELIN.Device.AppData.Data.Kik
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 using ZALRELIN.Common;
 using ZALRELIN.Device.Base;
-using ZALRELIN.Device.Core;
 
 namespace ZALRELIN.Device.AppData.Data.Kik
 {

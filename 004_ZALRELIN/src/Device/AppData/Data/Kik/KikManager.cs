@@ -1,12 +1,9 @@
 using System;
 
-using ZALRELIN.IO;
 using ZALRELIN.Common;
 using ZALRELIN.Device;
-using ZALRELIN.Device.Core;
 using ZALRELIN.Device.Base;
 using ZALRELIN.Device.App;
-using ZALRELIN.Device.iPhoneLib;
 
 namespace ZALRELIN.Device.AppData.Data.Kik
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using ZALRELIN.Common;
-using ZALRELIN.Device.Core;
 using ZALRELIN.Device.Base;
 
 namespace ZALRELIN.Device.AppData.Data.Kik

@@ -2,7 +2,6 @@ using System;
 
 using ZALRELIN.Common;
 using ZALRELIN.Device.Base;
-using ZALRELIN.Device.Core;
 
 namespace ZALRELIN.Device.AppData.Data.Kik
 {

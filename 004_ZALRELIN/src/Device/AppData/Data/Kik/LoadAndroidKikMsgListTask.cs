@@ -1,10 +1,8 @@
 using System;
 using System.Diagnostics;
 
-using ZALRELIN.IO;
 using ZALRELIN.Common;
 using ZALRELIN.Device;
-using ZALRELIN.Device.Core;
 using ZALRELIN.Device.Base;
 using ZALRELIN.Device.App;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using ZALRELIN.Device;
-using ZALRELIN.Utils.Tasks;
 
 namespace ZALRELIN.Device.AppData.Data.Line {
 	/// <summary>

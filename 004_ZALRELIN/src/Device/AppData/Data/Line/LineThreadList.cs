@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using ZALRELIN.Utils.Tasks;
 using ZALRELIN.Device;
 
 namespace ZALRELIN.Device.AppData.Data.Line {

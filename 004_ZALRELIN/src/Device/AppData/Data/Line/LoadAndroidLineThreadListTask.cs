@@ -1,6 +1,5 @@
 using System;
 using ZALRELIN.Common;
-using ZALRELIN.Utils.Tasks;
 using ZALRELIN.Device.AppData.Data.Line.AndroidLine;
 using System.Collections.Generic;
 

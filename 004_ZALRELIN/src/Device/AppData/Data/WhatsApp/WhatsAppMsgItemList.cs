@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using ZALRELIN.Device.Base;
 using ZALRELIN.Device.AppData.Data.WhatsApp.Android;
 using ZALRELIN.Device.AppData.Data.WhatsApp.iOS;
-using ZALRELIN.Db;
 
 namespace ZALRELIN.Device.AppData.Data.WhatsApp
 {

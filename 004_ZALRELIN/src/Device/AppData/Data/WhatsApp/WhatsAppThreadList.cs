@@ -5,7 +5,6 @@ using ZALRELIN.Device.Base;
 using System.Diagnostics;
 using ZALRELIN.Device.AppData.Data.WhatsApp.iOS;
 using ZALRELIN.Device.AppData.Data.WhatsApp.Android;
-using ZALRELIN.Db;
 
 namespace ZALRELIN.Device.AppData.Data.WhatsApp
 {

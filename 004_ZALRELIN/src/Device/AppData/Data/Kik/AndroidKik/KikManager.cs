@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using ZALRELIN.Common;
 using ZALRELIN.Device.Base;
-using ZALRELIN.Device.AppData.Data.Kik.iOS;
 using ZALRELIN.Device.AppData.Common;
 using ZALRELIN.Device.SocialApp;
 using ZALRELIN.Device.AppData.Data.Kik;

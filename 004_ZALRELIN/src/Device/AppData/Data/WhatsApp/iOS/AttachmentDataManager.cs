@@ -5,8 +5,6 @@ using System.ComponentModel;
 using ZALRELIN.Common.Data;
 using System.Data.SQLite;
 using Newtonsoft.Json;
-using VDFile = ZALRELIN.Common.IO.VirtualDiskFile;
-using ZALRELIN.Common.IO;
 using ZALRELIN.Device.SocialApp;
 using ZALRELIN.Device.Base;
 

@@ -5,7 +5,6 @@ using ZALRELIN.Common.Data;
 using System.IO;
 using System.Data.SQLite;
 using Newtonsoft.Json;
-using ZALRELIN.Common.IO;
 using ZALRELIN.Device.Base;
 
 namespace ZALRELIN.Device.AppData.Data.WhatsApp.iOS

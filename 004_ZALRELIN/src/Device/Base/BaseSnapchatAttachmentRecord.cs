@@ -1,0 +1,11 @@
+using System;
+
+namespace ZALRELIN.Device.Base
+{
+    /// <summary>
+    /// A Snapchat attachment record.
+    /// </summary>
+    public class BaseSnapchatAttachmentRecord : BaseLocalAttachmentRecord
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace ZALRELIN.Device
+{
+    public enum BookmarkSpecialType
+    {
+        None,
+        BookmarkBar,
+        ReadingList
+    }
+}

@@ -1,0 +1,8 @@
+namespace ZALRELIN.Device
+{
+    public enum ChatMemberRole
+    {
+        Member,
+        Admin
+    }
+}

@@ -1,0 +1,7 @@
+namespace ZALRELIN.Device
+{
+    public interface IGmailManager : IMsgResManager, IMobileResManager, IAppMessageBackup
+    {
+        new IGmailThreadList Threads { get; }
+    }
+}

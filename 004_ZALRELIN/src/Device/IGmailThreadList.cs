@@ -1,0 +1,7 @@
+namespace ZALRELIN.Device
+{
+    public interface IGmailThreadList : IMsgThreadList
+    {
+        IGmailThread Find(string threadId);
+    }
+}

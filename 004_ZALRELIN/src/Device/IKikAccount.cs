@@ -1,0 +1,6 @@
+namespace ZALRELIN.Device
+{
+    public interface IKikAccount
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace ZALRELIN.Device
+{
+    public interface IKikManager : IMsgResManager, IMobileResManager, IAppMessageBackup
+    {
+        IKikAccount Account { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace ZALRELIN.Device
+{
+    public interface ISnapchatManager : IMsgResManager, IMobileResManager, IAppMessageBackup
+    {
+        new ISnapchatThreadList Threads { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace ZALRELIN.Device
+{
+    public interface ISnapchatThreadList : IMsgThreadList
+    {
+        ISnapchatThread Find(string conversationId);
+    }
+}
