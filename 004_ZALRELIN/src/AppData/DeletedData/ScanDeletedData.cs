@@ -58,27 +58,23 @@ namespace ZALRELIN.AppData.DeletedData
         /// All three path arguments are marshalled as BSTRs. A return of 0 is treated as success
         /// and any other value as failure.
         /// </summary>
-        [DllImport("IosWeixinRecover.dll", EntryPoint = "IosWeixinRevocer1", ExactSpelling = true)]
-        public extern static int IosWeixinRevocer1([MarshalAs(UnmanagedType.BStr)]string infolder,
-            [MarshalAs(UnmanagedType.BStr)]string outfolder, [MarshalAs(UnmanagedType.BStr)]string logfile);
+        public static int IosWeixinRevocer1([MarshalAs(UnmanagedType.BStr)]string infolder,
+            [MarshalAs(UnmanagedType.BStr)]string outfolder, [MarshalAs(UnmanagedType.BStr)]string logfile) => IosWeixinRecover.NativeMethods.IosWeixinRevocer1(infolder, outfolder, logfile);
 
 
-        [DllImport("WSWeChatDBRecovery.dll", EntryPoint = "WSDBRecoveryInitLog", ExactSpelling = true)]
-        public extern static void WSDBRecoveryInitLog([MarshalAs(UnmanagedType.BStr)]string logdir);
+        public static void WSDBRecoveryInitLog([MarshalAs(UnmanagedType.BStr)]string logdir) => WSWeChatDBRecovery.NativeMethods.WSDBRecoveryInitLog(logdir);
 
         /// <summary>
         /// Must succeed (return 0) before WSDBNormalScan_v2 is called. The config database is
         /// looked up next to the executable.
         /// </summary>
-        [DllImport("WSWeChatDBRecovery.dll", EntryPoint = "WSDBRecoveryInit", ExactSpelling = true)]
-        public extern static int WSDBRecoveryInit([MarshalAs(UnmanagedType.BStr)]string configdbpath);
+        public static int WSDBRecoveryInit([MarshalAs(UnmanagedType.BStr)]string configdbpath) => WSWeChatDBRecovery.NativeMethods.WSDBRecoveryInit(configdbpath);
 
         /// <summary>
         /// The strings here use default marshalling, unlike the BStr parameters of the other
         /// imports. The last argument is always passed as IntPtr.Zero.
         /// </summary>
-        [DllImport("WSWeChatDBRecovery.dll", EntryPoint = "WSDBNormalScan_v2", ExactSpelling = true)]
-        public extern static int WSDBNormalScan_v2(string indir, string outdir,SYSYTEMTYPE systype, SCANTYPE scantype,IntPtr unknown);
+        public static int WSDBNormalScan_v2(string indir, string outdir,SYSYTEMTYPE systype, SCANTYPE scantype,IntPtr unknown) => WSWeChatDBRecovery.NativeMethods.WSDBNormalScan_v2(indir, outdir, (int)systype, (int)scantype, unknown);
 
 
         /// <summary>

@@ -8,13 +8,12 @@ namespace ZALRELIN.Device.Recovery
 {
     internal class WALRecovery
     {
-        [DllImport("walrecover", EntryPoint = "walrecover_to_database", CharSet = CharSet.Unicode, CallingConvention = CallingConvention.Cdecl)]
-        private static extern int walrecover_to_database(
+        private static int walrecover_to_database(
             [MarshalAs(UnmanagedType.LPWStr)] string database_path,
             [MarshalAs(UnmanagedType.LPWStr)] string shm_path,
             [MarshalAs(UnmanagedType.LPWStr)] string wal_path,
             [MarshalAs(UnmanagedType.LPWStr)] string output_path,
-            [MarshalAs(UnmanagedType.LPWStr)] string log_path);
+            [MarshalAs(UnmanagedType.LPWStr)] string log_path) => walrecover.NativeMethods.walrecover_to_database(database_path, shm_path, wal_path, output_path, log_path);
 
         public static WALRecoveryErrorCode RecoverToDatabase(
             string dbPath,

@@ -27,73 +27,37 @@ namespace ZALRELIN.Device.AppData.Common
         /// <summary>
         /// Strings are passed as ANSI C strings with cdecl; the native side returns 0 on success.
         /// </summary>
-        [DllImport(
-            AndroidExtractLibrary,
-            CallingConvention = CallingConvention.Cdecl,
-            CharSet = CharSet.Ansi,
-            EntryPoint = "android_extract_packages",
-            ExactSpelling = true)]
-        private static extern int android_extract_packages(
+        private static int android_extract_packages(
             [MarshalAs(UnmanagedType.LPStr)] string deviceSerial,
             [MarshalAs(UnmanagedType.LPStr)] string packagesCsv,
             [MarshalAs(UnmanagedType.LPStr)] string outputDirectory,
             [MarshalAs(UnmanagedType.LPStr)] string logFilePath,
-            int rebootEvery);
+            int rebootEvery) => android_extract.NativeMethods.android_extract_packages(deviceSerial, packagesCsv, outputDirectory, logFilePath, rebootEvery);
 
-        [DllImport(
-            AndroidExtractLibrary,
-            CallingConvention = CallingConvention.Cdecl,
-            CharSet = CharSet.Ansi,
-            EntryPoint = "android_recover_dbs",
-            ExactSpelling = true)]
-        private static extern int android_recover_dbs(
+        private static int android_recover_dbs(
             [MarshalAs(UnmanagedType.LPStr)] string deviceSerial,
             [MarshalAs(UnmanagedType.LPStr)] string packagesCsv,
             [MarshalAs(UnmanagedType.LPStr)] string outputDirectory,
-            [MarshalAs(UnmanagedType.LPStr)] string logFilePath);
+            [MarshalAs(UnmanagedType.LPStr)] string logFilePath) => android_extract.NativeMethods.android_recover_dbs(deviceSerial, packagesCsv, outputDirectory, logFilePath);
 
-        [DllImport(
-            AndroidExtractLibrary,
-            CallingConvention = CallingConvention.Cdecl,
-            CharSet = CharSet.Ansi,
-            EntryPoint = "android_recover_media",
-            ExactSpelling = true)]
-        private static extern int android_recover_media(
+        private static int android_recover_media(
             [MarshalAs(UnmanagedType.LPStr)] string deviceSerial,
             [MarshalAs(UnmanagedType.LPStr)] string packagesCsv,
             [MarshalAs(UnmanagedType.LPStr)] string outputDirectory,
-            [MarshalAs(UnmanagedType.LPStr)] string logFilePath);
+            [MarshalAs(UnmanagedType.LPStr)] string logFilePath) => android_extract.NativeMethods.android_recover_media(deviceSerial, packagesCsv, outputDirectory, logFilePath);
 
-        [DllImport(
-            AndroidExtractLibrary,
-            CallingConvention = CallingConvention.Cdecl,
-            CharSet = CharSet.Ansi,
-            EntryPoint = "android_abort_recover",
-            ExactSpelling = true)]
-        private static extern int android_abort_recover(
+        private static int android_abort_recover(
             [MarshalAs(UnmanagedType.LPStr)] string deviceSerial,
-            [MarshalAs(UnmanagedType.LPStr)] string logFilePath);
+            [MarshalAs(UnmanagedType.LPStr)] string logFilePath) => android_extract.NativeMethods.android_abort_recover(deviceSerial, logFilePath);
 
         /// <summary>
         /// Takes no arguments, so it applies to whatever operation the library is running.
         /// </summary>
-        [DllImport(
-            AndroidExtractLibrary,
-            CallingConvention = CallingConvention.Cdecl,
-            CharSet = CharSet.Ansi,
-            EntryPoint = "android_request_cancel",
-            ExactSpelling = true)]
-        private static extern int android_request_cancel();
+        private static int android_request_cancel() => android_extract.NativeMethods.android_request_cancel();
 
-        [DllImport(
-            AndroidExtractLibrary,
-            CallingConvention = CallingConvention.Cdecl,
-            CharSet = CharSet.Ansi,
-            EntryPoint = "android_payload_probe",
-            ExactSpelling = true)]
-        private static extern int android_payload_probe(
+        private static int android_payload_probe(
             [MarshalAs(UnmanagedType.LPStr)] string deviceSerial,
-            [MarshalAs(UnmanagedType.LPStr)] string logFilePath);
+            [MarshalAs(UnmanagedType.LPStr)] string logFilePath) => android_extract.NativeMethods.android_payload_probe(deviceSerial, logFilePath);
 
         public AndroidExtractAppDataTask(
             string deviceSn,
