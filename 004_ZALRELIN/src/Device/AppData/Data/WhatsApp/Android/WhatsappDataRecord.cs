@@ -34,11 +34,11 @@ namespace ZALRELIN.Device.AppData.Data.WhatsApp.Android
             record.contactuid = jid;
             record.contactwhatsappid = jid;
             record.lastmsgid = lastmsgid;
-            // Times are epoch values. A zero last-message time falls back to the chat's creation
-            // time.
-            record.time = DateTimeUtils.DateTimeFrom1970(time);
+            // Times are epoch milliseconds. A zero last-message time falls back to the chat's
+            // creation time.
+            record.time = DateTimeUtils.DateTimeFrom1970M(time);
             if (time == 0)
-                record.time = DateTimeUtils.DateTimeFrom1970(creation);
+                record.time = DateTimeUtils.DateTimeFrom1970M(creation);
             // Stored text may carry an embedded NUL followed by trailing bytes. Everything from
             // the first '\0' onward is cut off.
             record.snippet = StringUtils.TrimAfter(snippet, '\0');
@@ -129,7 +129,7 @@ namespace ZALRELIN.Device.AppData.Data.WhatsApp.Android
                         break;
                 }
             }
-            // Message times are read as epoch milliseconds via the M variant, unlike chat times.
+            // Message times are read as epoch milliseconds via the M variant.
             record.time = DateTimeUtils.DateTimeFrom1970M(msgtime);
             record.text = StringUtils.TrimAfter(text, '\0');
             if (isfromme)
