@@ -24,7 +24,11 @@ namespace WhatsappSearchDiff
             {
                 if (!Exists(connection, "main", table))
                 {
-                    Execute(connection, (string)new SQLiteCommand("select sql from old.sqlite_master where name = @name", connection) { Parameters = { new SQLiteParameter("@name", table) } }.ExecuteScalar());
+                    using (SQLiteCommand command = new SQLiteCommand("select sql from old.sqlite_master where name = @name", connection))
+                    {
+                        command.Parameters.AddWithValue("@name", table);
+                        Execute(connection, (string)command.ExecuteScalar());
+                    }
                 }
                 Execute(connection, string.Format("insert or ignore into main.\"{0}\" select * from old.\"{0}\" where rowid not in (select rowid from cur.\"{0}\")", table));
             });
