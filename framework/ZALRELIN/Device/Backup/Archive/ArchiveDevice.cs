@@ -35,6 +35,7 @@ namespace ZALRELIN.Device.Backup.Archive
             this.CallManager = new CallManager(this);
             this.CalendarManager = new CalendarManager(this);
             this.MusicManager = new MusicManager(this);
+            this.MediaManager = new MediaLibManager(this, (MusicManager)this.MusicManager);
             this.PhotoManager = new PhotoManager(this);
             this.VideoManager = new VideoManager(this);
             this.AppManager = new AppManager(this);
@@ -160,10 +161,7 @@ namespace ZALRELIN.Device.Backup.Archive
 
         public IVideoManager VideoManager { get; private set; }
 
-        public IMediaLibManager MediaManager
-        {
-            get { return null; }
-        }
+        public IMediaLibManager MediaManager { get; private set; }
 
         public IRingtoneManager RingtoneManager
         {

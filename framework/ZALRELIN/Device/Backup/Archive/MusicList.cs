@@ -1,7 +1,12 @@
+using System.Collections.Generic;
+
 namespace ZALRELIN.Device.Backup.Archive
 {
-    /// <summary>The songs, kept in Music.xml; a song added by name alone goes into the Music folder of the storage.</summary>
-    internal class MusicList : MediaList<Music, IAudio>, IAudioList
+    /// <summary>
+    /// The songs, kept in Music.xml; a song added by name alone goes into the Music folder of the
+    /// storage. They are also the media of the device's media library.
+    /// </summary>
+    internal class MusicList : MediaList<Music, IAudio>, IAudioList, IPlayableMediaList
     {
         public MusicList(ArchiveDevice device)
             : base(device, "Music.xml", null)
@@ -16,6 +21,24 @@ namespace ZALRELIN.Device.Backup.Archive
         public IAudio Add(string destFileName, MediaCategoryType category)
         {
             return this.AddFile(destFileName, "Music", MediaType.Audio, category);
+        }
+
+        IPlayableMedia IMobileList<IPlayableMedia>.this[int index]
+        {
+            get { return this[index]; }
+        }
+
+        bool IMobileList<IPlayableMedia>.Remove(IPlayableMedia item)
+        {
+            return this.Remove(item as IAudio);
+        }
+
+        IEnumerator<IPlayableMedia> IEnumerable<IPlayableMedia>.GetEnumerator()
+        {
+            foreach (IAudio song in this)
+            {
+                yield return song;
+            }
         }
 
         protected override Music CreateItem(MediaRecord record)
