@@ -89,7 +89,7 @@ namespace Syromex.LiveUpdate
             for (int i = 0; i <= 100; ++i)
             {
                 this.progressBar.Style = ProgressBarStyle.Blocks;
-                this.lblProgressMsg.Text = saveDownLoadingText + string.Format(saveDownLoadingPercent, UpdateUtils.GetFileSizeStr(i*fileInfo.Length/100), UpdateUtils.GetFileSizeStr(fileInfo.Length));
+                this.lblProgressMsg.Text = saveDownLoadingText + string.Format(saveDownLoadingPercent, Global.GetFileSizeStr(i*fileInfo.Length/100), Global.GetFileSizeStr(fileInfo.Length));
                 this.progressBar.Value = i;
             }
             this.SetUpdate(exeFile);
@@ -100,7 +100,7 @@ namespace Syromex.LiveUpdate
             if(e.ProgressPercentage > 0)
             {
                 this.progressBar.Style = ProgressBarStyle.Blocks;
-                this.lblProgressMsg.Text = saveDownLoadingText + string.Format(saveDownLoadingPercent, UpdateUtils.GetFileSizeStr(e.BytesReceived), UpdateUtils.GetFileSizeStr(e.TotalBytesToReceive));                
+                this.lblProgressMsg.Text = saveDownLoadingText + string.Format(saveDownLoadingPercent, Global.GetFileSizeStr(e.BytesReceived), Global.GetFileSizeStr(e.TotalBytesToReceive));                
             }
             this.progressBar.Value = e.ProgressPercentage;
         }
@@ -119,7 +119,7 @@ namespace Syromex.LiveUpdate
 
                 if (progressBar.Value != 100 || e.Error != null)
                 {
-                    TunesGo.MsgBox.ShowInfo(ML.GetText("INF_DownloadUpdateFileFail", "Failed to download file.Please check if the Internet connection is correct."));
+                    DORLAVIO.Ctrls.MsgBox.ShowInfo(ML.GetText("INF_DownloadUpdateFileFail", "Failed to download file.Please check if the Internet connection is correct."));
                     this.Close();
                     if (File.Exists(this.liveUpdateMgr.FileName))
                     { File.Delete(this.liveUpdateMgr.FileName); }
@@ -169,7 +169,7 @@ namespace Syromex.LiveUpdate
             }
             else
             {
-                 TunesGo.MsgBox.ShowError(ML.GetText("INF_LiveUpdateConfigInvalid", "The LiveUpdate.ini config file is incorrect."));
+                 DORLAVIO.Ctrls.MsgBox.ShowError(ML.GetText("INF_LiveUpdateConfigInvalid", "The LiveUpdate.ini config file is incorrect."));
                  this.Close();
             }
         }
@@ -187,12 +187,12 @@ namespace Syromex.LiveUpdate
 
         private void SetUpdate(string fileName)
         {
-            if (TunesGo.MsgBox.Show(ML.GetText("INF_DownCompleted", "Download completed.However,the program is running.Please click OK to terminate the program and install the new version.Click Cancel to install it next time."), MessageBoxButtons.OKCancel) == DialogResult.OK)
+            if (DORLAVIO.Ctrls.MsgBox.Show(ML.GetText("INF_DownCompleted", "Download completed.However,the program is running.Please click OK to terminate the program and install the new version.Click Cancel to install it next time."), MessageBoxButtons.OKCancel) == DialogResult.OK)
             {
                 this.updateFileName = fileName;
                 Application.ApplicationExit += new EventHandler(OnApplicationExit);
                 Form[] binding = new Form[Application.OpenForms.Count];
-                Application.OpenForms.CopyTo(binding, 0);
+                ((System.Collections.ICollection)Application.OpenForms).CopyTo(binding, 0);
                 foreach (Form f in binding)
                 {
                     f.Close();
@@ -337,7 +337,7 @@ namespace Syromex.LiveUpdate
                 Close();
                 return;
             }
-            if(TunesGo.MsgBox.Show(ML.GetText("INF_Areyousurecancel","Are you sure to cancel?"),MessageBoxButtons.OKCancel) == DialogResult.OK)
+            if(DORLAVIO.Ctrls.MsgBox.Show(ML.GetText("INF_Areyousurecancel","Are you sure to cancel?"),MessageBoxButtons.OKCancel) == DialogResult.OK)
             {
                 this.liveUpdateMgr.Abort();
                 Close();
