@@ -87,6 +87,48 @@ namespace ZALRELIN.Tests.Framework
             }
         }
 
+        [Fact]
+        public void MessagesAddedToAThreadNotLoadedKeepTheOlderOnes()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            try
+            {
+                IMobileDevice device = new ArchiveDevice(dir, "/sdcard");
+                ISmsThread thread = device.SmsManager.Threads.Add(0, new[] { "555" }, DateTime.Now);
+                thread.Items.Add(SmsType.SMS, "555", "first");
+                Assert.True(thread.Save().WaitDone());
+
+                IMobileDevice again = new ArchiveDevice(dir, "/sdcard");
+                Assert.True(again.SmsManager.Threads.Load(null, null).WaitDone());
+                ISmsThread same = again.SmsManager.Threads.Add(0, new[] { "555" }, DateTime.Now);
+                same.Items.Add(SmsType.SMS, "555", "second");
+                Assert.True(again.SmsManager.Threads.Save(null, null, null).WaitDone());
+
+                Assert.True(same.Items.Load(null, null).WaitDone());
+                Assert.Equal(new[] { "first", "second" }, same.Items.Cast<ISmsItem>().Select(m => m.Body).ToArray());
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+            }
+        }
+
+        [Fact]
+        public void AFileThatIsNoArchiveIsNoBackupAndDoesNotConnect()
+        {
+            string file = Path.GetTempFileName();
+            try
+            {
+                File.WriteAllText(file, "not a backup");
+                Assert.False(BackupFileInfo.IsBackup(file));
+                Assert.False(new BackupFileInfo(file).Device.Connection.BeginConnect().WaitDone());
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
         private static byte[] Read(IFileMedia media)
         {
             using (MemoryStream copy = new MemoryStream())

@@ -105,7 +105,7 @@ namespace ZALRELIN.Device.Backup.Archive
             get { return null; }
         }
 
-        public IDeviceSettings Settings
+        public virtual IDeviceSettings Settings
         {
             get { return null; }
         }
