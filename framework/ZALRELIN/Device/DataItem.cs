@@ -64,6 +64,14 @@ namespace ZALRELIN.Device
 			get { return this.itemState != DataItemState.Unchanged; }
 		}
 
+		/// <summary>
+		/// Items that cannot be written on their own report failure; the writable ones have their own Save.
+		/// </summary>
+		public virtual IAsyncTask Save(SyncItemCompletedHandler completed, object userState)
+		{
+			return new DummyAsyncTask(false, completed, userState);
+		}
+
 		/// <summary>Whether the item was read back from deleted data.</summary>
 		public RecoveryDataItemState RecoveryState { get; set; }
 
@@ -108,12 +116,18 @@ namespace ZALRELIN.Device
 			}
 		}
 
-		/// <summary>Marks an unchanged item modified and tells its list.</summary>
+		/// <summary>
+		/// Marks an unchanged item modified and tells its list. The stored record is kept as it is:
+		/// an item whose Record getter rebuilds the record from its own lists (a contact) may be
+		/// filling those lists from that record.
+		/// </summary>
 		public virtual void SetModified()
 		{
 			if (this.itemState == DataItemState.Unchanged)
 			{
-				this.KeepOriginal((T)this.Record.Clone());
+				// The stored record, not the Record getter: items that rebuild their record on read
+				// (contacts) are marked modified by the lists they fill while being built.
+				this.KeepOriginal((T)this.record.Clone());
 				this.itemState = DataItemState.Modified;
 			}
 			this.NotifyOwner(DataItemAction.Modify);
