@@ -1,0 +1,7 @@
+namespace ZALRELIN.Device.SEAndroid
+{
+    /// <summary>The scanner of deleted data; an Android phone here has none.</summary>
+    public interface IScanManager
+    {
+    }
+}

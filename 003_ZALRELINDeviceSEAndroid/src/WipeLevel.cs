@@ -1,0 +1,10 @@
+namespace ZALRELIN.Device.SEAndroid
+{
+    /// <summary>How thoroughly to wipe; WipeManager does not use it.</summary>
+    public enum WipeLevel
+    {
+        High = 0,
+        Medium = 1,
+        Lower = 2,
+    }
+}

@@ -1,0 +1,4 @@
+namespace ZALRELIN.Device.SEAndroid
+{
+    public delegate void WipeStepChangedEventHandler(object sender, WipeStepChangedEventArgs e);
+}
