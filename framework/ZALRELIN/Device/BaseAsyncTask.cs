@@ -239,6 +239,12 @@ namespace ZALRELIN.Device
 			this.OnProgress(new ProgressChangedEventArgs(percent, this.UserState));
 		}
 
+		/// <summary>Callers that work out the percent as a fraction pass it whole; it is cut to an int.</summary>
+		public void OnProgress(double percent)
+		{
+			this.OnProgress((int)percent);
+		}
+
 		public void OnProgress(ProgressChangedEventArgs e)
 		{
 			this.LastPercent = e.ProgressPercentage;
