@@ -1,8 +1,6 @@
 using ZALRELIN.Device;
-using ZALRELIN.Log;
 using ZALRELIN.Common;
 using ZALRELIN.Device.DataEraser.PrivateData;
-using ZALRELIN.Data.SQLite;
 
 namespace ZALRELIN.Device.DataEraser
 {

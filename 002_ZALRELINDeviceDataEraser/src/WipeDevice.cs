@@ -5,6 +5,7 @@ using ZALRELIN.Device.Android;
 using ZALRELIN.Device.IOS.Protocols;
 using ZALRELIN.Device.iTunesBackup;
 using ZALRELIN.Device.DataEraser.PrivateData;
+using ZALRELIN.Device.DataEraser.PrivateData.Safari;
 using ZALRELIN.Device.DataEraser.CustomWipe;
 using ZALRELIN.Device.DataEraser.FullWipe;
 using ZALRELIN.Device.DataEraser.iCloud;

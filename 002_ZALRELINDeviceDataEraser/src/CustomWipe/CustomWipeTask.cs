@@ -1,6 +1,5 @@
 using System;
 using ZALRELIN.Common;
-using ZALRELIN.Device.Common;
 using ZALRELIN.Device.DataEraser.Common;
 using ZALRELIN.Device.IOS;
 using System.IO;

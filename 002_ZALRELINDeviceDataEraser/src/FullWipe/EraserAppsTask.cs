@@ -4,7 +4,6 @@ namespace ZALRELIN.Device.DataEraser.FullWipe
 	using System.Collections;
 	using System.Collections.Generic;
 	using ZALRELIN.Common;
-	using ZALRELIN.Device.DataEraser.Protocols;
 	using ZALRELIN.Device.IOS;
 	using ZALRELIN.Device.IOS.Apps;
 	using ZALRELIN.Device.IOS.Protocols;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using ZALRELIN.Common;
-using ZALRELIN.Device.DataEraser.Protocols.Tasks;
 
 namespace ZALRELIN.Device.DataEraser.FullWipe
 {

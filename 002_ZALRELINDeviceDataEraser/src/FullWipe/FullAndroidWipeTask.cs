@@ -2,8 +2,6 @@ using System.ComponentModel;
 using ZALRELIN.Common;
 using ZALRELIN.Device.Android;
 using ZALRELIN.Device.DataEraser.Common;
-using ZALRELIN.Device.DataEraser.Protocols.Vendors;
-using ZALRELIN.Device.DataEraser.Tasks;
 
 namespace ZALRELIN.Device.DataEraser.FullWipe
 {

@@ -2,8 +2,6 @@ using System;
 
 using ZALRELIN.Common;
 using ZALRELIN.Device.Android;
-using ZALRELIN.Device.Android.Content;
-using ZALRELIN.Device.Android.Backup;
 using ZALRELIN.Device.Speculation.FirmwareEraser;
 
 namespace ZALRELIN.Device.DataEraser.FullWipe

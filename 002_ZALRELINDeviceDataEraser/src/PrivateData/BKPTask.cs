@@ -1,4 +1,3 @@
-using ZALRELIN.Core;
 using ZALRELIN.Device.IOS;
 using ZALRELIN.Device.IOS.Protocols;
 using System.IO;
@@ -6,8 +5,6 @@ using ZALRELIN.Device.Base.Photos;
 
 namespace ZALRELIN.Device.DataEraser.PrivateData
 {
-    delegate void BackupFindHandle(PrivateCategory cat, string foundfile);
-
     /// <summary>
     /// Recreates backupPath from scratch, runs a backup check, then backs up voice memos (directly,
     /// below major version 15), photos and the remaining categories.

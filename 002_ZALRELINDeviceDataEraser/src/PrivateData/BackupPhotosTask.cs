@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using ZALRELIN.Device.IOS.Protocols;
 using System.IO;
 using ZALRELIN.Device.IOS;
-using ZALRELIN.Device.IOS.Scp;
 using ZALRELIN.Common;
 using ZALRELIN.Common.Data;
 using ZALRELIN.Device.Base;
@@ -28,7 +27,7 @@ namespace ZALRELIN.Device.DataEraser.PrivateData
 
         #region ctor
 
-        public BackupPhotosTask(WipeDevice device, string backupPath, SyncCompletedHandler completed, object userstate)
+        public BackupPhotosTask(WipeDevice device, string backupPath, SyncCompletedHandler completed = null, object userstate = null)
             : base(completed, userstate)
         {
             this.device = device;

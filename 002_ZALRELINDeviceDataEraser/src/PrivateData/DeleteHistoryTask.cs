@@ -10,7 +10,6 @@ using ZALRELIN.Common.Data;
 using ZALRELIN.Serialization;
 using ZALRELIN.Device.IOS.Protocols;
 using ZALRELIN.Device.DataEraser.Common;
-using ZALRELIN.Device.Platform.Common.IO;
 
 namespace ZALRELIN.Device.DataEraser.PrivateData
 {

@@ -1,7 +1,6 @@
 using ZALRELIN.Device.IOS.Protocols;
 using ZALRELIN.Common;
 using ZALRELIN.Device.DataEraser.Common;
-using ZALRELIN.Device.Base.Message;
 
 namespace ZALRELIN.Device.DataEraser.PrivateData
 {

@@ -5,8 +5,6 @@ using System.Data.SQLite;
 using ZALRELIN.Common.Data;
 using ZALRELIN;
 
-using IM.Transfer.IOS;
-using ZALRELIN.Device.IOS.Im.Transfer;
 
 namespace ZALRELIN.Device.DataEraser.PrivateData
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.IO;
-using IM.Transfer.IOS;
 using ZALRELIN.Serialization;
 using ZALRELIN.Common;
 using ZALRELIN.Device.IOS.Protocols;

@@ -3,7 +3,6 @@ using System.IO;
 
 using ZALRELIN.Serialization;
 
-using IM.Transfer.IOS;
 using ZALRELIN.Common;
 using ZALRELIN.Device.IOS.Protocols;
 using ZALRELIN.Device.DataEraser.Common;

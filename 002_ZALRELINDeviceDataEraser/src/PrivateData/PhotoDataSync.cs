@@ -2,8 +2,6 @@ using System;
 using System.IO;
 using System.Collections;
 
-using IM.Transfer.IOS;
-using ZALRELIN.IOS;
 using ZALRELIN.Common;
 using ZALRELIN.Device.IOS.Protocols;
 using ZALRELIN.Device.DataEraser.Common;

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.IO;
 
-using IM.Transfer.IOS;
 using ZALRELIN.Common;
 using ZALRELIN.Device.DataEraser.Common;
 

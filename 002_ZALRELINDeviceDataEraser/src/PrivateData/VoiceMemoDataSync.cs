@@ -5,9 +5,9 @@ using System.IO;
 
 using ZALRELIN.Common;
 using ZALRELIN.Device.Base;
+using ZALRELIN.Device.Base.VoiceMemo;
 using ZALRELIN.Device.IOS.Protocols;
 using ZALRELIN.Device.DataEraser.Common;
-using ZALRELIN.Device.Platform.Common.IO;
 
 namespace ZALRELIN.Device.DataEraser.PrivateData
 {
@@ -20,7 +20,7 @@ namespace ZALRELIN.Device.DataEraser.PrivateData
         private WipeDevice owner;
         private WipeDevice device;
 
-        public ExportVoiceMemoDataTask(WipeDevice owner, SyncCompletedHandler completed, Object userstate)
+        public ExportVoiceMemoDataTask(WipeDevice owner, SyncCompletedHandler completed = null, Object userstate = null)
             : base(completed, userstate)
         {
             this.owner = owner;

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using ZALRELIN.Device.IOS;
 using ZALRELIN.Device.IOS.Protocols;
 using ZALRELIN.Common;
-using MobileWork = ZALRELIN.Device.MobileWork;
 using System.IO;
 
 namespace ZALRELIN.Device.DataEraser.SpaceClean

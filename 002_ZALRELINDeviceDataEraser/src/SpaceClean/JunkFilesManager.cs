@@ -4,7 +4,6 @@ using Microsoft.Win32.SafeHandles;
 using ZALRELIN.Device;
 using ZALRELIN.Device.IOS;
 using ZALRELIN.Device.IOS.Protocols;
-using ZALRELIN.Device.IOS.IExplorer;
 using ZALRELIN.Common;
 using ZALRELIN.Device.DataEraser.SpaceClean.JunkCache;
 

@@ -8,7 +8,6 @@ using ZALRELIN.Device;
 using ZALRELIN.Device.IOS;
 using ZALRELIN.Device.IOS.Protocols;
 using ZALRELIN.Common;
-using MobileWork = ZALRELIN.Device.MobileWork;
 
 namespace ZALRELIN.Device.DataEraser.SpaceClean
 {

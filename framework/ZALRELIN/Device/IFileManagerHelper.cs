@@ -2,6 +2,12 @@ namespace ZALRELIN.Device
 {
     public static class IFileManagerHelper
     {
+        /// <summary>Copies the device file into the file on this computer.</summary>
+        public static IAsyncTask GetFile(this IFileManager fileManager, string deviceFile, string pcFile, SyncCompletedHandler completed, object userState)
+        {
+            return fileManager.GetFile(deviceFile, new FileConsumer(pcFile), completed, userState);
+        }
+
         /// <summary>
         /// Copies a device file to a local file.
         /// </summary>

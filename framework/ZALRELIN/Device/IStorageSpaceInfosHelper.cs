@@ -17,5 +17,19 @@ namespace ZALRELIN.Device
             }
             return best == null ? string.Empty : best.RootPath;
         }
+
+        /// <summary>The storage with the most space free.</summary>
+        public static IStorageSpaceInfo GetMaxAvailableStorage(this IStorageSpaceInfos infos)
+        {
+            IStorageSpaceInfo best = null;
+            foreach (IStorageSpaceInfo info in new IStorageSpaceInfo[] { infos.Memory, infos.Card, infos.ExternalCard })
+            {
+                if (info != null && (best == null || info.Available > best.Available))
+                {
+                    best = info;
+                }
+            }
+            return best;
+        }
     }
 }

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using ZALRELIN.Common;
 using ZALRELIN.Device.DataEraser.Common;
-using ZALRELIN.Device.DataEraser.Protocols;
 
 namespace ZALRELIN.Device.DataEraser.PrivateData.Safari
 {

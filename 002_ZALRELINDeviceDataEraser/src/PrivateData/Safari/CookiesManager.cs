@@ -4,8 +4,6 @@ using System.Collections.Generic;
 
 using ZALRELIN.Common;
 using ZALRELIN.Device.Base;
-using ZALRELIN.Device.Platform.Common;
-using ZALRELIN.Multiple.License;
 
 namespace ZALRELIN.Device.DataEraser.PrivateData.Safari
 {

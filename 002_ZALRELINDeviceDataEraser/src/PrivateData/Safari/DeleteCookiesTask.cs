@@ -5,7 +5,6 @@ namespace ZALRELIN.Device.DataEraser.PrivateData.Safari
 	using System.IO;
 	using ZALRELIN.Common;
 	using ZALRELIN.Device.DataEraser.Common;
-	using ZALRELIN.Device.DataEraser.Protocols;
 	/// <summary>
 	/// Removes the cookies of the pages chosen by the user from the backup's cookie file, then
 	/// records the change in the backup's manifest.

@@ -1,5 +1,4 @@
 using System;
-using ZALRELIN.Core;
 using ZALRELIN.Device.IOS;
 using System.IO;
 using ZALRELIN.Device.IOS.Protocols;

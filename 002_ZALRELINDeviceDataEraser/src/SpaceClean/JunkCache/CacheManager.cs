@@ -34,12 +34,12 @@ namespace ZALRELIN.Device.DataEraser.SpaceClean.JunkCache
             return this.GetLoadTask(kind, completed, userstate).Start(ExpectTaskState.Synchronizing);
         }
 
-        internal AsyncTask GetLoadTask(CleanKind kind, SyncCompletedHandler completed, object userstate)
+        internal AsyncTask GetLoadTask(CleanKind kind, SyncCompletedHandler completed = null, object userstate = null)
         {
             return new LoadCacheFilesTask(this, kind, completed, userstate);
         }
 
-        public IAsyncTask Clean(CleanKind kind, SyncCompletedHandler completed, object userstate)
+        public IAsyncTask Clean(CleanKind kind, SyncCompletedHandler completed = null, object userstate = null)
         {
             DeletedCacheFilesTask task = new DeletedCacheFilesTask(this, kind, completed, userstate);
             task.Start();

@@ -90,8 +90,8 @@ namespace ZALRELIN.Device.DataEraser.SpaceClean.JunkCache
 
                     if (!IsInExistMedia(fso.FullName, existFiles))
                     {
-                        ICleanFile cf = fileList.Add(fso.FullName, fso.GetLength(), ZALRELIN.Device.DataEraser.CleanKind.iTunesMediaSync);
-                        owner.Owner.OnChangeItemHandle(new CleanContentChangedEventArgs(cf, ZALRELIN.Device.DataEraser.CleanKind.iTunesMediaSync), null);
+                        ICleanFile cf = fileList.Add(fso.FullName, fso.GetLength(), ZALRELIN.Device.CleanKind.iTunesMediaSync);
+                        owner.Owner.OnChangeItemHandle(new CleanContentChangedEventArgs(cf, ZALRELIN.Device.CleanKind.iTunesMediaSync), null);
                     }
 
                     so += moveLength;
@@ -242,8 +242,8 @@ namespace ZALRELIN.Device.DataEraser.SpaceClean.JunkCache
 
                     if (!IsInExistPhoto(fso.FullName, existFiles))
                     {
-                        ICleanFile cf = fileList.Add(fso.FullName, fso.GetLength(), ZALRELIN.Device.DataEraser.CleanKind.iTunesPhotosSync);
-                        owner.Owner.OnChangeItemHandle(new CleanContentChangedEventArgs(cf, ZALRELIN.Device.DataEraser.CleanKind.iTunesPhotosSync), null);
+                        ICleanFile cf = fileList.Add(fso.FullName, fso.GetLength(), ZALRELIN.Device.CleanKind.iTunesPhotosSync);
+                        owner.Owner.OnChangeItemHandle(new CleanContentChangedEventArgs(cf, ZALRELIN.Device.CleanKind.iTunesPhotosSync), null);
                     }
 
                     so += moveLength;

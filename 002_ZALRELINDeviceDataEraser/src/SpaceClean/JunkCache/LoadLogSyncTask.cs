@@ -1,6 +1,4 @@
 using System;
-using ZALRELIN.Core;
-using ZALRELIN.Core.Device;
 using ZALRELIN.Device.IOS;
 using ZALRELIN.Device.IOS.Protocols;
 using ZALRELIN.Common;

@@ -36,8 +36,8 @@ namespace ZALRELIN.Device.DataEraser.SpaceClean.JunkCache
                 foreach (var fso in files)
                 {
                     if (IsCancelled) return;
-                    ICleanFile cf = fileList.Add(fso.FullName, fso.GetLength(), ZALRELIN.Device.DataEraser.CleanKind.PhotoVideoCache);
-                    owner.Owner.OnChangeItemHandle(new ZALRELIN.Device.DataEraser.CleanContentChangedEventArgs(cf, ZALRELIN.Device.DataEraser.CleanKind.PhotoVideoCache), null);
+                    ICleanFile cf = fileList.Add(fso.FullName, fso.GetLength(), ZALRELIN.Device.CleanKind.PhotoVideoCache);
+                    owner.Owner.OnChangeItemHandle(new ZALRELIN.Device.CleanContentChangedEventArgs(cf, ZALRELIN.Device.CleanKind.PhotoVideoCache), null);
                 }
             }
             var dires = fileService.GetDirectories(scandir);

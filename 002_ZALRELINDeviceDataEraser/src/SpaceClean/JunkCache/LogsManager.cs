@@ -1,4 +1,3 @@
-using ZALRELIN.Core;
 using ZALRELIN.Device.IOS;
 using ZALRELIN.Common;
 using ZALRELIN.Device.IOS.Protocols;

@@ -72,9 +72,9 @@ namespace ZALRELIN.Device.DataEraser.SpaceClean.JunkCache
                     // are filtered.
                     if (!IsInFilter(extfilenames, fso.FullName))
                     {
-                        var cf = fileList.Add(fso.FullName, fso.GetLength(), ZALRELIN.Device.DataEraser.CleanKind.TempFiles);
+                        var cf = fileList.Add(fso.FullName, fso.GetLength(), ZALRELIN.Device.CleanKind.TempFiles);
                         owner.Owner.OnChangeItemHandle(
-                        new ZALRELIN.Device.DataEraser.CleanContentChangedEventArgs(cf, ZALRELIN.Device.DataEraser.CleanKind.TempFiles),null);
+                        new ZALRELIN.Device.CleanContentChangedEventArgs(cf, ZALRELIN.Device.CleanKind.TempFiles),null);
                     }
 
                     if (IsCancelled) return;
@@ -134,7 +134,7 @@ namespace ZALRELIN.Device.DataEraser.SpaceClean.JunkCache
                         fileList.Remove(cf);
                         owner.Owner.OnChangeItemHandle(
 
-                        new ZALRELIN.Device.DataEraser.CleanContentChangedEventArgs(cf, ZALRELIN.Device.DataEraser.CleanKind.TempFiles), null);
+                        new ZALRELIN.Device.CleanContentChangedEventArgs(cf, ZALRELIN.Device.CleanKind.TempFiles), null);
                     }
                     // Progress is capped below 98 so that completion can report the final value.
                     if ((int)(this.RemainingProgressPercentage) < 98)

@@ -1,5 +1,4 @@
 using System;
-using ZALRELIN.Core;
 using ZALRELIN.Device.IOS;
 using ZALRELIN.Device.IOS.Protocols;
 

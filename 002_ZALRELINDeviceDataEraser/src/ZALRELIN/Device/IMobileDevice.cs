@@ -232,8 +232,8 @@ namespace ZALRELIN.Device
         /// The kind may combine several flags; both calls run asynchronously and report through the
         /// completion handler with the userstate passed in.
         /// </summary>
-        IAsyncTask Load(CleanKind kind, SyncCompletedHandler completed, object userstate);
-        IAsyncTask Clean(CleanKind kind, SyncCompletedHandler completed, object userstate);
+        IAsyncTask Load(CleanKind kind, SyncCompletedHandler completed = null, object userstate = null);
+        IAsyncTask Clean(CleanKind kind, SyncCompletedHandler completed = null, object userstate = null);
     }
 
     /// <summary>

@@ -12,16 +12,18 @@ namespace ZALRELIN.Device.IOS
 
         private AMDevice baseDevice;
         private IOSUSBConnection iosConnection;
+        private AppManager appManager;
+        private PhotoManager photoManager;
 
         /// <summary>What the phone tells of itself, as lockdown gives it.</summary>
-        public new DeviceInfo DeviceInfo
+        public new Protocols.DeviceInfo DeviceInfo
         {
             get
             {
-                DeviceInfo info = base.DeviceInfo as DeviceInfo;
+                Protocols.DeviceInfo info = base.DeviceInfo as Protocols.DeviceInfo;
                 if (info == null)
                 {
-                    base.DeviceInfo = info = new DeviceInfo(this);
+                    base.DeviceInfo = info = new Protocols.DeviceInfo(this);
                 }
                 return info;
             }
@@ -35,6 +37,18 @@ namespace ZALRELIN.Device.IOS
         public IOSUSBConnection IOSConnection
         {
             get { return this.iosConnection ?? (this.iosConnection = new IOSUSBConnection(this)); }
+        }
+
+        /// <summary>The phone's apps as installation_proxy lists them.</summary>
+        public new AppManager AppManager
+        {
+            get { return this.appManager ?? (this.appManager = new AppManager(this)); }
+        }
+
+        /// <summary>The phone's photo library.</summary>
+        public new PhotoManager PhotoManager
+        {
+            get { return this.photoManager ?? (this.photoManager = new PhotoManager(this)); }
         }
 
         /// <summary>Whether the phone lets its system files be read for the useless-file scan (it does).</summary>

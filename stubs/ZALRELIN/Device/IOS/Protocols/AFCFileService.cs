@@ -62,8 +62,8 @@ namespace ZALRELIN.Device.IOS.Protocols
             return true;
         }
 
-        /// <summary>Deletes an empty folder, or with recursive set the folder with all it holds.</summary>
-        public bool DeleteDirectory(string path, bool recursive = false)
+        /// <summary>Deletes the folder with all it holds (only when empty with recursive off).</summary>
+        public bool DeleteDirectory(string path, bool recursive = true)
         {
             string local = this.Local(path);
             if (!Directory.Exists(local) || (!recursive && Directory.GetFileSystemEntries(local).Length > 0))
@@ -132,13 +132,13 @@ namespace ZALRELIN.Device.IOS.Protocols
         }
 
         /// <summary>The entries of the folder of the kinds asked for (with recursive set, of its subfolders too).</summary>
-        public IEnumerable<IFileSystemInfo> GetFilesInfo(IFileSystemInfo parent, string dir, FileSystemType types, bool recursive)
+        public ICollection<IFileSystemInfo> GetFilesInfo(IFileSystemInfo parent, string dir, FileSystemType types, bool recursive)
         {
             return this.GetFilesInfo(parent, dir, info => (info.FileType & types) != 0, recursive);
         }
 
         /// <summary>The entries of the folder the predicate takes (with recursive set, of its subfolders too).</summary>
-        public IEnumerable<IFileSystemInfo> GetFilesInfo(IFileSystemInfo parent, string dir, Predicate<IFileSystemInfo> match, bool recursive)
+        public ICollection<IFileSystemInfo> GetFilesInfo(IFileSystemInfo parent, string dir, Predicate<IFileSystemInfo> match, bool recursive)
         {
             List<IFileSystemInfo> result = new List<IFileSystemInfo>();
             DirectoryInfo local = new DirectoryInfo(this.Local(dir));
@@ -165,13 +165,27 @@ namespace ZALRELIN.Device.IOS.Protocols
             return File.OpenRead(this.Local(path));
         }
 
+        /// <summary>Opens the file for reading and writing, made when missing.</summary>
+        public Stream Open(string path, AFCFileMode mode)
+        {
+            string local = this.Local(path);
+            Directory.CreateDirectory(Path.GetDirectoryName(local));
+            this.device.Phone.IsChanged = true;
+            return new FileStream(local, FileMode.OpenOrCreate, FileAccess.ReadWrite);
+        }
+
         /// <summary>Copies the phone's file to the local file.</summary>
         public IAsyncTask GetFile(string path, string localFile)
         {
-            return this.GetFile(path, new FileConsumer(localFile));
+            return this.GetFile(path, new FileConsumer(localFile), null, null);
         }
 
-        public IAsyncTask GetFile(string path, IFileConsumer storage)
+        public IAsyncTask GetFile(string path, string localFile, SyncCompletedHandler completed, object userState)
+        {
+            return this.GetFile(path, new FileConsumer(localFile), completed, userState);
+        }
+
+        public IAsyncTask GetFile(string path, IFileConsumer storage, SyncCompletedHandler completed = null, object userState = null)
         {
             return this.Run(delegate
             {
@@ -186,7 +200,7 @@ namespace ZALRELIN.Device.IOS.Protocols
                     input.CopyTo(output);
                 }
                 return true;
-            }, null, null);
+            }, completed, userState);
         }
 
         /// <summary>Writes the local file to the phone.</summary>

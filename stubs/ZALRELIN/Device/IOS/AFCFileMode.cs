@@ -1,10 +1,8 @@
 // Stand-in for AFC: how a file is opened.
-namespace ZALRELIN.Device.IOS.Protocols
+namespace ZALRELIN.Device.IOS
 {
     public enum AFCFileMode
     {
-        Read = 1,
         ReadWrite = 2,
-        Write = 3,
     }
 }

@@ -1,0 +1,8 @@
+namespace ZALRELIN.Device
+{
+    /// <summary>An attachment of a note.</summary>
+    public interface INoteAttachment : IDataItem
+    {
+        int Id { get; }
+    }
+}
