@@ -38,7 +38,7 @@ namespace ZALRELIN.Device.Android
             get { return this.storageInfos ?? (this.storageInfos = new AndroidStorageInfos(this, base.StorageInfos)); }
         }
 
-        public new IDeviceSettings Settings
+        public override IDeviceSettings Settings
         {
             get { return this.settings ?? (this.settings = new AndroidSettings(this)); }
         }

@@ -57,6 +57,8 @@ namespace ZALRELIN.Device.IOS.Protocols
                 string arrived = Path.Combine(snapshot, relative);
                 Directory.CreateDirectory(Path.GetDirectoryName(arrived));
                 File.Copy(local, arrived, true);
+                // The backup's folders are laid out as the files arrive.
+                Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(this.backupDir, relative)));
                 EventHandler<BackupFileEventArgs> handler = this.AfterBackupFile;
                 if (handler != null)
                 {

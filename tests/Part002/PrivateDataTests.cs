@@ -1,0 +1,80 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Xunit;
+using ZALRELIN.Device;
+using ZALRELIN.Device.DataEraser;
+using ZALRELIN.Device.DataEraser.Common;
+using ZALRELIN.Device.IOS.Protocols;
+
+namespace ZALRELIN.Tests.Part002
+{
+    // The stand-in phones are named by one process-wide setting, and the eraser scrubs in one temp folder.
+    [Collection("DeviceManager")]
+    public class PrivateDataTests
+    {
+        private const PrivateCategory Loaded = PrivateCategory.Messages | PrivateCategory.Contacts | PrivateCategory.CallHistory
+            | PrivateCategory.Notes | PrivateCategory.SafariBookmark | PrivateCategory.BrowserHistory;
+
+        private static IWipeManager BackUpAndLoad(StandInIPhone iphone, List<PrivateCategory> found)
+        {
+            IWipeManager wipe = DataEraserManager.GetWipeManager(iphone.Phone, iphone.WorkDir);
+            Assert.True(wipe.BackupCustomPrivate(Loaded, (category, file) => found.Add(category), null, null).WaitDone());
+            Assert.True(wipe.LoadCustomPrivate(Loaded, null, null).WaitDone());
+            return wipe;
+        }
+
+        [Fact]
+        public void BackupAndLoadListsThePrivateDataByCategory()
+        {
+            using (StandInIPhone iphone = new StandInIPhone())
+            {
+                List<PrivateCategory> found = new List<PrivateCategory>();
+                IWipeManager wipe = BackUpAndLoad(iphone, found);
+
+                Assert.Contains(PrivateCategory.Messages, found);
+                Assert.Contains(PrivateCategory.CallHistory, found);
+                Assert.Equal(new[] { "Ann", "Bob" }, wipe.SmsManager.Threads.Cast<ISmsThread>().Select(t => t.ChatName));
+                Assert.Equal(2, wipe.SmsManager.Threads.Cast<ISmsThread>().Last().MessageCount);
+                Assert.Equal(new[] { "Ann Lee", "Bob Ray" }, wipe.ContactManager.Contacts.Cast<IContact>().Select(c => c.FullName));
+                Assert.Equal(new[] { "+100", "+200" }, wipe.CallManager.CallLog.Cast<ICallItem>().Select(c => c.Number));
+                Assert.Equal(new[] { "Shopping" }, ((IEnumerable<INoteItem>)wipe.NotesManager).Select(n => n.Title));
+                Assert.Equal(new[] { "Example" }, wipe.BrowserMarkManager.Bookmarks.Cast<IBookmark>().Select(b => b.Title));
+                Assert.Equal(new[] { "http://example.org/a" }, wipe.BrowserHistoryManager.Histories.Cast<IBrowserHistory>().Select(h => h.Url));
+            }
+        }
+
+        [Fact]
+        public void ErasingChosenSmsAndCallsRemovesTheirRowsAndKeepsTheManifestTrue()
+        {
+            using (StandInIPhone iphone = new StandInIPhone())
+            {
+                IWipeManager wipe = BackUpAndLoad(iphone, new List<PrivateCategory>());
+                ISmsThread bob = wipe.SmsManager.Threads.Cast<ISmsThread>().Single(t => t.ChatName == "Bob");
+                ICallItem missed = wipe.CallManager.CallLog.Cast<ICallItem>().Single(c => c.Number == "+200");
+
+                Assert.True(wipe.EraserCustomPrivate(PrivateCategory.Messages, new[] { bob }, null, null).WaitDone());
+                Assert.True(wipe.EraserCustomPrivate(PrivateCategory.CallHistory, new[] { missed }, null, null).WaitDone());
+                Assert.True(wipe.RestoreCustomPrivate(PrivateCategory.Messages | PrivateCategory.CallHistory, null, null).WaitDone());
+
+                // On the phone: Bob's thread and messages and the missed call are gone, the rest stays.
+                string sms = BackupService.GetFilePath(iphone.Backup, BackupService.GetBackupFileId("HomeDomain", "Library/SMS/sms.db"));
+                string calls = BackupService.GetFilePath(iphone.Backup, BackupService.GetBackupFileId("HomeDomain", "Library/CallHistoryDB/CallHistory.storedata"));
+                Assert.Equal(1, StandInIPhone.Count(sms, "select count(*) from chat"));
+                Assert.Equal(1, StandInIPhone.Count(sms, "select count(*) from message"));
+                Assert.Equal(1, StandInIPhone.Count(sms, "select count(*) from message where text = 'hello Ann'"));
+                Assert.Equal(1, StandInIPhone.Count(calls, "select count(*) from ZCALLRECORD where ZADDRESS = '+100'"));
+                Assert.Equal(0, StandInIPhone.Count(calls, "select count(*) from ZCALLRECORD where ZADDRESS = '+200'"));
+
+                // The phone's Manifest.db tells the size and SHA-1 of the databases as they are now.
+                Dictionary<string, MBFileRecord> records = MbdbFileHelper.SearchMbdbFiles(Path.Combine(iphone.Backup, "Manifest.db"), null);
+                foreach (string file in new[] { sms, calls })
+                {
+                    MBFileRecord record = records[Path.GetFileName(file)];
+                    Assert.Equal(new FileInfo(file).Length, record.FileLength);
+                    Assert.Equal(ZALRELIN.Common.HashHelper.ComputeFileSHA1(file, true), record.DataHash);
+                }
+            }
+        }
+    }
+}
