@@ -4,6 +4,7 @@ using System.IO;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
 using ZALRELIN.AppData.Common;
+using ZALRELIN.Device.DataEraser.Common;
 
 namespace ZALRELIN.AppData.DeletedData
 {
