@@ -134,6 +134,12 @@ namespace DORLAVIO.Ctrls
 			base.SetVisibleCore(value);
 		}
 
+		/// <summary>Whether a call can still be run on the control's thread.</summary>
+		public bool CanInvoke
+		{
+			get { return IsHandleCreated && !IsDisposed && !Disposing; }
+		}
+
 		public object SafeInvoke(Delegate method, params object[] args)
 		{
 			return SafeCall(this, method, args);

@@ -26,6 +26,12 @@ namespace DORLAVIO.Ctrls
 			get { return Parent as IGControlContainer; }
 		}
 
+		/// <summary>The program's icon: that of its first open window, else this form's own.</summary>
+		public Icon GetAppIcon()
+		{
+			return Application.OpenForms.Count > 0 && Application.OpenForms[0].Icon != null ? Application.OpenForms[0].Icon : Icon;
+		}
+
 		/// <summary>The innermost visible G control under a client point, or null.</summary>
 		public GControl GetControlAtPoint(Point point)
 		{

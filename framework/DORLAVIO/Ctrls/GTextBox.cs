@@ -24,7 +24,7 @@ namespace DORLAVIO.Ctrls
 			placeHolder.MouseDown += delegate { box.Focus(); };
 			box.TextChanged += delegate (object sender, EventArgs e) { UpdatePlaceHolder(); OnTextChanged(e); };
 			box.KeyDown += delegate (object sender, KeyEventArgs e) { OnKeyDown(e); };
-			box.KeyPress += delegate (object sender, KeyPressEventArgs e) { OnKeyPress(e); };
+			box.KeyPress += delegate (object sender, KeyPressEventArgs e) { e.Handled = NumberOnly && !char.IsDigit(e.KeyChar) && !char.IsControl(e.KeyChar); if (!e.Handled) OnKeyPress(e); };
 			box.KeyUp += delegate (object sender, KeyEventArgs e) { OnKeyUp(e); };
 			box.Click += delegate (object sender, EventArgs e) { OnClick(e); };
 			box.DoubleClick += delegate (object sender, EventArgs e) { OnDoubleClick(e); };
@@ -95,6 +95,10 @@ namespace DORLAVIO.Ctrls
 			get { return placeHolder.Text; }
 			set { placeHolder.Text = value; UpdatePlaceHolder(); }
 		}
+
+		/// <summary>Only digits can be typed.</summary>
+		[DefaultValue(false)]
+		public bool NumberOnly { get; set; }
 
 		[DefaultValue(32767)]
 		public int MaxLength

@@ -11,7 +11,7 @@ namespace System.IO
         }
 
         /// <summary>Replaces the characters Windows forbids in a file name, and control characters.</summary>
-        public static string ReplaceFileNameInvalidChars(string fileName, char replaceChar)
+        public static string ReplaceFileNameInvalidChars(this string fileName, char replaceChar)
         {
             return ReplaceChars(fileName, replaceChar, WindowsInvalidChars);
         }

@@ -76,6 +76,12 @@ namespace ZALRELIN.Device
 		/// <summary>The percent last reported through ProgressChanged.</summary>
 		public int LastPercent { get; private set; }
 
+		/// <summary>False once cancelled or done without success.</summary>
+		public bool IsSuccess
+		{
+			get { return !this.cancelled && (this.completedArgs == null || this.completedArgs.IsSuccessCompleted); }
+		}
+
 		/// <summary>The outcome, once the task is done.</summary>
 		internal SyncCompletedEventArgs CompletedArgs
 		{

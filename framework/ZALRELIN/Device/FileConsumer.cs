@@ -15,9 +15,12 @@ namespace ZALRELIN.Device
             this.fileName = fileName;
         }
 
-        private FileConsumer(Stream stream)
+        private readonly bool closeStream;
+
+        private FileConsumer(Stream stream, bool closeStream = false)
         {
             this.stream = stream;
+            this.closeStream = closeStream;
         }
 
         /// <summary>
@@ -26,6 +29,12 @@ namespace ZALRELIN.Device
         public static FileConsumer FromStream(Stream stream)
         {
             return new FileConsumer(stream);
+        }
+
+        /// <summary>With closeStream, closing the stream Create hands out closes the stream too.</summary>
+        public static FileConsumer FromStream(Stream stream, bool closeStream)
+        {
+            return new FileConsumer(stream, closeStream);
         }
 
         public string FileName
@@ -40,7 +49,7 @@ namespace ZALRELIN.Device
         {
             if (stream != null)
             {
-                return new NonClosingStream(stream);
+                return closeStream ? stream : new NonClosingStream(stream);
             }
             string dir = Path.GetDirectoryName(Path.GetFullPath(fileName));
             Directory.CreateDirectory(dir);

@@ -38,5 +38,6 @@ namespace ZALRELIN.Device
         ContainSelected = 0x40000,
         ContainPicture = 0x80000,
         Library = 0x100000,
+        NotExists = 0x200000,
     }
 }

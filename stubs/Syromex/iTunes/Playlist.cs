@@ -73,6 +73,11 @@ namespace Syromex.iTunes
 			get { return items.Count; }
 		}
 
+		public void AddTrack(int trackId)
+		{
+			items.Add(new PlaylistItem(trackId));
+		}
+
 		internal void WriteItems()
 		{
 			NSArray list = new NSArray();

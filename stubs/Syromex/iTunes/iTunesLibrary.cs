@@ -85,6 +85,30 @@ namespace Syromex.iTunes
 			get { return playlists.List.Where(p => p.Kind != PlaylistKind.General).ToList(); }
 		}
 
+		/// <summary>A new track for a file; its id follows the highest one in the library.</summary>
+		public Track AddTrack(string path, string name, string artist, string album)
+		{
+			NSDictionary entry = new NSDictionary();
+			entry.Entries["Track ID"] = new NSNumber((long)(tracks.Count == 0 ? 1 : tracks.Max(t => t.TrackId) + 1));
+			entry.Entries["Name"] = new NSString(name ?? string.Empty);
+			entry.Entries["Artist"] = new NSString(artist ?? string.Empty);
+			entry.Entries["Album"] = new NSString(album ?? string.Empty);
+			Track track = new Track(entry);
+			track.Path = path;
+			tracks.Add(track);
+			return track;
+		}
+
+		/// <summary>A new user playlist, empty.</summary>
+		public Playlist AddPlaylist(string name)
+		{
+			NSDictionary entry = new NSDictionary();
+			entry.Entries["Name"] = new NSString(name ?? string.Empty);
+			Playlist playlist = new Playlist(entry);
+			playlists.List.Add(playlist);
+			return playlist;
+		}
+
 		public void Save(Stream stream)
 		{
 			NSDictionary trackDict = new NSDictionary();

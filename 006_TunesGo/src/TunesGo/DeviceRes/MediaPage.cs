@@ -112,9 +112,9 @@ namespace TunesGo.DeviceRes
             this.pvMedia.View = View.LargeIcon;
             pvMedia.HeaderStyle = ColumnHeaderStyle.None;
         }
-        public void ShowTransferProgressWindow(bool visible, bool hideButtons = false)
+        public void ShowTransferProgressWindow(bool create = false, bool hideButtons = false)
         {
-            Loger.WriteLine(String.Format("ShowTransferProgressWindow {0}, {1}, {2}",this.Disposing, this.IsDisposed, visible), LogLevel.Warn);
+            Loger.WriteLine(String.Format("ShowTransferProgressWindow {0}, {1}, {2}",this.Disposing, this.IsDisposed, create), LogLevel.Warn);
 
             // Progress and loading calls can arrive after the page is closed; touching controls
             // then would throw, so the call is ignored.
@@ -123,7 +123,7 @@ namespace TunesGo.DeviceRes
                 return;
             }
 
-            if (visible)
+            if (create)
             {
                 if (transferingMask == null)
                 {
@@ -162,13 +162,13 @@ namespace TunesGo.DeviceRes
             }
         }
 
-        protected void ShowiPodLoadingControl(bool visible)
+        protected void ShowiPodLoadingControl(bool isShow)
         {
             if (this.Disposing || this.IsDisposed)
             {
                 return;
             }
-            if (visible)
+            if (isShow)
             {
                 if (owner == null)
                 {
@@ -230,15 +230,21 @@ namespace TunesGo.DeviceRes
             ));
         }
 
-        public void transferingMask_AsscionTask(IAsyncTask task, bool showVirtualProgrss = false, int maxProgress = 100)
+        public void transferingMask_AsscionTask(IAsyncTask task, bool canStop = false, int maxProgress = 100)
         {
             // A task attached before the mask is created is silently ignored, so show the window
             // first and then attach the task.
             if (transferingMask != null)
             {
                 transferingMask.Task = task;
-                transferingMask.NeedVirtualProgress = showVirtualProgrss;
+                transferingMask.NeedVirtualProgress = canStop;
                 transferingMask.ProgressMaximum = maxProgress;
+            }
+            // A task handed over unstarted runs once the caller has hooked up its events.
+            BaseAsyncTask unstarted = task as BaseAsyncTask;
+            if (unstarted != null && !unstarted.IsStarted)
+            {
+                SafeBeginInvoke(new MethodInvoker(() => unstarted.Start()));
             }
         }
 

@@ -194,7 +194,7 @@ namespace TunesGo.DeviceRes.GifMaker
                     array.Add(new NSString(ss));
                 Data.Add(new NSString("content"), array);
                 Data.Add(new NSString("dstPath"), new NSString(outputGifFileName));
-                Data.Add(new NSString("DelayTime"), new NSNumber(0.5));
+                Data.Add(new NSString("DelayTime"), new NSNumber(frameRate > 0 ? 1 / frameRate : 0.5));
             }
             progress += 10;
             base.OnProgress(progress);
@@ -248,7 +248,7 @@ namespace TunesGo.DeviceRes.GifMaker
             bool result = true;
             try
             {
-                remoteVideotoimages = new VideoToImages.RemoteVideoToImages();
+                remoteVideotoimages = new VideoToImages.IRemoteVideoToImages();
 
                 tempImagesDir = System.IO.Path.Combine(Environment.GetEnvironmentVariable("TEMP"), Guid.NewGuid().ToString());
                 if (!Directory.Exists(tempImagesDir))

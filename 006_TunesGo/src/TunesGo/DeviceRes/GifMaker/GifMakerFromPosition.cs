@@ -7,6 +7,8 @@ namespace TunesGo.DeviceRes.GifMaker
     {
         Android,
         IOS,
-        PC
+        PC,
+        MyComputer = PC,
+        MyDevice = IOS
     }
 }

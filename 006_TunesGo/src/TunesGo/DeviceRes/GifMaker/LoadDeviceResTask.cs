@@ -12,7 +12,6 @@ using ZALRELIN.Conversion;
 
 using TunesGo;
 using TunesGo.DeviceRes;
-using TunesGo.DeviceRes.Photo.PhotoPage;
 using DORLAVIO.Ctrls;
 namespace TunesGo.DeviceRes.GifMaker
 {
@@ -115,7 +114,7 @@ namespace TunesGo.DeviceRes.GifMaker
             if (device.FileManager.Exists(item.Photo.Path))
             {
                 IIOSPhoto iosp = item.Photo as IIOSPhoto;
-                if (iosp.IsLivePhoto)
+                if (iosp != null && iosp.IsLivePhoto)
                 {
                     DirectoryInfoConsumer dif = new DirectoryInfoConsumer(Path.GetDirectoryName(destFile));
                     singleResTask = iosp.Get(dif, OnExportPhotoVideoCompleted, item);
@@ -218,7 +217,7 @@ namespace TunesGo.DeviceRes.GifMaker
                         IIOSPhoto iosp = item.Photo as IIOSPhoto;
                         // Live and HEIF photos go through the photo's own Get into the folder
                         // rather than a direct file read.
-                        if (iosp.IsLivePhoto || iosp.IsHeifPhoto)
+                        if (iosp != null && (iosp.IsLivePhoto || iosp.IsHeifPhoto))
                         {
                             DirectoryInfoConsumer dif = new DirectoryInfoConsumer(Path.GetDirectoryName(destFile));
                             singleResTask = iosp.Get(dif, new SyncCompletedHandler(OnExportCompleted), index);

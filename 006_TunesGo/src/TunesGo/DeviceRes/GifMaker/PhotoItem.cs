@@ -5,7 +5,6 @@ using ZALRELIN.Device;
 using DORLAVIO.Localization;
 using DORLAVIO.Ctrls;
 using TunesGo.DeviceRes.Photo;
-using TunesGo.DeviceRes.Photo.PhotoPage;
 namespace TunesGo.DeviceRes.GifMaker {
     [System.ComponentModel.ToolboxItemAttribute(true)]
     public partial class PhotoItem : DORLAVIO.Ctrls.GPhotoItem {

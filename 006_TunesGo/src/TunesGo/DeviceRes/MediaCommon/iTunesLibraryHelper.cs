@@ -9,6 +9,7 @@ using System.Windows.Forms;
 using Syromex.Forms;
 using System.Threading;
 using AppKit;
+using DORLAVIO.Ctrls;
 
 
 namespace TunesGo.DeviceRes.MediaCommon

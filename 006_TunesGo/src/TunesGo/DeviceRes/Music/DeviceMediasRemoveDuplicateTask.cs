@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ZALRELIN.Device;
-using ZALRELIN.IO;
 using DORLAVIO.Ctrls;
 
 namespace TunesGo.DeviceRes.Music

@@ -1,7 +1,6 @@
 using Microsoft.Win32;
 using System;
 using System.Diagnostics;
-using ZALRELIN.Common.Argument;
 
 namespace TunesGo.DeviceRes.Music
 {

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows.Forms;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using TunesGo.DeviceRes.Photo.Controls;
 using TunesGo.Util;
 using Syromex.CBS;
 using DORLAVIO.Ctrls;

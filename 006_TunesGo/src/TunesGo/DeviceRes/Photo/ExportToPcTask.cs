@@ -14,6 +14,7 @@ namespace TunesGo.DeviceRes.Photo
     using ZALRELIN.Common;
     using ZALRELIN.Device;
     using ZALRELIN.UI.DataCollectUtil;
+    using TransferFailType = ZALRELIN.UI.DataCollectUtil.TransferFailType;
     using ZALRELIN.UI.Main;
     using DORLAVIO.Ctrls;
     using DORLAVIO.Localization;

@@ -8,6 +8,7 @@ namespace TunesGo.DeviceRes.Photo
         Backup,
         Folder,
         Photos,
-        Category
+        Category,
+        Album
     }
 }

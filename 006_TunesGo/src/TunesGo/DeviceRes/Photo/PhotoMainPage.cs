@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Diagnostics;
 using System.Windows.Forms;
 using ZALRELIN.Device;
+using FileAttributes = ZALRELIN.Device.MediaAttributes;
 using ZALRELIN.UI.Main;
 using DORLAVIO.Ctrls;
 using DORLAVIO.Localization;
@@ -767,7 +768,7 @@ namespace TunesGo.DeviceRes.Photo
             if (page != null)
             {
                 IMobileDevice dev = (sender as ToolStripMenuItem).Tag as IMobileDevice;
-                if (!page.AddPhotoToDevice(dev, selectedNode))
+                if (!page.AddPhotoToDevice(dev, selectedNode as ResNode))
                 {
                     Trace.WriteLine(string.Format("...........transfer album {0} to device {1} fail!", selectedNode.Text, dev.DeviceInfo.DisplayName));
                     MsgBox.ShowError(string.Format(ML.GetText("INF_ExportPhotoFailed", "Failed to export photo {0}"), dev.DeviceInfo.DisplayName));

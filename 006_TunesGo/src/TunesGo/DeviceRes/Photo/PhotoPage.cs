@@ -16,15 +16,10 @@ using ZALRELIN.Common;
 using ZALRELIN.UI.MediaPlay;
 using ZALRELIN.UI.Main;
 
-using TunesGo.Localization;
 using TunesGo.Connection;
 using TunesGo.DeviceRes.MediaCommon;
 using TunesGo.MediaPlay;
-using TunesGo.Device;
 using TunesGo.Util;
-using TunesGo.Dialog;
-using TunesGo.UpgradeInfo;
-using TunesGo.Upload;
 using TunesGo.Controls;
 
 namespace TunesGo.DeviceRes.Photo
@@ -1475,7 +1470,7 @@ namespace TunesGo.DeviceRes.Photo
             //检查可用空间
             if (!CheckDeviceAvailableSpace(destDevice, exportNode))
             {
-                Dialog.MsgBox.ShowInfo(ML.GetText("INF_NoSpace", "No enough space to transfer, Please organize your target device storage first."));
+                MsgBox.ShowInfo(ML.GetText("INF_NoSpace", "No enough space to transfer, Please organize your target device storage first."));
                 return false;
             }
 

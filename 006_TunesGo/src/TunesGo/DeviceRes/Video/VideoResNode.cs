@@ -59,7 +59,7 @@ public class VideoResNode : ResNode {
     }
   }
 
-  private View listView = null;
+  private View listView = View.Details;
 
   /// <summary>
   /// After the page exists, its ListView replaces any value set here, so the setter only matters

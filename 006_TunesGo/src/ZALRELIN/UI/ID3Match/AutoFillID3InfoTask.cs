@@ -46,7 +46,7 @@ namespace ZALRELIN.UI.ID3Match
             bool success = false;
 
 
-            ReportProgress(new CancelableProgressChangedEventArgs(5, null));
+            OnProgress(new CancelableProgressChangedEventArgs(5, null));
             if (media != null)
             {
                 if (tag.NeedQueryGNSDK)
@@ -68,7 +68,7 @@ namespace ZALRELIN.UI.ID3Match
                         // not by the task's return value.
                         if (File.Exists(pcmPath))
                         {
-                            this.ReportStepProgress(40);
+                            this.OnProgress(40);
                             using (Stream pcmStream = new FileStream(pcmPath, FileMode.Open, FileAccess.Read))
                             {
                                 using (var queryTask = new GNSDKQueryTask(pcmStream, this.tag, fillAll))
@@ -79,7 +79,7 @@ namespace ZALRELIN.UI.ID3Match
                                         // The query task's tag replaces the constructor-built one,
                                         // so later cover and store steps see the filled-in fields.
                                         this.tag = queryTask.Tag;
-                                        ReportStepProgress(60);
+                                        OnProgress(60);
                                         success = true;
                                     }
                                 }
@@ -139,7 +139,7 @@ namespace ZALRELIN.UI.ID3Match
                 if (coverSearch.WaitDone())
                 {
                     this.tag.Covers = coverSearch.Imagelist;
-                    ReportStepProgress(90);
+                    OnProgress(90);
                     return true;
                 }
                 return false;
@@ -153,17 +153,17 @@ namespace ZALRELIN.UI.ID3Match
         private void converTask_ProgressChanged(object sender, ProgressChangedEventArgs e)
         {
             // Maps the child's 0–100 onto 60–80; for example, 50% reports 70.
-            ReportStepProgress((int)(e.ProgressPercentage * 0.2) + 60);
+            OnProgress((int)(e.ProgressPercentage * 0.2) + 60);
         }
         private void queryTask_ProgressChanged(object sender, ProgressChangedEventArgs e)
         {
             // Maps the query's 0–100 onto 40–60; for example, 50% reports 50.
-            ReportStepProgress((int)(e.ProgressPercentage * 0.2) + 40);
+            OnProgress((int)(e.ProgressPercentage * 0.2) + 40);
         }
         private void convert_ProgressChanged(object sender, ProgressChangedEventArgs e)
         {
             // Maps the conversion's 0–100 onto 5–25; for example, 100% reports 25.
-            ReportStepProgress((int)(e.ProgressPercentage * 0.2) + 5);
+            OnProgress((int)(e.ProgressPercentage * 0.2) + 5);
         }
 
 

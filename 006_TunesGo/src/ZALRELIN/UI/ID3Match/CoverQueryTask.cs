@@ -537,7 +537,7 @@ namespace ZALRELIN.UI.ID3Match
                     Trace.WriteLine(string.Format("Save image exception:{0}", ex));
                 }
                 // Integer division makes this 0 on every iteration.
-                ReportStepProgress(i / imageurllist.Count);
+                OnProgress(i / imageurllist.Count);
             }
             return imageDirlist.Count > 0;
         }

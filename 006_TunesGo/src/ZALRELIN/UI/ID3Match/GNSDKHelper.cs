@@ -9,7 +9,6 @@ using ZALRELIN.Common;
 using ZALRELIN.Device;
 using TunesGo;
 
-using TunesGo.Common;
 
 namespace ZALRELIN.UI.ID3Match
 {
@@ -220,52 +219,52 @@ namespace ZALRELIN.UI.ID3Match
                         break;
                     case GnStatus.kStatusBegin:
                         {
-                            owner.ReportProgress(new System.ComponentModel.ProgressChangedEventArgs(Convert.ToInt32(percentComplete), "Begin query GNSDK database"));
+                            owner.OnProgress(new System.ComponentModel.ProgressChangedEventArgs(Convert.ToInt32(percentComplete), "Begin query GNSDK database"));
                             break;
                         }
                     case GnStatus.kStatusComplete:
                         {
-                            owner.ReportProgress(new System.ComponentModel.ProgressChangedEventArgs(Convert.ToInt32(percentComplete), "query GNSDK database complete"));
+                            owner.OnProgress(new System.ComponentModel.ProgressChangedEventArgs(Convert.ToInt32(percentComplete), "query GNSDK database complete"));
                             break;
                         }
                     case GnStatus.kStatusConnecting:
                         {
-                            owner.ReportProgress(new System.ComponentModel.ProgressChangedEventArgs(Convert.ToInt32(percentComplete), "connectiong GNSDK database"));
+                            owner.OnProgress(new System.ComponentModel.ProgressChangedEventArgs(Convert.ToInt32(percentComplete), "connectiong GNSDK database"));
                             break;
                         }
                     case GnStatus.kStatusDisconnected:
                         {
-                            owner.ReportProgress(new System.ComponentModel.ProgressChangedEventArgs(Convert.ToInt32(percentComplete), "disconnected"));
+                            owner.OnProgress(new System.ComponentModel.ProgressChangedEventArgs(Convert.ToInt32(percentComplete), "disconnected"));
                             break;
                         }
                     case GnStatus.kStatusErrorInfo:
                         {
-                            owner.ReportProgress(new System.ComponentModel.ProgressChangedEventArgs(Convert.ToInt32(percentComplete), "gnsdk_status_error_info"));
+                            owner.OnProgress(new System.ComponentModel.ProgressChangedEventArgs(Convert.ToInt32(percentComplete), "gnsdk_status_error_info"));
                             break;
                         }
                     case GnStatus.kStatusProgress:
                         {
-                            owner.ReportProgress(new System.ComponentModel.ProgressChangedEventArgs(Convert.ToInt32(percentComplete), "gnsdk_status_progress"));
+                            owner.OnProgress(new System.ComponentModel.ProgressChangedEventArgs(Convert.ToInt32(percentComplete), "gnsdk_status_progress"));
                             break;
                         }
                     case GnStatus.kStatusReading:
                         {
-                            owner.ReportProgress(new System.ComponentModel.ProgressChangedEventArgs(Convert.ToInt32(percentComplete), "gnsdk_status_reading"));
+                            owner.OnProgress(new System.ComponentModel.ProgressChangedEventArgs(Convert.ToInt32(percentComplete), "gnsdk_status_reading"));
                             break;
                         }
                     case GnStatus.kStatusReceiving:
                         {
-                            owner.ReportProgress(new System.ComponentModel.ProgressChangedEventArgs(Convert.ToInt32(percentComplete), "gnsdk_status_receiving"));
+                            owner.OnProgress(new System.ComponentModel.ProgressChangedEventArgs(Convert.ToInt32(percentComplete), "gnsdk_status_receiving"));
                             break;
                         }
                     case GnStatus.kStatusSending:
                         {
-                            owner.ReportProgress(new System.ComponentModel.ProgressChangedEventArgs(Convert.ToInt32(percentComplete), "gnsdk_status_sending"));
+                            owner.OnProgress(new System.ComponentModel.ProgressChangedEventArgs(Convert.ToInt32(percentComplete), "gnsdk_status_sending"));
                             break;
                         }
                     case GnStatus.kStatusWriting:
                         {
-                            owner.ReportProgress(new System.ComponentModel.ProgressChangedEventArgs(Convert.ToInt32(percentComplete), "gnsdk_status_writing"));
+                            owner.OnProgress(new System.ComponentModel.ProgressChangedEventArgs(Convert.ToInt32(percentComplete), "gnsdk_status_writing"));
                             break;
                         }
                 }

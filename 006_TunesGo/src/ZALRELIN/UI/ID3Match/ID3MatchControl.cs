@@ -308,7 +308,7 @@ namespace ZALRELIN.UI.ID3Match
         /// the task is returned unstarted, so the caller must start it. The media must be IIOSMedia
         /// or the cast throws.
         /// </summary>
-        public IAsyncTask StartQueryID3Info(bool isAutoFix = false)
+        public IAsyncTask StartQueryID3Info(bool run = false)
         {
 
             if (isID3Matching || IsID3InfoComplete((IIOSMedia)media))
@@ -316,10 +316,10 @@ namespace ZALRELIN.UI.ID3Match
                 return null;
             }
             ChangItemStatus(MediaID3FixStatus.Wating, ML.GetText("INF_Waiting", "Waiting"));
-            fillID3InfoTask = new AutoFillID3InfoTask((IIOSMedia)media, MediaThumbnailImageFolderPath, true, isAutoFix);
+            fillID3InfoTask = new AutoFillID3InfoTask((IIOSMedia)media, MediaThumbnailImageFolderPath, true, run);
             fillID3InfoTask.ProgressChanged += new ProgressChangedEventHandler(this.ID3_ProgressChanged);
             fillID3InfoTask.Completed += new SyncCompletedHandler(this.fillID3InfoTask_Completed);
-            if (!isAutoFix)
+            if (!run)
             {
                 fillID3InfoTask.Start();
             }

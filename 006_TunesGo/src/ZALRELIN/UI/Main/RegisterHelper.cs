@@ -71,7 +71,7 @@ namespace ZALRELIN.UI.Main
         /// an expired licence blocks the feature even when free uses remain. Nothing is deducted
         /// here; callers call Commit after the work is done.
         /// </summary>
-        public static bool TryOperation(string key, IWin32Window owner, string showFrom, bool isSaveToPC = false)
+        public static bool TryOperation(string key, IWin32Window owner, string showFrom, bool showTip = false)
         {
             if (WAF.CheckAuth(GetCurrentPurchaseId(), GetDeviceID()) == AuthorizationStatus.Expired)
             {
