@@ -105,6 +105,12 @@ namespace ZALRELIN.Device
 			}
 		}
 
+		/// <summary>Cancels the task with the child task it runs.</summary>
+		public void CancelAll()
+		{
+			this.Cancel();
+		}
+
 		/// <summary>Runs the task to its end as a step of this one (see StepCount for its progress).</summary>
 		public override bool ExecuteTask(IAsyncTask task)
 		{
@@ -175,6 +181,12 @@ namespace ZALRELIN.Device
 		{
 			this.doneWeight += weight;
 			this.OnProgress(Math.Min(100, (int)(this.doneWeight * 100)));
+		}
+
+		/// <summary>Counts one of the StepCount steps as done.</summary>
+		public void IncStep()
+		{
+			this.OnStepChanged(this.StepCount > 0 ? 1.0 / this.StepCount : 0.0);
 		}
 
 		/// <summary>Adds the given percent to the progress.</summary>

@@ -10,6 +10,6 @@ namespace ZALRELIN.Device
 		/// <summary>Changes whenever the content changes, so holders can tell their copy is old.</summary>
 		int SyncVersion { get; }
 
-		IAsyncTask Load(SyncCompletedHandler completed, object userState);
+		IAsyncTask Load(SyncCompletedHandler completed, object userState = null);
 	}
 }

@@ -1,9 +1,7 @@
 namespace ZALRELIN.Device
 {
-    public interface IMusicManager : IMobileResManager, IMobileListSync, IMediaCapacitability
+    public interface IMusicManager : IMobileResManager, IMobileListSync, IMediaCapacitability, IPlaylistManager
     {
         IAudioList Musics { get; }
-
-        IPlaylists Playlists { get; }
     }
 }

@@ -23,6 +23,7 @@ namespace ZALRELIN.Device
         BlackBerry10 = 0x8,
         BlackBerry_10 = BlackBerry10,
         WindowsPhone = 0x10,
+        WinPhone8 = WindowsPhone,
         Symbian = 0x20,
         WebOS = 0x40,
         iPadOS = 0x80,

@@ -3,6 +3,7 @@
 using System.Drawing.Imaging;
 using System.IO;
 using Syromex.Multimedia;
+using ZALRELIN.Device;
 
 namespace ZALRELIN.Conversion
 {
@@ -13,6 +14,43 @@ namespace ZALRELIN.Conversion
         {
             string output;
             return Ffmpeg.Run("ffmpeg", "-y -v error -i \"" + source + "\" -frames:v 1 \"" + dest + "\"", out output) == 0 && File.Exists(dest);
+        }
+
+        /// <summary>Whether the file is a HEIF image, by its name.</summary>
+        public static bool IsHEICFile(string fileName)
+        {
+            string extension = Path.GetExtension(fileName ?? string.Empty).ToLowerInvariant();
+            return extension == ".heic" || extension == ".heif";
+        }
+
+        /// <summary>Writes the HEIF image of the source into the storage, as an image of the format.</summary>
+        public static bool ConvertTo(IFileProvider source, IFileConsumer storage, ImageFormat format)
+        {
+            string input = Path.GetTempFileName() + ".heic";
+            string output = Path.ChangeExtension(input, format.Equals(ImageFormat.Png) ? ".png" : ".jpg");
+            try
+            {
+                using (Stream from = source.OpenRead(FileOptions.SequentialScan))
+                using (Stream to = File.Create(input))
+                {
+                    from.CopyTo(to);
+                }
+                if (!ConvertTo(input, output, format))
+                {
+                    return false;
+                }
+                using (Stream from = File.OpenRead(output))
+                using (Stream to = storage.Create(FileOptions.None))
+                {
+                    from.CopyTo(to);
+                }
+                return true;
+            }
+            finally
+            {
+                File.Delete(input);
+                File.Delete(output);
+            }
         }
     }
 }

@@ -6,6 +6,7 @@ namespace TunesGo.ToolBox
     public enum SyncStatus
     {
         Wait,
+        Waiting = Wait,
         Syncing,
         Canceled,
         Finished

@@ -7,19 +7,15 @@ using System.Windows.Forms;
 using ZALRELIN.UI.DeviceResources.Medias.CopyToTunes;
 using ZALRELIN.Device.Management;
 using ZALRELIN.Device;
-using ZALRELIN.Util;
 using TunesGo.DeviceRes.Transfer;
 using ZALRELIN.UI.DataCollectUtil;
 using TunesGo.DeviceRes.App;
-using TunesGo.DeviceRes.iCloud;
 using TunesGo.Connection;
 using TunesGo.Util;
 using TunesGo.ToolBox.BackupAndRestore;
 using TunesGo.ToolBox.Repair;
 using TunesGo.ToolBox.BackupAndRestore.Restore;
-using ZALRELIN.UI.Utilities;
 using System.Linq;
-using TunesGo.DeviceRes.OneClickFix;
 
 namespace TunesGo.ToolBox
 {

@@ -7,7 +7,7 @@ namespace ZALRELIN.UI.DataCollectUtil
 {
 	public static class SimpleDataCollectHelper
 	{
-		public static KeyValuePair<string, string> GetKeyValuePair(string key, string value)
+		public static KeyValuePair<string, string> GetKeyValuePair(string key, string value, string category = null)
 		{
 			return new KeyValuePair<string, string>(key, value);
 		}

@@ -1,7 +1,6 @@
 using System.Windows.Forms;
 using TunesGo.DeviceRes.App;
 using ZALRELIN.Device;
-using ZALRELIN.ToolBox.Transfer;
 
 namespace TunesGo.DeviceRes.Transfer
 {

@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Diagnostics;
 using System.Windows.Forms;
-using ZALRELIN.Backup.Device;
 using ZALRELIN.Common;
 using ZALRELIN.Device;
 using ZALRELIN.Device.Management;

@@ -644,7 +644,7 @@ namespace TunesGo.DeviceRes.Transfer
 			TransferPage.Instance.PrepareFinished();
 		}
 
-		protected bool CheckMediaDBDrror(IMobileDevice destDevice, bool showErrorForm)
+		protected bool CheckMediaDBDrror(IMobileDevice destDevice, bool showErrorForm = true)
 		{
 			bool hasError = (iOSMediaDBError != (int)LoadState.NoError);
 			// The error dialog is shown once per error until it is dismissed with something other

@@ -424,13 +424,13 @@ namespace TunesGo.DeviceRes.Transfer
             // On a Windows Phone 8 target, only every second completed upload advances
             // realTransCount and reports progress.
             if (
-                this.destDevice.DeviceInfo.OSPlatform == TunesGo.DeviceHelper.ZALRELIN.Device.MobileOSPlatform.WinPhone8
+                this.destDevice.DeviceInfo.OSPlatform == MobilePlatformID.WinPhone8
                 && (transferedMusicCount % 2) == 0)
             {
                 this.realTransCount++;
                 OnProgress(progressArg);
             }
-            else if (destDevice.DeviceInfo.OSPlatform != TunesGo.DeviceHelper.ZALRELIN.Device.MobileOSPlatform.WinPhone8)
+            else if (destDevice.DeviceInfo.OSPlatform != MobilePlatformID.WinPhone8)
             {
                 this.realTransCount++;
                 OnProgress(progressArg);

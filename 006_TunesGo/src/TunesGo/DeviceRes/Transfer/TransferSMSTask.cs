@@ -5,9 +5,7 @@ using System.ComponentModel;
 using System.Diagnostics;
 using System.IO;
 using ZALRELIN.Common;
-using ZALRELIN.Common.Properties;
 using ZALRELIN.Device;
-using ZALRELIN.Device.Utility;
 
 namespace TunesGo.DeviceRes.Transfer
 {
@@ -380,6 +378,15 @@ namespace TunesGo.DeviceRes.Transfer
         private int transferedCount = 0;
         private int transferFailedCount = 0;
         bool retrySave = false;
+        /// <summary>A thread or thread list save that failed is logged; the messages are counted as each is saved.</summary>
+        private void OnSaveSmsCompleted(object sender, SyncCompletedEventArgs e)
+        {
+            if (e.Result == SyncResult.Failed)
+            {
+                Loger.WriteLine("Save SMS failed: " + e.ErrorText, LogLevel.ERROR);
+            }
+        }
+
         void SingleSmsSaved(object sender, SyncCompletedEventArgs e)
         {
             // Each single save counts as transferred whether it failed or not; failures are also

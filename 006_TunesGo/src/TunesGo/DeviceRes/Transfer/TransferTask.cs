@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using ZALRELIN.Common;
 using ZALRELIN.Device;
-using ZALRELIN.Device.Utility;
 using DORLAVIO.Ctrls;
 using DORLAVIO.Localization;
-using TunesGo.Pages;
 
 namespace TunesGo.DeviceRes.Transfer
 {

@@ -90,7 +90,7 @@ namespace TunesGo.DeviceRes.Transfer
                 if (videoDir.Category == MediaFolderCategory.Movie)
                 {
                     defaultDestFolder = videoDir;
-                    int id = videoDir.Id;
+                    var id = videoDir.Id;
                     break;
                 }
             }

@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using TunesGo.Unit;
 using ZALRELIN.Device;
 using DORLAVIO.Localization;
 

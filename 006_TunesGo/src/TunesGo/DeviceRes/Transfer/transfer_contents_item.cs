@@ -9,12 +9,7 @@ using DORLAVIO;
 using DORLAVIO.Localization;
 
 using ZALRELIN.Device;
-using ZALRELIN.Helper;
 using ZALRELIN.Common;
-using ZALRELIN.Setting;
-using ZALRELIN.Converter;
-using ZALRELIN.Transfer;
-using ZALRELIN.GUIExpander;
 
 namespace TunesGo.DeviceRes.Transfer
 {

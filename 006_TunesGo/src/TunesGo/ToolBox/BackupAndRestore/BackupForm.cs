@@ -6,6 +6,7 @@ namespace TunesGo.ToolBox.BackupAndRestore
     using ZALRELIN.Device;
     using ZALRELIN.Device.Management;
     using DORLAVIO.Localization;
+    using DORLAVIO.Ctrls;
 
     public partial class BackupForm : BaseForm
     {

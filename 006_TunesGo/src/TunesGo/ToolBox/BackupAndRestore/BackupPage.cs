@@ -4,12 +4,9 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
-using ZALRELIN.Common.Configuration.Config;
-using ZALRELIN.Common.Runtime;
 using ZALRELIN.Device;
 using ZALRELIN.Device.Management;
 using ZALRELIN.Device.Transfer;
-using ZALRELIN.Performance;
 using ZALRELIN.UI.Main;
 
 using ZALRELIN.Common;

@@ -1,11 +1,8 @@
 using System;
 using ZALRELIN.Device;
 using ZALRELIN.Common;
-using ZALRELIN.MobileDeviceFileSystem;
 using System.ComponentModel;
-using TunesGo.Properties;
 using ZALRELIN.Device.Android;
-using TunesGo.Modules.DeviceManagement;
 
 namespace TunesGo.ToolBox.BackupAndRestore
 {

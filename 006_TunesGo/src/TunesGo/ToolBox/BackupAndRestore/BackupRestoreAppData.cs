@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using ZALRELIN.Device;
 using ZALRELIN.Common;
-using ZALRELIN.MobileDeviceFileSystem;
 using ZALRELIN.Device.Android;
 using System.ComponentModel;
 using System.IO;

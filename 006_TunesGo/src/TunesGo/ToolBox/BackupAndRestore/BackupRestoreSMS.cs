@@ -426,6 +426,15 @@ namespace TunesGo.ToolBox.BackupAndRestore
             }
         }
 
+        /// <summary>A thread or thread list save that failed is logged; the messages are counted as each is saved.</summary>
+        private void OnSaveSmsCompleted(object sender, SyncCompletedEventArgs e)
+        {
+            if (e.Result == SyncResult.Failed)
+            {
+                Loger.WriteLine("Save SMS failed: " + e.ErrorText, LogLevel.ERROR);
+            }
+        }
+
         /// <summary>
         /// Every completed save is counted, including failed ones; failures are also counted
         /// separately so they can be subtracted at the end.

@@ -6,7 +6,6 @@ namespace TunesGo.ToolBox.BackupAndRestore
     using ZALRELIN.Common;
     using ZALRELIN.Conversion;
     using ZALRELIN.Device;
-    using ZALRELIN.MobileDevice.Utilitles;
 
     public class EraseDestDeviceData : AsyncTask
     {

@@ -1,14 +1,9 @@
 using System.Windows.Forms;
 using TunesGo.Controls;
 using TunesGo.DeviceRes.Information.Contact;
-using TunesGo.Downloader.CancelableTasks;
 using TunesGo.ToolBox.BackupAndRestore.Restore;
-using ZALRELIN.Const;
 using ZALRELIN.Device;
 using ZALRELIN.Device.Backup;
-using ZALRELIN.ToolBox;
-using ZALRELIN.ToolBox.BackupAndRestore;
-using ZALRELIN.ToolBox.Restore;
 using wd = System.Drawing;
 using wf = System.Windows.Forms;
 

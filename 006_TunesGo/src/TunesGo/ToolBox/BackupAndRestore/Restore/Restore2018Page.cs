@@ -653,11 +653,11 @@ namespace TunesGo.ToolBox.BackupAndRestore.Restore
       this.btnBack = new DORLAVIO.Ctrls.GButton();
       this.lbAppdataRootTip = new DORLAVIO.Ctrls.GLabel();
       this.chkEraseData = new DORLAVIO.Ctrls.GCheckBox();
-      this.restoreAppItem = new TunesGo.ToolBox.BackupAndRestore.Restore.AppBackupRestoreItem();
-      this.restoreAppdataItem = new TunesGo.ToolBox.BackupAndRestore.Restore.AppDataBackupRestoreItem();
-      this.restoreMusicItem = new TunesGo.ToolBox.BackupAndRestore.Restore.MusicBackupRestoreItem();
-      this.restoreVideoItem = new TunesGo.ToolBox.BackupAndRestore.Restore.VideoBackupRestoreItem();
-      this.restorePhotoItem = new TunesGo.ToolBox.BackupAndRestore.Restore.PhotoBackupRestoreItem();
+      this.restoreAppItem = new TunesGo.ToolBox.BackupAndRestore.AppBackupRestoreItem();
+      this.restoreAppdataItem = new TunesGo.ToolBox.BackupAndRestore.AppDataBackupRestoreItem();
+      this.restoreMusicItem = new TunesGo.ToolBox.BackupAndRestore.MusicBackupRestoreItem();
+      this.restoreVideoItem = new TunesGo.ToolBox.BackupAndRestore.VideoBackupRestoreItem();
+      this.restorePhotoItem = new TunesGo.ToolBox.BackupAndRestore.PhotoBackupRestoreItem();
       this.btnHide = new DORLAVIO.Ctrls.GButton();
       this.panelSizeCal.SuspendLayout();
       this.SuspendLayout();

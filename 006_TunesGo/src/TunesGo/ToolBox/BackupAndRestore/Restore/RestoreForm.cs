@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using ZALRELIN.Device;
 using ZALRELIN.Device.Management;
 using DORLAVIO.Localization;
+using DORLAVIO.Ctrls;
 using TunesGo.ToolBox.BackupAndRestore.Restore;
 
 namespace TunesGo.ToolBox.BackupAndRestore.Restore
@@ -232,24 +233,5 @@ namespace TunesGo.ToolBox.BackupAndRestore.Restore
                 }            
             }
         }
-    }
-
-    /// <summary>
-    /// 恢复阶段
-    /// </summary>
-    public enum RestoreStep
-    {
-        SelectBackupFile,
-        LoadBackupItem,
-        SelectRestoreItem,
-        Restoring,
-        RestoreFinished,
-        Cancelled
-    }
-
-    public enum BackupFileType
-    {
-        Normal,
-        Backup2
     }
 }

@@ -5,8 +5,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using TunesGo;
-using TunesGo.DataEntity;
-using TunesGo.DataEntity.DeviceRes;
 using TunesGo.DeviceRes.Transfer;
 using TunesGo.Dialogs;
 using ZALRELIN.Common;

@@ -6,13 +6,10 @@ namespace ZALRELIN.UI.DeviceResources.Medias.CopyToTunes
     using System.Diagnostics;
     using System.Windows.Forms;
     using System.Drawing;
-    using ZALRELIN.UI.Devices.Dialogs.Operation;
-    using ZALRELIN.UI.DeviceResources.Medias.Common;
     using ZALRELIN.Device;
     using DORLAVIO.Localization;
     using TunesGo.DeviceRes.MediaCommon;
     using ZALRELIN.UI.Main;
-    using ZALRELIN.Properties;
     using DORLAVIO.Ctrls;
     using static DORLAVIO.Ctrls.GHeader;
     using System.ComponentModel;

@@ -1,0 +1,9 @@
+namespace ZALRELIN.Device.Backup.Archive
+{
+    /// <summary>What a backup's device is opened for.</summary>
+    public enum BackupRestoreMode
+    {
+        Backup,
+        Restore,
+    }
+}

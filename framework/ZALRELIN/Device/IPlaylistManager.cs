@@ -1,0 +1,8 @@
+namespace ZALRELIN.Device
+{
+    /// <summary>A manager that keeps playlists.</summary>
+    public interface IPlaylistManager
+    {
+        IPlaylists Playlists { get; }
+    }
+}
