@@ -14,6 +14,7 @@ using ZALRELIN.Device.Management;
 using ZALRELIN.UI.Main;
 using DORLAVIO.Ctrls;
 using DORLAVIO.Localization;
+using Foundation;
 
 namespace TunesGo.ToolBox
 {
@@ -45,6 +46,7 @@ namespace TunesGo.ToolBox
             InitializeComponent();
             this.device = device;
             this.owner = owner;
+            owner.FormClosing += TransferiTunesMediasToDevicePage_FormClosing;
 
             DeviceManager.DeviceInserted += DeviceManager_DeviceInserted;
             DeviceManager.DeviceRemoved += DeviceManager_DeviceRemoved;
@@ -1469,7 +1471,6 @@ namespace TunesGo.ToolBox
             this.GControls.Add(this.imgFixLoading);
             this.Name = "TransferiTunesMediasToDevicePage";
             this.Size = new System.Drawing.Size(748, 480);
-            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.TransferiTunesMediasToDevicePage_FormClosing);
             this.Load += new System.EventHandler(this.TransferiTunesMediasToDevicePage_Load);
             this.pnlTop.ResumeLayout(false);
             this.pnlTop.PerformLayout();
