@@ -13,8 +13,7 @@ using System.Drawing.Text;
 using System.Threading;
 using DORLAVIO.Localization;
 using TunesGo.DeviceRes.Music;
-using TunesGo.ToolBox.RingtoneMaker.AudioMixer.Bass;
-using TunesGo.ToolBox.RingtoneMaker.WaveformControl;
+using static TunesGo.ToolBox.RingtoneMaker.WaveformControl;
 using DORLAVIO.Engine;
  
 using WsAppF   = Syromex.AppFramework.Foundation;

@@ -57,6 +57,11 @@ namespace TunesGo.ToolBox.RingtoneMaker
             {
             }
 
+            /// <summary>Releases the audio library at the program's end.</summary>
+            public static void DisposeBass()
+            {
+            }
+
             /// <summary>The loudest sample of each of count equal parts of the file (0 to 1); null when it cannot be decoded.</summary>
             public static float[] GetPeaks(string file, int count)
             {
