@@ -51,19 +51,6 @@ namespace Foundation
 			return key != null && Entries.TryGetValue(key.ToString(), out value) ? value : null;
 		}
 
-		/// <summary>The dict at the key, or the default when there is none.</summary>
-		public NSDictionary TryGetDict(string key, NSDictionary defaultValue)
-		{
-			return ObjectForKey(new NSString(key)) as NSDictionary ?? defaultValue;
-		}
-
-		/// <summary>The text at the key, or null when there is none.</summary>
-		public string TryGetString(string key)
-		{
-			NSObject value = ObjectForKey(new NSString(key));
-			return value == null ? null : value.ToString();
-		}
-
 		public bool WriteToFile(string path, bool useAuxiliaryFile)
 		{
 			try

@@ -53,6 +53,11 @@ namespace ZALRELIN.Serialization
             }
         }
 
+        public NSDictionary TryGetDict(string key, NSDictionary defaultValue = null)
+        {
+            return this.TryGetValue(key, defaultValue);
+        }
+
         public NSArray TryGetArray(string key, NSArray defaultValue = null)
         {
             return this.TryGetValue(key, defaultValue);

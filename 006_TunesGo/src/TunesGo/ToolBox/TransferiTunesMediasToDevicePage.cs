@@ -12,9 +12,9 @@ using ZALRELIN.Common;
 using ZALRELIN.Device;
 using ZALRELIN.Device.Management;
 using ZALRELIN.UI.Main;
+using ZALRELIN.Serialization;
 using DORLAVIO.Ctrls;
 using DORLAVIO.Localization;
-using Foundation;
 
 namespace TunesGo.ToolBox
 {
