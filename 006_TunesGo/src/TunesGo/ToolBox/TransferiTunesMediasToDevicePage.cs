@@ -7,14 +7,12 @@ using System.IO;
 using System.Text;
 using System.Windows.Forms;
 using TunesGo.Connection;
-using TunesGo.DeviceRes.Medias;
 using TunesGo.DeviceRes.MediaCommon;
 using ZALRELIN.Common;
 using ZALRELIN.Device;
 using ZALRELIN.Device.Management;
-using ZALRELIN.MediaOperation;
-using ZALRELIN.Serialization;
 using ZALRELIN.UI.Main;
+using ZALRELIN.Serialization;
 using DORLAVIO.Ctrls;
 using DORLAVIO.Localization;
 
@@ -48,6 +46,7 @@ namespace TunesGo.ToolBox
             InitializeComponent();
             this.device = device;
             this.owner = owner;
+            owner.FormClosing += TransferiTunesMediasToDevicePage_FormClosing;
 
             DeviceManager.DeviceInserted += DeviceManager_DeviceInserted;
             DeviceManager.DeviceRemoved += DeviceManager_DeviceRemoved;
@@ -1472,7 +1471,6 @@ namespace TunesGo.ToolBox
             this.GControls.Add(this.imgFixLoading);
             this.Name = "TransferiTunesMediasToDevicePage";
             this.Size = new System.Drawing.Size(748, 480);
-            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.TransferiTunesMediasToDevicePage_FormClosing);
             this.Load += new System.EventHandler(this.TransferiTunesMediasToDevicePage_Load);
             this.pnlTop.ResumeLayout(false);
             this.pnlTop.PerformLayout();
