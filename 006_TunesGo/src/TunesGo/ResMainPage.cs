@@ -77,7 +77,13 @@ namespace TunesGo
             }
         }
 
-        protected void task_ProgressChanged(object sender, ProgressChangedEventArgs e)
+        /// <summary>A new step of the load starts its own progress.</summary>
+        public void task_StepChanged(object sender, IAsyncTaskStepEventArgs e)
+        {
+            task_ProgressChanged(sender, new ProgressChangedEventArgs(0, null));
+        }
+
+        public void task_ProgressChanged(object sender, ProgressChangedEventArgs e)
         {
             SafeBeginInvoke(new MethodInvoker(() =>
             {
