@@ -100,9 +100,10 @@ namespace ZALRELIN.Device.Backup.Archive
 
         public IStorageSpaceInfos StorageInfos { get; private set; }
 
+        /// <summary>An archive's statistics are its storage figures.</summary>
         public IDataStatistics Statistics
         {
-            get { return null; }
+            get { return (IDataStatistics)this.StorageInfos; }
         }
 
         public virtual IDeviceSettings Settings

@@ -7,7 +7,7 @@ namespace ZALRELIN.Device.Backup.Archive
     /// An archive has one storage, at StorageRoot, seen both as its memory and as its card (the
     /// memory without a root path); it has no external card.
     /// </summary>
-    internal class ArchiveStorageInfos : ReadSync, IStorageSpaceInfos
+    internal class ArchiveStorageInfos : ReadSync, IStorageSpaceInfos, IDataStatistics
     {
         public ArchiveStorageInfos(ArchiveDevice device)
         {
