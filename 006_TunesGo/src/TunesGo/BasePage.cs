@@ -13,6 +13,12 @@ namespace TunesGo
         /// <summary>The SyncVersion of the device data the page last showed.</summary>
         protected int gc;
 
+        /// <summary>A page starts on the phone the program shows (a photo page finds its album by it at once).</summary>
+        public BasePage()
+        {
+            device = MainForm.CurrentDevice;
+        }
+
         public virtual IMobileDevice Device
         {
             get { return device; }

@@ -95,14 +95,11 @@ namespace DORLAVIO.Ctrls
 			});
 		}
 
-		protected override void OnCreateControl()
-		{
-			base.OnCreateControl();
-			QueueThumbnail();
-		}
-
 		protected override void OnPaint(PaintEventArgs e)
 		{
+			// Made when first painted: the item is in its list by then (list items are attached
+			// after they are created, at the end of an update).
+			QueueThumbnail();
 			if (IsTile)
 			{
 				GPhotoView view = Owner;

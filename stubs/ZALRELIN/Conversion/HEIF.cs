@@ -1,5 +1,6 @@
 // Stand-in for the HEIF (HEIC) image decoder, a native library: hands the conversion on to
 // Debian's ffmpeg.
+using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using Syromex.Multimedia;
@@ -9,6 +10,41 @@ namespace ZALRELIN.Conversion
 {
     public static class HEIF
     {
+        /// <summary>The HEIF image held in the stream (read from the named file), decoded; null when it holds none.</summary>
+        public static Image ImageFromStream(Stream stream, string fileName)
+        {
+            byte[] head = new byte[12];
+            stream.Position = 0;
+            if (stream.Read(head, 0, head.Length) < head.Length || System.Text.Encoding.ASCII.GetString(head, 4, 4) != "ftyp"
+                || System.Array.IndexOf(new[] { "heic", "heix", "hevc", "mif1", "msf1" }, System.Text.Encoding.ASCII.GetString(head, 8, 4)) < 0)
+            {
+                return null;
+            }
+            string input = Path.GetTempFileName();
+            string output = input + ".png";
+            try
+            {
+                stream.Position = 0;
+                using (Stream to = File.Create(input))
+                {
+                    stream.CopyTo(to);
+                }
+                if (!ConvertTo(input, output, ImageFormat.Png))
+                {
+                    return null;
+                }
+                using (Image image = Image.FromFile(output))
+                {
+                    return new Bitmap(image);
+                }
+            }
+            finally
+            {
+                File.Delete(input);
+                File.Delete(output);
+            }
+        }
+
         /// <summary>Writes the HEIF image as an image file; ffmpeg takes its format from dest's extension. False when it cannot be read.</summary>
         public static bool ConvertTo(string source, string dest, ImageFormat format)
         {

@@ -8,7 +8,7 @@ namespace TunesGo.DeviceRes.MediaCommon
 {
     /// <summary>
     /// Exports songs (and playlists) of the device to the iTunes library as a batch, started at
-    /// once; the library is saved when the batch ends.
+    /// once.
     /// </summary>
     public class ExportMediaToiTunesTask : BatchExportTask
     {
@@ -42,12 +42,6 @@ namespace TunesGo.DeviceRes.MediaCommon
                 handler(string.Format(ML.GetText("INF_ExportMedias", "Exporting {0}(s)({1}/{2}) to {3}:{4}..."),
                     ML.GetText("INF_Music", "Music"), index, items.Count, "iTunes", ((IExportItem)sender).Name));
             }
-        }
-
-        protected override void OnCompleted(SyncCompletedEventArgs e)
-        {
-            iTunesLibraryHelper.Save();
-            base.OnCompleted(e);
         }
     }
 }

@@ -37,7 +37,9 @@ namespace TunesGo.DeviceRes.Music
             this.Height = 40;
             AddCell(null);
             nameItem = AddCell(null);
-            bool apple = music is IIOSMedia;
+            // The columns MusicPage adds on Apple devices (MusicMainPage.IsApplePlatform).
+            IMobileDevice device = page.Device;
+            bool apple = page is MusicPage && device != null && device.DeviceInfo.OSPlatform == MobilePlatformID.iOS && device.MediaManager != null;
             if (apple)
             {
                 AddCell(null);

@@ -275,6 +275,12 @@ namespace TunesGo.DeviceRes.Music
 
         protected override void tvRes_SelectedNodeChanged(object sender, EventArgs e)
         {
+            // The page lists this page's device from its first showing on.
+            IResNode resNode = tvRes.SelectedNode as IResNode;
+            if (resNode != null)
+            {
+                resNode.ResPage.Device = device;
+            }
             base.tvRes_SelectedNodeChanged(sender, e);
 
             MusicResNode node = selectedNode as MusicResNode;

@@ -415,15 +415,16 @@ namespace TunesGo.DeviceRes.Photo
 
 		/// <summary>
 		/// Returns a new bitmap of needSize holding the centre crop of img, scaled into it. The
-		/// output is 16bpp RGB555, so the transparent clear gives black and there is no alpha. The
-		/// caller owns the result. The img passed in is not disposed.
+		/// output is 24bpp RGB (GDI+ under Mono draws into no 16bpp bitmap), so the transparent
+		/// clear gives black and there is no alpha. The caller owns the result. The img passed in
+		/// is not disposed.
 		/// </summary>
 		public Bitmap GetThumbImg(Bitmap img, Size needSize)
 		{
 			Rectangle clipRect = CalcClipRect(new Rectangle(0, 0, img.Width, img.Height),
 				new Rectangle(0, 0, needSize.Width, needSize.Height));
 
-			using (Bitmap temp = new Bitmap(needSize.Width, needSize.Height, PixelFormat.Format16bppRgb555))
+			using (Bitmap temp = new Bitmap(needSize.Width, needSize.Height, PixelFormat.Format24bppRgb))
 			{
 				using (Graphics g = Graphics.FromImage(temp))
 				{

@@ -36,6 +36,13 @@ namespace TunesGo.DeviceRes.Photo
 
         #region LoadData
 
+        /// <summary>MainPage reloads only the music and video pages when shown; the photos load when the page first shows.</summary>
+        protected override void OnLoad(EventArgs e)
+        {
+            base.OnLoad(e);
+            LoadData();
+        }
+
         public override void LoadData()
         {
             base.LoadData();

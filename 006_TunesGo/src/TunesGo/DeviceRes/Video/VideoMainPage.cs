@@ -27,9 +27,10 @@ namespace TunesGo.DeviceRes.Video
             Name = "VideoMainPage";
         }
 
+        /// <summary>Whether the videos are in the media library (an iOS device without a video manager).</summary>
         public bool IsApplePlatform
         {
-            get { return device != null && device.DeviceInfo.OSPlatform == MobilePlatformID.iOS && device.MediaManager != null; }
+            get { return device != null && device.DeviceInfo.OSPlatform == MobilePlatformID.iOS && device.VideoManager == null && device.MediaManager != null; }
         }
 
         public override void LoadData()
@@ -116,6 +117,12 @@ namespace TunesGo.DeviceRes.Video
 
         protected override void tvRes_SelectedNodeChanged(object sender, EventArgs e)
         {
+            // The page lists this page's device from its first showing on.
+            IResNode resNode = tvRes.SelectedNode as IResNode;
+            if (resNode != null)
+            {
+                resNode.ResPage.Device = device;
+            }
             base.tvRes_SelectedNodeChanged(sender, e);
             VideoResNode node = selectedNode as VideoResNode;
             if (node != null)

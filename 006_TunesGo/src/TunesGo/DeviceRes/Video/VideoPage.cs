@@ -30,7 +30,6 @@ namespace TunesGo.DeviceRes.Video
         private IContainer components;
         private GHeader.GHeaderItem hCheck;
         private GHeader.GHeaderItem hName;
-        private GHeader.GHeaderItem hCloudType;
         private GHeader.GHeaderItem hTimeLength;
         private GHeader.GHeaderItem hSize;
         private GHeader.GHeaderItem hArtist;
@@ -48,10 +47,6 @@ namespace TunesGo.DeviceRes.Video
             pvMedia.Columns.Clear();
             pvMedia.Columns.Add(hCheck);
             pvMedia.Columns.Add(hName);
-            if (videoMainPage.IsApplePlatform)
-            {
-                pvMedia.Columns.Add(hCloudType);
-            }
             pvMedia.Columns.AddRange(new GHeader.GHeaderItem[] { hTimeLength, hSize, hArtist, hAlbum, hDate });
             cbSelectAll.Parent = hCheck;
             pvMedia.View = listView;
@@ -346,7 +341,7 @@ namespace TunesGo.DeviceRes.Video
 
         private void task_Completed(object sender, SyncCompletedEventArgs e)
         {
-            SafeInvoke(delegate
+            SafeBeginInvoke(delegate
             {
                 syncVersionEx = -1;
                 LoadVideos();
@@ -415,7 +410,6 @@ namespace TunesGo.DeviceRes.Video
             components = new Container();
             hCheck = new GHeader.GHeaderItem();
             hName = new GHeader.GHeaderItem();
-            hCloudType = new GHeader.GHeaderItem();
             hTimeLength = new GHeader.GHeaderItem();
             hSize = new GHeader.GHeaderItem();
             hArtist = new GHeader.GHeaderItem();
@@ -432,8 +426,6 @@ namespace TunesGo.DeviceRes.Video
             hName.Name = "hName";
             hName.Text = "Name";
             hName.Width = 220;
-            hCloudType.Name = "hCloudType";
-            hCloudType.Width = 40;
             hTimeLength.Name = "hTimeLength";
             hTimeLength.Text = "Time";
             hTimeLength.Width = 80;

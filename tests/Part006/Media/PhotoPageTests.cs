@@ -1,0 +1,162 @@
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using DORLAVIO.Ctrls;
+using TunesGo.DeviceRes;
+using TunesGo.DeviceRes.Photo;
+using Xunit;
+using ZALRELIN.Device;
+
+namespace ZALRELIN.Tests.Part006.Media
+{
+    [Collection("DeviceManager")]
+    public class PhotoPageTests
+    {
+        [Fact]
+        public void PhotoPageListsTheAlbumsAndTheirPhotos()
+        {
+            using (MediaPhone phone = new MediaPhone())
+            {
+                AddPhoto(phone, AddAlbum(phone, "Camera"), "a.png");
+                IPhotoFolder holiday = AddAlbum(phone, "Holiday");
+                AddPhoto(phone, holiday, "b.png");
+                AddPhoto(phone, holiday, "c.png");
+                MediaPhone.Sta(() =>
+                {
+                    using (Form form = new Form())
+                    {
+                        PhotoMainPage page = new PhotoMainPage(phone.Device) { Dock = DockStyle.Fill };
+                        form.Controls.Add(page);
+                        form.Show();
+                        GCustomTreeView tree = page.Controls.OfType<GCustomTreeView>().Single();
+                        Assert.True(MediaPhone.Pump(() => tree.Nodes.Count == 2));
+                        AlbumNode node = tree.Nodes.Cast<AlbumNode>().Single(n => n.Text == "Holiday");
+                        tree.SelectedNode = node;
+                        PhotoPage photos = (PhotoPage)node.ResPage;
+                        Assert.True(MediaPhone.Pump(() => photos.PhotoCount == 2));
+                    }
+                });
+            }
+        }
+
+        [Fact]
+        public void TwoPhotosAreImportedIntoTheAlbum()
+        {
+            using (MediaPhone phone = new MediaPhone())
+            {
+                IPhotoFolder album = AddAlbum(phone, "Holiday");
+                AddPhotoTask import = new AddPhotoTask(phone.Device, album, new List<string> { Image(phone, "a.png"), Image(phone, "b.png") }, string.Empty);
+                Assert.True(import.WaitDone());
+                Assert.Equal(2, import.SuccessCount);
+                Assert.Equal(new[] { "a.png", "b.png" }, album.Items.Cast<IPhoto>().Select(p => p.FileName).OrderBy(n => n));
+            }
+        }
+
+        [Fact]
+        public void PhotosAreExportedToAPcFolder()
+        {
+            using (MediaPhone phone = new MediaPhone())
+            {
+                IPhotoFolder album = AddAlbum(phone, "Holiday");
+                List<IPhoto> photos = new List<IPhoto> { AddPhoto(phone, album, "a.png"), AddPhoto(phone, album, "b.png") };
+                string folder = Path.Combine(phone.Pc, "export");
+                ExportToPcTask export = new ExportToPcTask(phone.Device, photos, folder);
+                Assert.True(export.WaitDone());
+                Assert.Equal(2, export.FinishedCount);
+                Assert.Equal(File.ReadAllBytes(Path.Combine(phone.Pc, "a.png")), File.ReadAllBytes(Directory.GetFiles(folder, "a.png", SearchOption.AllDirectories).Single()));
+            }
+        }
+
+        [Fact]
+        public void DeletedPhotoLeavesTheAlbum()
+        {
+            using (MediaPhone phone = new MediaPhone())
+            {
+                IPhotoFolder album = AddAlbum(phone, "Holiday");
+                IPhoto gone = AddPhoto(phone, album, "a.png");
+                AddPhoto(phone, album, "b.png");
+                MediaPhone.Sta(() =>
+                {
+                    DeletePhotoTask delete = new DeletePhotoTask(phone.Device, album, new List<GPhotoItem> { new PhotoListItem(phone.Device, album, gone, null, 2) });
+                    Assert.True(delete.WaitDone());
+                    Assert.False(delete.DeleteAllFailed);
+                });
+                Assert.True(phone.Device.PhotoManager.Load(SyncLoadKind.Full, null, null).WaitDone());
+                Assert.Equal("b.png", phone.Device.PhotoManager.Folders.Find("Holiday").Items.Cast<IPhoto>().Single().FileName);
+            }
+        }
+
+        [Fact]
+        public void AlbumIsCreatedRenamedAndDeleted()
+        {
+            using (MediaPhone phone = new MediaPhone())
+            {
+                IPhotoFolder album = phone.Device.PhotoManager.Folders.Add("New Album", MediaFolderCategory.PhotoLibrary);
+                Assert.True(album.Save().WaitDone());
+                album.BeginEdit();
+                album.Title = "Holiday";
+                album.EndEdit();
+                Assert.True(album.Save().WaitDone());
+                Assert.True(phone.Device.PhotoManager.Load(SyncLoadKind.Full, null, null).WaitDone());
+                IPhotoFolder saved = phone.Device.PhotoManager.Folders.Cast<IPhotoFolder>().Single();
+                Assert.Equal("Holiday", saved.Title);
+                saved.Delete();
+                Assert.True(saved.Save().WaitDone());
+                Assert.True(phone.Device.PhotoManager.Load(SyncLoadKind.Full, null, null).WaitDone());
+                Assert.Empty(phone.Device.PhotoManager.Folders);
+            }
+        }
+
+        [Fact]
+        public void PhotoIsAddedToAnotherAlbumAndNoneIsRefused()
+        {
+            using (MediaPhone phone = new MediaPhone())
+            {
+                IPhotoFolder camera = AddAlbum(phone, "Camera");
+                IPhoto photo = AddPhoto(phone, camera, "a.png");
+                IPhotoFolder holiday = AddAlbum(phone, "Holiday");
+                MediaPhone.Sta(() =>
+                {
+                    PhotoPage page = (PhotoPage)new AlbumNode(camera, null).ResPage;
+                    Assert.False(page.AddPhotoToAlbum(phone.Device, holiday));
+                    AddToAlbumTask add = new AddToAlbumTask(phone.Device, new List<GPhotoItem> { new PhotoListItem(phone.Device, camera, photo, null, 1) }, camera, holiday, true, null);
+                    Assert.True(add.WaitDone());
+                });
+                Assert.Equal("a.png", holiday.Items.Cast<IPhoto>().Single().FileName);
+                Assert.Single(camera.Items);
+            }
+        }
+
+        private static IPhotoFolder AddAlbum(MediaPhone phone, string name)
+        {
+            IPhotoFolder album = phone.Device.PhotoManager.Folders.Add(name, name == "Camera" ? MediaFolderCategory.Camera : MediaFolderCategory.Library);
+            Assert.True(album.Save().WaitDone());
+            return album;
+        }
+
+        private static IPhoto AddPhoto(MediaPhone phone, IPhotoFolder album, string name)
+        {
+            IPhoto photo = album.Items.Add(name);
+            Assert.True(photo.Put(new FileProvider(Image(phone, name)), null, null).WaitDone());
+            return photo;
+        }
+
+        /// <summary>A small picture of the PC folder.</summary>
+        internal static string Image(MediaPhone phone, string name)
+        {
+            string file = Path.Combine(phone.Pc, name);
+            using (Bitmap bitmap = new Bitmap(16, 12))
+            {
+                using (Graphics g = Graphics.FromImage(bitmap))
+                {
+                    g.Clear(name.StartsWith("a") ? Color.Red : Color.Blue);
+                }
+                bitmap.Save(file, ImageFormat.Png);
+            }
+            return file;
+        }
+    }
+}
