@@ -22,6 +22,27 @@ namespace DORLAVIO.Ctrls
 			get { return gControls; }
 		}
 
+		/// <summary>
+		/// Mono gives a scroll bar the Maximum "content size - 1", -1 for empty content, and then
+		/// fails every layout on it; so the content of a scrolling control is at least 1 x 1.
+		/// </summary>
+		public new bool AutoScroll
+		{
+			get { return base.AutoScroll; }
+			set
+			{
+				base.AutoScroll = value;
+				if (value)
+					AutoScrollMinSize = base.AutoScrollMinSize;
+			}
+		}
+
+		public new Size AutoScrollMinSize
+		{
+			get { return base.AutoScrollMinSize; }
+			set { base.AutoScrollMinSize = new Size(Math.Max(1, value.Width), Math.Max(1, value.Height)); }
+		}
+
 		public SizeF AutoScaleDimensions { get; set; } = new SizeF(96F, 96F);
 
 		public AutoScaleMode AutoScaleMode { get; set; } = AutoScaleMode.Inherit;

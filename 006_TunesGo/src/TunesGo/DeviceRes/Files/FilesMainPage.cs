@@ -83,6 +83,10 @@ namespace TunesGo.DeviceRes.Files
             : base(device, TunesGo.PageType.Explorer)
         {
             this.InitializeComponent();
+            // Docked in the order added: the bars and the folder tree first, then the list fills the rest.
+            this.splLeft.BringToFront();
+            this.plTreeView.BringToFront();
+            this.lvFiles.BringToFront();
             instance = this;
             this.InitLanguage();
             this.device = device;
@@ -3926,6 +3930,8 @@ namespace TunesGo.DeviceRes.Files
             {
                 this.transferingMask.Task = task;
             }
+            // The page's file tasks start here, once their handlers are attached.
+            task.Start();
         }
 
         private void deleteMarkMenu_Opening(object sender, CancelEventArgs e)

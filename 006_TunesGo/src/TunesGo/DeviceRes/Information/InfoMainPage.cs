@@ -17,6 +17,12 @@ namespace TunesGo.DeviceRes.Information
         {
         }
 
+        protected override void OnLoad(EventArgs e)
+        {
+            base.OnLoad(e);
+            this.LoadData();
+        }
+
         public override void LoadData()
         {
             base.LoadData();
@@ -33,15 +39,16 @@ namespace TunesGo.DeviceRes.Information
             this.tvRes.SelectedNode = smsNode;
         }
 
+        /// <summary>The page gets its node before it is shown, as its first load reads the node.</summary>
         protected override void tvRes_SelectedNodeChanged(object sender, EventArgs e)
         {
-            base.tvRes_SelectedNodeChanged(sender, e);
-            IResNode node = this.selectedNode as IResNode;
+            IResNode node = this.tvRes.SelectedNode as IResNode;
             IInfoPage page = node == null ? null : node.ResPage as IInfoPage;
             if (page != null)
             {
                 page.LoadData(node);
             }
+            base.tvRes_SelectedNodeChanged(sender, e);
         }
     }
 }

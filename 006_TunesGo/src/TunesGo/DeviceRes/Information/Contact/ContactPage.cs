@@ -50,8 +50,19 @@ namespace TunesGo.DeviceRes.Information.Contact
             this.LoadData();
         }
 
+        protected override void OnLoad(EventArgs e)
+        {
+            base.OnLoad(e);
+            this.LoadData();
+        }
+
+        /// <summary>Lists the contacts once the page is shown (its first showing loads them).</summary>
         public void LoadData()
         {
+            if (!this.IsHandleCreated)
+            {
+                return;
+            }
             this.infoMainPage.ShowShadowWindow(true, string.Empty);
             IAsyncTask task = this.device.ContactManager.Contacts.Load(SyncLoadKind.AutoLoad, this.OnContactsLoaded, null);
             task.ProgressChanged += this.infoMainPage.task_ProgressChanged;

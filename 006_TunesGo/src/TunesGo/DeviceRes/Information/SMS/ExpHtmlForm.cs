@@ -344,7 +344,8 @@ namespace TunesGo.DeviceRes.Information.SMS
 
             currentPath = exportFolderPath;
             //create HTML Folder
-            string sourceDestDir = System.IO.Path.Combine(Global.GetDirectoryName(Application.ExecutablePath), "Template");
+            // The program's folder, which is also where a test host loads the program from.
+            string sourceDestDir = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Template");
             sourceDestDir = Path.Combine(sourceDestDir, "SMS_HTML");
             // The page is written only if the whole Template\SMS_HTML tree copied, because
             // Messages.html comes from that copy.
@@ -735,7 +736,7 @@ namespace TunesGo.DeviceRes.Information.SMS
                 DirectoryInfo sDir = new DirectoryInfo(sPath);
                 foreach (FileInfo sfile in sDir.GetFiles())
                 {
-                    sfile.CopyTo(dPath + "\\" + sfile.Name, true);
+                    sfile.CopyTo(Path.Combine(dPath, sfile.Name), true);
                 }
 
                 DirectoryInfo dDir = new DirectoryInfo(dPath);

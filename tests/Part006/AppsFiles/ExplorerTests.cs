@@ -1,0 +1,188 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using DORLAVIO.Ctrls;
+using TunesGo.DeviceRes.Files;
+using Xunit;
+using ZALRELIN.Device;
+
+namespace ZALRELIN.Tests.Part006.AppsFiles
+{
+    [Collection("Part006 pages")]
+    public class ExplorerTests
+    {
+        /// <summary>The explorer on a phone holding DCIM/beach.jpg, Docs/ and notes.txt in its storage, showing that.</summary>
+        private static FilesMainPage ShowPage(PageHost host)
+        {
+            string files = host.Phone.GetLocalPath("/sdcard");
+            Directory.CreateDirectory(Path.Combine(files, "DCIM"));
+            Directory.CreateDirectory(Path.Combine(files, "Docs"));
+            File.WriteAllText(Path.Combine(files, "DCIM", "beach.jpg"), "jpg");
+            File.WriteAllText(Path.Combine(files, "notes.txt"), "notes");
+            FilesMainPage page = host.Show(new FilesMainPage(host.Phone));
+            Assert.True(PageHost.Pump(() => Rows(page).Contains("notes.txt")));
+            return page;
+        }
+
+        private static GPhotoView List(FilesMainPage page)
+        {
+            return PageHost.Get<GPhotoView>(page, "lvFiles");
+        }
+
+        private static List<string> Rows(FilesMainPage page)
+        {
+            return List(page).Items.Select(i => i.Text).ToList();
+        }
+
+        private static DirOrFileItem Row(FilesMainPage page, string name)
+        {
+            return (DirOrFileItem)List(page).Items.First(i => i.Text == name);
+        }
+
+        private static void Open(FilesMainPage page, string folder)
+        {
+            GTreeView tree = PageHost.Get<GTreeView>(page, "tvFolders");
+            tree.SelectedNode = tree.Nodes[0].Nodes.Cast<GTreeNode>().First(n => n.Text == folder);
+        }
+
+        private static void WaitTask(FilesMainPage page, string field)
+        {
+            Assert.True(PageHost.Pump(() => PageHost.Get<IAsyncTask>(page, field) != null));
+            PageHost.Wait(PageHost.Get<IAsyncTask>(page, field));
+        }
+
+        [Fact]
+        public void BrowsesFolders()
+        {
+            using (PageHost host = new PageHost())
+            {
+                FilesMainPage page = ShowPage(host);
+                Assert.Subset(new HashSet<string>(Rows(page)), new HashSet<string> { "DCIM", "Docs", "notes.txt" });
+
+                Open(page, "DCIM");
+                Assert.True(PageHost.Pump(() => Rows(page).SequenceEqual(new[] { "beach.jpg" })));
+            }
+        }
+
+        [Fact]
+        public void CreatesAFolder()
+        {
+            using (PageHost host = new PageHost())
+            {
+                FilesMainPage page = ShowPage(host);
+                PageHost.Call(page, "CreateNewFolder");
+
+                Assert.True(host.Phone.FileManager.IsDirectory("/sdcard/New folder"));
+                Assert.Contains("New folder", Rows(page));
+            }
+        }
+
+        [Fact]
+        public void RenamesAFolder()
+        {
+            using (PageHost host = new PageHost())
+            {
+                FilesMainPage page = ShowPage(host);
+                PageHost.Call(page, "clvFiles_AfterLabelEdit", List(page), new LabelEditEventArgs(Row(page, "Docs").Index, "Papers"));
+
+                Assert.True(host.Phone.FileManager.IsDirectory("/sdcard/Papers"));
+                Assert.False(host.Phone.FileManager.Exists("/sdcard/Docs"));
+                Assert.Equal("/sdcard/Papers", Row(page, "Papers").FullPath);
+            }
+        }
+
+        [Fact]
+        public void RefusesAnInvalidNewFolderName()
+        {
+            using (PageHost host = new PageHost())
+            {
+                FilesMainPage page = ShowPage(host);
+                PageHost.Call(page, "CreateNewFolder");
+                host.Answer(f => f.GetType() == typeof(Form), DialogResult.OK);
+                LabelEditEventArgs edit = new LabelEditEventArgs(Row(page, "New folder").Index, "a/b");
+                PageHost.Call(page, "clvFiles_AfterLabelEdit", List(page), edit);
+
+                Assert.True(edit.CancelEdit);
+                Assert.True(host.Phone.FileManager.IsDirectory("/sdcard/New folder"));
+            }
+        }
+
+        [Fact]
+        public void SearchesByName()
+        {
+            using (PageHost host = new PageHost())
+            {
+                FilesMainPage page = ShowPage(host);
+                PageHost.Call(page, "DoSearch", "beach");
+
+                Assert.True(PageHost.Pump(() => Rows(page).SequenceEqual(new[] { "beach.jpg" })));
+                Assert.Equal("/sdcard/DCIM/beach.jpg", Row(page, "beach.jpg").FullPath);
+            }
+        }
+
+        [Fact]
+        public void ImportsAPcFile()
+        {
+            using (PageHost host = new PageHost())
+            {
+                FilesMainPage page = ShowPage(host);
+                PageHost.Call(page, "ImportFiles", new[] { host.PcFile("song.mp3", "mp3") }, false);
+                WaitTask(page, "importFileTask");
+
+                Assert.Equal("mp3", File.ReadAllText(host.Phone.GetLocalPath("/sdcard/song.mp3")));
+                Assert.True(PageHost.Pump(() => Rows(page).Contains("song.mp3")));
+            }
+        }
+
+        [Fact]
+        public void ExportsAFileToThePc()
+        {
+            using (PageHost host = new PageHost())
+            {
+                FilesMainPage page = ShowPage(host);
+                Row(page, "notes.txt").Selected = true;
+                string folder = Directory.CreateDirectory(Path.Combine(host.Root, "export")).FullName;
+                PageHost.Call(page, "ExportFiles", folder, false, ExportType.Normal);
+                WaitTask(page, "exportFileTask");
+
+                Assert.Equal("notes", File.ReadAllText(Path.Combine(folder, "notes.txt")));
+            }
+        }
+
+        [Fact]
+        public void MovesAFileToAnotherFolder()
+        {
+            using (PageHost host = new PageHost())
+            {
+                FilesMainPage page = ShowPage(host);
+                Row(page, "notes.txt").Selected = true;
+                PageHost.Call(page, "CreateCopyList", false, false);
+                Open(page, "Docs");
+                Assert.True(PageHost.Pump(() => Rows(page).Count == 0));
+                PageHost.Call(page, "PasteFiles");
+                WaitTask(page, "moveFileTask");
+
+                Assert.Equal("notes", File.ReadAllText(host.Phone.GetLocalPath("/sdcard/Docs/notes.txt")));
+                Assert.False(host.Phone.FileManager.Exists("/sdcard/notes.txt"));
+                Assert.True(PageHost.Pump(() => Rows(page).SequenceEqual(new[] { "notes.txt" })));
+            }
+        }
+
+        [Fact]
+        public void DeletesAFile()
+        {
+            using (PageHost host = new PageHost())
+            {
+                FilesMainPage page = ShowPage(host);
+                Row(page, "notes.txt").Selected = true;
+                host.Answer(f => f.GetType() == typeof(Form), DialogResult.Yes);
+                PageHost.Call(page, "DeleteFiles", false);
+                WaitTask(page, "deleteTask");
+
+                Assert.False(host.Phone.FileManager.Exists("/sdcard/notes.txt"));
+                Assert.True(PageHost.Pump(() => !Rows(page).Contains("notes.txt")));
+            }
+        }
+    }
+}

@@ -1,0 +1,179 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using DORLAVIO.Ctrls;
+using TunesGo.DeviceRes.Information;
+using TunesGo.DeviceRes.Information.Contact;
+using TunesGo.DeviceRes.Information.SMS;
+using Xunit;
+using ZALRELIN.Device;
+
+namespace ZALRELIN.Tests.Part006.AppsFiles
+{
+    [Collection("Part006 pages")]
+    public class InformationTests
+    {
+        /// <summary>Adds messages to the phone: number, body, received or sent.</summary>
+        private static void SeedSms(PageHost host, params string[] numberBodyPairs)
+        {
+            ISmsThreadList threads = host.Phone.SmsManager.Threads;
+            Assert.True(threads.Load(null, null).WaitDone());
+            for (int i = 0; i < numberBodyPairs.Length; i += 2)
+            {
+                ISmsItem sms = threads.Add(0, new[] { numberBodyPairs[i] }, DateTime.Now).Items.Add(SmsType.Sms, numberBodyPairs[i], numberBodyPairs[i + 1]);
+                sms.SendState = SmsSendState.Received;
+                sms.Time = new DateTime(2024, 5, 1, 10, i, 0);
+            }
+            Assert.True(threads.Save(null, null, null).WaitDone());
+        }
+
+        /// <summary>The messages of the thread with the number, read again from the phone's folder.</summary>
+        private static List<ISmsItem> Messages(PageHost host, string number)
+        {
+            ISmsThreadList threads = host.Phone.SmsManager.Threads;
+            Assert.True(threads.Load(SyncLoadKind.ForceLoad, null, null).WaitDone());
+            ISmsThread thread = threads.Find(new[] { number });
+            if (thread == null)
+            {
+                return new List<ISmsItem>();
+            }
+            Assert.True(thread.Items.Load(SyncLoadKind.ForceLoad, null, null).WaitDone());
+            return thread.Items.Cast<ISmsItem>().ToList();
+        }
+
+        private static SMSPage ShowSmsPage(PageHost host, int threadCount)
+        {
+            InfoMainPage info = host.Show(new InfoMainPage(host.Phone));
+            GPageControl pages = PageHost.Get<GPageControl>(info, "resPages");
+            Assert.True(PageHost.Pump(() => pages.ActivePage is SMSPage && ThreadList((SMSPage)pages.ActivePage).Items.Count == threadCount));
+            return (SMSPage)pages.ActivePage;
+        }
+
+        private static GPhotoView ThreadList(SMSPage page)
+        {
+            return PageHost.Get<GPhotoView>(page, "smsThreadListView");
+        }
+
+        [Fact]
+        public void ListsSmsThreads()
+        {
+            using (PageHost host = new PageHost())
+            {
+                SeedSms(host, "555-0101", "hello", "555-0202", "see you");
+                SMSPage page = ShowSmsPage(host, 2);
+
+                Assert.Equal(new[] { "555-0101", "555-0202" }, ThreadList(page).Items.Select(i => ((SMSThreadListItem)i).Thread.Numbers[0]).OrderBy(n => n));
+            }
+        }
+
+        [Fact]
+        public void ExportsAThreadToHtml()
+        {
+            using (PageHost host = new PageHost())
+            {
+                SeedSms(host, "555-0101", "hello <there>");
+                ISmsThread thread = host.Phone.SmsManager.Threads[0];
+                string folder = Path.Combine(host.Root, "html", "555-0101");
+                string page = Path.Combine(folder, "Messages.html");
+                // The dialog stays open with OK once the export ended.
+                host.Answer(f => f is ExpHtmlForm && !PageHost.Get<bool>(f, "quitAskCancel"), DialogResult.OK);
+                IDictionary folders = new Dictionary<ISmsThread, SmsExportHtmlFolerInfor> { { thread, new SmsExportHtmlFolerInfor(folder, false) } };
+                ExpHtmlForm.ExportSmsToHtml(null, host.Phone, (ICollection)folders, Path.GetDirectoryName(folder));
+
+                string html = File.ReadAllText(page);
+                Assert.Contains("hello &lt;there&gt;", html);
+                Assert.Contains("555-0101", html);
+            }
+        }
+
+        [Fact]
+        public void ExportsAThreadToCsv()
+        {
+            using (PageHost host = new PageHost())
+            {
+                SeedSms(host, "555-0101", "hello, \"you\"");
+                string file = Path.Combine(host.Root, "sms.csv");
+                Assert.Equal(DialogResult.OK, ExpSmsForm.ShowExp(null, host.Phone, host.Phone.SmsManager.Threads.Cast<ISmsThread>().ToList(), file, ExportSMSType.CSV));
+
+                string[] lines = File.ReadAllLines(file);
+                Assert.Equal("Number,Name,Time,Type,Read,Content", lines[0]);
+                Assert.Equal("\"555-0101\",\"\",\"2024-05-01 10:00:00\",\"Received\",\"0\",\"hello, \"\"you\"\"\"", lines[1]);
+            }
+        }
+
+        [Fact]
+        public void ImportsSmsFromCsv()
+        {
+            using (PageHost host = new PageHost())
+            {
+                string file = host.PcFile("sms.csv", "Number,Name,Time,Type,Read,Content\n\"555-0303\",\"\",\"2024-05-02 08:30:00\",\"Sent\",\"1\",\"two\nlines\"\n");
+                Assert.Equal(DialogResult.OK, ImpSmsForm.ShowImp(null, host.Phone, file));
+
+                ISmsItem sms = Assert.Single(Messages(host, "555-0303"));
+                Assert.Equal("two\nlines", sms.Body);
+                Assert.Equal(SmsSendState.Sent, sms.SendState);
+                Assert.Equal(new DateTime(2024, 5, 2, 8, 30, 0), sms.Time);
+            }
+        }
+
+        [Fact]
+        public void SendsAnSms()
+        {
+            using (PageHost host = new PageHost())
+            {
+                using (SendSmsForm form = new SendSmsForm(host.Phone))
+                {
+                    form.Init(host.Phone, null, "555-0404", "on my way");
+                    PageHost.Call(form, "btnSend_Click", null, EventArgs.Empty);
+                    Assert.Equal(DialogResult.OK, form.DialogResult);
+                }
+
+                ISmsItem sms = Assert.Single(Messages(host, "555-0404"));
+                Assert.Equal("on my way", sms.Body);
+                Assert.NotEqual(SmsSendState.Received, sms.SendState);
+            }
+        }
+
+        [Fact]
+        public void DeletesAThread()
+        {
+            using (PageHost host = new PageHost())
+            {
+                SeedSms(host, "555-0101", "hello", "555-0202", "see you");
+                SMSPage page = ShowSmsPage(host, 2);
+                GPhotoItem row = ThreadList(page).Items.First(i => ((SMSThreadListItem)i).Thread.Numbers[0] == "555-0101");
+                row.Selected = true;
+                host.Answer(f => f.GetType() == typeof(Form), DialogResult.Yes);
+                PageHost.Call(page, "DeleteConversationSMS");
+
+                Assert.Empty(Messages(host, "555-0101"));
+                Assert.Single(Messages(host, "555-0202"));
+                Assert.Equal(1, ThreadList(page).Items.Count);
+            }
+        }
+
+        [Fact]
+        public void ListsContacts()
+        {
+            using (PageHost host = new PageHost())
+            {
+                SeedSms(host, "555-0101", "hello");
+                IContact ann = ((IMobileDevice)host.Phone).ContactManager.Contacts.Add("Ann", "", "Lee");
+                ann.PhoneNumbers.Add("Mobile", "555-0101");
+                Assert.True(ann.Save().WaitDone());
+                InfoMainPage info = host.Show(new InfoMainPage(host.Phone));
+                GCustomTreeView tree = PageHost.Get<GCustomTreeView>(info, "tvRes");
+                Assert.True(PageHost.Pump(() => tree.Nodes.Count == 2));
+                tree.SelectedNode = tree.Nodes[1];
+                GPageControl pages = PageHost.Get<GPageControl>(info, "resPages");
+                Assert.True(PageHost.Pump(() => pages.ActivePage is ContactPage && PageHost.Get<GPhotoView>(pages.ActivePage, "lvContacts").Items.Count == 1));
+
+                GPhotoItem row = PageHost.Get<GPhotoView>(pages.ActivePage, "lvContacts").Items[0];
+                Assert.Equal(new[] { ann.FullName, "555-0101" }, row.SubItems.Take(2).Select(c => c.Text));
+            }
+        }
+    }
+}
