@@ -3,6 +3,7 @@ using System.IO;
 using Xunit;
 using ZALRELIN.Device;
 using ZALRELIN.Device.DataEraser;
+using ZALRELIN.Device.DataEraser.FullWipe;
 using ZALRELIN.Tests.Part003;
 
 namespace ZALRELIN.Tests.Part002
@@ -17,8 +18,10 @@ namespace ZALRELIN.Tests.Part002
             {
                 IWipeManager manager = DataEraserManager.GetWipeManager(android.Phone, Path.Combine(android.Folder, "Eraser"));
                 List<WipePrivatedStep> steps = new List<WipePrivatedStep>();
-                IEraserTask wipe = manager.WipeFull(FullWipeCategory.All, null, null);
+                // The task WipeFull starts, made here so its steps are heard from the first.
+                FullAndroidWipeTask wipe = new FullAndroidWipeTask((WipeDevice)manager, FullWipeCategory.All, null, null);
                 wipe.EraserStep += (oldStep, newStep) => steps.Add(newStep);
+                wipe.Start();
 
                 Assert.True(wipe.WaitDone());
                 Assert.Equal(new[] { WipePrivatedStep.Media, WipePrivatedStep.Photo, WipePrivatedStep.App, WipePrivatedStep.PrivateData,
