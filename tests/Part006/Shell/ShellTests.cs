@@ -1,0 +1,206 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+using ZALRELIN.UI.Main;
+
+namespace ZALRELIN.Tests.Part006
+{
+    // The program's runs share the process's environment and the phones' DeviceManager: one at a time.
+    [Collection("DeviceManager")]
+    public class ShellTests
+    {
+        [Fact]
+        public void StartWithoutPhoneOpensWelcomePageUnregistered()
+        {
+            using (ProgramRun run = new ProgramRun())
+            {
+                ProgramRun.Assert(() => run.Probe.Has(null, "WelcomePage"), "the welcome page shows");
+                Assert.True(run.Probe.Has(null, "btnBuyNow") && run.Probe.Has(null, "btnRegister"), "buy and register show");
+                Assert.Contains("Device not detected!", run.Probe.Texts(null));
+                Assert.Contains("Program.Start Product=TunesGo", File.ReadAllText(run.Probe.LogFile()));
+            }
+        }
+
+        [Fact]
+        public void StandInPhoneConnectsToMyDevicePage()
+        {
+            using (ProgramRun run = new ProgramRun("ios=Alice"))
+            {
+                ProgramRun.Assert(() => run.Probe.Has(null, "DeviceInfoPage"), "the My Device page shows");
+                // Storage shows as used/total.
+                ProgramRun.Assert(() => run.Probe.Texts(null, "DeviceInfoPage").Any(t => t.Contains("/16.00GB")), "the storage shows");
+                Assert.Contains("Alice", run.Probe.Texts(null, "DeviceInfoPage"));
+                // Its model is among the details the page opens.
+                run.Probe.Click(null, "Details");
+                ProgramRun.Assert(() => run.Probe.IsOpen("DeviceDetailForm"), "the details open");
+                Assert.Contains("Stand-in iPhone", run.Probe.Texts("DeviceDetailForm"));
+            }
+        }
+
+        [Fact]
+        public void SecondRunReturnsAtOnce()
+        {
+            using (ProgramRun run = new ProgramRun())
+            {
+                ProcessStartInfo start = new ProcessStartInfo("mono", "\"" + typeof(TunesGo.MainForm).Assembly.Location + "\"") { UseShellExecute = false };
+                using (Process second = Process.Start(start))
+                {
+                    bool returned = second.WaitForExit(20000);
+                    if (!returned)
+                        second.Kill();
+                    Assert.True(returned, "the second run returns");
+                    Assert.Equal(0, second.ExitCode);
+                }
+                // It left before starting its log.
+                Assert.False(File.Exists(Path.Combine(Path.GetDirectoryName(run.Probe.LogFile()), "TunesGo.log")));
+                Assert.True(run.Probe.Shown());
+            }
+        }
+
+        [Fact]
+        public void ChangeDeviceSwitchesBetweenTwoPhones()
+        {
+            using (ProgramRun run = new ProgramRun("android=Alice", "android=Bob"))
+            {
+                ProgramRun.Assert(() => run.Probe.CurrentDevice() != null && run.Probe.Has(null, "btnChangeDevice"), "a phone is current, change device shows");
+                string other = run.Probe.CurrentDevice() == "Alice" ? "Bob" : "Alice";
+                run.Probe.Click(null, "btnChangeDevice");
+                ProgramRun.Assert(() => run.Probe.Has(null, "DeviceTootips"), "the phones' list shows");
+                run.Probe.Click(null, other);
+                ProgramRun.Assert(() => run.Probe.CurrentDevice() == other, "the other phone is current");
+            }
+        }
+
+        [Fact]
+        public void AboutShowsTheVersion()
+        {
+            using (ProgramRun run = new ProgramRun())
+            {
+                run.Probe.ClickMenu("tsAbout");
+                ProgramRun.Assert(() => run.Probe.IsOpen("AboutForm"), "About opens");
+                string[] texts = run.Probe.Texts("AboutForm");
+                Assert.Contains("Version: 9.9.6", texts);
+                Assert.Contains("To learn more please visit:", texts);
+                run.Probe.CloseForm("AboutForm");
+            }
+        }
+
+        [Fact]
+        public void PreferencesShowItsSettingsInEnglish()
+        {
+            using (ProgramRun run = new ProgramRun())
+            {
+                // No menu item is wired to it: its handler opens it.
+                run.Probe.Handle("tsPreferences_Click");
+                ProgramRun.Assert(() => run.Probe.IsOpen("PreferencesForm"), "Preferences opens");
+                string[] texts = run.Probe.Texts("PreferencesForm");
+                Assert.Contains("Settings", texts);
+                Assert.Contains("Language", texts);
+                Assert.Contains("Check for Update Automatically", texts);
+                Assert.Contains("OK", texts);
+                run.Probe.CloseForm("PreferencesForm");
+            }
+        }
+
+        [Fact]
+        public void FeedbackNeedsAnEmailAndReachesTheSupportOutbox()
+        {
+            using (ProgramRun run = new ProgramRun())
+            {
+                run.Probe.ClickMenu("tsfeedback");
+                ProgramRun.Assert(() => run.Probe.IsOpen("FeedBackForm"), "Feedback opens");
+                run.Probe.SetText("FeedBackForm", "txtContent", "The music list is empty.");
+                run.Probe.SetChecked("FeedBackForm", "chkLogSend", false);
+                run.Probe.Click("FeedBackForm", "btnSend");
+                Thread.Sleep(500);
+                // Refused: the edit page stays.
+                Assert.True(run.Probe.Has("FeedBackForm", "txtEmail"));
+                run.Probe.SetText("FeedBackForm", "txtEmail", "user@example.com");
+                run.Probe.Click("FeedBackForm", "btnSend");
+                ProgramRun.Assert(() => run.Probe.Has("FeedBackForm", "succeedPage"), "the report is sent");
+                string outbox = Path.Combine(run.Home, "config", "Support", "Outbox");
+                string mail = File.ReadAllText(Directory.GetFiles(outbox, "*.txt").Single());
+                Assert.Contains("Subject: user@example.com", mail);
+                Assert.Contains("The music list is empty.", mail);
+            }
+        }
+
+        [Fact]
+        public void BuyAndRegisterAreRefused()
+        {
+            using (ProgramRun run = new ProgramRun("android=Alice"))
+            {
+                ProgramRun.Assert(() => run.Probe.CurrentDevice() == "Alice", "the phone is current");
+                run.Probe.Click(null, "btnBuyNow");
+                ProgramRun.Assert(() => File.ReadAllText(run.Probe.LogFile()).Contains("nothing bought"), "the store refuses");
+                run.Probe.Click(null, "btnRegister");
+                ProgramRun.Assert(() => File.ReadAllText(run.Probe.LogFile()).Contains("WAF.ShowLoginForm"), "sign-in is refused");
+                Assert.False(run.Probe.Registered());
+                Assert.True(run.Probe.Has(null, "btnBuyNow") && run.Probe.Has(null, "btnRegister"), "still unregistered");
+            }
+        }
+
+        [Fact]
+        public void TrialLetsMediaRunTenTimesThenShowsTheBuyForm()
+        {
+            string home = Path.Combine(Path.GetTempPath(), "tg-" + Guid.NewGuid().ToString("N"));
+            string dataHome = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", home);
+            bool[] allowed = new bool[11];
+            string buyForm = null;
+            try
+            {
+                Sta(() =>
+                {
+                    // Closes the buy form the gate opens once the counter is used up.
+                    System.Windows.Forms.Timer closer = new System.Windows.Forms.Timer { Interval = 200 };
+                    closer.Tick += (s, e) =>
+                    {
+                        Form open = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f is RegisterForm);
+                        if (open != null)
+                        {
+                            buyForm = open.GetType().Name;
+                            open.Close();
+                        }
+                    };
+                    closer.Start();
+                    Assert.True(RegisterHelper.Init());
+                    for (int i = 0; i < allowed.Length; i++)
+                    {
+                        allowed[i] = RegisterHelper.TryOperation(RegisterHelper.GetCurrentKey("Media"), null, "Music");
+                        if (allowed[i])
+                            RegisterHelper.Commit(RegisterHelper.GetCurrentKey("Media"), 1);
+                    }
+                    closer.Stop();
+                });
+                Assert.All(allowed.Take(10), a => Assert.True(a));
+                Assert.False(allowed[10]);
+                Assert.Equal("RegisterForm", buyForm);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("XDG_DATA_HOME", dataHome);
+                Directory.Delete(home, true);
+            }
+        }
+
+        private static void Sta(Action action)
+        {
+            Exception error = null;
+            Thread thread = new Thread(() =>
+            {
+                try { action(); }
+                catch (Exception ex) { error = ex; }
+            });
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+            thread.Join();
+            if (error != null)
+                throw new Exception("on the UI thread", error);
+        }
+    }
+}
