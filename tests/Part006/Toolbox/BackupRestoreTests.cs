@@ -1,0 +1,183 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using TunesGo.DeviceRes.Transfer;
+using TunesGo.ToolBox.BackupAndRestore;
+using TunesGo.ToolBox.BackupAndRestore.Restore;
+using Xunit;
+using ZALRELIN.Common.Data;
+using ZALRELIN.Device;
+using ZALRELIN.Device.Backup.Archive;
+using ZALRELIN.Device.FolderBackup.Data;
+using ZALRELIN.Device.Transfer;
+using ZALRELIN.Tests.Part007;
+using ZALRELIN.UI.Main;
+
+namespace ZALRELIN.Tests.Part006.Toolbox
+{
+    [Collection("Toolbox")]
+    public class BackupRestoreTests : IDisposable
+    {
+        private readonly string root = Path.Combine(Path.GetTempPath(), "t006-" + Guid.NewGuid().ToString("N"));
+        private readonly string lastestDirectory = TunesGo.TGConfig.AppConfig.Backup.LastestDirectory;
+
+        public BackupRestoreTests()
+        {
+            TunesGo.TGConfig.AppConfig.Backup.LastestDirectory = Directory.CreateDirectory(Path.Combine(root, "Backups")).FullName;
+        }
+
+        public void Dispose()
+        {
+            TunesGo.TGConfig.AppConfig.Backup.LastestDirectory = lastestDirectory;
+            Directory.Delete(root, true);
+        }
+
+        /// <summary>Runs the items' tasks between the devices as the backup and restore pages do.</summary>
+        private static void Transfer(IMobileDevice source, IMobileDevice dest, TransferType type, params BackupRestoreItem[] items)
+        {
+            TransferOptions options = TransferOptions.Overwrite | TransferOptions.Backup;
+            MobileDeviceTransferTask task = new MobileDeviceTransferTask(source, dest, unchecked((TransferContentType)(-1)), options, null, null);
+            foreach (BackupRestoreItem item in items)
+            {
+                item.CurTransferType = type;
+                task.Add(item.InitTask(source, dest, options));
+            }
+            Assert.True(task.WaitDone());
+        }
+
+        [Fact]
+        public void BackupTakesEveryKindOfThePhoneIntoABackupThatRestoreListsWithDateAndSize()
+        {
+            IMobileDevice phone = ToolboxPhones.Phones(root, "Ann")[0];
+            IContact contact = phone.ContactManager.Contacts.Add("Bob", null, "Lee");
+            contact.PhoneNumbers.Add("Mobile", "5550101");
+            Assert.True(contact.Save().WaitDone());
+            ISmsThread thread = phone.SmsManager.Threads.Add(0, new[] { "5550101" }, DateTime.Now);
+            thread.Items.Add(SmsType.SMS, "5550101", "hello");
+            Assert.True(thread.Save().WaitDone());
+            Assert.True(phone.CallManager.CallLog.Add("5550101", DateTime.Now, TimeSpan.FromSeconds(42), CallType.Incoming).Save().WaitDone());
+            ICalendarEvent meeting = phone.CalendarManager.Events.Add();
+            meeting.Title = "Dentist";
+            meeting.StartTime = DateTime.Today.AddHours(9);
+            meeting.EndTime = DateTime.Today.AddHours(10);
+            Assert.True(meeting.Save().WaitDone());
+            ToolboxPhones.AddSong(phone, "song.mp3");
+            ToolboxPhones.AddPhoto(phone, "DCIM/Camera", "a.jpg");
+            ToolboxPhones.AddVideo(phone, "Movies", "clip.mp4");
+
+            string path = BackupFileManager.GetBackupFilePath(phone);
+            IBackupFileInfo backup = BackupFileManager.CreateBackupFileInfo(phone);
+            Transfer(phone, backup.Device, TransferType.Backup, new ContactBackupRestoreItem(), new SmsBackupRestoreItem(), new CalllogBackUpRestoreItem(),
+                new CalendarBackUpRestoreItem(), new MusicBackupRestoreItem(), new PhotoBackupRestoreItem(), new VideoBackupRestoreItem());
+            backup.Device.Dispose();
+
+            IBackupFileInfo listed = Assert.Single(BackupFileManager.GetFiles(TunesGo.TGConfig.AppConfig.Backup.LastestDirectory, ""));
+            Assert.Equal(path, listed.FilePath);
+            RestoreFileItem row = new RestoreFileItem(listed, BackupFileType.TunesGo);
+            Assert.Equal(DateTime.Now.ToString("yyyy-MM-dd"), row.BackupDate.Substring(0, 10));
+            Assert.True(row.BackupFileSize > 0);
+
+            IMobileDevice copy = listed.Device;
+            Assert.True(copy.Connection.BeginConnect().WaitDone());
+            Assert.Equal("5550101", ToolboxPhones.Load<IContact>(copy.ContactManager.Contacts).Single().PhoneNumbers.Single().Value);
+            ISmsThread copiedThread = ToolboxPhones.Load<ISmsThread>(copy.SmsManager.Threads).Single();
+            Assert.Equal("hello", ToolboxPhones.Load<ISmsItem>(copiedThread.Items).Single().Body);
+            Assert.Equal(42, ToolboxPhones.Load<ICallItem>(copy.CallManager.CallLog).Single().Duration.TotalSeconds);
+            Assert.Equal("Dentist", ToolboxPhones.Load<ICalendarEvent>(copy.CalendarManager.Events).Single().Title);
+            Assert.Equal(4, ToolboxPhones.Load<IAudio>(copy.MusicManager, copy.MusicManager.Musics).Single().Size);
+            Assert.Equal("a.jpg", ToolboxPhones.Load<IPhotoFolder>(copy.PhotoManager, copy.PhotoManager.Folders).Single().Items.Cast<IPhoto>().Single().FileName);
+            Assert.Equal("clip.mp4", ToolboxPhones.Load<IVideoFolder>(copy.VideoManager, copy.VideoManager.Folders).Single().Items.Cast<IVideo>().Single().FileName);
+            copy.Dispose();
+        }
+
+        [Fact]
+        public void RestoreBringsTheChosenKindsOfEachKindOfBackupToThePhone()
+        {
+            IMobileDevice[] phones = ToolboxPhones.Phones(root, "Old", "New");
+            string folder = Directory.CreateDirectory(Path.Combine(root, "Restore")).FullName;
+
+            // The program's own backup, of a phone with a song.
+            ToolboxPhones.AddSong(phones[0], "own.mp3");
+            IBackupFileInfo own = new BackupFileInfo(Path.Combine(folder, "Old.bak"), phones[0]);
+            Transfer(phones[0], own.Device, TransferType.Backup, new MusicBackupRestoreItem());
+            own.Device.Dispose();
+
+            // An old backup folder with a contact.
+            ContactsDataSet contacts = new ContactsDataSet();
+            contacts.Contact.Rows.Add(1, "Local", "local", "Cid");
+            contacts.Tables["PhoneNumbers"].Rows.Add(10, 1, "2", "5550303", 1);
+            contacts.WriteXml(Path.Combine(Directory.CreateDirectory(Path.Combine(folder, "Galaxy_20200102030405")).FullName, "Contact.contact"));
+
+            // A vendor backup with a call.
+            string vendor = Directory.CreateDirectory(Path.Combine(folder, "GT-I9300_20200102")).FullName;
+            File.WriteAllText(Path.Combine(vendor, "backupHistoryInfo.xml"), "<BackupHistoryInfo><BundleInfo><ModelName>GT-I9300</ModelName></BundleInfo></BackupHistoryInfo>");
+            string db = Path.Combine(root, "CallLog_DB.bk");
+            using (SqliteHelper helper = new SqliteHelper(db))
+            {
+                helper.ExecuteNonQuery("create table calllog (number text, date integer, duration integer, type integer, name text)");
+                helper.ExecuteNonQuery("insert into calllog values ('5550404', 1577934245000, 95, 2, 'Dan')");
+            }
+            using (ZipArchive zip = ZipFile.Open(Path.Combine(Directory.CreateDirectory(Path.Combine(vendor, "CALL", "BR")).FullName, "CallLog.bk"), ZipArchiveMode.Create))
+            {
+                zip.CreateEntryFromFile(db, "CallLog_DB.bk");
+            }
+
+            // A BlackBerry backup with a message.
+            ClassicBackupTests.WriteBackup(Path.Combine(folder, "Bold.bbb"), Tuple.Create("SMS Messages", ClassicBackupTests.SmsRecord("5550505", "from the berry", 1)));
+
+            IBackupFileInfo[] found = BackupFileManager.GetFiles(folder, "");
+            Assert.Equal(4, found.Length);
+            Dictionary<string, BackupRestoreItem> kinds = new Dictionary<string, BackupRestoreItem>
+            {
+                { "Old.bak", new MusicBackupRestoreItem() }, { "Galaxy_20200102030405", new ContactBackupRestoreItem() },
+                { "GT-I9300_20200102", new CalllogBackUpRestoreItem() }, { "Bold.bbb", new SmsBackupRestoreItem() },
+            };
+            foreach (IBackupFileInfo file in found)
+            {
+                Assert.True(file.Device.Connection.BeginConnect().WaitDone());
+                Transfer(file.Device, phones[1], TransferType.Restore, kinds[Path.GetFileName(file.FilePath)]);
+            }
+
+            IMobileDevice phone = phones[1];
+            Assert.Equal(4, ToolboxPhones.Load<IAudio>(phone.MusicManager, phone.MusicManager.Musics).Single().Size);
+            Assert.Equal("5550303", ToolboxPhones.Load<IContact>(phone.ContactManager.Contacts).Single().PhoneNumbers.Single().Value);
+            Assert.Equal(95, ToolboxPhones.Load<ICallItem>(phone.CallManager.CallLog).Single().Duration.TotalSeconds);
+            ISmsThread thread = ToolboxPhones.Load<ISmsThread>(phone.SmsManager.Threads).Single();
+            Assert.Equal("from the berry", ToolboxPhones.Load<ISmsItem>(thread.Items).Single().Body);
+        }
+
+        [Fact]
+        public void UnregisteredRestoreAndPhoneTransferShowTheBuyFormAndCopyNothing()
+        {
+            IMobileDevice[] phones = ToolboxPhones.Phones(root, "From", "To");
+            ToolboxPhones.AddSong(phones[0], "song.mp3");
+            List<Form> buyForms = new List<Form>();
+            using (Timer watch = new Timer { Interval = 100 })
+            {
+                watch.Tick += delegate
+                {
+                    foreach (RegisterForm form in Application.OpenForms.OfType<RegisterForm>().ToList())
+                    {
+                        buyForms.Add(form);
+                        form.Close();
+                    }
+                };
+                watch.Start();
+                using (Restore2018Page restore = new Restore2018Page(phones[0], phones[1]))
+                {
+                    typeof(Restore2018Page).GetMethod("RestoreData", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(restore, null);
+                }
+                using (TransferPage transfer = new TransferPage(phones[0], phones[1]))
+                {
+                    typeof(TransferPage).GetMethod("TransferData", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(transfer, null);
+                }
+            }
+            Assert.Equal(2, buyForms.Count);
+            Assert.Empty(ToolboxPhones.Load<IAudio>(phones[1].MusicManager, phones[1].MusicManager.Musics));
+        }
+    }
+}

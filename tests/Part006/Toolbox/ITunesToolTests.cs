@@ -1,0 +1,93 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using Syromex.iTunes;
+using TunesGo;
+using TunesGo.DeviceRes.MediaCommon;
+using TunesGo.ToolBox;
+using Xunit;
+using ZALRELIN.Device;
+using ZALRELIN.UI.DeviceResources.Medias.CopyToTunes;
+
+namespace ZALRELIN.Tests.Part006.Toolbox
+{
+    [Collection("Toolbox")]
+    public class ITunesToolTests : IDisposable
+    {
+        private static readonly FieldInfo LibraryFolder = typeof(Global).GetField("_curriTunesLibPath", BindingFlags.NonPublic | BindingFlags.Static);
+        private static readonly FieldInfo LibraryFile = typeof(iTunesLibraryHelper).GetField("curiTunesLibraryPath", BindingFlags.NonPublic | BindingFlags.Static);
+        private readonly string root = Path.Combine(Path.GetTempPath(), "t006-" + Guid.NewGuid().ToString("N"));
+        private readonly object folder = LibraryFolder.GetValue(null), file = LibraryFile.GetValue(null);
+
+        public void Dispose()
+        {
+            iTunesLibraryHelper.Close();
+            LibraryFolder.SetValue(null, folder);
+            LibraryFile.SetValue(null, file);
+            Directory.Delete(root, true);
+        }
+
+        private static iTunesLibrary Read(string file)
+        {
+            using (Stream stream = File.OpenRead(file))
+            {
+                return iTunesLibrary.FromStream(stream, file);
+            }
+        }
+
+        [Fact]
+        public void SongsOfThePhoneGoToTheLibraryAndSongsOfTheLibraryToThePhone()
+        {
+            // The stand-in library, in a folder of its own: a song "Run" in the playlist "Gym".
+            string library = Directory.CreateDirectory(Path.Combine(root, "iTunes")).FullName;
+            string run = Path.Combine(library, "run.mp3");
+            File.WriteAllBytes(run, new byte[] { 1, 1, 1 });
+            File.WriteAllText(Path.Combine(library, "iTunes Library.itl"), "<?xml version=\"1.0\" encoding=\"UTF-8\"?><plist version=\"1.0\"><dict><key>Application Version</key><string>12.9.5.5</string>"
+                + "<key>Tracks</key><dict><key>1</key><dict><key>Track ID</key><integer>1</integer><key>Name</key><string>Run</string>"
+                + "<key>Artist</key><string>Band</string><key>Location</key><string>file://" + run + "</string></dict></dict>"
+                + "<key>Playlists</key><array><dict><key>Name</key><string>Gym</string><key>Playlist Items</key><array><dict>"
+                + "<key>Track ID</key><integer>1</integer></dict></array></dict></array></dict></plist>");
+            // The library the program finds is the one in that folder.
+            LibraryFolder.SetValue(null, library);
+            LibraryFile.SetValue(null, Path.Combine(library, "iTunes Library.itl"));
+            iTunesLibraryHelper.LoadLibrary();
+            Assert.Equal(LoadState.Success, iTunesLibraryHelper.LoadState);
+
+            IMobileDevice phone = ToolboxPhones.Phones(root, "Phone")[0];
+            ToolboxPhones.AddSong(phone, "Walk.mp3", "Road");
+
+            // Rebuild iTunes library: the songs and playlists the library lacks are copied there.
+            Assert.True(phone.MediaManager.Load(null, null).WaitDone());
+            DeviceMediasMatchTask match = new DeviceMediasMatchTask(phone, new ArrayList());
+            Assert.True(match.WaitDone());
+            ArrayList items = new ArrayList();
+            items.AddRange(match.MatchResult.Media.Values.Where(m => !m.IsExsistInItunes).Select(m => new SmartMediaExportItem(m)).ToList());
+            items.AddRange(match.MatchResult.Playlist.Values.Where(p => p.HasDifference).Select(p => new SmartPlaylistExportItem(p)).ToList());
+            Assert.Equal(2, items.Count);
+            BatchExportTask copy = new BatchExportTask(false, null, null);
+            copy.Start(items);
+            Assert.True(copy.WaitDone());
+            iTunesLibrary saved = Read(Path.Combine(library, "iTunes Library.itl"));
+            Track walk = saved.Tracks.Single(t => t.Name == "Walk");
+            Assert.Equal(new byte[] { 1, 2, 3, 4 }, File.ReadAllBytes(Global.urlToStringForMac(walk.Path)));
+            Assert.Equal(walk.TrackId, saved.Playlists.Single(p => p.Name == "Road").Items.Single().TrackId);
+
+            // iTunes to device: the songs of the playlist "Gym" are copied into the phone's "Gym".
+            Playlist gym = iTunesLibraryHelper.Library.Playlists.Single(p => p.Name == "Gym");
+            MediaDeduplicationUtil deduplication = new MediaDeduplicationUtil();
+            deduplication.InitExistsMedias(phone, null);
+            iTunesResListItem row = new iTunesResListItem(gym, gym.Name, phone, deduplication, new DeviceStorageUtil());
+            Dictionary<object, IPlayableMedia> synced = new Dictionary<object, IPlayableMedia>();
+            ManualResetEvent done = new ManualResetEvent(false);
+            row.UploadMediasToDevice(ref synced, (sender, e) => done.Set(), null);
+            Assert.True(done.WaitOne(20000));
+            IAudio song = ToolboxPhones.Load<IAudio>(phone.MusicManager, phone.MusicManager.Musics).Single(s => s.FileName == "run.mp3");
+            Assert.Equal(3, song.Size);
+            Assert.Equal(song.Id, phone.MusicManager.Playlists.Cast<IPlaylist>().Single(p => p.Title == "Gym").Items.Cast<IPlaylistItem>().Single().MediaId);
+        }
+    }
+}
