@@ -2,27 +2,21 @@ using System.Collections.Generic;
 
 namespace ZALRELIN.Device.Backup.Archive
 {
-    /// <summary>The categories the media of the library are in, as loaded.</summary>
+    /// <summary>The categories the library takes, whether its media are loaded or not.</summary>
     internal class MediaCategoryList : IMediaCategoryList
     {
-        private readonly IPlayableMediaList medias;
-
-        public MediaCategoryList(IPlayableMediaList medias)
+        private static readonly MediaCategoryType[] categories =
         {
-            this.medias = medias;
-        }
+            MediaCategoryType.Music, MediaCategoryType.Movie, MediaCategoryType.HomeVideo, MediaCategoryType.MusicVideo,
+            MediaCategoryType.TVShow, MediaCategoryType.Podcast, MediaCategoryType.AudioBook, MediaCategoryType.iTunesU,
+            MediaCategoryType.Ringtone, MediaCategoryType.Voice,
+        };
 
         public IEnumerator<IMediaCategory> GetEnumerator()
         {
-            List<MediaCategoryType> seen = new List<MediaCategoryType>();
-            foreach (IPlayableMedia media in this.medias)
+            foreach (MediaCategoryType category in categories)
             {
-                MediaCategoryType category = ((IMedia)media).Category;
-                if (!seen.Contains(category))
-                {
-                    seen.Add(category);
-                    yield return new MediaCategory(category);
-                }
+                yield return new MediaCategory(category);
             }
         }
 

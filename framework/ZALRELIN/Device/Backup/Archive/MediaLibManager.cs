@@ -13,7 +13,7 @@ namespace ZALRELIN.Device.Backup.Archive
             : base(device)
         {
             this.music = music;
-            this.Categories = new MediaCategoryList(this.Medias);
+            this.Categories = new MediaCategoryList();
         }
 
         public IPlayableMediaList Medias
