@@ -10,6 +10,7 @@ using ZALRELIN.Device.IOS;
 
 namespace ZALRELIN.Device.DataEraser.FullWipe
 {
+    using Common = ZALRELIN.Common;
     /// <summary>
     /// Builds a backup folder of reset files and a database describing them, then restores that
     /// folder to the device.
@@ -41,7 +42,7 @@ namespace ZALRELIN.Device.DataEraser.FullWipe
             bool ret = false;
             if (CreateResetSettingFiles())
             {
-                Loger.WriteLine("Start Resotre resetting files : " + BackupPath, ZALRELIN.Common.LogLevel.Debug);
+                Loger.WriteLine("Start Resotre resetting files : " + BackupPath, Common.LogLevel.Debug);
                 IAsyncTask restore = owner.Device.IOSConnection.Restore(ExpectTaskState.ResetSetting, BackupPath, string.Empty, null, null);
                 ret = ExecuteTask(restore, RemainWeight);
                 if (ret == false)
@@ -57,11 +58,11 @@ namespace ZALRELIN.Device.DataEraser.FullWipe
 
         private bool CreateResetSettingFiles()
         {
-            Loger.WriteLine("Start CreateResetSettingFiles", ZALRELIN.Common.LogLevel.Debug);
+            Loger.WriteLine("Start CreateResetSettingFiles", Common.LogLevel.Debug);
 
             try
             {
-                Loger.WriteLine("Backup dir is : " + BackupPath, ZALRELIN.Common.LogLevel.Debug);
+                Loger.WriteLine("Backup dir is : " + BackupPath, Common.LogLevel.Debug);
                 // The folder is created before the reset files are written into it.
                 if (!Directory.Exists(BackupPath))
                 {
@@ -285,7 +286,7 @@ namespace ZALRELIN.Device.DataEraser.FullWipe
             }
             else
             {
-                Loger.WriteLine("AddResetFileRecord failed: file not exist: " + devpath, ZALRELIN.Common.LogLevel.Error);
+                Loger.WriteLine("AddResetFileRecord failed: file not exist: " + devpath, Common.LogLevel.Error);
             }
         }
     }

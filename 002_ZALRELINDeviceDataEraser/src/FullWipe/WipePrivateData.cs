@@ -6,6 +6,7 @@ using ZALRELIN.Device.Speculation.FirmwareEraser;
 
 namespace ZALRELIN.Device.DataEraser.FullWipe
 {
+    using Common = ZALRELIN.Common;
     /// <summary>
     /// Erases SMS, call history, calendar and contacts, in that order. Each service that exists
     /// moves progress by 0.2.
@@ -29,7 +30,7 @@ namespace ZALRELIN.Device.DataEraser.FullWipe
                 IMobilePrepareSaveSync databaseSvc = android.SmsManager;
                 if (databaseSvc != null)
                 {
-                    Loger.WriteLine("Android start SMS Earse...", ZALRELIN.Common.LogLevel.Debug);
+                    Loger.WriteLine("Android start SMS Earse...", Common.LogLevel.Debug);
                     // Waits up to two minutes per service, and the code does not check the
                     // WaitDone result. A timeout still moves on to the next service.
                     databaseSvc.PrepareSave(PurposeOfPrepareSave.EraseDataOnDevice, null, null).WaitDone(1000 * 60 * 2);
@@ -41,7 +42,7 @@ namespace ZALRELIN.Device.DataEraser.FullWipe
                 databaseSvc = android.CallManager as IMobilePrepareSaveSync;
                 if (databaseSvc != null)
                 {
-                    Loger.WriteLine("Android start CallHistory Earse...", ZALRELIN.Common.LogLevel.Debug);
+                    Loger.WriteLine("Android start CallHistory Earse...", Common.LogLevel.Debug);
                     databaseSvc.PrepareSave(PurposeOfPrepareSave.EraseDataOnDevice, null, null).WaitDone(1000 * 60 * 2);
                     OnStepChanged(0.2);
                 }
@@ -49,7 +50,7 @@ namespace ZALRELIN.Device.DataEraser.FullWipe
                 databaseSvc = android.CalendarManager;
                 if (databaseSvc != null)
                 {
-                    Loger.WriteLine("Android start Calender Earse...", ZALRELIN.Common.LogLevel.Debug);
+                    Loger.WriteLine("Android start Calender Earse...", Common.LogLevel.Debug);
                     databaseSvc.PrepareSave(PurposeOfPrepareSave.EraseDataOnDevice, null, null).WaitDone(1000 * 60 * 2);
                     OnStepChanged(0.2);
                 }
@@ -57,7 +58,7 @@ namespace ZALRELIN.Device.DataEraser.FullWipe
                 databaseSvc = android.ContactManager;
                 if (databaseSvc != null)
                 {
-                    Loger.WriteLine("Android start Contact Earse...", ZALRELIN.Common.LogLevel.Debug);
+                    Loger.WriteLine("Android start Contact Earse...", Common.LogLevel.Debug);
                     databaseSvc.PrepareSave(PurposeOfPrepareSave.EraseDataOnDevice, null, null).WaitDone(1000 * 60 * 2);
                     OnStepChanged(0.2);
                 }

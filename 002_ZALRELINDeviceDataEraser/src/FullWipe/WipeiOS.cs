@@ -8,6 +8,7 @@ using ZALRELIN.Device.DataEraser.Common;
 
 namespace ZALRELIN.Device.DataEraser.FullWipe
 {
+    using Common = ZALRELIN.Common;
     /// <summary>
     /// Runs the selected iOS wipe stages in a fixed order: prepare, apps, media, photos, fill data,
     /// then settings. Any failure or cancel skips all later stages.
@@ -94,7 +95,7 @@ namespace ZALRELIN.Device.DataEraser.FullWipe
 
         private bool CheckEraserPrepare()
         {
-            Loger.WriteLine("Start CheckPrepare", ZALRELIN.Common.LogLevel.Debug);
+            Loger.WriteLine("Start CheckPrepare", Common.LogLevel.Debug);
 
             SetNextStep(WipePrivatedStep.Prepare);
             eraserTask = new RestoreCheckSaveTask(owner.Device.BaseDevice, null, null);
@@ -105,7 +106,7 @@ namespace ZALRELIN.Device.DataEraser.FullWipe
 
         private bool EraserApps()
         {
-            Loger.WriteLine("Start Eraser Apps", ZALRELIN.Common.LogLevel.Debug);
+            Loger.WriteLine("Start Eraser Apps", Common.LogLevel.Debug);
 
             SetNextStep(WipePrivatedStep.App);
             eraserTask = new EraserAppsTask(owner, null, null);
@@ -116,7 +117,7 @@ namespace ZALRELIN.Device.DataEraser.FullWipe
 
         private bool EraserMedias()
         {
-            Loger.WriteLine("Start Eraser Medias", ZALRELIN.Common.LogLevel.Debug);
+            Loger.WriteLine("Start Eraser Medias", Common.LogLevel.Debug);
 
             SetNextStep(WipePrivatedStep.Media);
             eraserTask = new EraserMediaTask(owner, null, null);
@@ -127,7 +128,7 @@ namespace ZALRELIN.Device.DataEraser.FullWipe
 
         private bool EraserPhotos()
         {
-            Loger.WriteLine("Start Eraser Photos", ZALRELIN.Common.LogLevel.Debug);
+            Loger.WriteLine("Start Eraser Photos", Common.LogLevel.Debug);
 
             SetNextStep(WipePrivatedStep.Photo);
             eraserTask = new EraserPhotosTask(owner, null, null);
@@ -138,7 +139,7 @@ namespace ZALRELIN.Device.DataEraser.FullWipe
 
         private bool ResetSetting()
         {
-            Loger.WriteLine("Start Reset Setting", ZALRELIN.Common.LogLevel.Debug);
+            Loger.WriteLine("Start Reset Setting", Common.LogLevel.Debug);
 
             SetNextStep(WipePrivatedStep.Setting);
 
@@ -168,7 +169,7 @@ namespace ZALRELIN.Device.DataEraser.FullWipe
 
         private bool FillData()
         {
-            Loger.WriteLine("Start Advanced Eraser", ZALRELIN.Common.LogLevel.Debug);
+            Loger.WriteLine("Start Advanced Eraser", Common.LogLevel.Debug);
 
             SetNextStep(WipePrivatedStep.FillData);
 

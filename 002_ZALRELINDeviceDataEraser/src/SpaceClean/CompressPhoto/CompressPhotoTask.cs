@@ -6,6 +6,7 @@ using System.Drawing.Imaging;
 
 namespace ZALRELIN.Device.DataEraser.SpaceClean.CompressPhoto
 {
+    using Common = ZALRELIN.Common;
     /// <summary>
     /// Saves each original into saveOldPath on the PC, encodes that local copy at quality 55 into a
     /// "_tmp" file on the device, then swaps it in for the original.
@@ -46,7 +47,7 @@ namespace ZALRELIN.Device.DataEraser.SpaceClean.CompressPhoto
                     }
                     catch (Exception ex)
                     {
-                        ZALRELIN.Common.Loger.WriteLine("CompressPhotoTask create save old photo dir failed: ", ex);
+                        Common.Loger.WriteLine("CompressPhotoTask create save old photo dir failed: ", ex);
                         return false;
                     }
                 }
@@ -83,7 +84,7 @@ namespace ZALRELIN.Device.DataEraser.SpaceClean.CompressPhoto
 
                                         if (isneedDeleted == false)
                                         {
-                                            ZALRELIN.Common.Loger.WriteLine("CompressionImage failed: " + compresspath, ZALRELIN.Common.LogLevel.Bug);
+                                            Common.Loger.WriteLine("CompressionImage failed: " + compresspath, Common.LogLevel.Bug);
                                         }
                                         else
                                         {
@@ -92,7 +93,7 @@ namespace ZALRELIN.Device.DataEraser.SpaceClean.CompressPhoto
                                     }
                                     else
                                     {
-                                        ZALRELIN.Common.Loger.WriteLine("CompressionImage: WriteNew failed;" + compresspath, ZALRELIN.Common.LogLevel.Bug);
+                                        Common.Loger.WriteLine("CompressionImage: WriteNew failed;" + compresspath, Common.LogLevel.Bug);
                                     }
                                 }
                                 src.Close();
@@ -117,7 +118,7 @@ namespace ZALRELIN.Device.DataEraser.SpaceClean.CompressPhoto
                         }
                         else
                         {
-                            ZALRELIN.Common.Loger.WriteLine("Compress photo GetFile failed: " + photo.Path, ZALRELIN.Common.LogLevel.Bug);
+                            Common.Loger.WriteLine("Compress photo GetFile failed: " + photo.Path, Common.LogLevel.Bug);
                         }
                     }
 
@@ -156,13 +157,13 @@ namespace ZALRELIN.Device.DataEraser.SpaceClean.CompressPhoto
                 }
                 else
                 {
-                    ZALRELIN.Common.Loger.WriteLine("CompressionImage failed: srcstream is null", ZALRELIN.Common.LogLevel.Bug);
+                    Common.Loger.WriteLine("CompressionImage failed: srcstream is null", Common.LogLevel.Bug);
                     isneedDeleted = false;
                 }
             }
             catch (Exception ex)
             {
-                ZALRELIN.Common.Loger.WriteLine("CompressionImage failed: " + ex.Message, ZALRELIN.Common.LogLevel.Bug);
+                Common.Loger.WriteLine("CompressionImage failed: " + ex.Message, Common.LogLevel.Bug);
                 isneedDeleted = false;
             }
             return isneedDeleted;
