@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using ZALRELIN.Device.BlackBerry.Serialization;
 using System.Reflection;
-using ZALRELIN.Device.Base.Utility;
+using Utility = ZALRELIN.Device.Base.Utility;
 
 namespace ZALRELIN.Device.BlackBerry
 {
@@ -199,14 +199,14 @@ namespace ZALRELIN.Device.BlackBerry
 		{
 			// Stored in UTC and shown in local time; the setter converts back, so a value
 			// round-trips unchanged.
-			get { return DateTimeUtility.UtcToLocal(this.Record.CreateTime); }
-			set { this.Record.CreateTime = DateTimeUtility.LocalToUtc(value); }
+			get { return Utility.DateTimeUtility.UtcToLocal(this.Record.CreateTime); }
+			set { this.Record.CreateTime = Utility.DateTimeUtility.LocalToUtc(value); }
 		}
 
 		public DateTime ModifiedTime
 		{
-			get { return DateTimeUtility.UtcToLocal(this.Record.ModifiedTime); }
-			set { this.Record.ModifiedTime = DateTimeUtility.LocalToUtc(value); }
+			get { return Utility.DateTimeUtility.UtcToLocal(this.Record.ModifiedTime); }
+			set { this.Record.ModifiedTime = Utility.DateTimeUtility.LocalToUtc(value); }
 		}
 
 		public string Prefix
@@ -573,13 +573,13 @@ namespace ZALRELIN.Device.BlackBerry
 				this.Record.Name = name;
 				// Dates are stored as UTC, and the Value property converts them back to local
 				// time.
-				this.Record.Value = DateTimeUtility.LocalToUtc(value);
+				this.Record.Value = Utility.DateTimeUtility.LocalToUtc(value);
 			}
 			
 			public DateTime Value
 			{
-				get { return DateTimeUtility.UtcToLocal(Record.Value); }
-				set { Record.Value = DateTimeUtility.LocalToUtc(value); }
+				get { return Utility.DateTimeUtility.UtcToLocal(Record.Value); }
+				set { Record.Value = Utility.DateTimeUtility.LocalToUtc(value); }
 			}
 		}
 
