@@ -37,13 +37,13 @@ namespace ZALRELIN.Device.iTunesBackup
         public DateTime StartTime
         {
             get { return BackupTime.From2001(this.Record.StartDate); }
-            set { this.Record.StartDate = (value.ToUniversalTime() - new DateTime(2001, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds; }
+            set { this.Record.StartDate = DateTimeUtils.ToEpoch2001(value); }
         }
 
         public DateTime EndTime
         {
             get { return BackupTime.From2001(this.Record.EndDate); }
-            set { this.Record.EndDate = (value.ToUniversalTime() - new DateTime(2001, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds; }
+            set { this.Record.EndDate = DateTimeUtils.ToEpoch2001(value); }
         }
 
         public int CalendarId

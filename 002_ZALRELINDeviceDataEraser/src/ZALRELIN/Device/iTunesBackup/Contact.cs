@@ -58,15 +58,7 @@ namespace ZALRELIN.Device.iTunesBackup
 
         public string FullName
         {
-            get
-            {
-                string name = string.Join(" ", new[] { this.Record.First, this.Record.Middle, this.Record.Last }).Trim();
-                while (name.Contains("  "))
-                {
-                    name = name.Replace("  ", " ");
-                }
-                return name.Length > 0 ? name : this.Record.Organization ?? string.Empty;
-            }
+            get { return ContactName.GetFullName(this.Record.Organization, this.Record.First, this.Record.Middle, this.Record.Last, null, null); }
             set { }
         }
 

@@ -100,26 +100,12 @@ namespace ZALRELIN.Device.iTunesBackup
 
         public Stream Open(FileStreamAccess mode, FileOptions options)
         {
-            return new FileStream(this.BackupFile, FileMode.Open, FileAccess.Read, FileShare.Read, 4096, options);
+            return new FileMediaHelper(this.BackupFile).Open(FileStreamAccess.Read, options);
         }
 
         public IAsyncTask Get(IFileConsumer storage, SyncCompletedHandler completed, object userState)
         {
-            AsyncTask task = new AsyncTask(delegate (AsyncTask t, object state)
-            {
-                if (!File.Exists(this.BackupFile))
-                {
-                    return false;
-                }
-                using (Stream input = File.OpenRead(this.BackupFile))
-                using (Stream output = storage.Create(FileOptions.SequentialScan))
-                {
-                    input.CopyTo(output);
-                }
-                return true;
-            }, null, completed, userState);
-            task.Start();
-            return task;
+            return new FileMediaHelper(this.BackupFile).Get(storage, completed, userState);
         }
 
         /// <summary>A backup is read only.</summary>

@@ -44,7 +44,7 @@ namespace ZALRELIN.Device.iTunesBackup
         public DateTime Time
         {
             get { return BackupTime.From2001(this.Record.Date); }
-            set { this.Record.Date = (value.ToUniversalTime() - new DateTime(2001, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds; }
+            set { this.Record.Date = DateTimeUtils.ToEpoch2001(value); }
         }
 
         public SmsType SmsType
