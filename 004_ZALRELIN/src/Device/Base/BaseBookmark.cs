@@ -34,11 +34,6 @@ namespace ZALRELIN.Device.Base
             get { return this.Record.url; }
         }
 
-        public int ParentId
-        {
-            get { return this.Record.parentid; }
-        }
-
         public BookmarkType Type
         {
             get { return this.Record.type; }

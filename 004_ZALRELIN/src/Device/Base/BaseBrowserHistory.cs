@@ -41,11 +41,6 @@ namespace ZALRELIN.Device.Base
             get { return this.Record.visittime; }
         }
 
-        public int VisitCount
-        {
-            get { return this.Record.visitcount; }
-        }
-
         public IAsyncTask Save(SyncItemCompletedHandler completed, object userState)
         {
             throw new NotSupportedException();

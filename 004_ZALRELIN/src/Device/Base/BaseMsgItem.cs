@@ -53,11 +53,6 @@ namespace ZALRELIN.Device.Base
             set { this.Record.read = value; }
         }
 
-        public bool IsFromMe
-        {
-            get { return this.Record.isfromme; }
-        }
-
         public MsgType MsgType
         {
             get { return this.Record.msgType; }

@@ -27,11 +27,6 @@ namespace ZALRELIN.Device.Base
             get { return this.Record.time; }
         }
 
-        public SmsChatType ChatType
-        {
-            get { return this.Record.chatType; }
-        }
-
         public MsgNumberList Numbers
         {
             get { return this.Record.numberInfos; }

@@ -35,8 +35,6 @@ namespace ZALRELIN.Device.iTunesBackup
 
         public string SerialNumber { get; private set; }
 
-        public DateTime LastBackupDate { get; private set; }
-
         /// <summary>Manifest.db, or Manifest.mbdb when only that one is there.</summary>
         public string ManifestFile
         {
@@ -62,7 +60,6 @@ namespace ZALRELIN.Device.iTunesBackup
                 this.DeviceName = info.TryGetString("Device Name");
                 this.ProductType = info.TryGetString("Product Type");
                 this.SerialNumber = info.TryGetString("Serial Number");
-                this.LastBackupDate = info.TryGetValue("Last Backup Date", DateTime.MinValue);
                 Version version;
                 if (Version.TryParse(info.TryGetString("Product Version") ?? string.Empty, out version))
                 {
