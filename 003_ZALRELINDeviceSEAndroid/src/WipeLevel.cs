@@ -4,7 +4,5 @@ namespace ZALRELIN.Device.SEAndroid
     public enum WipeLevel
     {
         High = 0,
-        Medium = 1,
-        Lower = 2,
     }
 }

@@ -29,7 +29,6 @@ namespace ZALRELIN.Device.BlackBerry
         /// </summary>
         const int RecordHeaderLength = 13;
 
-        BlackBerryDevice device;
         string path;
         ZipFile zip;
         bool isEncryption;
@@ -37,7 +36,6 @@ namespace ZALRELIN.Device.BlackBerry
 
         public FileManager(BlackBerryDevice device, string path)
         {
-            this.device = device;
             this.path = path;
             if (OpenZip() != null)
             {

@@ -7,14 +7,12 @@ namespace ZALRELIN.Device.BlackBerry
     /// </summary>
     class StorageSpaceInfos : IStorageSpaceInfos
     {
-        private BlackBerryDevice device;
         private StorageSpaceInfo memory = new StorageSpaceInfo(StoreMedium.FlashMemory, "Phone");
         private StorageSpaceInfo card = new StorageSpaceInfo(StoreMedium.SD, "Card");
         private StorageSpaceInfo externalCard = new StorageSpaceInfo(StoreMedium.XD, "ExternalCard");
 
         public StorageSpaceInfos(BlackBerryDevice device)
         {
-            this.device = device;
         }
 
         public IStorageSpaceInfo Memory
