@@ -41,7 +41,7 @@ namespace ZALRELIN.Tests.Part002
                 Assert.False(File.Exists(log));
                 Assert.True(File.Exists(kept));
                 Assert.False(File.Exists(large));
-                ((IMobileDevice)iphone.Phone).Connection.RemoveService(typeof(ISpaceCleanManager));
+                ((SpaceCleanManager)clean).Dispose();
             }
         }
     }

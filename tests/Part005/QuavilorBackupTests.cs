@@ -357,6 +357,8 @@ namespace ZALRELIN.Tests.Part005
                 File.Copy(Path.Combine(bak, "backupHistoryInfo.xml"), Path.Combine(root, deep, "backupHistoryInfo.xml"));
             }
 
+            string cache = Path.Combine(BaseConfig.Instance.WorkingDirectory.TransferCachePath, "KiesContact");
+            string[] cached = Directory.Exists(cache) ? Directory.GetDirectories(cache) : new string[0];
             IBackupFileInfo[] found = new BackupDiretoryInfo(root).GetFiles();
             Assert.Equal(new[] { bak, Path.Combine(root, "a/b/c"), lone }, found.Select(b => b.FilePath).OrderBy(p => p, StringComparer.Ordinal));
             BackupFileInfo mine = (BackupFileInfo)found.Single(b => b.FilePath == lone);
@@ -364,6 +366,11 @@ namespace ZALRELIN.Tests.Part005
             AssertContactAnn(mine.Device.ContactManager);
             mine.Delete();
             Assert.False(File.Exists(lone));
+            // The lone file was copied into a cache folder of its own, which Delete leaves empty.
+            foreach (string copy in Directory.GetDirectories(cache).Except(cached))
+            {
+                Directory.Delete(copy, true);
+            }
         }
     }
 }

@@ -112,6 +112,7 @@ namespace ZALRELIN.Tests.Part007
             string copy = Path.Combine(dir, "copy.jpg");
             Assert.True(photo.Get(new MutableFileInfo(copy), null, null).WaitDone());
             Assert.Equal(jpeg, File.ReadAllBytes(copy));
+            Directory.Delete(Path.GetDirectoryName(photo.Path), true);
         }
 
         [Fact]

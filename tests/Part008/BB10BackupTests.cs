@@ -16,15 +16,21 @@ namespace ZALRELIN.Tests.Part008
         const string TextDir = "S/settings/accounts/1000/_startup_data/sysdata/text_messaging";
         const long Seconds = 1400000000;
         readonly string dir = Path.Combine(Path.GetTempPath(), "p008-" + Guid.NewGuid().ToString("N"));
+        // A backup's manifest is read, and a backup decrypted, in a folder of its own under the per-user data folder.
+        readonly string unzipRoot = Path.Combine(BlackBerry10Utils.GetMaxFreeSpaceDisc(), BlackBerry10Utils.DecompressDirName);
+        readonly string[] unzipped;
 
         public BB10BackupTests()
         {
             Directory.CreateDirectory(dir);
+            unzipped = Directory.Exists(unzipRoot) ? Directory.GetDirectories(unzipRoot) : new string[0];
         }
 
         public void Dispose()
         {
             Directory.Delete(dir, true);
+            foreach (string made in Directory.GetDirectories(unzipRoot).Except(unzipped))
+                Directory.Delete(made, true);
         }
 
         // A BlackBerry 10 backup: a zip whose first entry is under Archive/, with the manifest.
