@@ -53,13 +53,13 @@ namespace ZALRELIN.Device.AppData.Data.Gmail
                     BaseGmailThreadRecord record = new BaseGmailThreadRecord();
                     record.itemsRowId = reader.GetInt64(0);
                     record.id = (int)record.itemsRowId;
-                    record.threadId = ReadString(reader, 1);
-                    record.subject = ReadString(reader, 2);
-                    record.snippet = ReadString(reader, 3);
-                    record.fromName = ReadString(reader, 4);
-                    record.fromEmail = ReadString(reader, 5);
+                    record.threadId = reader.GetString(1, null);
+                    record.subject = reader.GetString(2, null);
+                    record.snippet = reader.GetString(3, null);
+                    record.fromName = reader.GetString(4, null);
+                    record.fromEmail = reader.GetString(5, null);
                     record.time = DateTimeUtils.DateTimeFrom1970M(reader.IsDBNull(7) ? 0 : reader.GetInt64(7));
-                    SetLabels(record, ReadString(reader, 6));
+                    SetLabels(record, reader.GetString(6, null));
                     result.Add(record);
                 }
             }
@@ -81,12 +81,12 @@ namespace ZALRELIN.Device.AppData.Data.Gmail
                     BaseGmailMessageRecord record = new BaseGmailMessageRecord();
                     record.rowId = reader.GetInt64(0);
                     record.id = (int)record.rowId;
-                    record.msgId = ReadString(reader, 1);
-                    record.contactName = ReadString(reader, 2);
-                    record.number = string.IsNullOrEmpty(ReadString(reader, 3)) ? fromEmail : ReadString(reader, 3);
-                    record.tonumber = ReadString(reader, 4);
-                    record.text = record.ownBody = ReadString(reader, 5);
-                    record.htmlBody = ReadString(reader, 6);
+                    record.msgId = reader.GetString(1, null);
+                    record.contactName = reader.GetString(2, null);
+                    record.number = string.IsNullOrEmpty(reader.GetString(3, null)) ? fromEmail : reader.GetString(3, null);
+                    record.tonumber = reader.GetString(4, null);
+                    record.text = record.ownBody = reader.GetString(5, null);
+                    record.htmlBody = reader.GetString(6, null);
                     record.isMissing = reader.IsDBNull(5) && reader.IsDBNull(6);
                     record.time = DateTimeUtils.DateTimeFrom1970M(reader.IsDBNull(7) ? 0 : reader.GetInt64(7));
                     record.read = !reader.IsDBNull(8) && reader.GetInt64(8) != 0;
@@ -114,10 +114,10 @@ namespace ZALRELIN.Device.AppData.Data.Gmail
                 {
                     BaseGmailAttachmentRecord record = new BaseGmailAttachmentRecord();
                     record.id = reader.GetInt32(0);
-                    record.From(ReadString(reader, 1), ReadString(reader, 1), ReadString(reader, 2), MediaTypeHelper.MediaTypeByMimeType(ReadString(reader, 2)));
+                    record.From(reader.GetString(1, null), reader.GetString(1, null), reader.GetString(2, null), MediaTypeHelper.MediaTypeByMimeType(reader.GetString(2, null)));
                     record.fileSize = reader.IsDBNull(3) ? 0 : reader.GetInt64(3);
-                    record.url = ReadString(reader, 4);
-                    string localPath = ReadString(reader, 5);
+                    record.url = reader.GetString(4, null);
+                    string localPath = reader.GetString(5, null);
                     if (!string.IsNullOrEmpty(localPath))
                     {
                         // A relative path is taken from the database's folder.
@@ -128,10 +128,10 @@ namespace ZALRELIN.Device.AppData.Data.Gmail
                             record.storeMedium = StoreMedium.LocalFile;
                         }
                     }
-                    record.docId = ReadString(reader, 6);
-                    record.resourceKey = ReadString(reader, 7);
-                    record.cacheKey = ReadString(reader, 8);
-                    record.hash = ReadString(reader, 9);
+                    record.docId = reader.GetString(6, null);
+                    record.resourceKey = reader.GetString(7, null);
+                    record.cacheKey = reader.GetString(8, null);
+                    record.hash = reader.GetString(9, null);
                     record.messageServerPermId = messageId;
                     result.Add(record);
                 }
@@ -172,11 +172,6 @@ namespace ZALRELIN.Device.AppData.Data.Gmail
                 : (known & GmailKnownLabel.Inbox) != 0 ? GmailViewType.Inbox
                 : (known & GmailKnownLabel.Sent) != 0 ? GmailViewType.Sent
                 : GmailViewType.Archive;
-        }
-
-        private static string ReadString(SQLiteDataReader reader, int i)
-        {
-            return reader.IsDBNull(i) ? null : Convert.ToString(reader.GetValue(i));
         }
 
         public void Dispose()
