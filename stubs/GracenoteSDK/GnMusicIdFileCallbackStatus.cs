@@ -1,8 +1,7 @@
-// Stand-in for the Gracenote SDK: per-file progress states.
+// Stand-in for the Gracenote SDK: per-file progress states (the stand-in reports none).
 namespace GracenoteSDK
 {
 	public enum GnMusicIdFileCallbackStatus
 	{
-		kMusicIdFileCallbackStatusProcessingComplete
 	}
 }

@@ -5,18 +5,16 @@ using ZALRELIN.Device;
 namespace ZALRELIN.Conversion
 {
     /// <summary>
-    /// The format media is converted to before it goes to a device: MP3 audio, MP4 video (sized to
-    /// the device's screen), JPEG pictures.
+    /// The format media is converted to before it goes to a device: MP3 audio, MP4 video, JPEG
+    /// pictures.
     /// </summary>
     public class EPEncodeParams : IEncodeParams
     {
         private readonly string formatExt;
-        private readonly Size resolution;
 
-        private EPEncodeParams(string formatExt, Size resolution)
+        private EPEncodeParams(string formatExt)
         {
             this.formatExt = formatExt;
-            this.resolution = resolution;
         }
 
         public static IEncodeParams Build(Size screenSize, MediaType mediaType, MobilePlatformID platform)
@@ -24,11 +22,11 @@ namespace ZALRELIN.Conversion
             switch (mediaType)
             {
                 case MediaType.Audio:
-                    return new EPEncodeParams("mp3", Size.Empty);
+                    return new EPEncodeParams("mp3");
                 case MediaType.Video:
-                    return new EPEncodeParams("mp4", screenSize);
+                    return new EPEncodeParams("mp4");
                 default:
-                    return new EPEncodeParams("jpg", Size.Empty);
+                    return new EPEncodeParams("jpg");
             }
         }
 
@@ -40,14 +38,6 @@ namespace ZALRELIN.Conversion
         public ImageFormat ImageFormat
         {
             get { return ImageFormat.Jpeg; }
-        }
-
-        /// <summary>
-        /// Frame size of converted video; empty for other media.
-        /// </summary>
-        public Size Resolution
-        {
-            get { return resolution; }
         }
     }
 }

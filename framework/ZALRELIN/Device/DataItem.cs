@@ -81,11 +81,6 @@ namespace ZALRELIN.Device
 			this.RecoveryState = RecoveryDataItemState.Normal;
 		}
 
-		public bool IsEditing
-		{
-			get { return this.editRecord != null; }
-		}
-
 		/// <summary>Keeps a copy of the record so CancelEdit can go back to it.</summary>
 		public virtual void BeginEdit()
 		{

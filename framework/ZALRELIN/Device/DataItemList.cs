@@ -174,18 +174,6 @@ namespace ZALRELIN.Device
 			this.OnItemChanged(new DataItemChangeEventArgs(DataItemAction.Clear, null));
 		}
 
-		public bool Contains(TI item)
-		{
-			T t = item as T;
-			return t != null && this.items.Contains(t);
-		}
-
-		public int IndexOf(TI item)
-		{
-			T t = item as T;
-			return t == null ? -1 : this.items.IndexOf(t);
-		}
-
 		public virtual void AcceptChanges()
 		{
 			foreach (T item in this.items.ToArray())

@@ -15,11 +15,6 @@ namespace ZALRELIN.Device
             this.directoryName = directoryName;
         }
 
-        public string DirectoryName
-        {
-            get { return directoryName; }
-        }
-
         public Stream Create(string fileName, FileOptions options)
         {
             Directory.CreateDirectory(directoryName);

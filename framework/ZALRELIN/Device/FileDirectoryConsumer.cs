@@ -3,8 +3,7 @@ using System.IO;
 namespace ZALRELIN.Device
 {
     /// <summary>
-    /// Takes every named file a writer produces into one consumer, for writers that name their
-    /// output files.
+    /// Hands what a writer produces on to one consumer.
     /// </summary>
     public class FileDirectoryConsumer : IFileConsumer
     {
@@ -13,11 +12,6 @@ namespace ZALRELIN.Device
         public FileDirectoryConsumer(IFileConsumer output)
         {
             this.output = output;
-        }
-
-        public Stream Create(string fileName, FileOptions options)
-        {
-            return output.Create(options);
         }
 
         public Stream Create(FileOptions options)

@@ -26,11 +26,6 @@ namespace ZALRELIN.Device
             get { return directoryInfo.Name; }
         }
 
-        public bool Exists
-        {
-            get { return directoryInfo.Exists; }
-        }
-
         /// <summary>
         /// Total size of the files below the folder; 0 when it does not exist.
         /// </summary>
@@ -53,11 +48,6 @@ namespace ZALRELIN.Device
         public virtual DateTime CreationTime
         {
             get { return directoryInfo.CreationTime; }
-        }
-
-        public DateTime LastWriteTime
-        {
-            get { return directoryInfo.LastWriteTime; }
         }
 
         public void Refresh()

@@ -41,11 +41,6 @@ namespace ZALRELIN.Device
             get { return fileInfo.CreationTime; }
         }
 
-        public DateTime LastWriteTime
-        {
-            get { return fileInfo.LastWriteTime; }
-        }
-
         public void Refresh()
         {
             fileInfo.Refresh();

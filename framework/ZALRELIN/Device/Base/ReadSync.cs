@@ -22,11 +22,6 @@ namespace ZALRELIN.Device.Base
 			get { return MobileSyncSupports.Read; }
 		}
 
-		public bool IsLoaded
-		{
-			get { return this.syncState == SyncState.Loaded; }
-		}
-
 		public IAsyncTask Load(SyncCompletedHandler completed, object userState)
 		{
 			AsyncTask task = this.GetLoadTask(completed, userState);

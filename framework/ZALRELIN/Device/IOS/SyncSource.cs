@@ -6,6 +6,5 @@ namespace ZALRELIN.Device.IOS
     public enum SyncSource
     {
         Unknown = 0,
-        Device = 1,
     }
 }

@@ -74,11 +74,6 @@ namespace ZALRELIN.Device.Backup.Archive
         /// <summary>Set once anything was written to the folder.</summary>
         public bool IsChanged { get; set; }
 
-        internal BackupFileInfo File
-        {
-            get { return this.file; }
-        }
-
         public IDeviceConnection Connection { get; protected set; }
 
         public IDeviceInfo DeviceInfo { get; protected set; }

@@ -29,11 +29,6 @@ namespace ZALRELIN.Device.Backup.Archive
             }
         }
 
-        public int ThreadId
-        {
-            get { return this.Record.ThreadId; }
-        }
-
         public string Number
         {
             get { return this.Record.Number; }
