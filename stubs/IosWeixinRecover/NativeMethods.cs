@@ -3,8 +3,8 @@ using System;
 using System.Collections.Generic;
 using System.Data.SQLite;
 using System.IO;
-using System.Security.Cryptography;
 using System.Text;
+using ZALRELIN.Common;
 
 namespace IosWeixinRecover
 {
@@ -74,7 +74,7 @@ namespace IosWeixinRecover
             }
             foreach (KeyValuePair<long, string> user in users)
             {
-                string table = "Chat_" + Md5(user.Value);
+                string table = "Chat_" + HashHelper.ComputeMD5(user.Value, Encoding.UTF8, false);
                 SQLiteParameter id = new SQLiteParameter("@id", user.Key);
                 if (!chats.Contains(table))
                 {
@@ -124,14 +124,6 @@ namespace IosWeixinRecover
                 }
             }
             return Array.IndexOf(found, null) < 0 ? found : null;
-        }
-
-        private static string Md5(string text)
-        {
-            using (MD5 md5 = MD5.Create())
-            {
-                return BitConverter.ToString(md5.ComputeHash(Encoding.UTF8.GetBytes(text))).Replace("-", string.Empty).ToLowerInvariant();
-            }
         }
 
         private static void Execute(SQLiteConnection connection, string sql, string db = null, SQLiteParameter parameter = null)

@@ -3,8 +3,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Security.Cryptography;
 using System.Text;
+using ZALRELIN.Common;
 using ZALRELIN.Device.Android;
 using ZALRELIN.Device.Backup.Archive;
 using ZALRELIN.Device.IOS;
@@ -94,10 +94,7 @@ namespace ZALRELIN.Device.Management
         /// <summary>A serial number that stays the same for the folder.</summary>
         private static string SerialOf(string folder)
         {
-            using (MD5 md5 = MD5.Create())
-            {
-                return BitConverter.ToString(md5.ComputeHash(Encoding.UTF8.GetBytes(folder))).Replace("-", string.Empty).Substring(0, 16);
-            }
+            return HashHelper.ComputeMD5(folder, Encoding.UTF8, true).Substring(0, 16);
         }
     }
 }

@@ -4,6 +4,7 @@ using System.Drawing;
 using System.IO;
 using System.Security.Authentication;
 using System.Security.Cryptography;
+using ZALRELIN.Common;
 
 namespace ZALRELIN.Device.Backup.Archive
 {
@@ -159,7 +160,7 @@ namespace ZALRELIN.Device.Backup.Archive
             using (HashAlgorithm algorithm = algorithmType == HashAlgorithmType.Sha1 ? (HashAlgorithm)SHA1.Create() : MD5.Create())
             using (Stream stream = File.OpenRead(this.Local(path)))
             {
-                return BitConverter.ToString(algorithm.ComputeHash(stream)).Replace("-", string.Empty).ToLowerInvariant();
+                return ByteArrayHelper.ToHexString(algorithm.ComputeHash(stream), false);
             }
         }
 

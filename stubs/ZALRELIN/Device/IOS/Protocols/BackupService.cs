@@ -7,8 +7,8 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
-using System.Security.Cryptography;
 using System.Text;
+using ZALRELIN.Common;
 using ZALRELIN.Common.Data;
 
 namespace ZALRELIN.Device.IOS.Protocols
@@ -53,11 +53,7 @@ namespace ZALRELIN.Device.IOS.Protocols
         /// <summary>The id a backup keeps the file of the domain and path under: SHA-1 of "domain-path".</summary>
         public static string GetBackupFileId(string domain, string relativePath)
         {
-            using (SHA1 sha1 = SHA1.Create())
-            {
-                byte[] hash = sha1.ComputeHash(Encoding.UTF8.GetBytes(domain + "-" + relativePath));
-                return BitConverter.ToString(hash).Replace("-", string.Empty).ToLowerInvariant();
-            }
+            return HashHelper.ComputeSHA1(domain + "-" + relativePath, Encoding.UTF8, false);
         }
 
         /// <summary>Where a backup folder keeps the file of the id.</summary>
