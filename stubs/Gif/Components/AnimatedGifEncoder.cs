@@ -1,10 +1,10 @@
 // Stand-in for the NGif animated-GIF encoder: frames are kept as PNG files and Debian's ffmpeg encodes them into the GIF.
 using System;
-using System.Diagnostics;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.Globalization;
 using System.IO;
+using Syromex.Multimedia;
 
 namespace Gif.Components
 {
@@ -65,19 +65,8 @@ namespace Gif.Components
 				string args = string.Format(CultureInfo.InvariantCulture,
 					"-y -loglevel error -framerate {0} -i \"{1}\" -vf \"split[a][b];[a]palettegen[p];[b][p]paletteuse\" -loop {2} \"{3}\"",
 					frameRate, Path.Combine(frameDir, "%05d.png"), repeat, outputFile);
-				ProcessStartInfo info = new ProcessStartInfo("ffmpeg", args);
-				info.UseShellExecute = false;
-				info.RedirectStandardError = true;
-				using (Process p = Process.Start(info))
-				{
-					string error = p.StandardError.ReadToEnd();
-					p.WaitForExit();
-					if (p.ExitCode != 0)
-					{
-						Trace.WriteLine("AnimatedGifEncoder: ffmpeg failed: " + error);
-					}
-					return p.ExitCode == 0;
-				}
+				string output;
+				return Ffmpeg.Run("ffmpeg", args, out output) == 0;
 			}
 			finally
 			{
