@@ -1,7 +1,6 @@
 // Stand-in for Xamarin.Mac's AppKit.NSWorkspace: opens files and folders with the desktop's opener (xdg-open).
-using System;
-using System.Diagnostics;
 using System.IO;
+using ZALRELIN.Common;
 
 namespace AppKit
 {
@@ -22,24 +21,7 @@ namespace AppKit
 
 		public bool OpenFile(string fullPath)
 		{
-			if (!File.Exists(fullPath) && !Directory.Exists(fullPath))
-			{
-				return false;
-			}
-			try
-			{
-				ProcessStartInfo info = new ProcessStartInfo("xdg-open", "\"" + fullPath + "\"");
-				info.UseShellExecute = false;
-				using (Process.Start(info))
-				{
-				}
-				return true;
-			}
-			catch (Exception e)
-			{
-				Trace.WriteLine("NSWorkspace.OpenFile " + fullPath + ": " + e.Message);
-				return false;
-			}
+			return (File.Exists(fullPath) || Directory.Exists(fullPath)) && FileUtils.OpenUrl(fullPath, false);
 		}
 	}
 }
