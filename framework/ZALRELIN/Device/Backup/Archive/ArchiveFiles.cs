@@ -75,14 +75,8 @@ namespace ZALRELIN.Device.Backup.Archive
         /// <summary>A name in the folder not taken yet: "a.mp3", then "a (1).mp3" ...</summary>
         public static string FreeName(string localFolder, string fileName)
         {
-            string name = Path.GetFileNameWithoutExtension(fileName);
-            string extension = Path.GetExtension(fileName);
-            string result = fileName;
-            for (int i = 1; File.Exists(Path.Combine(localFolder, result)); i++)
-            {
-                result = string.Format("{0} ({1}){2}", name, i, extension);
-            }
-            return result;
+            string path = Path.Combine(localFolder, fileName);
+            return File.Exists(path) ? Path.GetFileName(PathUtils.GetNewFileName(path, 1)) : fileName;
         }
     }
 }

@@ -104,12 +104,7 @@ namespace ZALRELIN.Device.Backup.Archive
         /// <summary>The file name of a new backup of the device: its name and the time.</summary>
         public static string GetFileName(IMobileDevice device, DateTime time)
         {
-            string name = device.DeviceInfo.DisplayName;
-            foreach (char c in System.IO.Path.GetInvalidFileNameChars())
-            {
-                name = name.Replace(c, '_');
-            }
-            return string.Format("{0}_{1:yyyyMMdd_HHmmss}{2}", name, time, Extension);
+            return string.Format("{0}_{1:yyyyMMdd_HHmmss}{2}", PathUtils.ReplaceFileNameInvalidChars(device.DeviceInfo.DisplayName, '_'), time, Extension);
         }
 
         /// <summary>The folder to work in: the backup folder itself, or a new one the file is unpacked into.</summary>
