@@ -2,6 +2,7 @@
 using System;
 using System.Data.SQLite;
 using System.IO;
+using ZALRELIN.Common.Data;
 
 namespace WSWeChatDBRecovery
 {
@@ -25,14 +26,9 @@ namespace WSWeChatDBRecovery
                 {
                     string output = Path.Combine(outdir, Path.GetFileName(file));
                     File.Delete(output);
-                    using (SQLiteConnection connection = new SQLiteConnection("Data Source=" + file + ";Pooling=False"))
+                    using (SqliteHelper db = new SqliteHelper(file))
                     {
-                        connection.Open();
-                        using (SQLiteCommand command = new SQLiteCommand("VACUUM INTO @out", connection))
-                        {
-                            command.Parameters.AddWithValue("@out", output);
-                            command.ExecuteNonQuery();
-                        }
+                        db.ExecuteNonQuery("VACUUM INTO @out", new SQLiteParameter("@out", output));
                     }
                 }
                 return 0;

@@ -2,6 +2,7 @@
 using System;
 using System.Data.SQLite;
 using System.IO;
+using ZALRELIN.Common.Data;
 
 namespace walrecover
 {
@@ -28,14 +29,9 @@ namespace walrecover
                 string copy = Path.Combine(temp, "recover.db");
                 File.Copy(database_path, copy);
                 File.Copy(wal_path, copy + "-wal");
-                using (SQLiteConnection connection = new SQLiteConnection("Data Source=" + copy + ";Pooling=False"))
+                using (SqliteHelper db = new SqliteHelper(copy))
                 {
-                    connection.Open();
-                    using (SQLiteCommand command = new SQLiteCommand("VACUUM INTO @out", connection))
-                    {
-                        command.Parameters.AddWithValue("@out", output_path);
-                        command.ExecuteNonQuery();
-                    }
+                    db.ExecuteNonQuery("VACUUM INTO @out", new SQLiteParameter("@out", output_path));
                 }
                 return 0;
             }
