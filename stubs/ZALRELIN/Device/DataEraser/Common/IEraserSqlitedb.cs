@@ -1,8 +1,8 @@
 // Stand-in for the native SQLite scrubber the data eraser calls: it writes a copy of the database without
 // the free pages that still hold deleted rows. SQLite does that itself: VACUUM INTO "<name>_tmp" in the dump folder.
-using System;
 using System.Data.SQLite;
 using System.IO;
+using ZALRELIN.Common.Data;
 
 namespace ZALRELIN.Device.DataEraser.Common
 {
@@ -16,15 +16,9 @@ namespace ZALRELIN.Device.DataEraser.Common
             {
                 File.Delete(output);
             }
-            using (SQLiteConnection connection = new SQLiteConnection("Data Source=" + dbpath))
+            using (SqliteHelper db = new SqliteHelper(dbpath))
             {
-                connection.Open();
-                using (SQLiteCommand command = connection.CreateCommand())
-                {
-                    command.CommandText = "PRAGMA secure_delete = ON; VACUUM INTO @output";
-                    command.Parameters.Add(new SQLiteParameter("@output", output));
-                    command.ExecuteNonQuery();
-                }
+                db.ExecuteNonQuery("PRAGMA secure_delete = ON; VACUUM INTO @output", new SQLiteParameter("@output", output));
             }
             return File.Exists(output) ? 0 : 1;
         }
