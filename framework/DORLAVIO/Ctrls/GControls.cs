@@ -57,6 +57,8 @@ namespace DORLAVIO.Ctrls
 			if (item.IsDisposed)
 				return;
 			owner.Controls.Add(item);
+			// Each lies over those before it, and WinForms docks from the back: so the first added docks first.
+			owner.Controls.SetChildIndex(item, index + 1 < Count ? owner.Controls.GetChildIndex(this[index + 1]) + 1 : 0);
 			Changed();
 		}
 

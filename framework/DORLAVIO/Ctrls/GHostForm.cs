@@ -26,6 +26,11 @@ namespace DORLAVIO.Ctrls
 			get { return Parent as IGControlContainer; }
 		}
 
+		public override System.Windows.Forms.Layout.LayoutEngine LayoutEngine
+		{
+			get { return GDockLayout.Instance; }
+		}
+
 		/// <summary>The program's icon: that of its first open window, else this form's own.</summary>
 		public Icon GetAppIcon()
 		{

@@ -68,6 +68,11 @@ namespace DORLAVIO.Ctrls
 			get { return ClientRectangle; }
 		}
 
+		public override System.Windows.Forms.Layout.LayoutEngine LayoutEngine
+		{
+			get { return GDockLayout.Instance; }
+		}
+
 		/// <summary>Called when GControls gains, loses or reorders controls.</summary>
 		protected internal virtual void OnGControlsChanged()
 		{

@@ -41,7 +41,6 @@ namespace TunesGo.Controls
                 item.Checked = dev == MainForm.CurrentDevice;
                 item.Click += item_Click;
                 GControls.Add(item);
-                item.BringToFront();
             }
         }
 

@@ -21,9 +21,6 @@ namespace TunesGo.DeviceRes
         public MediaPage()
         {
             InitializeComponent();
-            // The list is docked last, so it fills what the bars leave; the empty notice shows over it.
-            pvMedia.BringToFront();
-            emptyControl.BringToFront();
         }
 
         public MediaPage(IResNode node)

@@ -83,10 +83,6 @@ namespace TunesGo.DeviceRes.Files
             : base(device, TunesGo.PageType.Explorer)
         {
             this.InitializeComponent();
-            // Docked in the order added: the bars and the folder tree first, then the list fills the rest.
-            this.splLeft.BringToFront();
-            this.plTreeView.BringToFront();
-            this.lvFiles.BringToFront();
             instance = this;
             this.InitLanguage();
             this.device = device;

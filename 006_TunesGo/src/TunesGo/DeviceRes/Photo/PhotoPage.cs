@@ -85,8 +85,6 @@ namespace TunesGo.DeviceRes.Photo
             : base(resNode)
         {
             InitializeComponent();
-            // The date groups take the list's place: docked last, over it.
-            pvCategory.BringToFront();
             this.currentFolder = GetCurrentFolder();
             instance = this;
             InitListViewStye();
