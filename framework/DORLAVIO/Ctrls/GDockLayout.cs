@@ -14,14 +14,19 @@ namespace DORLAVIO.Ctrls
 
 		private static readonly LayoutEngine Default = new Control().LayoutEngine;
 
+		/// <summary>Keeps the anchor distances a moved or resized child keeps to its container's edges.</summary>
+		public override void InitLayout(object child, BoundsSpecified specified)
+		{
+			Default.InitLayout(child, specified);
+		}
+
 		public override bool Layout(object container, LayoutEventArgs layoutEventArgs)
 		{
 			bool result = Default.Layout(container, layoutEventArgs);
 			Control parent = (Control)container;
+			// A scrollable control's DisplayRectangle already leaves out its Padding.
 			Rectangle space = parent.DisplayRectangle;
-			Padding padding = parent.Padding;
-			int left = space.Left + padding.Left, top = space.Top + padding.Top;
-			int right = space.Right - padding.Right, bottom = space.Bottom - padding.Bottom;
+			int left = space.Left, top = space.Top, right = space.Right, bottom = space.Bottom;
 			bool fill = false;
 			for (int i = parent.Controls.Count - 1; i >= 0; i--)
 			{
