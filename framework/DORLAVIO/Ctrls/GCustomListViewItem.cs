@@ -145,6 +145,15 @@ namespace DORLAVIO.Ctrls
 			selected = false;
 		}
 
+		/// <summary>A row hidden or shown again (a search) makes its list lay the rows out again.</summary>
+		protected override void SetVisibleCore(bool value)
+		{
+			bool changed = VisibleCore != value;
+			base.SetVisibleCore(value);
+			if (changed)
+				owner?.OnItemsChanged();
+		}
+
 		internal void EnsureCheckBox()
 		{
 			if (checkBoxDone)
@@ -434,7 +443,8 @@ namespace DORLAVIO.Ctrls
 
 		protected override void OnPaint(PaintEventArgs e)
 		{
-			if (subItems.Count == 0 && Text.Length > 0)
+			// A tile shows its text under the icon; its cells show only in the details view.
+			if ((subItems.Count == 0 || IsTile) && Text.Length > 0)
 			{
 				Rectangle label = GetPortionRect(IsTile ? ItemBoundsPortion.Label : ItemBoundsPortion.Entire);
 				if (!IsTile && checkBox != null && checkBox.Visible)
