@@ -27,9 +27,9 @@ namespace TunesGo.Controls
             lblDescription.Dock = DockStyle.Fill;
             lblDescription.TextAlign = ContentAlignment.TopCenter;
             lblDescription.WordWrap = true;
-            GControls.Add(lblDescription);
-            GControls.Add(lblTitle);
             GControls.Add(imgIcon);
+            GControls.Add(lblTitle);
+            GControls.Add(lblDescription);
             Size = new Size(500, 300);
             ResumeLayout(false);
         }
