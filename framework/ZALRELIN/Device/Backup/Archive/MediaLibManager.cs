@@ -38,14 +38,15 @@ namespace ZALRELIN.Device.Backup.Archive
             return false;
         }
 
+        /// <summary>Ends on a thread of its own, as a phone's commit does: callers wire their progress window to it first.</summary>
         public IAsyncTask Commit(SyncCompletedHandler completed = null, object userState = null)
         {
-            return new DummyAsyncTask(true, completed, userState);
+            return ArchiveTask.Run(() => true, completed, userState);
         }
 
         public IAsyncTask Commit(int batchCount, SyncCompletedHandler completed, object userState = null)
         {
-            return new DummyAsyncTask(true, completed, userState);
+            return ArchiveTask.Run(() => true, completed, userState);
         }
 
         public void Rollback()
