@@ -144,7 +144,9 @@ namespace DORLAVIO.Ctrls
 					form.Controls.Add(picture);
 					left = picture.Right + 12;
 				}
-				Label label = new Label { Text = text ?? string.Empty, Location = new Point(left, 20), MaximumSize = new Size(420, 0), AutoSize = true };
+				Label label = new Label { Text = text ?? string.Empty, Location = new Point(left, 20) };
+				// Sized to the text broken into lines of 420 pixels at most (Mono's AutoSize keeps it one cut-off line).
+				label.Size = TextRenderer.MeasureText(label.Text, form.Font, new Size(420, 0), TextFormatFlags.WordBreak) + new Size(4, 4);
 				form.Controls.Add(label);
 				int bottom = Math.Max(label.Bottom, 48) + 12;
 
