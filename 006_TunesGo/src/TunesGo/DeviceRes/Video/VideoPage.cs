@@ -49,6 +49,7 @@ namespace TunesGo.DeviceRes.Video
             pvMedia.Columns.Add(hName);
             pvMedia.Columns.AddRange(new GHeader.GHeaderItem[] { hTimeLength, hSize, hArtist, hAlbum, hDate });
             cbSelectAll.Parent = hCheck;
+            cbSelectAll.Location = new Point((hCheck.Width - cbSelectAll.Width) / 2 + Global.Adjust(2), (hCheck.Height - cbSelectAll.Height) / 2);
             pvMedia.View = listView;
             pvMedia.HeaderStyle = listView == View.Details ? ColumnHeaderStyle.Clickable : ColumnHeaderStyle.None;
             pvMedia.FixedItemSize = 40;
