@@ -14,6 +14,12 @@ namespace DORLAVIO.Ctrls
 
 		private static readonly LayoutEngine Default = new Control().LayoutEngine;
 
+		/// <summary>Keeps the anchor distances WinForms takes again at ResumeLayout(false), once the container has its size.</summary>
+		public override void InitLayout(object child, BoundsSpecified specified)
+		{
+			Default.InitLayout(child, specified);
+		}
+
 		public override bool Layout(object container, LayoutEventArgs layoutEventArgs)
 		{
 			bool result = Default.Layout(container, layoutEventArgs);
