@@ -100,6 +100,12 @@ namespace DORLAVIO.Ctrls
 			get { return true; }
 		}
 
+		protected override void OnTextChanged(EventArgs e)
+		{
+			Invalidate();
+			base.OnTextChanged(e);
+		}
+
 		public void NotifyDefault(bool value)
 		{
 			isDefault = value;
