@@ -1,4 +1,6 @@
+using System;
 using System.Drawing;
+using System.IO;
 using System.Windows.Forms;
 using TunesGo.ToolBox;
 using Xunit;
@@ -6,20 +8,26 @@ using Xunit;
 namespace ZALRELIN.Tests.Part006.Toolbox
 {
     [Collection("Toolbox")]
-    public class ToolMainPageTests
+    public class ToolMainPageTests : IDisposable
     {
-        // The three groups dock to the top with their margins round them (DockWithMargin), where the designer puts them.
+        private readonly string root = Path.Combine(Path.GetTempPath(), "t006-" + Guid.NewGuid().ToString("N"));
+
+        public void Dispose()
+        {
+            Directory.Delete(root, true);
+        }
+
+        // With a phone the three groups dock to the top 50, 30 and 30 pixels apart: their margins (DockWithMargin).
         [Fact]
         public void TheToolGroupsDockWithTheirMargins()
         {
-            using (ToolMainPage page = new ToolMainPage(null))
+            using (ToolMainPage page = new ToolMainPage(ToolboxPhones.Phones(root, "Ann")[0]))
             {
-                page.PerformLayout();
                 Control status = page.Controls.Find("pnlStatus", false)[0];
                 status.PerformLayout();
-                Assert.Equal(new Point(15, 15), status.Controls.Find("pnlTransfer", false)[0].Location);
-                Assert.Equal(new Point(15, 180), status.Controls.Find("pnlRepair", false)[0].Location);
-                Assert.Equal(new Point(15, 345), status.Controls.Find("pnlOther", false)[0].Location);
+                Assert.Equal(new Point(15, 50), status.Controls.Find("pnlTransfer", false)[0].Location);
+                Assert.Equal(new Point(15, 230), status.Controls.Find("pnlRepair", false)[0].Location);
+                Assert.Equal(new Point(15, 410), status.Controls.Find("pnlOther", false)[0].Location);
             }
         }
     }
