@@ -342,10 +342,12 @@ namespace DORLAVIO.Ctrls
 		{
 			HashSet<GCustomListViewItem> wanted = new HashSet<GCustomListViewItem>(select);
 			bool changed = false;
+			// Those that lose the selection first, as a WinForms list view tells them: the last SelectItem is of a newly selected item.
+			foreach (bool pass in new[] { false, true })
 			foreach (GCustomListViewItem item in items)
 			{
 				bool state = wanted.Contains(item) ? item.Selectable : (exclusive ? false : item.Selected);
-				if (item.Selected != state)
+				if (item.Selected != state && state == pass)
 				{
 					item.SetSelected(state);
 					GCustomListSelectItemEventArgs args = new GCustomListSelectItemEventArgs(item.Index, item, state);

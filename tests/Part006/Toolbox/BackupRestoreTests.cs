@@ -167,6 +167,31 @@ namespace ZALRELIN.Tests.Part006.Toolbox
         }
 
         [Fact]
+        public void RestoreTakesTheBackupOfTheRowLastClicked()
+        {
+            IMobileDevice phone = ToolboxPhones.Phones(root, "Ann")[0];
+            foreach (string name in new[] { "One.bak", "Two.bak" })
+            {
+                IBackupFileInfo own = new BackupFileInfo(Path.Combine(TunesGo.TGConfig.AppConfig.Backup.LastestDirectory, name), phone);
+                Transfer(phone, own.Device, TransferType.Backup, new ContactBackupRestoreItem());
+                own.Device.Dispose();
+            }
+            using (RestoreForm form = new RestoreForm(phone, RestoreStep.SelectBackupFile))
+            {
+                form.Show();
+                Application.DoEvents();
+                RestoreFileItem[] rows = ((DORLAVIO.Ctrls.GCustomListView)form.Controls.Find("glvBackupFile", true)[0]).Items.Cast<RestoreFileItem>().ToArray();
+                MethodInfo mouseDown = typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance);
+                // The row below first, then the one above it: the page takes the backup of the row selected, not of the one left.
+                foreach (RestoreFileItem row in new[] { rows[rows.Length - 1], rows[0] })
+                {
+                    mouseDown.Invoke(row, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0) });
+                    Assert.Same(row.BackupInfo.Device, RestoreForm.Instance.SourceDevice);
+                }
+            }
+        }
+
+        [Fact]
         public void UnregisteredRestoreAndPhoneTransferShowTheBuyFormAndCopyNothing()
         {
             IMobileDevice[] phones = ToolboxPhones.Phones(root, "From", "To");
