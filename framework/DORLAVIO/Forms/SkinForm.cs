@@ -81,6 +81,17 @@ namespace DORLAVIO.Forms
 			base.OnLoad(e);
 		}
 
+		/// <summary>Keeps a window centred on its owner inside the screen, as WinForms' CenterToParent does (Mono's lets it run off the top).</summary>
+		protected override void OnShown(EventArgs e)
+		{
+			if (StartPosition == FormStartPosition.CenterParent)
+			{
+				System.Drawing.Rectangle screen = Screen.FromControl(this).WorkingArea;
+				Location = new System.Drawing.Point(Math.Max(screen.X, Math.Min(Left, screen.Right - Width)), Math.Max(screen.Y, Math.Min(Top, screen.Bottom - Height)));
+			}
+			base.OnShown(e);
+		}
+
 		/// <summary>Called when the form loads, to set its localized texts.</summary>
 		protected virtual void OnLanguageChanged(EventArgs args)
 		{
