@@ -62,7 +62,8 @@ namespace DORLAVIO.Ctrls
 			{
 				if (start == 0 && length == Text.Length)
 				{
-					TextRenderer.DrawText(g, Text, font, bounds, link, GetTextFormatFlags());
+					// A whole-text link may hold simple HTML (the iTunes tools put the phone's name in a font tag).
+					TextRenderer.DrawText(g, GHtmlLabel.ToPlainText(Text), font, bounds, link, GetTextFormatFlags());
 					return;
 				}
 				// Text before the link, the link, then the rest, on one line.
