@@ -9,11 +9,15 @@ namespace ZALRELIN.UI.DeviceResources.Medias.CopyToTunes
     public class FinishedHeaderControl : GUserControl
     {
         private readonly GLabel lblCaption = new GLabel();
-        private readonly GLabel lblContent = new GLabel();
+        private readonly GHtmlLabel lblContent = new GHtmlLabel();
         protected readonly GLinkLabel lnkRescan = new GLinkLabel();
 
         public FinishedHeaderControl()
         {
+            // Sized before its parts are added, so that they follow the width of the page it fills.
+            this.Size = new Size(580, 70);
+            this.lblCaption.Anchor = this.lblContent.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right;
+            this.lnkRescan.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right;
             this.lblCaption.Location = new Point(0, 5);
             this.lblCaption.Size = new Size(560, 20);
             this.lblCaption.Font = new Font("Tahoma", 10F, FontStyle.Bold);
@@ -33,7 +37,6 @@ namespace ZALRELIN.UI.DeviceResources.Medias.CopyToTunes
             this.GControls.Add(this.lblCaption);
             this.GControls.Add(this.lblContent);
             this.GControls.Add(this.lnkRescan);
-            this.Size = new Size(580, 70);
         }
 
         public event EventHandler Rescan;

@@ -11,6 +11,9 @@ namespace ZALRELIN.UI.DeviceResources.Medias.CopyToTunes
 
         public ProgressHeaderControl()
         {
+            // Sized before its parts are added, so that they follow the width of the page it fills.
+            this.Size = new Size(580, 70);
+            this.lblCaption.Anchor = this.pbProgress.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right;
             this.lblCaption.Location = new Point(0, 10);
             this.lblCaption.Size = new Size(560, 20);
             this.lblCaption.Font = new Font("Tahoma", 10F, FontStyle.Bold);
@@ -18,7 +21,6 @@ namespace ZALRELIN.UI.DeviceResources.Medias.CopyToTunes
             this.pbProgress.Size = new Size(560, 12);
             this.GControls.Add(this.lblCaption);
             this.GControls.Add(this.pbProgress);
-            this.Size = new Size(580, 70);
         }
 
         public string Caption
