@@ -583,7 +583,7 @@ namespace DORLAVIO.Ctrls
 				item.LayoutSubItems();
 			}
 			body.AutoScrollMinSize = new Size(columnsWidth, tiles ? y + rowHeight : y);
-			body.ResumeLayout(false);
+			body.ResumeLayout();
 		}
 
 		/// <summary>The cell widths of the columns, for an item's sub-items.</summary>
