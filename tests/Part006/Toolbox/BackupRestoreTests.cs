@@ -179,8 +179,9 @@ namespace ZALRELIN.Tests.Part006.Toolbox
             using (RestoreForm form = new RestoreForm(phone, RestoreStep.SelectBackupFile))
             {
                 form.Show();
-                Application.DoEvents();
-                RestoreFileItem[] rows = ((DORLAVIO.Ctrls.GCustomListView)form.Controls.Find("glvBackupFile", true)[0]).Items.Cast<RestoreFileItem>().ToArray();
+                DORLAVIO.Ctrls.GCustomListView list = (DORLAVIO.Ctrls.GCustomListView)form.Controls.Find("glvBackupFile", true)[0];
+                Assert.True(ZALRELIN.Tests.Part006.Media.MediaPhone.Pump(() => list.Items.Count >= 2));
+                RestoreFileItem[] rows = list.Items.Cast<RestoreFileItem>().ToArray();
                 MethodInfo mouseDown = typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance);
                 // The row below first, then the one above it: the page takes the backup of the row selected, not of the one left.
                 foreach (RestoreFileItem row in new[] { rows[rows.Length - 1], rows[0] })
