@@ -95,6 +95,22 @@ namespace ZALRELIN.Tests.Part006.Toolbox
         }
 
         [Fact]
+        public void TheBackupPageKeepsItsBottomButtonsInsideThePage()
+        {
+            IMobileDevice phone = ToolboxPhones.Phones(root, "Ann")[0];
+            IBackupFileInfo backup = BackupFileManager.CreateBackupFileInfo(phone);
+            using (BackupPage page = new BackupPage(phone, backup, BackupFileManager.GetBackupFilePath(phone)))
+            {
+                // Anchored bottom right: at the designer's size where the designer puts it, and it follows a larger window.
+                Control backupButton = page.Controls.Find("btnBackUp", true)[0];
+                Assert.Equal(new System.Drawing.Rectangle(651, 444, 130, 31), backupButton.Bounds);
+                page.Size = new System.Drawing.Size(900, 591);
+                Assert.Equal(new System.Drawing.Rectangle(751, 544, 130, 31), backupButton.Bounds);
+            }
+            backup.Device.Dispose();
+        }
+
+        [Fact]
         public void RestoreBringsTheChosenKindsOfEachKindOfBackupToThePhone()
         {
             IMobileDevice[] phones = ToolboxPhones.Phones(root, "Old", "New");
@@ -148,6 +164,32 @@ namespace ZALRELIN.Tests.Part006.Toolbox
             Assert.Equal(95, ToolboxPhones.Load<ICallItem>(phone.CallManager.CallLog).Single().Duration.TotalSeconds);
             ISmsThread thread = ToolboxPhones.Load<ISmsThread>(phone.SmsManager.Threads).Single();
             Assert.Equal("from the berry", ToolboxPhones.Load<ISmsItem>(thread.Items).Single().Body);
+        }
+
+        [Fact]
+        public void RestoreTakesTheBackupOfTheRowLastClicked()
+        {
+            IMobileDevice phone = ToolboxPhones.Phones(root, "Ann")[0];
+            foreach (string name in new[] { "One.bak", "Two.bak" })
+            {
+                IBackupFileInfo own = new BackupFileInfo(Path.Combine(TunesGo.TGConfig.AppConfig.Backup.LastestDirectory, name), phone);
+                Transfer(phone, own.Device, TransferType.Backup, new ContactBackupRestoreItem());
+                own.Device.Dispose();
+            }
+            using (RestoreForm form = new RestoreForm(phone, RestoreStep.SelectBackupFile))
+            {
+                form.Show();
+                DORLAVIO.Ctrls.GCustomListView list = (DORLAVIO.Ctrls.GCustomListView)form.Controls.Find("glvBackupFile", true)[0];
+                Assert.True(ZALRELIN.Tests.Part006.Media.MediaPhone.Pump(() => list.Items.Count >= 2));
+                RestoreFileItem[] rows = list.Items.Cast<RestoreFileItem>().ToArray();
+                MethodInfo mouseDown = typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance);
+                // The row below first, then the one above it: the page takes the backup of the row selected, not of the one left.
+                foreach (RestoreFileItem row in new[] { rows[rows.Length - 1], rows[0] })
+                {
+                    mouseDown.Invoke(row, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0) });
+                    Assert.Same(row.BackupInfo.Device, RestoreForm.Instance.SourceDevice);
+                }
+            }
         }
 
         [Fact]
