@@ -14,6 +14,12 @@ namespace DORLAVIO.Ctrls
 
 		private static readonly LayoutEngine Default = new Control().LayoutEngine;
 
+		/// <summary>Mono keeps an anchored child's distances to the far edges through InitLayout (ResumeLayout(false) calls it).</summary>
+		public override void InitLayout(object child, BoundsSpecified specified)
+		{
+			Default.InitLayout(child, specified);
+		}
+
 		public override bool Layout(object container, LayoutEventArgs layoutEventArgs)
 		{
 			bool result = Default.Layout(container, layoutEventArgs);
