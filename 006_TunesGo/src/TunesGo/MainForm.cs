@@ -65,6 +65,8 @@ namespace TunesGo
 		public MainForm()
 		{
 			InitializeComponent();
+			// The change device button takes clicks around the name and model, which draw over it.
+			btnChangeDevice.SendToBack();
 			base.HideTitleBar = true;
 			base.HideTitleText = true;
 			Rectangle workingArea = Screen.PrimaryScreen.WorkingArea;

@@ -102,6 +102,12 @@ namespace ZALRELIN.Tests.Part006
             return On(() => Visible(Form(form)).Any(c => c.Name == nameOrType || c.GetType().Name == nameOrType));
         }
 
+        /// <summary>The control's place among its parent's: 0 lies over all the others.</summary>
+        public int ChildIndex(string form, string name)
+        {
+            return On(() => { Control c = Find(form, name); return c.Parent.Controls.GetChildIndex(c); });
+        }
+
         public void SetText(string form, string name, string text)
         {
             On(() => Find(form, name).Text = text);

@@ -67,6 +67,8 @@ namespace ZALRELIN.Tests.Part006
             using (ProgramRun run = new ProgramRun("android=Alice", "android=Bob"))
             {
                 ProgramRun.Assert(() => run.Probe.CurrentDevice() != null && run.Probe.Has(null, "btnChangeDevice"), "a phone is current, change device shows");
+                // The phone's name lies over the button.
+                Assert.True(run.Probe.ChildIndex(null, "lbDeviceName") < run.Probe.ChildIndex(null, "btnChangeDevice"));
                 string other = run.Probe.CurrentDevice() == "Alice" ? "Bob" : "Alice";
                 run.Probe.Click(null, "btnChangeDevice");
                 ProgramRun.Assert(() => run.Probe.Has(null, "DeviceTootips"), "the phones' list shows");
