@@ -165,6 +165,9 @@ namespace DORLAVIO.Ctrls
 		{
 			if (control.IsDisposed || control.Disposing)
 				return null;
+			// Mono's InvokeRequired is false until the control has a window: ask the nearest parent that has one, as .NET does.
+			while (!control.IsHandleCreated && control.Parent != null)
+				control = control.Parent;
 			if (control.InvokeRequired)
 			{
 				if (!control.IsHandleCreated)

@@ -102,6 +102,12 @@ namespace ZALRELIN.Tests.Part006
             return On(() => Visible(Form(form)).Any(c => c.Name == nameOrType || c.GetType().Name == nameOrType));
         }
 
+        /// <summary>Whether the form's shown controls all have their windows on its UI thread.</summary>
+        public bool OnUiThread(string form)
+        {
+            return On(() => Visible(Form(form)).All(c => !c.InvokeRequired));
+        }
+
         /// <summary>The control's place among its parent's: 0 lies over all the others.</summary>
         public int ChildIndex(string form, string name)
         {
