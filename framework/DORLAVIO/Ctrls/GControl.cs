@@ -128,10 +128,17 @@ namespace DORLAVIO.Ctrls
 			set { Visible = value; }
 		}
 
+		/// <summary>Mono restacks a window when it is made or its index changes, not when one made hidden is shown.</summary>
+		private static readonly System.Reflection.MethodInfo UpdateZOrder = typeof(Control).GetMethod("UpdateZOrder", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+
 		protected override void SetVisibleCore(bool value)
 		{
+			bool shown = value && !visibleCore && IsHandleCreated;
 			visibleCore = value;
 			base.SetVisibleCore(value);
+			// So a control shown later lies where its index puts it, over those added before it.
+			if (shown && UpdateZOrder != null)
+				UpdateZOrder.Invoke(this, null);
 		}
 
 		/// <summary>Whether a call can still be run on the control's thread.</summary>
