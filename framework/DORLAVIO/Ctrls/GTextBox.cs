@@ -193,7 +193,9 @@ namespace DORLAVIO.Ctrls
 				box.Bounds = new Rectangle(edge, edge, width, Math.Max(1, Height - 2 * edge));
 			else
 				box.Bounds = new Rectangle(edge, Math.Max(0, (Height - box.Height) / 2), width, box.Height);
-			placeHolder.Bounds = box.Bounds;
+			// Mono's Label draws no line that does not fit whole: a one-line hint takes the inner height, centred as the box.
+			placeHolder.Bounds = box.Multiline ? box.Bounds : new Rectangle(edge, edge, width, Math.Max(box.Height, Height - 2 * edge));
+			placeHolder.TextAlign = box.Multiline ? ContentAlignment.TopLeft : ContentAlignment.MiddleLeft;
 		}
 
 		private void UpdatePlaceHolder()
