@@ -224,6 +224,10 @@ namespace DORLAVIO.Ctrls
 				return portion == ItemBoundsPortion.Icon ? icon
 					: new Rectangle(0, icon.Bottom, client.Width, client.Height - icon.Bottom);
 			}
+			// In details the label is the column that shows the item's text.
+			GCustomListViewSubItem name = portion == ItemBoundsPortion.Label && Text.Length > 0 ? subItems.Find(c => c.VisibleCore && c.Text == Text) : null;
+			if (name != null)
+				return name.Bounds;
 			icon = subItems.Count > 0 ? subItems[0].Bounds : new Rectangle(0, 0, client.Height, client.Height);
 			return portion == ItemBoundsPortion.Icon ? icon
 				: new Rectangle(icon.Right, 0, Math.Max(0, client.Width - icon.Right), client.Height);

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -75,6 +76,11 @@ namespace ZALRELIN.Tests.Part006.AppsFiles
 
                 Assert.True(host.Phone.FileManager.IsDirectory("/sdcard/New folder"));
                 Assert.Contains("New folder", Rows(page));
+                // Its name is open for editing, over the Name column.
+                DirOrFileItem row = Row(page, "New folder");
+                Rectangle name = row.SubItems[0].Bounds;
+                Rectangle editor = row.Controls.OfType<GTextBox>().Single().Bounds;
+                Assert.Equal(new[] { name.Left, name.Right }, new[] { editor.Left, editor.Right });
             }
         }
 
