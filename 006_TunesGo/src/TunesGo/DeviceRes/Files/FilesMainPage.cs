@@ -2640,15 +2640,17 @@ namespace TunesGo.DeviceRes.Files
                     return;
                 }
                 Loger.WriteLine(">>>" + strSearch, LogLevel.Debug);
+                // SyncPageRead, on the search's thread, reads the key and the flag from the first page on.
+                folderNode.SearchKey = strSearch;
+                this.isSearching = true;
                 this.task = this.device.FileManager.Search(folderNode.FolderPath, strSearch, SyncCompletedHandler, SyncPageRead, strSearch);
+                this.isSearching = this.task != null;
                 if (this.task != null)
                 {
                     this.isSearchView = true;
                     this.isShowSearchResult = true;
                     FolderTreeNode searchNode = this.tvFolders.SelectedNode as FolderTreeNode;
                     searchNode.Searched = true;
-                    searchNode.SearchKey = strSearch;
-                    this.isSearching = true;
                     this.btnRefresh.ToolTip = ML.GetText("INF_StopSearch");
                     this.task.ProgressChanged += this.task_ProgressChanged;
                     this.UpdateButtonState(this.isSearching);
