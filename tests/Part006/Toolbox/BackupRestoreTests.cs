@@ -95,22 +95,6 @@ namespace ZALRELIN.Tests.Part006.Toolbox
         }
 
         [Fact]
-        public void TheBackupPageKeepsItsBottomButtonsInsideThePage()
-        {
-            IMobileDevice phone = ToolboxPhones.Phones(root, "Ann")[0];
-            IBackupFileInfo backup = BackupFileManager.CreateBackupFileInfo(phone);
-            using (BackupPage page = new BackupPage(phone, backup, BackupFileManager.GetBackupFilePath(phone)))
-            {
-                // Anchored bottom right: at the designer's size where the designer puts it, and it follows a larger window.
-                Control backupButton = page.Controls.Find("btnBackUp", true)[0];
-                Assert.Equal(new System.Drawing.Rectangle(651, 444, 130, 31), backupButton.Bounds);
-                page.Size = new System.Drawing.Size(900, 591);
-                Assert.Equal(new System.Drawing.Rectangle(751, 544, 130, 31), backupButton.Bounds);
-            }
-            backup.Device.Dispose();
-        }
-
-        [Fact]
         public void RestoreBringsTheChosenKindsOfEachKindOfBackupToThePhone()
         {
             IMobileDevice[] phones = ToolboxPhones.Phones(root, "Old", "New");

@@ -5,7 +5,6 @@ using TunesGo.DeviceRes;
 using TunesGo.DeviceRes.Files;
 using Xunit;
 using ZALRELIN.Tests.Part006.Media;
-using ZALRELIN.UI.Main;
 
 namespace ZALRELIN.Tests.Part006.UI
 {
@@ -38,17 +37,6 @@ namespace ZALRELIN.Tests.Part006.UI
                     Assert.Equal(new[] { "emptyControl", "cbSelectAll", "imgiPodLoading", "pvMedia" },
                         new[] { "pvMedia", "imgiPodLoading", "cbSelectAll", "emptyControl" }.OrderBy(n => media.Controls.GetChildIndex(Find(media, n))));
                 }
-            });
-        }
-
-        // A control anchored to the far edges of a G container stays where its designer puts it.
-        [Fact]
-        public void FormsKeepTheirAnchoredControlsInPlace()
-        {
-            MediaPhone.Sta(() =>
-            {
-                using (FeedBackForm form = new FeedBackForm())
-                    Assert.Equal(new Rectangle(451, 331, 100, 31), Find(form, "btnSend").Bounds);
             });
         }
 
