@@ -8,7 +8,7 @@ using ZALRELIN.Device;
 
 namespace ZALRELIN.Tests.Part006.AppsFiles
 {
-    [Collection("Part006 pages")]
+    [Collection("DeviceManager")]
     public class AppsTests
     {
         /// <summary>Puts an app on the phone from an .apk made on the PC side.</summary>

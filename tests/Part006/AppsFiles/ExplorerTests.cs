@@ -10,7 +10,7 @@ using ZALRELIN.Device;
 
 namespace ZALRELIN.Tests.Part006.AppsFiles
 {
-    [Collection("Part006 pages")]
+    [Collection("DeviceManager")]
     public class ExplorerTests
     {
         /// <summary>The explorer on a phone holding DCIM/beach.jpg, Docs/ and notes.txt in its storage, showing that.</summary>

@@ -13,7 +13,7 @@ using ZALRELIN.Device;
 
 namespace ZALRELIN.Tests.Part006.AppsFiles
 {
-    [Collection("Part006 pages")]
+    [Collection("DeviceManager")]
     public class InformationTests
     {
         /// <summary>Adds messages to the phone: number, body, received or sent.</summary>

@@ -19,7 +19,7 @@ using ZALRELIN.UI.Main;
 
 namespace ZALRELIN.Tests.Part006.Toolbox
 {
-    [Collection("Toolbox")]
+    [Collection("DeviceManager")]
     public class BackupRestoreTests : IDisposable
     {
         private readonly string root = Path.Combine(Path.GetTempPath(), "t006-" + Guid.NewGuid().ToString("N"));

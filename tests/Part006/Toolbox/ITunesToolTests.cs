@@ -15,7 +15,7 @@ using ZALRELIN.UI.DeviceResources.Medias.CopyToTunes;
 
 namespace ZALRELIN.Tests.Part006.Toolbox
 {
-    [Collection("Toolbox")]
+    [Collection("DeviceManager")]
     public class ITunesToolTests : IDisposable
     {
         private static readonly FieldInfo LibraryFolder = typeof(Global).GetField("_curriTunesLibPath", BindingFlags.NonPublic | BindingFlags.Static);

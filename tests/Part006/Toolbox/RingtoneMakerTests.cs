@@ -9,7 +9,7 @@ using ZALRELIN.Device;
 
 namespace ZALRELIN.Tests.Part006.Toolbox
 {
-    [Collection("Toolbox")]
+    [Collection("DeviceManager")]
     public class RingtoneMakerTests : IDisposable
     {
         private readonly string root = Path.Combine(Path.GetTempPath(), "t006-" + Guid.NewGuid().ToString("N"));

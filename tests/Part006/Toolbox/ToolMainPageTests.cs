@@ -7,7 +7,7 @@ using Xunit;
 
 namespace ZALRELIN.Tests.Part006.Toolbox
 {
-    [Collection("Toolbox")]
+    [Collection("DeviceManager")]
     public class ToolMainPageTests : IDisposable
     {
         private readonly string root = Path.Combine(Path.GetTempPath(), "t006-" + Guid.NewGuid().ToString("N"));
