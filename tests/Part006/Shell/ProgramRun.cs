@@ -102,10 +102,10 @@ namespace ZALRELIN.Tests.Part006
             return On(() => Visible(Form(form)).Any(c => c.Name == nameOrType || c.GetType().Name == nameOrType));
         }
 
-        /// <summary>Whether the form's shown controls all have their windows on its UI thread.</summary>
-        public bool OnUiThread(string form)
+        /// <summary>The form's shown controls whose windows are not on its UI thread.</summary>
+        public string[] OffUiThread(string form)
         {
-            return On(() => Visible(Form(form)).All(c => !c.InvokeRequired));
+            return On(() => Visible(Form(form)).Where(c => c.InvokeRequired).Select(c => c.Name + ":" + c.GetType().Name).ToArray());
         }
 
         /// <summary>The control's place among its parent's: 0 lies over all the others.</summary>

@@ -71,7 +71,7 @@ namespace ZALRELIN.Tests.Part006
                 Assert.True(run.Probe.ChildIndex(null, "lbDeviceName") < run.Probe.ChildIndex(null, "btnChangeDevice"));
                 // Its storage shows, from the UI thread: a window made on another thread is never painted.
                 ProgramRun.Assert(() => run.Probe.Texts(null, "DeviceInfoPage").Any(t => t.Contains("/16.00GB")), "the storage shows");
-                Assert.True(run.Probe.OnUiThread(null));
+                Assert.Empty(run.Probe.OffUiThread(null));
                 string other = run.Probe.CurrentDevice() == "Alice" ? "Bob" : "Alice";
                 run.Probe.Click(null, "btnChangeDevice");
                 ProgramRun.Assert(() => run.Probe.Has(null, "DeviceTootips"), "the phones' list shows");
