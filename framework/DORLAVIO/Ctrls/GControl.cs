@@ -175,6 +175,9 @@ namespace DORLAVIO.Ctrls
 			// Mono's InvokeRequired is false until the control has a window: ask the nearest parent that has one, as .NET does.
 			while (!control.IsHandleCreated && control.Parent != null)
 				control = control.Parent;
+			// Not yet on a window: the newest open form gives the UI thread, so a page being placed meanwhile gets no window on this thread.
+			if (!control.IsHandleCreated)
+				control = NewestForm() ?? control;
 			if (control.InvokeRequired)
 			{
 				if (!control.IsHandleCreated)
@@ -189,6 +192,23 @@ namespace DORLAVIO.Ctrls
 				}
 			}
 			return method.DynamicInvoke(args);
+		}
+
+		private static Form NewestForm()
+		{
+			try
+			{
+				FormCollection forms = Application.OpenForms;
+				for (int i = forms.Count - 1; i >= 0; i--)
+				{
+					if (forms[i].IsHandleCreated && !forms[i].IsDisposed)
+						return forms[i];
+				}
+			}
+			catch (ArgumentOutOfRangeException)
+			{
+			}
+			return null;
 		}
 
 		internal static void SafeBeginCall(Control control, Delegate method, object[] args)
