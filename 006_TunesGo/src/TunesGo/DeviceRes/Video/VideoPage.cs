@@ -208,18 +208,25 @@ namespace TunesGo.DeviceRes.Video
             }
         }
 
+        /// <summary>The first items, as many as the trial allows for videos.</summary>
+        private List<T> TrialAllows<T>(IList<T> items, string showFrom)
+        {
+            List<T> list = new List<T>();
+            int actual;
+            if (items.Count > 0 && RegisterHelper.TryOperation(RegisterHelper.GetCurrentKey("Video"), items.Count, out actual, this, showFrom))
+            {
+                for (int i = 0; i < items.Count && i < actual; i++)
+                {
+                    list.Add(items[i]);
+                }
+            }
+            return list;
+        }
+
         /// <summary>Adds the files to the node's category, as many as the trial allows.</summary>
         public TransferTask AddFiles(IList<string> files)
         {
-            List<string> list = new List<string>();
-            int actual;
-            if (files.Count > 0 && RegisterHelper.TryOperation(RegisterHelper.GetCurrentKey("Video"), files.Count, out actual, this, "MediatoDevice"))
-            {
-                for (int i = 0; i < files.Count && i < actual; i++)
-                {
-                    list.Add(files[i]);
-                }
-            }
+            List<string> list = TrialAllows(files, "MediatoDevice");
             if (list.Count == 0 || DeviceManagerUtil.IsExceedMemoryCapacity(device, list) == DialogResult.Cancel)
             {
                 return null;
@@ -277,15 +284,7 @@ namespace TunesGo.DeviceRes.Video
         /// <summary>Copies the videos to the folder, as many as the trial allows.</summary>
         public ExportMediaToPcTask ExportToPC(IList<IPlayableMedia> videos, string exportFolder)
         {
-            List<IPlayableMedia> list = new List<IPlayableMedia>();
-            int actual;
-            if (videos.Count > 0 && RegisterHelper.TryOperation(RegisterHelper.GetCurrentKey("Video"), videos.Count, out actual, this, "DeviceToPC"))
-            {
-                for (int i = 0; i < videos.Count && i < actual; i++)
-                {
-                    list.Add(videos[i]);
-                }
-            }
+            List<IPlayableMedia> list = TrialAllows(videos, "DeviceToPC");
             if (list.Count == 0)
             {
                 return null;
