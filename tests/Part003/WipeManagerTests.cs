@@ -12,7 +12,7 @@ namespace ZALRELIN.Tests.Part003
     public class WipeManagerTests
     {
         [Fact]
-        public void FullWipeClearsAppsMediaPhotosAndCardInItsOrder()
+        public void FullWipeClearsAppsMediaPhotosAndCardInItsOrderThenParametersTheRest()
         {
             using (StandInAndroid android = new StandInAndroid())
             {
@@ -27,6 +27,13 @@ namespace ZALRELIN.Tests.Part003
                 // The system app stays; songs, photos and the card's files are gone; messages are kept.
                 Assert.Equal(new[] { 1, 0, 0, 1, 1, 1 }, android.Counts());
                 Assert.False(File.Exists(android.CardFile));
+
+                // Parameters clears the rest with a factory reset, the system app (no package file) and its data too.
+                string settingsData = android.Phone.GetLocalPath("/data/data/com.android.settings");
+                Directory.CreateDirectory(settingsData);
+                Assert.True(manager.FullWipe(WipeLevel.High, WipeCategory.Parameters, null, null, null).WaitDone());
+                Assert.Equal(new[] { 0, 0, 0, 0, 0, 0 }, android.Counts());
+                Assert.False(Directory.Exists(settingsData));
                 wipeDevice.Dispose();
             }
         }

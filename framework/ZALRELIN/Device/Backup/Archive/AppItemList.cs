@@ -35,11 +35,11 @@ namespace ZALRELIN.Device.Backup.Archive
             return null;
         }
 
-        /// <summary>An app taken out takes its package with it.</summary>
+        /// <summary>An app taken out takes its package with it (a system app has none).</summary>
         protected override void OnRemoved(AppRecord record)
         {
-            string folder = Path.GetDirectoryName(this.Device.GetDataFile(record.Path));
-            if (Directory.Exists(folder))
+            string folder = record.Path == null ? null : Path.GetDirectoryName(this.Device.GetDataFile(record.Path));
+            if (folder != null && Directory.Exists(folder))
             {
                 Directory.Delete(folder, true);
             }
