@@ -1,3 +1,4 @@
+using System;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
@@ -10,11 +11,13 @@ namespace ZALRELIN.Tests.Part006.Media
     public class GifMakerTests
     {
         [Fact]
-        public void TwoPcImagesAndADelayMakeATwoFrameGif()
+        public void APngAJpegAndABmpOfTwoSizesAndADelayMakeAThreeFrameGif()
         {
             using (MediaPhone phone = new MediaPhone())
             {
-                string[] images = { PhotoPageTests.Image(phone, "a.png"), PhotoPageTests.Image(phone, "b.png") };
+                Color[] colors = { Color.Red, Color.Blue, Color.Lime };
+                string[] images = { Picture(phone, "a.png", 16, colors[0], ImageFormat.Png), Picture(phone, "b.jpg", 16, colors[1], ImageFormat.Jpeg),
+                    Picture(phone, "c.bmp", 24, colors[2], ImageFormat.Bmp) };
                 string folder = Directory.CreateDirectory(Path.Combine(phone.Pc, "gif")).FullName;
                 MediaPhone.Sta(() =>
                 {
@@ -27,13 +30,35 @@ namespace ZALRELIN.Tests.Part006.Media
                         using (Image gif = Image.FromFile(make.OutGifFileName))
                         {
                             Assert.Equal(ImageFormat.Gif, gif.RawFormat);
-                            Assert.Equal(2, gif.GetFrameCount(FrameDimension.Time));
+                            Assert.Equal(3, gif.GetFrameCount(FrameDimension.Time));
                             // The frame delay (PropertyTagFrameDelay, hundredths of a second) is the one chosen.
                             Assert.Equal(100, System.BitConverter.ToInt32(gif.GetPropertyItem(0x5100).Value, 0));
+                            // One canvas, the first picture's size, and each frame shows its picture.
+                            Assert.Equal(new Size(16, 12), gif.Size);
+                            for (int i = 0; i < 3; i++)
+                            {
+                                gif.SelectActiveFrame(FrameDimension.Time, i);
+                                Color center = ((Bitmap)gif).GetPixel(8, 6);
+                                Assert.True(Math.Abs(center.R - colors[i].R) + Math.Abs(center.G - colors[i].G) + Math.Abs(center.B - colors[i].B) < 60, center.ToString());
+                            }
                         }
                     }
                 });
             }
+        }
+
+        private static string Picture(MediaPhone phone, string name, int width, Color color, ImageFormat format)
+        {
+            string file = Path.Combine(phone.Pc, name);
+            using (Bitmap bitmap = new Bitmap(width, 12))
+            {
+                using (Graphics g = Graphics.FromImage(bitmap))
+                {
+                    g.Clear(color);
+                }
+                bitmap.Save(file, format);
+            }
+            return file;
         }
     }
 }
