@@ -1,4 +1,6 @@
 // Hand-over to Debian's ffmpeg and ffprobe for the multimedia stand-ins.
+using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Globalization;
 
@@ -16,6 +18,26 @@ namespace Syromex.Multimedia
 			}
 			double length;
 			return double.TryParse(output.Trim(), NumberStyles.Float, CultureInfo.InvariantCulture, out length) ? length : (double?)null;
+		}
+
+		/// <summary>The duration and the title, artist and album tags of a media file as ffprobe shows them
+		/// ("duration", "TAG:title" ..., any case); empty when ffprobe cannot read it.</summary>
+		public static Dictionary<string, string> Probe(string file)
+		{
+			Dictionary<string, string> entries = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+			string output;
+			if (Run("ffprobe", "-v error -show_entries format=duration:format_tags=title,artist,album -of default=noprint_wrappers=1 \"" + file + "\"", out output) == 0)
+			{
+				foreach (string line in output.Split('\n'))
+				{
+					int equals = line.IndexOf('=');
+					if (equals > 0)
+					{
+						entries[line.Substring(0, equals)] = line.Substring(equals + 1).Trim();
+					}
+				}
+			}
+			return entries;
 		}
 
 		public static Process Start(string tool, string arguments)

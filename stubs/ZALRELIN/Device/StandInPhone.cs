@@ -1,8 +1,11 @@
 // Stand-in for a phone plugged into this machine (an iPhone over usbmux/lockdown or an Android phone over adb):
 // the phone keeps its data in a folder here, in the program's own archive layout (see ArchiveDevice).
 using System;
+using System.Collections.Generic;
 using System.Drawing;
+using System.Globalization;
 using System.IO;
+using Syromex.Multimedia;
 using ZALRELIN.Device.Backup.Archive;
 using ZALRELIN.Device.Connection;
 
@@ -20,6 +23,29 @@ namespace ZALRELIN.Device
         {
             this.DeviceInfo = new ArchiveDeviceInfo(this);
             this.Connection = new PhoneConnection(this);
+        }
+
+        /// <summary>
+        /// A song or video that arrives with nothing known of it (no length yet, as a file from the
+        /// PC) takes the title, artist, album and length its file tells (through ffprobe), as a phone
+        /// reads them; what the file does not tell stays.
+        /// </summary>
+        protected override void OnMediaFilePut(MediaRecord record, string localFile)
+        {
+            if ((record.MediaType != MediaType.Audio && record.MediaType != MediaType.Video) || record.Duration > 0)
+            {
+                return;
+            }
+            Dictionary<string, string> tags = Ffmpeg.Probe(localFile);
+            string value;
+            double duration;
+            record.Title = tags.TryGetValue("TAG:title", out value) ? value : record.Title;
+            record.Artist = tags.TryGetValue("TAG:artist", out value) ? value : record.Artist;
+            record.Album = tags.TryGetValue("TAG:album", out value) ? value : record.Album;
+            if (tags.TryGetValue("duration", out value) && double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out duration))
+            {
+                record.Duration = duration;
+            }
         }
 
         /// <summary>The screen: Screenshot.png of the folder, or a plain screen showing the phone's name.</summary>

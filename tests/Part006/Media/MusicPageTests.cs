@@ -1,10 +1,13 @@
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using DORLAVIO.Ctrls;
 using TunesGo.DeviceRes.MediaCommon;
 using TunesGo.DeviceRes.Music;
+using TunesGo.MediaPlay;
 using Xunit;
 using ZALRELIN.Device;
 using ZALRELIN.UI.DataCollectUtil;
@@ -62,6 +65,70 @@ namespace ZALRELIN.Tests.Part006.Media
                 // Added again, the files are on the device already and are skipped.
                 Assert.True(new TransferTask(phone.Device, files, MediaCategoryType.Music, null, known, null, TransferFromType.PC).WaitDone());
                 Assert.Equal(2, phone.Device.MusicManager.Musics.Count);
+            }
+        }
+
+        [Fact]
+        public void DoubleClickOnASongOpensThePlayer()
+        {
+            using (MediaPhone phone = new MediaPhone())
+            {
+                phone.AddSong("First", "Ann", 1, 2);
+                MediaPhone.Sta(() =>
+                {
+                    using (Form form = new Form())
+                    {
+                        MusicMainPage main = new MusicMainPage(phone.Device, null) { Dock = DockStyle.Fill };
+                        form.Controls.Add(main);
+                        form.Show();
+                        main.LoadData();
+                        GCustomTreeView tree = main.Controls.OfType<GCustomTreeView>().Single();
+                        Assert.True(MediaPhone.Pump(() => tree.Nodes.Count > 0));
+                        MusicPage page = (MusicPage)((MusicResNode)tree.Nodes[0]).ResPage;
+                        Assert.True(MediaPhone.Pump(() => page.Items.Count == 1));
+                        MusicListItem row = page.Items.Cast<MusicListItem>().Single();
+                        MouseEventArgs click = new MouseEventArgs(MouseButtons.Left, 2, 5, 5, 0);
+                        typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(row, new object[] { click });
+                        typeof(Control).GetMethod("OnMouseDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(row, new object[] { click });
+                        using (AVPlayForm player = AVPlayForm.GetInstance())
+                        {
+                            Assert.True(player.Visible);
+                        }
+                    }
+                });
+            }
+        }
+
+        [Fact]
+        public void SongFromThePcTakesTheTitleArtistAlbumAndLengthOfItsFile()
+        {
+            using (MediaPhone phone = new MediaPhone())
+            {
+                string file = Path.Combine(phone.Pc, "track01.mp3");
+                using (Process ffmpeg = Process.Start(new ProcessStartInfo("ffmpeg", "-v error -f lavfi -i sine=duration=3 -metadata title=Road -metadata artist=Ann -metadata album=Trips \"" + file + "\"") { UseShellExecute = false }))
+                {
+                    ffmpeg.WaitForExit();
+                }
+                Assert.True(new TransferTask(phone.Device, new[] { file }, MediaCategoryType.Music, null, null, null, TransferFromType.PC).WaitDone());
+                Assert.True(phone.Device.MusicManager.Load(SyncLoadKind.Full, null, null).WaitDone());
+                IAudio song = phone.Device.MusicManager.Musics.Cast<IAudio>().Single();
+                Assert.Equal(new[] { "Road", "Ann", "Trips" }, new[] { song.Title, song.Artist, song.Album });
+                Assert.InRange(song.Duration, 2.9, 3.2);
+            }
+        }
+
+        [Fact]
+        public void SongAddedWhileAPlaylistIsShownIsAMusicSongInThePlaylist()
+        {
+            using (MediaPhone phone = new MediaPhone())
+            {
+                IPlaylist mix = phone.Device.MusicManager.Playlists.Add("Mix");
+                Assert.True(mix.Save().WaitDone());
+                // A playlist's node hands the category All on.
+                Assert.True(new TransferTask(phone.Device, new[] { phone.PcFile("One.mp3", 1) }, MediaCategoryType.All, mix, null, null, TransferFromType.PC).WaitDone());
+                IAudio song = phone.Device.MusicManager.Musics.Cast<IAudio>().Single();
+                Assert.Equal(MediaCategoryType.Music, song.Category);
+                Assert.Equal(song.Id, Assert.Single(mix.Items.Cast<IPlaylistItem>()).MediaId);
             }
         }
 

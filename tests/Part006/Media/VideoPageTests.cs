@@ -6,6 +6,7 @@ using TunesGo.DeviceRes.MediaCommon;
 using TunesGo.DeviceRes.Video;
 using Xunit;
 using ZALRELIN.Device;
+using ZALRELIN.UI.DataCollectUtil;
 using ZALRELIN.UI.Main;
 
 namespace ZALRELIN.Tests.Part006.Media
@@ -53,6 +54,18 @@ namespace ZALRELIN.Tests.Part006.Media
                     Assert.Equal(0, left);
                 });
                 Assert.Equal(new[] { "a", "b" }, phone.Device.VideoManager.Folders.Cast<IVideoFolder>().SelectMany(f => f.Items.Cast<IVideo>()).Select(v => v.Title).OrderBy(t => t));
+            }
+        }
+
+        [Fact]
+        public void VideosFromThePcAreThereWhenThePhoneIsReadAgain()
+        {
+            using (MediaPhone phone = new MediaPhone())
+            {
+                string[] files = { phone.PcFile("a.mp4", 1), phone.PcFile("b.mp4", 2) };
+                Assert.True(new TransferTask(phone.Device, files, MediaCategoryType.Video, null, null, null, TransferFromType.PC).WaitDone());
+                Assert.True(phone.Device.VideoManager.Load(SyncLoadKind.Full, null, null).WaitDone());
+                OnPage(phone, page => Assert.Equal(new[] { "a", "b" }, page.GetVideos().Select(v => v.Title).OrderBy(t => t)));
             }
         }
 

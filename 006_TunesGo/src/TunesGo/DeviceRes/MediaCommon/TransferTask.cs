@@ -89,7 +89,7 @@ namespace TunesGo.DeviceRes.MediaCommon
 
         private bool AddFile(string file)
         {
-            IFileMedia media = IsVideo ? (IFileMedia)GetVideoFolder().Items.Add(Path.GetFileName(file), category) : device.MusicManager.Musics.Add(Path.GetFileName(file), category);
+            IFileMedia media = IsVideo ? (IFileMedia)GetVideoFolder().Items.Add(Path.GetFileName(file), category) : device.MusicManager.Musics.Add(Path.GetFileName(file), category == MediaCategoryType.All ? MediaCategoryType.Music : category);
             IAsyncTask put = media.Put(new FileProvider(file), null, null);
             put.ProgressChanged += OnPutProgress;
             if (!put.WaitDone())
@@ -115,7 +115,11 @@ namespace TunesGo.DeviceRes.MediaCommon
             {
                 return folders.CameraFolder;
             }
-            return folders.Count > 0 ? folders[0] : folders.Add("Video", MediaFolderCategory.Library);
+            if (folders.Count == 0)
+            {
+                folders.Add("Video", MediaFolderCategory.Library).Save().WaitDone();
+            }
+            return folders[0];
         }
 
         private IPlayableMedia FindSong(string file)

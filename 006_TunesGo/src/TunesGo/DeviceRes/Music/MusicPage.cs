@@ -281,6 +281,7 @@ namespace TunesGo.DeviceRes.Music
 			pvMedia.ColumnClick += pvMedia_ColumnClick;
 			pvMedia.SelectedIndexChanged += pvMedia_SelectedIndexChanged;
 			pvMedia.KeyDown += pvMedia_KeyDown;
+			pvMedia.DoubleClick += pvMedia_DoubleClick;
 			pvMedia.ContextMenuStrip = mainMenu;
 			mainMenu.Opening += mainMenu_Opening;
 			mnuExport.Opening += mnuExport_Opening;

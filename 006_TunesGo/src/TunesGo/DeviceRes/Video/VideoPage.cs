@@ -164,6 +164,7 @@ namespace TunesGo.DeviceRes.Video
             btnAdd.Enabled = storage;
             btnExport.Enabled = btnDelete.Enabled = storage && selected > 0;
             emptyControl.Visible = pvMedia.Items.Count == 0;
+            emptyControl.Description = !storage && pvMedia.Items.Count == 0 ? ML.GetText("INF_NosdCardExists", "SD card is unavaliable.please install SD card firstly.") : string.Empty;
             cbSelectAll.CheckState = selected == 0 ? CheckState.Unchecked : (selected == pvMedia.Items.Count ? CheckState.Checked : CheckState.Indeterminate);
             lblStatus.Text = selected == 0
                 ? string.Format(ML.GetText("INF_MediaStatusInfoEx", "items count: {0}"), pvMedia.Items.Count)

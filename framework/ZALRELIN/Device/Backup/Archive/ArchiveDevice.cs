@@ -215,6 +215,11 @@ namespace ZALRELIN.Device.Backup.Archive
             return relative.Length == 0 ? root : Path.Combine(root, relative.Replace('/', Path.DirectorySeparatorChar));
         }
 
+        /// <summary>Called once the file of a media is written, before its record is; a phone reads what the file tells here.</summary>
+        protected internal virtual void OnMediaFilePut(MediaRecord record, string localFile)
+        {
+        }
+
         /// <summary>The next free id of the records of the file; seeded from the ids read.</summary>
         internal int NextId(string fileName, Func<IEnumerable<ArchiveRecord>> read)
         {

@@ -147,6 +147,7 @@ namespace ZALRELIN.Device.Backup.Archive
             return ArchiveTask.Run(delegate
             {
                 ArchiveFiles.Put(source, this.LocalFile);
+                this.device.OnMediaFilePut(this.Record, this.LocalFile);
                 this.Record.ModifiedTime = DateTime.Now;
                 return this.store.SaveItem(this);
             }, completed, userState);
