@@ -22,6 +22,12 @@ namespace ZALRELIN.Device
             this.Connection = new PhoneConnection(this);
         }
 
+        /// <summary>A phone plugged in shows its screen.</summary>
+        public override DeviceCapacitabilities Capacitabilities
+        {
+            get { return base.Capacitabilities | DeviceCapacitabilities.ScreenshotInProgress; }
+        }
+
         /// <summary>The screen: Screenshot.png of the folder, or a plain screen showing the phone's name.</summary>
         public override Bitmap GetScreenshot()
         {

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -112,6 +113,12 @@ namespace ZALRELIN.Tests.Part006
         public int ChildIndex(string form, string name)
         {
             return On(() => { Control c = Find(form, name); return c.Parent.Controls.GetChildIndex(c); });
+        }
+
+        /// <summary>Where the visible control of the name or text lies in its parent.</summary>
+        public Rectangle Bounds(string form, string nameOrText)
+        {
+            return On(() => Find(form, nameOrText).Bounds);
         }
 
         public void SetText(string form, string name, string text)

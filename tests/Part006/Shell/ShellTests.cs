@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -38,6 +39,32 @@ namespace ZALRELIN.Tests.Part006
                 run.Probe.Click(null, "Details");
                 ProgramRun.Assert(() => run.Probe.IsOpen("DeviceDetailForm"), "the details open");
                 Assert.Contains("Stand-in iPhone", run.Probe.Texts("DeviceDetailForm"));
+            }
+        }
+
+        [Fact]
+        public void MyDeviceShowsThePhonesScreenInsideItsPicture()
+        {
+            using (ProgramRun run = new ProgramRun("android=Alice"))
+            {
+                ProgramRun.Assert(() => run.Probe.Has(null, "imgScreen"), "the phone's screen shows");
+                Rectangle phone = run.Probe.Bounds(null, "imgPhone"), screen = run.Probe.Bounds(null, "imgScreen");
+                // Most of the phone picture is its screen.
+                Assert.True(phone.Contains(screen) && screen.Width > phone.Width / 2 && screen.Height > phone.Height / 2, screen + " lies inside " + phone);
+            }
+        }
+
+        [Fact]
+        public void PhoneFolderRemovedOrMadeWhileRunningUnplugsOrPlugsThePhone()
+        {
+            using (ProgramRun run = new ProgramRun("android=Alice"))
+            {
+                ProgramRun.Assert(() => run.Probe.Has(null, "DeviceInfoPage"), "the My Device page shows");
+                string folder = Path.Combine(run.Home, "phones", "Alice");
+                Directory.Delete(folder, true);
+                ProgramRun.Assert(() => run.Probe.Has(null, "WelcomePage"), "the welcome page shows again");
+                Directory.CreateDirectory(folder);
+                ProgramRun.Assert(() => run.Probe.Has(null, "DeviceInfoPage"), "the phone connects again");
             }
         }
 

@@ -214,7 +214,14 @@ namespace TunesGo.DeviceInfo
         /// <returns></returns>
         private Rectangle GetPhoneScreenBounds(Image image)
         {
-            return Rectangle.Empty;
+            // The screen takes the place in the picture, as drawn by imgPhone's size mode, that
+            // the designer's 151 x 294 imgScreen at (39, 0) takes over the 225 x 330 imgPhone.
+            Rectangle phone = this.imgPhone.Bounds;
+            SizeF size = image == null ? phone.Size : image.Size;
+            float scale = this.imgPhone.SizeMode == PictureBoxSizeMode.Zoom ? Math.Min(phone.Width / size.Width, phone.Height / size.Height) : 1F;
+            size = new SizeF(size.Width * scale, size.Height * scale);
+            PointF corner = new PointF(phone.X + (phone.Width - size.Width) / 2, phone.Y + (phone.Height - size.Height) / 2);
+            return Rectangle.Round(new RectangleF(corner.X + size.Width * 39 / 225, corner.Y, size.Width * 151 / 225, size.Height * 294 / 330));
         }
 
         /// <summary>

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
+using System.Threading;
 
 namespace ZALRELIN.Device.Management
 {
@@ -21,6 +22,7 @@ namespace ZALRELIN.Device.Management
         private static readonly List<IMobileDevice> devices = new List<IMobileDevice>();
         private static readonly List<Func<IEnumerable<IMobileDevice>>> sources = new List<Func<IEnumerable<IMobileDevice>>>();
         private static readonly object scanLock = new object();
+        private static Timer usbTimer;
 
         public static event DeviceListChangedEventHandler DeviceInserted;
 
@@ -63,12 +65,16 @@ namespace ZALRELIN.Device.Management
         }
 
         /// <summary>
-        /// The system tells every top-level window of a device change (DBT_DEVNODES_CHANGED)
-        /// without any registration, and MainForm hands those messages on to WmDeviceChange, so
-        /// there is nothing more to register.
+        /// No device-change message comes on this machine, where the stand-in phones' folders are
+        /// the USB: from now on the scan that message starts runs every two seconds, and notices
+        /// a phone whose folder came or went. Once started, later calls change nothing.
         /// </summary>
         public static void RegisterUSBDevicesNotify(HandleRef window)
         {
+            if (usbTimer == null)
+            {
+                usbTimer = new Timer(delegate { if (!IsClosedAlldevice) ScanDevices(true, null, null); }, null, 2000, 2000);
+            }
         }
 
         /// <summary>

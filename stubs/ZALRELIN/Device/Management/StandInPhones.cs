@@ -15,7 +15,8 @@ namespace ZALRELIN.Device.Management
     /// The device source of the stand-in phones. ZALRELIN_PHONES (environment) lists their folders,
     /// separated as PATH is; an entry may start with "ios=" or "android=" to set the platform a
     /// phone gets when its folder has no DeviceInfo.xml yet (Android when not said). A folder that
-    /// is there is a phone plugged in; the same folder gives the same phone at every scan.
+    /// is there is a phone plugged in; the same folder gives the same phone at every scan, until
+    /// it is made anew.
     /// </summary>
     public static class StandInPhones
     {
@@ -50,7 +51,8 @@ namespace ZALRELIN.Device.Management
                         continue;
                     }
                     StandInPhone phone;
-                    if (!phones.TryGetValue(folder, out phone))
+                    // A folder made anew, without DeviceInfo.xml, is a phone plugged in anew.
+                    if (!phones.TryGetValue(folder, out phone) || !File.Exists(Path.Combine(folder, ArchiveDevice.DeviceInfoFileName)))
                     {
                         phone = Create(folder, platform);
                         phones[folder] = phone;
