@@ -25,6 +25,12 @@ namespace ZALRELIN.Device
             this.Connection = new PhoneConnection(this);
         }
 
+        /// <summary>A phone plugged in shows its screen.</summary>
+        public override DeviceCapacitabilities Capacitabilities
+        {
+            get { return base.Capacitabilities | DeviceCapacitabilities.ScreenshotInProgress; }
+        }
+
         /// <summary>
         /// A song or video that arrives with nothing known of it (no length yet, as a file from the
         /// PC) takes the title, artist, album and length its file tells (through ffprobe), as a phone
