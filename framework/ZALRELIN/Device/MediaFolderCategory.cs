@@ -16,7 +16,6 @@ namespace ZALRELIN.Device
         ImageCapture = Camera,
         Library = 3,
         PhotoLibrary = Library,
-        Category_Library = Library,
         Album = Library,
         PhotoStream = 4,
         PhotoShare = 5,
@@ -43,5 +42,6 @@ namespace ZALRELIN.Device
         MediaTypedGroup = 23,
         PhotoTemplate = 24,
         kVideoCategoryLibraryExclude = 25,
+        Category_Library = 26,
     }
 }

@@ -1,14 +1,18 @@
+using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using DORLAVIO.Ctrls;
 using TunesGo.DeviceRes;
 using TunesGo.DeviceRes.Photo;
 using Xunit;
 using ZALRELIN.Device;
+using ZALRELIN.Device.Backup.Archive;
+using ZALRELIN.Device.Management;
 
 namespace ZALRELIN.Tests.Part006.Media
 {
@@ -28,10 +32,7 @@ namespace ZALRELIN.Tests.Part006.Media
                 {
                     using (Form form = new Form())
                     {
-                        PhotoMainPage page = new PhotoMainPage(phone.Device) { Dock = DockStyle.Fill };
-                        form.Controls.Add(page);
-                        form.Show();
-                        GCustomTreeView tree = page.Controls.OfType<GCustomTreeView>().Single();
+                        GCustomTreeView tree = ShowAlbums(form, phone.Device);
                         Assert.True(MediaPhone.Pump(() => tree.Nodes.Count == 2));
                         AlbumNode node = tree.Nodes.Cast<AlbumNode>().Single(n => n.Text == "Holiday");
                         tree.SelectedNode = node;
@@ -128,6 +129,95 @@ namespace ZALRELIN.Tests.Part006.Media
                 Assert.Equal("a.png", holiday.Items.Cast<IPhoto>().Single().FileName);
                 Assert.Single(camera.Items);
             }
+        }
+
+        [Fact]
+        public void NewPhoneShowsItsCameraAlbum()
+        {
+            string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "new-" + Guid.NewGuid().ToString("N"))).FullName;
+            Environment.SetEnvironmentVariable(StandInPhones.SettingName, "android=" + folder);
+            try
+            {
+                IMobileDevice phone = StandInPhones.GetDevices().Single();
+                MediaPhone.Sta(() =>
+                {
+                    using (Form form = new Form())
+                    {
+                        GCustomTreeView tree = ShowAlbums(form, phone);
+                        Assert.True(MediaPhone.Pump(() => tree.Nodes.Count == 1));
+                        Assert.Equal("Camera", ((AlbumNode)tree.Nodes[0]).Text);
+                    }
+                });
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable(StandInPhones.SettingName, null);
+                Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
+        public void TwoNewAlbumsStayAndARenamedAlbumKeepsItsPhotos()
+        {
+            using (MediaPhone phone = new MediaPhone())
+            {
+                AddAlbum(phone, "Camera");
+                MediaPhone.Sta(() =>
+                {
+                    using (Form form = new Form())
+                    {
+                        GCustomTreeView tree = ShowAlbums(form, phone.Device);
+                        Assert.True(MediaPhone.Pump(() => tree.Nodes.Count == 1));
+                        PhotoMainPage page = (PhotoMainPage)tree.Parent;
+                        page.AddNewAlbum();
+                        AlbumNode trip = Rename(tree.Nodes.Cast<AlbumNode>().Last(), "Trip");
+                        AddPhoto(phone, (IPhotoFolder)trip.Album, "a.png");
+                        page.AddNewAlbum();
+                        Rename(tree.Nodes.Cast<AlbumNode>().Last(), "Beach");
+                        Rename(Rename(trip, "Sea"), "Lake");
+                    }
+                });
+                Assert.True(phone.Device.PhotoManager.Load(SyncLoadKind.Full, null, null).WaitDone());
+                Assert.Equal(new[] { "Beach", "Camera", "Lake" }, phone.Device.PhotoManager.Folders.Cast<IPhotoFolder>().Select(f => f.Title).OrderBy(t => t));
+                IPhoto photo = phone.Device.PhotoManager.Folders.Find("Lake").Items.Cast<IPhoto>().Single();
+                Assert.True(File.Exists(((ArchiveDevice)phone.Device).GetLocalPath(photo.Path)));
+            }
+        }
+
+        [Fact]
+        public void UserAlbumIsOfferedInAddToAlbum()
+        {
+            using (MediaPhone phone = new MediaPhone())
+            {
+                IPhotoFolder camera = AddAlbum(phone, "Camera");
+                Assert.True(phone.Device.PhotoManager.Folders.Add("Holiday", MediaFolderCategory.PhotoLibrary).Save().WaitDone());
+                MediaPhone.Sta(() =>
+                {
+                    PhotoPage page = (PhotoPage)new AlbumNode(camera, null).ResPage;
+                    typeof(PhotoPage).GetMethod("AddAlbumToMenu", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(page, null);
+                    ToolStripMenuItem toAlbum = (ToolStripMenuItem)typeof(PhotoPage).GetField("miToAlbum", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(page);
+                    Assert.Contains("Holiday", toAlbum.DropDownItems.Cast<ToolStripItem>().Select(i => i.Text));
+                });
+            }
+        }
+
+        /// <summary>Shows the Photos page of the phone on the form; gives its album tree.</summary>
+        private static GCustomTreeView ShowAlbums(Form form, IMobileDevice phone)
+        {
+            PhotoMainPage page = new PhotoMainPage(phone) { Dock = DockStyle.Fill };
+            form.Controls.Add(page);
+            form.Show();
+            return page.Controls.OfType<GCustomTreeView>().Single();
+        }
+
+        /// <summary>Types the name into the album's label editor (a new album's is open) and waits for the album to be saved.</summary>
+        private static AlbumNode Rename(AlbumNode node, string name)
+        {
+            node.BeginEdit();
+            ((GTextBox)typeof(GCustomTreeNode).GetField("editor", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(node)).Text = name;
+            node.EndEdit(false);
+            Assert.True(MediaPhone.Pump(() => ((IDataItem)node.Album).ItemState == DataItemState.Unchanged));
+            return node;
         }
 
         private static IPhotoFolder AddAlbum(MediaPhone phone, string name)

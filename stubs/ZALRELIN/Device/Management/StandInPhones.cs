@@ -63,12 +63,16 @@ namespace ZALRELIN.Device.Management
             return found;
         }
 
-        /// <summary>The phone of the folder; a folder without DeviceInfo.xml gets one of the platform first.</summary>
+        /// <summary>
+        /// The phone of the folder; a folder without DeviceInfo.xml gets one of the platform first,
+        /// and a new Android phone its camera album, as a phone has.
+        /// </summary>
         private static StandInPhone Create(string folder, MobilePlatformID platform)
         {
             string infoFile = Path.Combine(folder, ArchiveDevice.DeviceInfoFileName);
             DeviceInfoRecord info = RecordFile.ReadOne<DeviceInfoRecord>(infoFile);
-            if (info == null)
+            bool isNew = info == null;
+            if (isNew)
             {
                 bool ios = platform == MobilePlatformID.iOS;
                 info = new DeviceInfoRecord
@@ -90,7 +94,14 @@ namespace ZALRELIN.Device.Management
             {
                 return new IOSDevice(folder);
             }
-            return new AndroidDevice(folder);
+            AndroidDevice android = new AndroidDevice(folder);
+            if (isNew)
+            {
+                IPhotoManager photos = ((IMobileDevice)android).PhotoManager;
+                photos.Load(null, null).WaitDone();
+                photos.Folders.Add("DCIM/Camera", MediaFolderCategory.Camera).Save().WaitDone();
+            }
+            return android;
         }
 
         /// <summary>A serial number that stays the same for the folder.</summary>

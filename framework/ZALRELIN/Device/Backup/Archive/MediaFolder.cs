@@ -61,10 +61,34 @@ namespace ZALRELIN.Device.Backup.Archive
             {
                 if (this.ItemState != DataItemState.Deleted)
                 {
+                    this.FollowTitle();
                     Directory.CreateDirectory(this.Device.GetLocalPath(this.Path));
                 }
                 return this.store.SaveItem(this) && (this.ItemState == DataItemState.Deleted || t.ExecuteTask(this.MediaItems.Save(null, null, null)));
             }, this, completed, userState);
+        }
+
+        /// <summary>An Android album is its folder: a new title moves the folder, with its media, to the title's name.</summary>
+        private void FollowTitle()
+        {
+            string path = this.Path;
+            string newPath = path.Substring(0, path.LastIndexOf('/') + 1) + this.Title;
+            if (this.Device.DeviceInfo.OSPlatform != MobilePlatformID.Android || newPath == path)
+            {
+                return;
+            }
+            if (Directory.Exists(this.Device.GetLocalPath(path)))
+            {
+                Directory.Move(this.Device.GetLocalPath(path), this.Device.GetLocalPath(newPath));
+            }
+            foreach (ArchiveMedia media in (System.Collections.IEnumerable)this.MediaItems)
+            {
+                if (media.Path.StartsWith(path + "/"))
+                {
+                    media.Record.Path = newPath + media.Path.Substring(path.Length);
+                }
+            }
+            this.Record.Path = newPath;
         }
 
         /// <summary>The thumbnail of the first media of the folder.</summary>
