@@ -28,7 +28,8 @@ namespace ZALRELIN.Device
 		Delete = 0x8,
 		Clear = 0x10,
 		ClearAll = Clear,
-		List = 0x20,
+		// Items are listed from the resource: they are read too.
+		List = 0x20 | Read,
 		Synchronous = 0x40,
 		Asynchronous = 0x80,
 		Thumbnail = 0x100,

@@ -176,6 +176,84 @@ namespace ZALRELIN.Tests.Part006.Toolbox
             }
         }
 
+        /// <summary>A restore page slow to give its count, as on a busy machine, counting the kinds that told it they were loaded.</summary>
+        private class SlowCountPage : BackupRestoreInterface
+        {
+            private int count;
+            public int Prepared;
+
+            public int SelectedToltalCount
+            {
+                get { int value = count; System.Threading.Thread.Sleep(100); return value; }
+                set { count = value; }
+            }
+
+            public void CalculateTotalSize()
+            {
+            }
+
+            public void PrepareFinished()
+            {
+                System.Threading.Interlocked.Increment(ref Prepared);
+            }
+        }
+
+        [Fact]
+        public void RestoreCountsTheFilesOfEveryKindLoadedEvenWhenTheirLoadsEndTogether()
+        {
+            IMobileDevice phone = ToolboxPhones.Phones(root, "Ann")[0];
+            ToolboxPhones.AddSong(phone, "a.mp3");
+            ToolboxPhones.AddSong(phone, "b.mp3");
+            ToolboxPhones.AddPhoto(phone, "DCIM/Camera", "a.jpg");
+            ToolboxPhones.AddVideo(phone, "Movies", "clip.mp4");
+            IBackupFileInfo own = new BackupFileInfo(Path.Combine(root, "Ann.bak"), phone);
+            Transfer(phone, own.Device, TransferType.Backup, new MusicBackupRestoreItem(), new PhotoBackupRestoreItem(), new VideoBackupRestoreItem());
+            own.Device.Dispose();
+
+            ArchiveDevice backup = (ArchiveDevice)new BackupFileInfo(own.FilePath).Device;
+            SlowCountPage page = new SlowCountPage();
+            BackupRestoreItem[] kinds = { new MusicBackupRestoreItem(), new PhotoBackupRestoreItem(), new VideoBackupRestoreItem() };
+            lock (backup.SyncRoot)
+            {
+                // The kinds' loads wait for the backup to be unpacked, then end together, each on its own thread.
+                foreach (BackupRestoreItem kind in kinds)
+                {
+                    kind.BackupRestorePage = page;
+                    kind.Title = kind.GetType().Name + " {0}";
+                    kind.LoadStat(backup, phone, false);
+                }
+            }
+            Assert.True(ZALRELIN.Tests.Part006.Media.MediaPhone.Pump(() => page.Prepared == kinds.Length));
+            Assert.Equal(4, page.SelectedToltalCount);
+            backup.Dispose();
+        }
+
+        [Fact]
+        public void RestoreListsAndBringsTheOldBackupFoldersPhotosWithTheirFilesIntoThePhonesAlbum()
+        {
+            IMobileDevice phone = ToolboxPhones.Phones(root, "Ann")[0];
+            string folder = Directory.CreateDirectory(Path.Combine(root, "Restore", "Galaxy_20200102030405", "Photo")).Parent.FullName;
+            File.WriteAllText(Path.Combine(folder, "AndroidPhoto.dat"), "<Photos><Folder subPath=\"/sdcard/DCIM/Camera\" categoryAttr=\"Camera\">"
+                + "<Photo subPath=\"/sdcard/DCIM/Camera/a.jpg\"/><Photo subPath=\"/sdcard/DCIM/Camera/b.jpg\"/></Folder></Photos>");
+            File.WriteAllText(Path.Combine(folder, "Photo", "a.jpg"), "aaa");
+            File.WriteAllText(Path.Combine(folder, "Photo", "b.jpg"), "bb");
+            IMobileDevice old = BackupFileManager.GetFiles(Path.GetDirectoryName(folder), "").Single().Device;
+            Assert.True(old.Connection.BeginConnect().WaitDone());
+
+            PhotoBackupRestoreItem photos = new PhotoBackupRestoreItem { Title = "Photos {0}", CurTransferType = TransferType.Restore };
+            photos.LoadStat(old, phone, false);
+            Assert.True(ZALRELIN.Tests.Part006.Media.MediaPhone.Pump(() => photos.SourceState == TunesGo.DeviceRes.Transfer.UpdateState.Loaded));
+            Assert.Equal(2, photos.TotalCount);
+            Assert.True(photos.IsSelected);
+            Transfer(old, phone, TransferType.Restore, photos);
+
+            IPhotoFolder album = ToolboxPhones.Load<IPhotoFolder>(phone.PhotoManager, phone.PhotoManager.Folders).Single();
+            Assert.Equal("/sdcard/DCIM/Camera", album.Path);
+            Assert.Equal(new[] { "a.jpg", "b.jpg" }, album.Items.Cast<IPhoto>().Select(p => p.FileName).OrderBy(n => n));
+            Assert.Equal("aaa", File.ReadAllText(((ArchiveDevice)phone).GetLocalPath("/sdcard/DCIM/Camera/a.jpg")));
+            Assert.Equal("bb", File.ReadAllText(((ArchiveDevice)phone).GetLocalPath("/sdcard/DCIM/Camera/b.jpg")));
+        }
+
         [Fact]
         public void UnregisteredRestoreAndPhoneTransferShowTheBuyFormAndCopyNothing()
         {

@@ -766,6 +766,7 @@ namespace TunesGo.ToolBox.BackupAndRestore
             if (backupRestorePage != null)
             {
                 IsSelected = true;             
+                   lock (backupRestorePage)
                    if (!AddTotalDic.ContainsKey(Title))
                     {
                         AddTotalDic.Add(Title, sourceManager);                  

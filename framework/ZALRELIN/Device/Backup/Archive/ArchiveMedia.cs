@@ -182,8 +182,15 @@ namespace ZALRELIN.Device.Backup.Archive
             IVisualMedia visual = source as IVisualMedia;
             if (visual != null)
             {
-                this.Record.Width = visual.Resolution.Width;
-                this.Record.Height = visual.Resolution.Height;
+                try
+                {
+                    this.Record.Width = visual.Resolution.Width;
+                    this.Record.Height = visual.Resolution.Height;
+                }
+                catch (NotSupportedException)
+                {
+                    // An old backup folder's photos (001) do not know their size in pixels.
+                }
             }
             IPhoto photo = source as IPhoto;
             if (photo != null)

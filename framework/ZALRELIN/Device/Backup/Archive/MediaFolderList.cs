@@ -34,10 +34,12 @@ namespace ZALRELIN.Device.Backup.Archive
         public TI Add(string path, MediaFolderCategory category)
         {
             path = (path ?? string.Empty).Replace('\\', '/').TrimEnd('/');
-            if (!path.StartsWith("/"))
+            // A device path may come without its first '/' (an old backup folder's, 001): it is one when it starts at the storage.
+            if (!path.StartsWith("/") && !("/" + path).StartsWith(this.Device.StorageRoot.TrimEnd('/') + "/"))
             {
                 path = this.Device.FileManager.Path.Combine(this.Device.StorageRoot, path);
             }
+            path = "/" + path.TrimStart('/');
             TI folder = this.Find(path);
             if (folder == null)
             {
