@@ -19,6 +19,7 @@ namespace DORLAVIO.Ctrls
 		private bool isChecked;
 		private bool isDefault;
 		private int groupIndex;
+		private Keys keyDown;
 		private ContentAlignment contentLayout = ContentAlignment.MiddleCenter;
 
 		public event EventHandler CheckedChanged;
@@ -139,10 +140,19 @@ namespace DORLAVIO.Ctrls
 			base.OnClick(e);
 		}
 
+		protected override void OnKeyDown(KeyEventArgs e)
+		{
+			keyDown = e.KeyCode;
+			base.OnKeyDown(e);
+		}
+
+		/// <summary>Clicks on the key-up of a Space or Enter pressed on the button, not of one pressed in another window.</summary>
 		protected override void OnKeyUp(KeyEventArgs e)
 		{
 			base.OnKeyUp(e);
-			if (e.KeyCode == Keys.Space || e.KeyCode == Keys.Enter)
+			bool down = e.KeyCode == keyDown;
+			keyDown = Keys.None;
+			if (down && (e.KeyCode == Keys.Space || e.KeyCode == Keys.Enter))
 				PerformClick();
 		}
 

@@ -172,12 +172,7 @@ namespace DORLAVIO.Ctrls
 		{
 			if (control.IsDisposed || control.Disposing)
 				return null;
-			// Mono's InvokeRequired is false until the control has a window: ask the nearest parent that has one, as .NET does.
-			while (!control.IsHandleCreated && control.Parent != null)
-				control = control.Parent;
-			// Not yet on a window: the newest open form gives the UI thread, so a page being placed meanwhile gets no window on this thread.
-			if (!control.IsHandleCreated)
-				control = NewestForm() ?? control;
+			control = UiControl(control);
 			if (control.InvokeRequired)
 			{
 				if (!control.IsHandleCreated)
@@ -192,6 +187,18 @@ namespace DORLAVIO.Ctrls
 				}
 			}
 			return method.DynamicInvoke(args);
+		}
+
+		/// <summary>The control whose thread the control's calls and window belong to.</summary>
+		private static Control UiControl(Control control)
+		{
+			// Mono's InvokeRequired is false until the control has a window: ask the nearest parent that has one, as .NET does.
+			while (!control.IsHandleCreated && control.Parent != null)
+				control = control.Parent;
+			// Not yet on a window: the newest open form gives the UI thread, so a page being placed meanwhile gets no window on this thread.
+			if (!control.IsHandleCreated)
+				control = NewestForm() ?? control;
+			return control;
 		}
 
 		private static Form NewestForm()
@@ -225,6 +232,44 @@ namespace DORLAVIO.Ctrls
 			catch (InvalidOperationException)
 			{
 			}
+		}
+
+		/// <summary>
+		/// A window belongs to the thread that makes it, and only the UI thread handles its messages: a control
+		/// made, added or shown on a task's thread is created, with its children, on the UI thread.
+		/// </summary>
+		protected override void CreateHandle()
+		{
+			Control ui = UiControl(this);
+			if (!ui.InvokeRequired || !ui.IsHandleCreated)
+			{
+				base.CreateHandle();
+				return;
+			}
+			ui.Invoke(new MethodInvoker(delegate
+			{
+				CreateControl();
+				if (!IsHandleCreated)
+					base.CreateHandle();
+			}));
+		}
+
+		/// <summary>A move or resize from a task's thread is done on the UI thread, which lays the window out and handles its messages.</summary>
+		protected override void SetBoundsCore(int x, int y, int width, int height, BoundsSpecified specified)
+		{
+			if (InvokeRequired)
+				SafeCall(this, new Action<int, int, int, int, BoundsSpecified>(base.SetBoundsCore), new object[] { x, y, width, height, specified });
+			else
+				base.SetBoundsCore(x, y, width, height, specified);
+		}
+
+		/// <summary>An invalidation from a task's thread marks the double buffer on the UI thread, which may be painting from it.</summary>
+		protected override void OnInvalidated(InvalidateEventArgs e)
+		{
+			if (InvokeRequired)
+				SafeBeginCall(this, new Action<InvalidateEventArgs>(base.OnInvalidated), new object[] { e });
+			else
+				base.OnInvalidated(e);
 		}
 
 		protected virtual void OnSkinChanged(EventArgs e)

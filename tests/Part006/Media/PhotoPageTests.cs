@@ -1,10 +1,13 @@
+using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using DORLAVIO.Ctrls;
+using TunesGo.Controls;
 using TunesGo.DeviceRes;
 using TunesGo.DeviceRes.Photo;
 using Xunit;
@@ -127,6 +130,40 @@ namespace ZALRELIN.Tests.Part006.Media
                 });
                 Assert.Equal("a.png", holiday.Items.Cast<IPhoto>().Single().FileName);
                 Assert.Single(camera.Items);
+            }
+        }
+
+        // Add to Album -> New Album: the new album's save ends on its own thread, which adds the
+        // photos and shows their progress; both land and the progress closes.
+        [Fact]
+        public void TwoPhotosAreAddedToANewAlbum()
+        {
+            using (MediaPhone phone = new MediaPhone())
+            {
+                IPhotoFolder camera = AddAlbum(phone, "Camera");
+                AddPhoto(phone, camera, "a.png");
+                AddPhoto(phone, camera, "b.png");
+                MediaPhone.Sta(() =>
+                {
+                    using (Form form = new Form())
+                    {
+                        PhotoMainPage main = new PhotoMainPage(phone.Device) { Dock = DockStyle.Fill };
+                        form.Controls.Add(main);
+                        form.Show();
+                        GCustomTreeView tree = main.Controls.OfType<GCustomTreeView>().Single();
+                        Assert.True(MediaPhone.Pump(() => tree.Nodes.Count == 1));
+                        tree.SelectedNode = tree.Nodes[0];
+                        PhotoPage photos = (PhotoPage)((AlbumNode)tree.Nodes[0]).ResPage;
+                        Assert.True(MediaPhone.Pump(() => photos.PhotoCount == 2));
+                        ((CategoryView)photos.Controls.Find("pvCategory", true)[0]).SelectAll();
+                        typeof(PhotoPage).GetMethod("miNewAlbum_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(photos, new object[] { null, EventArgs.Empty });
+                        AlbumNode album = tree.Nodes.Cast<AlbumNode>().Single(n => n.Text == "New Album");
+                        album.Controls.OfType<GTextBox>().Single().Text = "Trip";
+                        album.EndEdit(false);
+
+                        Assert.True(MediaPhone.Pump(() => ((IPhotoFolder)album.Album).Items.Count == 2 && !main.Controls.OfType<TransferProgressControl>().Single().Visible));
+                    }
+                });
             }
         }
 

@@ -14,6 +14,9 @@ using ZALRELIN.Device;
 using ZALRELIN.Device.Backup.Archive;
 using ZALRELIN.Device.FolderBackup.Data;
 using ZALRELIN.Device.Transfer;
+using ZALRELIN.Tests.Part006.AppsFiles;
+using ZALRELIN.Tests.Part006.Media;
+using ZALRELIN.Tests.Part006.UI;
 using ZALRELIN.Tests.Part007;
 using ZALRELIN.UI.Main;
 
@@ -174,6 +177,38 @@ namespace ZALRELIN.Tests.Part006.Toolbox
                     Assert.Same(row.BackupInfo.Device, RestoreForm.Instance.SourceDevice);
                 }
             }
+        }
+
+        // A kind's select mark, which the kind's load shows from its own thread, takes a click and
+        // deselects the kind; the restore, begun behind the trial gate as the page builds it, leaves it alone.
+        [Fact]
+        public void AKindDeselectedByItsMarkIsLeftOutOfTheRestore()
+        {
+            IMobileDevice[] phones = ToolboxPhones.Phones(root, "Old", "New");
+            ToolboxPhones.AddSong(phones[0], "song.mp3");
+            ToolboxPhones.AddPhoto(phones[0], "DCIM/Camera", "a.jpg");
+            IBackupFileInfo own = new BackupFileInfo(Path.Combine(TunesGo.TGConfig.AppConfig.Backup.LastestDirectory, "Old.bak"), phones[0]);
+            Transfer(phones[0], own.Device, TransferType.Backup, new MusicBackupRestoreItem(), new PhotoBackupRestoreItem());
+            own.Device.Dispose();
+            IMobileDevice backup = BackupFileManager.GetFiles(TunesGo.TGConfig.AppConfig.Backup.LastestDirectory, "").Single().Device;
+            Assert.True(backup.Connection.BeginConnect().WaitDone());
+            using (Form form = new Form { ClientSize = new System.Drawing.Size(800, 500) })
+            {
+                Restore2018Page page = new Restore2018Page(backup, phones[1]) { Dock = DockStyle.Fill };
+                form.Controls.Add(page);
+                form.Show();
+                page.InitBackupItems();
+                MusicBackupRestoreItem music = PageHost.Get<MusicBackupRestoreItem>(page, "restoreMusicItem");
+                Control mark = music.Controls.Find("imgSelectedIcon", true)[0];
+                Assert.True(MediaPhone.Pump(() => page.CheckAllItemIsPrepared() && mark.Visible && music.IsSelected));
+                ThreadTests.Click(mark);
+                Assert.True(MediaPhone.Pump(() => !music.IsSelected));
+
+                List<BackupRestoreItem> kinds = PageHost.Get<List<BackupRestoreItem>>(page, "backupItems");
+                Transfer(backup, phones[1], TransferType.Restore, kinds.Where(k => k.CanTransfer && k.IsSelected).ToArray());
+            }
+            Assert.Empty(ToolboxPhones.Load<IAudio>(phones[1].MusicManager, phones[1].MusicManager.Musics));
+            Assert.Equal("a.jpg", ToolboxPhones.Load<IPhotoFolder>(phones[1].PhotoManager, phones[1].PhotoManager.Folders).SelectMany(f => f.Items.Cast<IPhoto>()).Single().FileName);
         }
 
         [Fact]
