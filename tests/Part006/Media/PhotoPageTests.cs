@@ -7,6 +7,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using DORLAVIO.Ctrls;
+using TunesGo.Controls;
 using TunesGo.DeviceRes;
 using TunesGo.DeviceRes.Photo;
 using Xunit;
@@ -197,6 +198,37 @@ namespace ZALRELIN.Tests.Part006.Media
                     typeof(PhotoPage).GetMethod("AddAlbumToMenu", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(page, null);
                     ToolStripMenuItem toAlbum = (ToolStripMenuItem)typeof(PhotoPage).GetField("miToAlbum", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(page);
                     Assert.Contains("Holiday", toAlbum.DropDownItems.Cast<ToolStripItem>().Select(i => i.Text));
+                });
+            }
+        }
+
+        // Add to Album -> New Album: the new album's save ends on its own thread, which adds the
+        // photos and shows their progress; both land and the progress closes.
+        [Fact]
+        public void TwoPhotosAreAddedToANewAlbum()
+        {
+            using (MediaPhone phone = new MediaPhone())
+            {
+                IPhotoFolder camera = AddAlbum(phone, "Camera");
+                AddPhoto(phone, camera, "a.png");
+                AddPhoto(phone, camera, "b.png");
+                MediaPhone.Sta(() =>
+                {
+                    using (Form form = new Form())
+                    {
+                        GCustomTreeView tree = ShowAlbums(form, phone.Device);
+                        Assert.True(MediaPhone.Pump(() => tree.Nodes.Count == 1));
+                        tree.SelectedNode = tree.Nodes[0];
+                        PhotoPage photos = (PhotoPage)((AlbumNode)tree.Nodes[0]).ResPage;
+                        Assert.True(MediaPhone.Pump(() => photos.PhotoCount == 2));
+                        ((CategoryView)photos.Controls.Find("pvCategory", true)[0]).SelectAll();
+                        typeof(PhotoPage).GetMethod("miNewAlbum_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(photos, new object[] { null, EventArgs.Empty });
+                        AlbumNode album = tree.Nodes.Cast<AlbumNode>().Single(n => n.Text == "New Album");
+                        album.Controls.OfType<GTextBox>().Single().Text = "Trip";
+                        album.EndEdit(false);
+
+                        Assert.True(MediaPhone.Pump(() => ((IPhotoFolder)album.Album).Items.Count == 2 && !((Control)tree.Parent).Controls.OfType<TransferProgressControl>().Single().Visible));
+                    }
                 });
             }
         }
