@@ -172,8 +172,8 @@ namespace DORLAVIO.Ctrls
 		{
 			if (control.IsDisposed || control.Disposing)
 				return null;
-			// Mono's InvokeRequired is false until the control has a window: ask the nearest parent that has one, as .NET does.
-			while (!control.IsHandleCreated && control.Parent != null)
+			// Mono's InvokeRequired is false until the control's window is made (a page's OnLoad runs before that ends): ask the parents too, as .NET does.
+			while ((!control.IsHandleCreated || !control.InvokeRequired) && control.Parent != null)
 				control = control.Parent;
 			// Not yet on a window: the newest open form gives the UI thread, so a page being placed meanwhile gets no window on this thread.
 			if (!control.IsHandleCreated)

@@ -6,7 +6,6 @@ namespace ZALRELIN.Device
 		// Loads only when not loaded yet.
 		AutoLoad = 0,
 		Quick = AutoLoad,
-		UI = AutoLoad,
 		Time = AutoLoad,
 		SmartLoad = AutoLoad,
 		// Loads again even when loaded.
@@ -14,6 +13,7 @@ namespace ZALRELIN.Device
 		Forced = ForceLoad,
 		SyncReload = ForceLoad,
 		Full = ForceLoad,
+		UI = ForceLoad,
 		LocalBackup = 2,
 		NotThumbnail = 3,
 		BrowserDataLoad = 4,

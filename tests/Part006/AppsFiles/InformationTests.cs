@@ -5,11 +5,13 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using DORLAVIO.Ctrls;
+using TunesGo.Controls;
 using TunesGo.DeviceRes.Information;
 using TunesGo.DeviceRes.Information.Contact;
 using TunesGo.DeviceRes.Information.SMS;
 using Xunit;
 using ZALRELIN.Device;
+using ZALRELIN.Device.Android;
 
 namespace ZALRELIN.Tests.Part006.AppsFiles
 {
@@ -57,15 +59,61 @@ namespace ZALRELIN.Tests.Part006.AppsFiles
             return PageHost.Get<GPhotoView>(page, "smsThreadListView");
         }
 
+        /// <summary>The texts of the thread rows: each its contact's name or number.</summary>
+        private static IEnumerable<string> RowTexts(SMSPage page)
+        {
+            return ThreadList(page).Items.Select(i => i.Text).OrderBy(t => t);
+        }
+
         [Fact]
-        public void ListsSmsThreads()
+        public void ListsSmsThreadsByContactOrNumber()
         {
             using (PageHost host = new PageHost())
             {
                 SeedSms(host, "555-0101", "hello", "555-0202", "see you");
+                // A contact already on the phone, not in the contacts this phone object has loaded.
+                IContact ann = ((IMobileDevice)new AndroidDevice(Path.Combine(host.Root, "phone"))).ContactManager.Contacts.Add("Ann", "", "Lee");
+                ann.PhoneNumbers.Add("Mobile", "555-0101");
+                Assert.True(ann.Save().WaitDone());
                 SMSPage page = ShowSmsPage(host, 2);
 
-                Assert.Equal(new[] { "555-0101", "555-0202" }, ThreadList(page).Items.Select(i => ((SMSThreadListItem)i).Thread.Numbers[0]).OrderBy(n => n));
+                Assert.Equal(new[] { "555-0202", "Ann Lee" }, RowTexts(page));
+            }
+        }
+
+        [Fact]
+        public void RefreshReadsTheThreadsAgain()
+        {
+            using (PageHost host = new PageHost())
+            {
+                SeedSms(host, "555-0101", "hello");
+                SMSPage page = ShowSmsPage(host, 1);
+                LoadingControl mask = PageHost.Get<LoadingControl>(PageHost.Get<InfoMainPage>(page, "infoMainPage"), "loadingMask");
+                PageHost.Call(page, "btnRefresh_Click", null, EventArgs.Empty);
+
+                Assert.True(PageHost.Pump(() => !mask.Visible && ThreadList(page).Items.Count == 1));
+            }
+        }
+
+        [Fact]
+        public void SentMessagesShowInTheirThreads()
+        {
+            using (PageHost host = new PageHost())
+            {
+                SeedSms(host, "555-0101", "hello");
+                SMSPage page = ShowSmsPage(host, 1);
+                GPhotoItem row = ThreadList(page).Items[0];
+                foreach (string number in new[] { "555-0101", "555-0404" })
+                {
+                    using (SendSmsForm form = new SendSmsForm(host.Phone))
+                    {
+                        form.Init(host.Phone, null, number, "on my way");
+                        PageHost.Call(form, "btnSend_Click", null, EventArgs.Empty);
+                    }
+                }
+
+                Assert.True(PageHost.Pump(() => ThreadList(page).Items.Count == 2 && row.SubItems[1].Text == "555-0101  on my way"));
+                Assert.Equal(new[] { "555-0101", "555-0404" }, RowTexts(page));
             }
         }
 

@@ -12,7 +12,7 @@ namespace ZALRELIN.Device.Backup.Archive
             this.allSms = new SmsItemList(device, null);
         }
 
-        /// <summary>Never raised: nothing sends messages to an archive.</summary>
+        /// <summary>Raised for each message the device sends (written to it, not received), once written.</summary>
         public event SmsNotificationEventHandler SmsNotification;
 
         public ISmsThreadList Threads
@@ -35,6 +35,15 @@ namespace ZALRELIN.Device.Backup.Archive
                     count += thread.MessageCount;
                 }
                 return count;
+            }
+        }
+
+        internal void OnSmsNotification(SmsNotificationEventArgs e)
+        {
+            SmsNotificationEventHandler handler = this.SmsNotification;
+            if (handler != null)
+            {
+                handler(this, e);
             }
         }
 

@@ -5,7 +5,7 @@ namespace ZALRELIN.Device.Backup.Archive
 {
     /// <summary>
     /// A conversation with its numbers. Until its messages are loaded, their count, the unread
-    /// count and the snippet are those the thread list read with it.
+    /// count and the snippet are those the thread list last read or saved with it.
     /// </summary>
     internal class SmsThread : ArchiveItem<SmsThreadRecord>, ISmsThread
     {
@@ -62,19 +62,24 @@ namespace ZALRELIN.Device.Backup.Archive
             get { return this.Record.Time; }
         }
 
-        /// <summary>The contacts of the device, as loaded, that have the numbers.</summary>
+        /// <summary>Each number with the device's contact that has it (no name when none does); the contacts are read first if not yet.</summary>
         public SmsContactName[] Names
         {
             get
             {
+                IContactList contacts = this.Device.ContactManager.Contacts;
+                lock (contacts)
+                {
+                    if (contacts.SyncState == SyncState.None)
+                    {
+                        contacts.Load(null, null).WaitDone();
+                    }
+                }
                 List<SmsContactName> names = new List<SmsContactName>();
                 foreach (string number in this.Numbers)
                 {
-                    IContact contact = this.Device.ContactManager.Contacts.FindByNumber(number);
-                    if (contact != null)
-                    {
-                        names.Add(new SmsContactName { ContactId = contact.Id, ContactName = contact.FullName, Number = number });
-                    }
+                    IContact contact = contacts.FindByNumber(number);
+                    names.Add(contact == null ? new SmsContactName { ContactName = string.Empty, Number = number } : new SmsContactName { ContactId = contact.Id, ContactName = contact.FullName, Number = number });
                 }
                 return names.ToArray();
             }

@@ -92,6 +92,14 @@ namespace ZALRELIN.Device.Backup.Archive
         protected override bool OnLoad(AsyncTask task, object userState)
         {
             base.OnLoad(task, userState);
+            this.statItem.Count = this.ReadSummaries();
+            this.statItem.IsDirtied = false;
+            return true;
+        }
+
+        /// <summary>Gives each thread the count, unread count and last message of its messages on file; the count of all.</summary>
+        private int ReadSummaries()
+        {
             List<SmsRecord> messages = this.ReadMessages();
             foreach (ISmsThread item in this)
             {
@@ -99,12 +107,41 @@ namespace ZALRELIN.Device.Backup.Archive
                 List<SmsRecord> own = messages.FindAll(m => m.ThreadId == thread.Id);
                 thread.SetSummary(own.Count, own.FindAll(m => !m.Read).Count, own.Count > 0 ? own[own.Count - 1].Body : string.Empty);
             }
-            this.statItem.Count = messages.Count;
-            this.statItem.IsDirtied = false;
-            return true;
+            return messages.Count;
         }
 
-        /// <summary>Writes the threads, then the messages of each.</summary>
+        /// <summary>
+        /// Saves the list; then, as a phone tells of the messages it sent, the manager raises
+        /// SmsNotification for each new message not received, in a task of its own (a handler may
+        /// wait for the UI thread, which may wait for the save).
+        /// </summary>
+        public override IAsyncTask Save(SyncCompletedHandler allCompleted, SyncItemCompletedHandler itemCompleted, object userState)
+        {
+            List<SmsNotificationEventArgs> sent = new List<SmsNotificationEventArgs>();
+            foreach (ISmsThread thread in this)
+            {
+                foreach (ISmsItem sms in thread.Items)
+                {
+                    if (sms.ItemState == DataItemState.Added && sms.SendState != SmsSendState.Received)
+                    {
+                        sent.Add(new SmsNotificationEventArgs(thread, sms));
+                    }
+                }
+            }
+            return base.Save(delegate(object sender, SyncCompletedEventArgs e)
+            {
+                if (e.Result == SyncResult.Success && sent.Count > 0)
+                {
+                    new AsyncTask((t, s) => { sent.ForEach(((SmsManager)this.Device.SmsManager).OnSmsNotification); return true; }, null, null, null).Start();
+                }
+                if (allCompleted != null)
+                {
+                    allCompleted(sender, e);
+                }
+            }, itemCompleted, userState);
+        }
+
+        /// <summary>Writes the threads, then the messages of each, and reads the threads' summaries again.</summary>
         protected override bool OnSave(AsyncTask task, object userState)
         {
             bool success = base.OnSave(task, userState);
@@ -112,6 +149,7 @@ namespace ZALRELIN.Device.Backup.Archive
             {
                 success &= task.ExecuteTask(thread.Items.Save(null, null, null));
             }
+            this.ReadSummaries();
             this.statItem.IsDirtied = true;
             return success;
         }
