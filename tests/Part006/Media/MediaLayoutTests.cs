@@ -49,14 +49,7 @@ namespace ZALRELIN.Tests.Part006.Media
                 {
                     using (Form form = new Form())
                     {
-                        MusicMainPage main = new MusicMainPage(phone.Device, null) { Dock = DockStyle.Fill };
-                        form.Controls.Add(main);
-                        form.Show();
-                        main.LoadData();
-                        GCustomTreeView tree = main.Controls.OfType<GCustomTreeView>().Single();
-                        Assert.True(MediaPhone.Pump(() => tree.Nodes.Count > 0));
-                        MusicPage songs = (MusicPage)((MusicResNode)tree.Nodes[0]).ResPage;
-                        Assert.True(MediaPhone.Pump(() => songs.Items.Count == 2));
+                        MusicPage songs = phone.ShowSongs(form, 2);
                         songs.Search("Second");
                         MusicListItem[] rows = songs.Items.Cast<MusicListItem>().ToArray();
                         Assert.Equal(0, rows.Single(row => row.Music.Title == "Second").Top);

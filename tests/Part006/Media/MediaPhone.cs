@@ -1,9 +1,12 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using DORLAVIO.Ctrls;
 using TunesGo;
+using TunesGo.DeviceRes.Music;
 using Xunit;
 using ZALRELIN.Device;
 using ZALRELIN.Device.Android;
@@ -56,6 +59,20 @@ namespace ZALRELIN.Tests.Part006.Media
             song.Artist = artist;
             Assert.True(song.Put(new FileProvider(PcFile(title + ".mp3", content)), null, null).WaitDone());
             return song;
+        }
+
+        /// <summary>Shows the phone's Music page on the form; gives its song page once it lists the songs.</summary>
+        public MusicPage ShowSongs(Form form, int count)
+        {
+            MusicMainPage main = new MusicMainPage(Device, null) { Dock = DockStyle.Fill };
+            form.Controls.Add(main);
+            form.Show();
+            main.LoadData();
+            GCustomTreeView tree = main.Controls.OfType<GCustomTreeView>().Single();
+            Assert.True(Pump(() => tree.Nodes.Count > 0));
+            MusicPage page = (MusicPage)((MusicResNode)tree.Nodes[0]).ResPage;
+            Assert.True(Pump(() => page.Items.Count == count));
+            return page;
         }
 
         public void Dispose()

@@ -78,14 +78,7 @@ namespace ZALRELIN.Tests.Part006.Media
                 {
                     using (Form form = new Form())
                     {
-                        MusicMainPage main = new MusicMainPage(phone.Device, null) { Dock = DockStyle.Fill };
-                        form.Controls.Add(main);
-                        form.Show();
-                        main.LoadData();
-                        GCustomTreeView tree = main.Controls.OfType<GCustomTreeView>().Single();
-                        Assert.True(MediaPhone.Pump(() => tree.Nodes.Count > 0));
-                        MusicPage page = (MusicPage)((MusicResNode)tree.Nodes[0]).ResPage;
-                        Assert.True(MediaPhone.Pump(() => page.Items.Count == 1));
+                        MusicPage page = phone.ShowSongs(form, 1);
                         MusicListItem row = page.Items.Cast<MusicListItem>().Single();
                         MouseEventArgs click = new MouseEventArgs(MouseButtons.Left, 2, 5, 5, 0);
                         typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(row, new object[] { click });

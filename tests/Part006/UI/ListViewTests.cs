@@ -26,14 +26,7 @@ namespace ZALRELIN.Tests.Part006.UI
                 {
                     using (Form form = new Form())
                     {
-                        MusicMainPage main = new MusicMainPage(phone.Device, null) { Dock = DockStyle.Fill };
-                        form.Controls.Add(main);
-                        form.Show();
-                        main.LoadData();
-                        GCustomTreeView tree = main.Controls.OfType<GCustomTreeView>().Single();
-                        Assert.True(MediaPhone.Pump(() => tree.Nodes.Count > 0));
-                        MusicPage page = (MusicPage)((MusicResNode)tree.Nodes[0]).ResPage;
-                        Assert.True(MediaPhone.Pump(() => page.Items.Count == 2));
+                        MusicPage page = phone.ShowSongs(form, 2);
                         MusicListItem[] rows = page.Items.Cast<MusicListItem>().OrderBy(r => r.Music.Title).ToArray();
                         GButton export = Find<GButton>(page, "btnExport");
                         GCheckBox all = Find<GCheckBox>(page, "cbSelectAll");
