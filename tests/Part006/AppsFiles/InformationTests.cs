@@ -25,9 +25,10 @@ namespace ZALRELIN.Tests.Part006.AppsFiles
             Assert.True(threads.Load(null, null).WaitDone());
             for (int i = 0; i < numberBodyPairs.Length; i += 2)
             {
-                ISmsItem sms = threads.Add(0, new[] { numberBodyPairs[i] }, DateTime.Now).Items.Add(SmsType.Sms, numberBodyPairs[i], numberBodyPairs[i + 1]);
+                DateTime time = new DateTime(2024, 5, 1, 10, i, 0);
+                ISmsItem sms = threads.Add(0, new[] { numberBodyPairs[i] }, time).Items.Add(SmsType.Sms, numberBodyPairs[i], numberBodyPairs[i + 1]);
                 sms.SendState = SmsSendState.Received;
-                sms.Time = new DateTime(2024, 5, 1, 10, i, 0);
+                sms.Time = time;
             }
             Assert.True(threads.Save(null, null, null).WaitDone());
         }
@@ -114,6 +115,12 @@ namespace ZALRELIN.Tests.Part006.AppsFiles
 
                 Assert.True(PageHost.Pump(() => ThreadList(page).Items.Count == 2 && row.SubItems[1].Text == "555-0101  on my way"));
                 Assert.Equal(new[] { "555-0101", "555-0404" }, RowTexts(page));
+                string shown = row.SubItems[2].Text;
+                // Refresh reads the threads again from the phone's folder, as a restart does.
+                PageHost.Call(page, "btnRefresh_Click", null, EventArgs.Empty);
+                Assert.True(PageHost.Pump(() => ThreadList(page).Items.Count == 2 && !ThreadList(page).Items.Contains(row)));
+                string sent = Messages(host, "555-0101").Last().Time.ToString("yyyy-MM-dd HH:mm");
+                Assert.Equal(new[] { sent, sent }, new[] { shown, ThreadList(page).Items.First(i => i.Text == "555-0101").SubItems[2].Text });
             }
         }
 

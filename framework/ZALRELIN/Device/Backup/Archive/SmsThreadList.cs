@@ -32,7 +32,7 @@ namespace ZALRELIN.Device.Backup.Archive
             return this.AddNew(record);
         }
 
-        /// <summary>The conversation with the numbers, or a new one.</summary>
+        /// <summary>The conversation with the numbers, its time moved on to a later last time; or a new one.</summary>
         public ISmsThread Add(int id, string[] numbers, DateTime lastTime)
         {
             ISmsThread thread = this.Find(numbers);
@@ -42,6 +42,10 @@ namespace ZALRELIN.Device.Backup.Archive
                 record.Numbers = numbers;
                 record.Time = lastTime;
                 thread = this.AddNew(record);
+            }
+            else if (lastTime > thread.Time)
+            {
+                ((SmsThread)thread).Record.Time = lastTime;
             }
             return thread;
         }
