@@ -76,8 +76,9 @@ namespace ZALRELIN.Tests.Part006.Toolbox
             Assert.Equal(new byte[] { 1, 2, 3, 4 }, File.ReadAllBytes(Global.urlToStringForMac(walk.Path)));
             Assert.Equal(walk.TrackId, saved.Playlists.Single(p => p.Name == "Road").Items.Single().TrackId);
 
-            // iTunes to device: the songs of the playlist "Gym" are copied into the phone's "Gym".
+            // iTunes to device: the songs of the playlist "Gym" are copied into the phone's "Gym"; "Walk", on the phone already, is not copied again.
             Playlist gym = iTunesLibraryHelper.Library.Playlists.Single(p => p.Name == "Gym");
+            gym.AddTrack(walk.TrackId);
             MediaDeduplicationUtil deduplication = new MediaDeduplicationUtil();
             deduplication.InitExistsMedias(phone, null);
             iTunesResListItem row = new iTunesResListItem(gym, gym.Name, phone, deduplication, new DeviceStorageUtil());
@@ -85,9 +86,10 @@ namespace ZALRELIN.Tests.Part006.Toolbox
             ManualResetEvent done = new ManualResetEvent(false);
             row.UploadMediasToDevice(ref synced, (sender, e) => done.Set(), null);
             Assert.True(done.WaitOne(20000));
-            IAudio song = ToolboxPhones.Load<IAudio>(phone.MusicManager, phone.MusicManager.Musics).Single(s => s.FileName == "run.mp3");
+            IAudio[] songs = ToolboxPhones.Load<IAudio>(phone.MusicManager, phone.MusicManager.Musics);
+            IAudio song = songs.Single(s => s.FileName == "run.mp3");
             Assert.Equal(3, song.Size);
-            Assert.Equal(song.Id, phone.MusicManager.Playlists.Cast<IPlaylist>().Single(p => p.Title == "Gym").Items.Cast<IPlaylistItem>().Single().MediaId);
+            Assert.Equal(new[] { song.Id, songs.Single(s => s.Title == "Walk").Id }, phone.MusicManager.Playlists.Cast<IPlaylist>().Single(p => p.Title == "Gym").Items.Cast<IPlaylistItem>().Select(i => i.MediaId));
         }
     }
 }

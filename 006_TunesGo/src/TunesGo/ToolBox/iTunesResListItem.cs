@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using DORLAVIO.Ctrls;
 using Syromex.iTunes;
 using TunesGo.DeviceRes.MediaCommon;
@@ -12,7 +13,7 @@ namespace TunesGo.ToolBox
     /// <summary>
     /// A playlist of the iTunes library (or the whole library) offered for copying to the phone.
     /// UploadMediasToDevice copies its tracks as songs, one at a time, into the phone's playlist
-    /// of the same name; a song the phone holds already is not copied again.
+    /// of the same name; a song the phone holds already is not copied again, but goes in the playlist.
     /// </summary>
     public class iTunesResListItem : GCustomListViewItem
     {
@@ -131,6 +132,10 @@ namespace TunesGo.ToolBox
                         music.Musics.Remove(song);
                         this.FailCount++;
                     }
+                }
+                else if (media == null)
+                {
+                    media = music.Musics.FirstOrDefault(s => s.ItemState != DataItemState.Deleted && string.Equals(s.Title, Path.GetFileNameWithoutExtension(file), StringComparison.OrdinalIgnoreCase) && s.Size == new FileInfo(file).Length);
                 }
                 if (media != null && this.isPlaylist)
                 {
