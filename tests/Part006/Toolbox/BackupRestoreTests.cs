@@ -128,16 +128,18 @@ namespace ZALRELIN.Tests.Part006.Toolbox
             {
                 zip.CreateEntryFromFile(db, "CallLog_DB.bk");
             }
+            // ... and a photo in a folder of its own (005's folders have no path, only a title).
+            File.WriteAllText(Path.Combine(Directory.CreateDirectory(Path.Combine(vendor, "Photo", "Screens")).FullName, "s.png"), "png");
 
             // A BlackBerry backup with a message.
             ClassicBackupTests.WriteBackup(Path.Combine(folder, "Bold.bbb"), Tuple.Create("SMS Messages", ClassicBackupTests.SmsRecord("5550505", "from the berry", 1)));
 
             IBackupFileInfo[] found = BackupFileManager.GetFiles(folder, "");
             Assert.Equal(4, found.Length);
-            Dictionary<string, BackupRestoreItem> kinds = new Dictionary<string, BackupRestoreItem>
+            Dictionary<string, BackupRestoreItem[]> kinds = new Dictionary<string, BackupRestoreItem[]>
             {
-                { "Old.bak", new MusicBackupRestoreItem() }, { "Galaxy_20200102030405", new ContactBackupRestoreItem() },
-                { "GT-I9300_20200102", new CalllogBackUpRestoreItem() }, { "Bold.bbb", new SmsBackupRestoreItem() },
+                { "Old.bak", new[] { new MusicBackupRestoreItem() } }, { "Galaxy_20200102030405", new[] { new ContactBackupRestoreItem() } },
+                { "GT-I9300_20200102", new BackupRestoreItem[] { new CalllogBackUpRestoreItem(), new PhotoBackupRestoreItem() } }, { "Bold.bbb", new[] { new SmsBackupRestoreItem() } },
             };
             foreach (IBackupFileInfo file in found)
             {
@@ -151,6 +153,31 @@ namespace ZALRELIN.Tests.Part006.Toolbox
             Assert.Equal(95, ToolboxPhones.Load<ICallItem>(phone.CallManager.CallLog).Single().Duration.TotalSeconds);
             ISmsThread thread = ToolboxPhones.Load<ISmsThread>(phone.SmsManager.Threads).Single();
             Assert.Equal("from the berry", ToolboxPhones.Load<ISmsItem>(thread.Items).Single().Body);
+            Assert.Equal("/sdcard/Screens/s.png", ToolboxPhones.Load<IPhotoFolder>(phone.PhotoManager, phone.PhotoManager.Folders).Single().Items.Cast<IPhoto>().Single().Path);
+            Assert.Equal("png", File.ReadAllText(((ArchiveDevice)phone).GetLocalPath("/sdcard/Screens/s.png")));
+        }
+
+        // A backup of an iPhone restored onto an Android phone, or the reverse: the camera album's photos go into
+        // the destination's camera album, another folder under its title, all in the destination's own storage.
+        [Theory]
+        [InlineData("ios=Alice", "Bob", "/sdcard")]
+        [InlineData("Bob", "ios=Alice", "/var/mobile/Media")]
+        public void RestoreOntoTheOtherKindOfPhonePutsPhotosAndVideosInItsOwnStorage(string from, string to, string storage)
+        {
+            IMobileDevice[] phones = ToolboxPhones.Phones(root, from, to);
+            ToolboxPhones.AddPhoto(phones[0], "DCIM/100APPLE", "a.jpg");
+            ToolboxPhones.AddVideo(phones[0], "Movies", "clip.mp4");
+            Assert.True(phones[1].PhotoManager.Folders.Add("DCIM/Camera", MediaFolderCategory.Camera).Save().WaitDone());
+            IBackupFileInfo own = new BackupFileInfo(Path.Combine(root, "Old.bak"), phones[0]);
+            Transfer(phones[0], own.Device, TransferType.Backup, new PhotoBackupRestoreItem(), new VideoBackupRestoreItem());
+            own.Device.Dispose();
+            Transfer(new BackupFileInfo(own.FilePath).Device, phones[1], TransferType.Restore, new PhotoBackupRestoreItem(), new VideoBackupRestoreItem());
+
+            IMobileDevice phone = phones[1];
+            Assert.Equal(storage + "/DCIM/Camera/a.jpg", ToolboxPhones.Load<IPhotoFolder>(phone.PhotoManager, phone.PhotoManager.Folders).Single().Items.Cast<IPhoto>().Single().Path);
+            Assert.Equal(storage + "/Movies/clip.mp4", ToolboxPhones.Load<IVideoFolder>(phone.VideoManager, phone.VideoManager.Folders).Single().Items.Cast<IVideo>().Single().Path);
+            Assert.Equal(new byte[] { 5, 6, 7 }, File.ReadAllBytes(((ArchiveDevice)phone).GetLocalPath(storage + "/DCIM/Camera/a.jpg")));
+            Assert.Equal(new byte[] { 8, 9 }, File.ReadAllBytes(((ArchiveDevice)phone).GetLocalPath(storage + "/Movies/clip.mp4")));
         }
 
         [Fact]

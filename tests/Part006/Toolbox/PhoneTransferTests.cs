@@ -19,9 +19,9 @@ namespace ZALRELIN.Tests.Part006.Toolbox
         }
 
         [Fact]
-        public void MusicVideosPlaylistsAndPhotosGoFromOnePhoneToTheOther()
+        public void MusicVideosPlaylistsAndPhotosGoFromAnIPhoneToAnAndroidPhoneInItsOwnStorage()
         {
-            IMobileDevice[] phones = ToolboxPhones.Phones(root, "From", "To");
+            IMobileDevice[] phones = ToolboxPhones.Phones(root, "ios=From", "To");
             IMobileDevice source = phones[0], dest = phones[1];
             ToolboxPhones.AddSong(source, "song.mp3", "Road");
             ToolboxPhones.AddVideo(source, "Movies", "clip.mp4");
@@ -46,8 +46,8 @@ namespace ZALRELIN.Tests.Part006.Toolbox
             IPlaylist road = dest.MusicManager.Playlists.Cast<IPlaylist>().Single();
             Assert.Equal("Road", road.Title);
             Assert.Equal(dest.MusicManager.Musics[0].Id, road.Items.Cast<IPlaylistItem>().Single().MediaId);
-            Assert.Equal("clip.mp4", ToolboxPhones.Load<IVideoFolder>(dest.VideoManager, dest.VideoManager.Folders).SelectMany(f => f.Items.Cast<IVideo>()).Single().FileName);
-            Assert.Equal("a.jpg", ToolboxPhones.Load<IPhotoFolder>(dest.PhotoManager, dest.PhotoManager.Folders).SelectMany(f => f.Items.Cast<IPhoto>()).Single().FileName);
+            Assert.Equal("/sdcard/Movies/clip.mp4", ToolboxPhones.Load<IVideoFolder>(dest.VideoManager, dest.VideoManager.Folders).SelectMany(f => f.Items.Cast<IVideo>()).Single().Path);
+            Assert.Equal("/sdcard/DCIM/Camera/a.jpg", ToolboxPhones.Load<IPhotoFolder>(dest.PhotoManager, dest.PhotoManager.Folders).SelectMany(f => f.Items.Cast<IPhoto>()).Single().Path);
         }
     }
 }

@@ -5,20 +5,22 @@ using Xunit;
 using ZALRELIN.Device;
 using ZALRELIN.Device.Android;
 using ZALRELIN.Device.Backup.Archive;
+using ZALRELIN.Device.IOS;
 
 namespace ZALRELIN.Tests.Part006.Toolbox
 {
     /// <summary>Stand-in phones in a temp folder, and what the toolbox tests put on them.</summary>
     internal static class ToolboxPhones
     {
-        /// <summary>Connected stand-in Android phones, one for each new folder under root.</summary>
+        /// <summary>Connected stand-in phones, one for each new folder under root: Android ones, an iPhone for a name after "ios=".</summary>
         public static IMobileDevice[] Phones(string root, params string[] names)
         {
-            return names.Select(name =>
+            return names.Select(entry =>
             {
+                string name = entry.Replace("ios=", "");
                 string folder = Directory.CreateDirectory(Path.Combine(root, name)).FullName;
-                RecordFile.WriteOne(Path.Combine(folder, ArchiveDevice.DeviceInfoFileName), new DeviceInfoRecord { DisplayName = name, OSPlatform = MobilePlatformID.Android, SerialNumber = name, Capacity = 16L << 30 });
-                AndroidDevice phone = new AndroidDevice(folder);
+                RecordFile.WriteOne(Path.Combine(folder, ArchiveDevice.DeviceInfoFileName), new DeviceInfoRecord { DisplayName = name, OSPlatform = name == entry ? MobilePlatformID.Android : MobilePlatformID.iOS, SerialNumber = name, Capacity = 16L << 30 });
+                ArchiveDevice phone = name == entry ? new AndroidDevice(folder) : (ArchiveDevice)new IOSDevice(folder);
                 Assert.True(phone.Connection.BeginConnect().WaitDone());
                 return (IMobileDevice)phone;
             }).ToArray();

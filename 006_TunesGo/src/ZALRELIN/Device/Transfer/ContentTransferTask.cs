@@ -150,6 +150,16 @@ namespace ZALRELIN.Device.Transfer
             return default(T);
         }
 
+        /// <summary>
+        /// Where a folder of the source goes on the destination: at its path when that is in the
+        /// destination's storage (a phone of the same kind, or a backup), else under its title.
+        /// </summary>
+        protected string DestFolderPath(IMediaFolder folder)
+        {
+            string root = this.DestDevice.StorageInfos.Card.RootPath.TrimEnd('/') + "/";
+            return !string.IsNullOrEmpty(folder.Path) && (!folder.Path.StartsWith("/") || folder.Path.StartsWith(root)) ? folder.Path : folder.Title;
+        }
+
         /// <summary>The folder each media of the folders is in.</summary>
         protected static Dictionary<object, TFolder> MapFolders<TFolder, TMedia>(IEnumerable<TFolder> folders, Func<TFolder, IEnumerable<TMedia>> items)
         {

@@ -3,7 +3,11 @@ using System.Collections.Generic;
 
 namespace ZALRELIN.Device.Transfer
 {
-    /// <summary>Copies the photos, each into the album of the same path on the destination.</summary>
+    /// <summary>
+    /// Copies the photos, each into the album of the same path on the destination; from another
+    /// kind of phone, a camera album's into the destination's camera album, another's into the
+    /// album of its title.
+    /// </summary>
     public class PhotosTransferTask : ContentTransferTask
     {
         private Dictionary<object, IPhotoFolder> folders;
@@ -37,7 +41,9 @@ namespace ZALRELIN.Device.Transfer
         {
             IPhoto photo = (IPhoto)item;
             IPhotoFolder source = this.Folders[photo];
-            IPhotoFolder album = this.DestDevice.PhotoManager.Folders.Find(source.Path) ?? this.DestDevice.PhotoManager.Folders.Add(source.Path, source.Category);
+            IPhotoFolderList albums = this.DestDevice.PhotoManager.Folders;
+            string path = this.DestFolderPath(source);
+            IPhotoFolder album = (path != source.Path && source.Category == MediaFolderCategory.Camera ? albums.CameraFolder : null) ?? albums.Find(path) ?? albums.Add(path, source.Category);
             return FindSame(album.Items, photo) != null || PutMedia(photo, album.Items.Add(photo.FileName, photo.MediaType, photo.AddedTime, photo.ModifiedTime));
         }
     }

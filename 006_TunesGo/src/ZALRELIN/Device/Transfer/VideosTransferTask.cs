@@ -3,7 +3,11 @@ using System.Collections.Generic;
 
 namespace ZALRELIN.Device.Transfer
 {
-    /// <summary>Copies the videos, each into the folder of the same path on the destination.</summary>
+    /// <summary>
+    /// Copies the videos, each into the folder of the same path on the destination; from another
+    /// kind of phone, a camera folder's into the destination's camera folder, another's into the
+    /// folder of its title.
+    /// </summary>
     public class VideosTransferTask : ContentTransferTask
     {
         private Dictionary<object, IVideoFolder> folders;
@@ -37,7 +41,9 @@ namespace ZALRELIN.Device.Transfer
         {
             IVideo video = (IVideo)item;
             IVideoFolder source = this.Folders[video];
-            IVideoFolder folder = this.DestDevice.VideoManager.Folders.Find(source.Path) ?? this.DestDevice.VideoManager.Folders.Add(source.Path, source.Category);
+            IVideoFolderList folders = this.DestDevice.VideoManager.Folders;
+            string path = this.DestFolderPath(source);
+            IVideoFolder folder = (path != source.Path && source.Category == MediaFolderCategory.Camera ? folders.CameraFolder : null) ?? folders.Find(path) ?? folders.Add(path, source.Category);
             return FindSame(folder.Items, video) != null || PutMedia(video, folder.Items.Add(video.FileName, video.Category));
         }
     }
