@@ -57,11 +57,22 @@ namespace ZALRELIN.Tests.Part006
         [Fact]
         public void PhoneFolderRemovedOrMadeWhileRunningUnplugsOrPlugsThePhone()
         {
-            using (ProgramRun run = new ProgramRun("android=Alice"))
+            using (ProgramRun run = new ProgramRun("android=Alice", "android=Bob"))
             {
-                ProgramRun.Assert(() => run.Probe.Has(null, "DeviceInfoPage"), "the My Device page shows");
-                string folder = Path.Combine(run.Home, "phones", "Alice");
-                Directory.Delete(folder, true);
+                ProgramRun.Assert(() => run.Probe.Has(null, "DeviceInfoPage") && run.Probe.Has(null, "btnChangeDevice"), "the My Device page shows");
+                // The phone shown, pulled out and plugged back in, shows its own page again when picked.
+                string pulled = run.Probe.CurrentDevice();
+                string folder = Path.Combine(run.Home, "phones", pulled);
+                Directory.Move(folder, folder + "-out");
+                ProgramRun.Assert(() => !run.Probe.Has(null, "btnChangeDevice"), "the phone is pulled out");
+                Directory.Move(folder + "-out", folder);
+                ProgramRun.Assert(() => run.Probe.Has(null, "btnChangeDevice"), "the phone is plugged back in");
+                run.Probe.Click(null, "btnChangeDevice");
+                ProgramRun.Assert(() => run.Probe.Has(null, "DeviceTootips"), "the phones' list shows");
+                run.Probe.Click(null, pulled);
+                ProgramRun.Assert(() => run.Probe.Texts(null, "DeviceInfoPage").Contains(pulled), "its My Device page shows");
+                Directory.Delete(Path.Combine(run.Home, "phones", "Alice"), true);
+                Directory.Delete(Path.Combine(run.Home, "phones", "Bob"), true);
                 ProgramRun.Assert(() => run.Probe.Has(null, "WelcomePage"), "the welcome page shows again");
                 Directory.CreateDirectory(folder);
                 ProgramRun.Assert(() => run.Probe.Has(null, "DeviceInfoPage"), "the phone connects again");

@@ -9,8 +9,8 @@ namespace ZALRELIN.Device.Management
     /// The devices plugged in now. Device sources report the devices they know, the same object
     /// for the same device every time; a device is present while a source reports it and its
     /// connection finds it (ConnectPrepareCheck is not NoDevice). Each scan adds the new ones to
-    /// Devices and raises DeviceInserted, and drops the ones no longer present and raises
-    /// DeviceRemoved.
+    /// Devices and raises DeviceInserted, and drops the ones no longer present, ends their
+    /// connections as a pulled cable does, and raises DeviceRemoved.
     /// </summary>
     public static class DeviceManager
     {
@@ -161,6 +161,7 @@ namespace ZALRELIN.Device.Management
 
             foreach (IMobileDevice device in removed)
             {
+                device.Connection.DisConnect(null, null).WaitDone();
                 OnDeviceRemoved(device);
             }
             foreach (IMobileDevice device in inserted)
