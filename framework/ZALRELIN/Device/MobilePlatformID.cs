@@ -4,26 +4,27 @@ namespace ZALRELIN.Device
 {
     /// <summary>
     /// Platform of a device or backup. Bit values, so ConnectionFilter can hold several; the
-    /// callers spell some members several ways, kept as aliases.
+    /// callers spell some members several ways, kept as aliases, each
+    /// declared before the name that ToString gives.
     /// </summary>
     [Flags]
     public enum MobilePlatformID
     {
         Unknown = 0,
-        iOS = 0x1,
-        IOS = iOS,
-        Ios = iOS,
-        iPhoneOS = iOS,
-        iPhone = iOS,
-        Apple = iOS,
-        Android = 0x2,
-        Andriod = Android,
-        Anroid = Android,
+        IOS = 0x1,
+        Ios = IOS,
+        iPhoneOS = IOS,
+        iPhone = IOS,
+        Apple = IOS,
+        iOS = IOS,
+        Andriod = 0x2,
+        Anroid = Andriod,
+        Android = Andriod,
         BlackBerry = 0x4,
-        BlackBerry10 = 0x8,
-        BlackBerry_10 = BlackBerry10,
-        WindowsPhone = 0x10,
-        WinPhone8 = WindowsPhone,
+        BlackBerry_10 = 0x8,
+        BlackBerry10 = BlackBerry_10,
+        WinPhone8 = 0x10,
+        WindowsPhone = WinPhone8,
         Symbian = 0x20,
         WebOS = 0x40,
         iPadOS = 0x80,
@@ -33,8 +34,8 @@ namespace ZALRELIN.Device
         WDevice = 0x800,
         WS = 0x1000,
         MS_Device = 0x2000,
-        MacOS = 0x4000,
-        Mac_OS = MacOS,
+        Mac_OS = 0x4000,
+        MacOS = Mac_OS,
         XCode = 0x8000,
         iPod = 0x10000,
         MTP = 0x20000,
