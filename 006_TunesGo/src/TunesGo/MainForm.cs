@@ -65,8 +65,10 @@ namespace TunesGo
 		public MainForm()
 		{
 			InitializeComponent();
-			// The change device button takes clicks around the name and model, which draw over it.
+			// The change device button lies under the phone's icon, name and model, which draw over it and pass it their clicks.
 			btnChangeDevice.SendToBack();
+			foreach (Control control in new Control[] { gPanel1, imgDeviceIcn, lbDeviceName, labDebiceModal })
+				control.Click += delegate { if (btnChangeDevice.Visible) btnChangeDevice.PerformClick(); };
 			base.HideTitleBar = true;
 			base.HideTitleText = true;
 			Rectangle workingArea = Screen.PrimaryScreen.WorkingArea;
@@ -604,7 +606,8 @@ namespace TunesGo
 			// 105 before Global.Adjust scaling.
 			dtDevices.Height = list.Count * Global.Adjust(26) + Global.Adjust(21) + list.Count * Global.Adjust(2);
 
-			// The chooser closes itself after 5 seconds. A new timer is created on each opening.
+			// The chooser closes itself 5 seconds after its last opening: each opening stops the timer of the one before.
+			runTimer?.Stop();
 			runTimer = new System.Windows.Forms.Timer();
 			runTimer.Interval = 5000;
 			runTimer.Tick += new System.EventHandler(this.runTimer_Elapsed);

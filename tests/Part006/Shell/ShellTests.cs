@@ -89,9 +89,9 @@ namespace ZALRELIN.Tests.Part006
         }
 
         [Fact]
-        public void ChangeDeviceSwitchesBetweenTwoPhones()
+        public void ChangeDeviceSwitchesBetweenThreePhones()
         {
-            using (ProgramRun run = new ProgramRun("android=Alice", "android=Bob"))
+            using (ProgramRun run = new ProgramRun("android=Alice", "android=Bob", "ios=Carol"))
             {
                 ProgramRun.Assert(() => run.Probe.CurrentDevice() != null && run.Probe.Has(null, "btnChangeDevice"), "a phone is current, change device shows");
                 // The phone's name lies over the button.
@@ -99,11 +99,29 @@ namespace ZALRELIN.Tests.Part006
                 // Its storage shows, from the UI thread: a window made on another thread is never painted.
                 ProgramRun.Assert(() => run.Probe.Texts(null, "DeviceInfoPage").Any(t => t.Contains("/16.00GB")), "the storage shows");
                 Assert.Empty(run.Probe.OffUiThread(null));
-                string other = run.Probe.CurrentDevice() == "Alice" ? "Bob" : "Alice";
-                run.Probe.Click(null, "btnChangeDevice");
-                ProgramRun.Assert(() => run.Probe.Has(null, "DeviceTootips"), "the phones' list shows");
-                run.Probe.Click(null, other);
-                ProgramRun.Assert(() => run.Probe.CurrentDevice() == other, "the other phone is current");
+                string[] phones = { "Alice", "Bob", "Carol" }, parts = { "lbDeviceName", "labDebiceModal", "imgDeviceIcn", "btnChangeDevice" };
+                // The list the phones plugged in at start opened closes by itself; the first opening too, then 20 picks.
+                ProgramRun.Assert(() => !run.Probe.Has(null, "DeviceTootips"), "the list closes by itself");
+                for (int i = 0; i <= 20; i++)
+                {
+                    // The phone's name, status line and icon, which lie over the button, open the list as it does.
+                    run.Probe.Click(null, parts[i % parts.Length]);
+                    ProgramRun.Assert(() => run.Probe.Has(null, "DeviceTootips"), "the phones' list shows from " + parts[i % parts.Length]);
+                    if (i == 0)
+                    {
+                        // Opened again, it stays open 5 s from then, whatever the openings before did.
+                        Thread.Sleep(2500);
+                        run.Probe.Click(null, parts[0]);
+                        Thread.Sleep(4000);
+                        Assert.True(run.Probe.Has(null, "DeviceTootips"), "the list stays open");
+                        ProgramRun.Assert(() => !run.Probe.Has(null, "DeviceTootips"), "the list closes by itself");
+                        continue;
+                    }
+                    string other = phones[(Array.IndexOf(phones, run.Probe.CurrentDevice()) + 1) % phones.Length];
+                    run.Probe.Click(null, other);
+                    ProgramRun.Assert(() => run.Probe.CurrentDevice() == other && run.Probe.Texts(null, "DeviceInfoPage").Contains(other), other + " is current, My Device shows it");
+                    Assert.False(run.Probe.Has(null, "DeviceTootips"));
+                }
             }
         }
 
