@@ -61,7 +61,7 @@ namespace ZALRELIN.Tests.Part006
         {
             Probe.Close();
             main.Join(30000);
-            AppDomain.Unload(domain);
+            // The domain stays loaded: under Mono, code JIT-compiled in a later domain crashes after an unload.
             Environment.SetEnvironmentVariable("ZALRELIN_PHONES", null);
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", configHome);
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", dataHome);
