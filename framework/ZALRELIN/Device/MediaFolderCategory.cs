@@ -21,7 +21,7 @@ namespace ZALRELIN.Device
         PhotoShare = 5,
         Category_CamStream = 6,
         Category_CamShortStream = 7,
-        Category_Root = 8,
+        Category_Root = All,
         Category_Device = 9,
         Favorite = 10,
         Category_Favorite = Favorite,

@@ -11,26 +11,37 @@ using Xunit;
 using ZALRELIN.Device;
 using ZALRELIN.Device.Android;
 using ZALRELIN.Device.Backup.Archive;
+using ZALRELIN.Device.Management;
 
 namespace ZALRELIN.Tests.Part006.Media
 {
     /// <summary>
-    /// A stand-in Android phone in a temp folder, shown by the program as its current phone (the
-    /// media pages read it there), with a folder for the PC side of the jobs.
+    /// A stand-in Android phone (or a new iPhone, as the program finds it) in a temp folder, shown by
+    /// the program as its current phone (the media pages read it there), with a folder for the PC
+    /// side of the jobs.
     /// </summary>
     internal sealed class MediaPhone : IDisposable
     {
         private static readonly FieldInfo CurrentDevice = typeof(MainForm).GetField("currentDevice", BindingFlags.NonPublic | BindingFlags.Static);
         private readonly string dir = Path.Combine(Path.GetTempPath(), "media-" + Guid.NewGuid().ToString("N"));
 
-        public MediaPhone()
+        public MediaPhone(bool iPhone = false)
         {
             // The trial counters of this run live in the temp folder.
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(dir, "data"));
             string folder = Directory.CreateDirectory(Path.Combine(dir, "phone")).FullName;
             Pc = Directory.CreateDirectory(Path.Combine(dir, "pc")).FullName;
-            RecordFile.WriteOne(Path.Combine(folder, ArchiveDevice.DeviceInfoFileName), new DeviceInfoRecord { DisplayName = "Phone", OSPlatform = MobilePlatformID.Android, Capacity = 1L << 30 });
-            Device = new AndroidDevice(folder);
+            if (iPhone)
+            {
+                Environment.SetEnvironmentVariable(StandInPhones.SettingName, "ios=" + folder);
+                Device = StandInPhones.GetDevices().Single();
+                Environment.SetEnvironmentVariable(StandInPhones.SettingName, null);
+            }
+            else
+            {
+                RecordFile.WriteOne(Path.Combine(folder, ArchiveDevice.DeviceInfoFileName), new DeviceInfoRecord { DisplayName = "Phone", OSPlatform = MobilePlatformID.Android, Capacity = 1L << 30 });
+                Device = new AndroidDevice(folder);
+            }
             Assert.True(Device.Connection.BeginConnect().WaitDone());
             foreach (IMobileReadSync manager in new IMobileReadSync[] { Device.MusicManager, Device.PhotoManager, Device.VideoManager })
             {

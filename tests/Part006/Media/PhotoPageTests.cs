@@ -14,6 +14,7 @@ using Xunit;
 using ZALRELIN.Device;
 using ZALRELIN.Device.Backup.Archive;
 using ZALRELIN.Device.Management;
+using ZALRELIN.Tests.Part006.AppsFiles;
 
 namespace ZALRELIN.Tests.Part006.Media
 {
@@ -202,8 +203,9 @@ namespace ZALRELIN.Tests.Part006.Media
             }
         }
 
-        // Add to Album -> New Album: the new album's save ends on its own thread, which adds the
-        // photos and shows their progress; both land and the progress closes.
+        // Add to Album -> New Album, Return: the album is saved under the name it offers, its save
+        // ends on its own thread, which adds the photos and shows their progress; both land, the
+        // progress closes, and the phone keeps the album.
         [Fact]
         public void TwoPhotosAreAddedToANewAlbum()
         {
@@ -224,12 +226,101 @@ namespace ZALRELIN.Tests.Part006.Media
                         ((CategoryView)photos.Controls.Find("pvCategory", true)[0]).SelectAll();
                         typeof(PhotoPage).GetMethod("miNewAlbum_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(photos, new object[] { null, EventArgs.Empty });
                         AlbumNode album = tree.Nodes.Cast<AlbumNode>().Single(n => n.Text == "New Album");
-                        album.Controls.OfType<GTextBox>().Single().Text = "Trip";
                         album.EndEdit(false);
 
                         Assert.True(MediaPhone.Pump(() => ((IPhotoFolder)album.Album).Items.Count == 2 && !((Control)tree.Parent).Controls.OfType<TransferProgressControl>().Single().Visible));
                     }
                 });
+                Assert.True(phone.Device.PhotoManager.Load(SyncLoadKind.Full, null, null).WaitDone());
+                Assert.Equal(2, phone.Device.PhotoManager.Folders.Find("New Album").Items.Count);
+            }
+        }
+
+        // A new album is deleted before it is saved: the page drops it, and the phone never gets it.
+        [Fact]
+        public void NewAlbumDeletedAtOnceGoes()
+        {
+            using (MediaPhone phone = new MediaPhone())
+            {
+                AddAlbum(phone, "Camera");
+                MediaPhone.Sta(() =>
+                {
+                    using (PageHost host = new PageHost())
+                    using (Form form = new Form())
+                    {
+                        GCustomTreeView tree = ShowAlbums(form, phone.Device);
+                        Assert.True(MediaPhone.Pump(() => tree.Nodes.Count == 1));
+                        PhotoMainPage page = (PhotoMainPage)tree.Parent;
+                        page.AddNewAlbum();
+                        host.Answer(f => f.GetType() == typeof(Form), DialogResult.Yes);
+                        PageHost.Call(page, "miDelete_Click", null, EventArgs.Empty);
+                        Assert.True(MediaPhone.Pump(() => tree.Nodes.Count == 1));
+                    }
+                });
+                Assert.True(phone.Device.PhotoManager.Load(SyncLoadKind.Full, null, null).WaitDone());
+                Assert.Equal("Camera", phone.Device.PhotoManager.Folders.Cast<IPhotoFolder>().Single().Title);
+            }
+        }
+
+        // A new iPhone's albums are favorites of its library folder: two typed albums stay two, each
+        // shows its photo, All Photos both, and a page shown anew reads them back from the phone.
+        [Fact]
+        public void NewIPhoneKeepsTwoAlbumsWithTheirPhotos()
+        {
+            using (MediaPhone phone = new MediaPhone(true))
+            {
+                MediaPhone.Sta(() =>
+                {
+                    using (Form form = new Form())
+                    {
+                        GCustomTreeView tree = ShowAlbums(form, phone.Device);
+                        Assert.True(MediaPhone.Pump(() => tree.Nodes.Count == 1));
+                        foreach (string name in new[] { "a", "b" })
+                        {
+                            ((PhotoMainPage)tree.Parent).AddNewAlbum();
+                            IPhotoAlbum album = Rename(tree.Nodes[0].Nodes.Cast<AlbumNode>().Last(), "Trip " + name).Album;
+                            Assert.True(new AddPhotoTask(phone.Device, album, new List<string> { Image(phone, name + ".png") }, string.Empty).WaitDone());
+                        }
+                    }
+                    using (Form form = new Form())
+                    {
+                        GCustomTreeView tree = ShowAlbums(form, phone.Device);
+                        Assert.True(MediaPhone.Pump(() => tree.Nodes.Count == 1 && tree.Nodes[0].Nodes.Count == 3));
+                        Assert.Equal(new[] { "Camera Roll", "Trip a", "Trip b" }, tree.Nodes[0].Nodes.Cast<AlbumNode>().Select(n => n.Text));
+                        Assert.True(MediaPhone.Pump(() => ((PhotoPage)((CategoryNode)tree.Nodes[0]).ResPage).PhotoCount == 2));
+                        AlbumNode trip = tree.Nodes[0].Nodes.Cast<AlbumNode>().Last();
+                        tree.SelectedNode = trip;
+                        Assert.True(MediaPhone.Pump(() => ((PhotoPage)trip.ResPage).PhotoCount == 1));
+                    }
+                });
+            }
+        }
+
+        [Fact]
+        public void IPhoneAlbumIsRenamedAndDeleted()
+        {
+            using (MediaPhone phone = new MediaPhone(true))
+            {
+                MediaPhone.Sta(() =>
+                {
+                    using (PageHost host = new PageHost())
+                    using (Form form = new Form())
+                    {
+                        GCustomTreeView tree = ShowAlbums(form, phone.Device);
+                        Assert.True(MediaPhone.Pump(() => tree.Nodes.Count == 1));
+                        PhotoMainPage page = (PhotoMainPage)tree.Parent;
+                        page.AddNewAlbum();
+                        AlbumNode trip = Rename(tree.Nodes[0].Nodes.Cast<AlbumNode>().Last(), "Trip");
+                        page.AddNewAlbum();
+                        Rename(Rename(tree.Nodes[0].Nodes.Cast<AlbumNode>().Last(), "Sea"), "Beach");
+                        tree.SelectedNode = trip;
+                        host.Answer(f => f.GetType() == typeof(Form), DialogResult.Yes);
+                        PageHost.Call(page, "miDelete_Click", null, EventArgs.Empty);
+                        Assert.True(MediaPhone.Pump(() => tree.Nodes[0].Nodes.Count == 2));
+                    }
+                });
+                Assert.True(phone.Device.PhotoManager.Load(SyncLoadKind.Full, null, null).WaitDone());
+                Assert.Equal("Beach", phone.Device.PhotoManager.FavoriteFolders.Cast<IFavoriteFolder>().Single().Title);
             }
         }
 

@@ -65,7 +65,8 @@ namespace ZALRELIN.Device.Management
 
         /// <summary>
         /// The phone of the folder; a folder without DeviceInfo.xml gets one of the platform first,
-        /// and a new Android phone its camera album, as a phone has.
+        /// and a new phone its camera album, as a phone has (an iPhone its library folder too, which
+        /// holds the photos of its albums).
         /// </summary>
         private static StandInPhone Create(string folder, MobilePlatformID platform)
         {
@@ -90,18 +91,18 @@ namespace ZALRELIN.Device.Management
                 };
                 RecordFile.WriteOne(infoFile, info);
             }
-            if (info.OSPlatform == MobilePlatformID.iOS)
-            {
-                return new IOSDevice(folder);
-            }
-            AndroidDevice android = new AndroidDevice(folder);
+            StandInPhone phone = info.OSPlatform == MobilePlatformID.iOS ? (StandInPhone)new IOSDevice(folder) : new AndroidDevice(folder);
             if (isNew)
             {
-                IPhotoManager photos = ((IMobileDevice)android).PhotoManager;
+                IPhotoManager photos = ((IMobileDevice)phone).PhotoManager;
                 photos.Load(null, null).WaitDone();
-                photos.Folders.Add("DCIM/Camera", MediaFolderCategory.Camera).Save().WaitDone();
+                photos.Folders.Add(phone is IOSDevice ? "DCIM/Camera Roll" : "DCIM/Camera", MediaFolderCategory.Camera).Save().WaitDone();
+                if (phone is IOSDevice)
+                {
+                    photos.Folders.Add("Photos/Photo Library", MediaFolderCategory.Library).Save().WaitDone();
+                }
             }
-            return android;
+            return phone;
         }
 
         /// <summary>A serial number that stays the same for the folder.</summary>

@@ -20,6 +20,9 @@ namespace ZALRELIN.Device.Backup.Archive
             set { this.Record.Id = value; }
         }
 
+        /// <summary>Whether the item was deleted while new: it left its list for good, and a save writes nothing.</summary>
+        protected bool Dropped { get; private set; }
+
         /// <summary>The record as it is written to the file, with the parts the item keeps apart.</summary>
         internal virtual T SaveRecord
         {
@@ -28,7 +31,13 @@ namespace ZALRELIN.Device.Backup.Archive
 
         public virtual IAsyncTask Save(SyncItemCompletedHandler completed = null, object userState = null)
         {
-            return ArchiveTask.Run(t => this.store.SaveItem(this), this, completed, userState);
+            return ArchiveTask.Run(t => this.Dropped || this.store.SaveItem(this), this, completed, userState);
+        }
+
+        public override void Delete()
+        {
+            this.Dropped |= this.ItemState == DataItemState.New;
+            base.Delete();
         }
     }
 }

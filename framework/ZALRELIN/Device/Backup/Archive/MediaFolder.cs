@@ -49,9 +49,10 @@ namespace ZALRELIN.Device.Backup.Archive
             get { return MediaFolderKind.Normal; }
         }
 
+        /// <summary>A folder not yet saved on the phone may be hidden: the photo page saves it under the name it offers, and drops it without a save.</summary>
         public MediaAttributes Attributes
         {
-            get { return MediaAttributes.Normal | MediaAttributes.Readable | MediaAttributes.Writeable | MediaAttributes.Renamable | MediaAttributes.CanDelete; }
+            get { return MediaAttributes.Normal | MediaAttributes.Readable | MediaAttributes.Writeable | MediaAttributes.Renamable | MediaAttributes.CanDelete | (this.ItemState == DataItemState.New || this.Dropped ? MediaAttributes.FolderAttrHideable : MediaAttributes.None); }
         }
 
         /// <summary>Writes the folder and makes it in the file system, then writes its media.</summary>
@@ -59,6 +60,10 @@ namespace ZALRELIN.Device.Backup.Archive
         {
             return ArchiveTask.Run(delegate (AsyncTask t)
             {
+                if (this.Dropped)
+                {
+                    return true;
+                }
                 if (this.ItemState != DataItemState.Deleted)
                 {
                     this.FollowTitle();

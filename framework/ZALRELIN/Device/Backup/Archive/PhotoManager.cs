@@ -5,11 +5,13 @@ namespace ZALRELIN.Device.Backup.Archive
     internal class PhotoManager : ArchiveManager, IPhotoManager
     {
         private readonly PhotoFolderList folders;
+        private readonly FavoriteFolders favorites;
 
         public PhotoManager(ArchiveDevice device)
             : base(device)
         {
             this.folders = new PhotoFolderList(device);
+            this.favorites = new FavoriteFolders(device);
         }
 
         public IPhotoFolderList Folders
@@ -30,10 +32,10 @@ namespace ZALRELIN.Device.Backup.Archive
             }
         }
 
-        /// <summary>Albums are folders here; there are no favorites.</summary>
+        /// <summary>The albums of an iPhone's library folder; an Android album is a folder, and it has none.</summary>
         public IFavoriteFolders FavoriteFolders
         {
-            get { return null; }
+            get { return this.favorites; }
         }
 
         /// <summary>Any file is kept as it is.</summary>
@@ -47,24 +49,25 @@ namespace ZALRELIN.Device.Backup.Archive
             get { return EPEncodeParams.Build(this.Device.DeviceInfo.ScreenSize, MediaType.Photo, this.Device.DeviceInfo.OSPlatform); }
         }
 
+        /// <summary>An iPhone makes its albums as favorites (PhotoMainPage.AddNewAlbum).</summary>
         public MediaCapacitability Capacitabilities
         {
-            get { return ArchiveCapacitabilities.Media; }
+            get { return ArchiveCapacitabilities.Media | (this.Device.DeviceInfo.OSPlatform == MobilePlatformID.iOS ? MediaCapacitability.LikeAFavorite : MediaCapacitability.None); }
         }
 
         protected override bool OnLoad(AsyncTask task, object userState)
         {
-            return LoadAll(task, this.folders);
+            return LoadAll(task, this.folders, this.favorites);
         }
 
         protected override bool OnSave(AsyncTask task, object userState)
         {
-            return SaveAll(task, this.folders);
+            return SaveAll(task, this.folders, this.favorites);
         }
 
         protected override bool OnClear(AsyncTask task, object userState)
         {
-            return this.folders.Erase();
+            return this.favorites.Erase() && this.folders.Erase();
         }
     }
 }
