@@ -39,6 +39,8 @@ namespace ZALRELIN.Device.Connection
             {
                 this.Status = DeviceConnectionStatus.Connecting;
                 this.OnConnectStepChanged(new ConnectionStepChangedEventArgs(ConnectionStep.StartIntialize));
+                // A phone takes a moment to answer: the program asks again while a new phone's page opens.
+                System.Threading.Thread.Sleep(250);
                 this.Status = this.Plugged ? DeviceConnectionStatus.Connected : DeviceConnectionStatus.Failed;
                 if (this.IsOnline)
                 {
