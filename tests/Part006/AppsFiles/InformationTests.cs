@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using DORLAVIO.Ctrls;
 using TunesGo.Controls;
@@ -131,6 +132,11 @@ namespace ZALRELIN.Tests.Part006.AppsFiles
             {
                 SeedSms(host, "555-0101", "hello <there>");
                 ISmsThread thread = host.Phone.SmsManager.Threads[0];
+                // A message that failed, with a song attached that the phone no longer holds.
+                ISmsItem failed = thread.Items.Add(SmsType.Mms, "555-0101", "");
+                failed.SendState = SmsSendState.FailedDelivery;
+                failed.Attachments.Add("song", "song.mp3", "audio/mpeg", MediaType.Audio);
+                Assert.True(host.Phone.SmsManager.Threads.Save(null, null, null).WaitDone());
                 string folder = Path.Combine(host.Root, "html", "555-0101");
                 string page = Path.Combine(folder, "Messages.html");
                 // The dialog stays open with OK once the export ended.
@@ -141,6 +147,10 @@ namespace ZALRELIN.Tests.Part006.AppsFiles
                 string html = File.ReadAllText(page);
                 Assert.Contains("hello &lt;there&gt;", html);
                 Assert.Contains("555-0101", html);
+                // Every picture the page shows is in the exported folder: sender pictures, the failed mark, attachments.
+                string[] pictures = Regex.Matches(html, "src='([^']*)'").Cast<Match>().Select(m => m.Groups[1].Value).ToArray();
+                Assert.Contains("style/images/alert-icon.png", pictures);
+                Assert.All(pictures, src => Assert.True(File.Exists(Path.Combine(folder, src)), src));
             }
         }
 
