@@ -22,7 +22,7 @@ namespace ZALRELIN.Tests.Part006.Media
     /// </summary>
     internal sealed class MediaPhone : IDisposable
     {
-        private static readonly FieldInfo CurrentDevice = typeof(MainForm).GetField("currentDevice", BindingFlags.NonPublic | BindingFlags.Static);
+        internal static readonly FieldInfo CurrentDevice = typeof(MainForm).GetField("currentDevice", BindingFlags.NonPublic | BindingFlags.Static);
         private readonly string dir = Path.Combine(Path.GetTempPath(), "media-" + Guid.NewGuid().ToString("N"));
 
         public MediaPhone(bool iPhone = false)

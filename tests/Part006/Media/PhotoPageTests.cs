@@ -325,7 +325,7 @@ namespace ZALRELIN.Tests.Part006.Media
         }
 
         /// <summary>Shows the Photos page of the phone on the form; gives its album tree.</summary>
-        private static GCustomTreeView ShowAlbums(Form form, IMobileDevice phone)
+        internal static GCustomTreeView ShowAlbums(Form form, IMobileDevice phone)
         {
             PhotoMainPage page = new PhotoMainPage(phone) { Dock = DockStyle.Fill };
             form.Controls.Add(page);

@@ -5,6 +5,9 @@ using System.IO.Compression;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using DORLAVIO.Ctrls;
+using TunesGo.DeviceRes;
+using TunesGo.DeviceRes.Photo;
 using TunesGo.DeviceRes.Transfer;
 using TunesGo.ToolBox.BackupAndRestore;
 using TunesGo.ToolBox.BackupAndRestore.Restore;
@@ -50,6 +53,32 @@ namespace ZALRELIN.Tests.Part006.Toolbox
                 task.Add(item.InitTask(source, dest, options));
             }
             Assert.True(task.WaitDone());
+        }
+
+        /// <summary>The Photos page of the phone, shown as the program's, has the albums, each with its photo, and All Photos (an iPhone's) the count given.</summary>
+        private static void ShowsAlbums(IMobileDevice phone, int all, params string[] albums)
+        {
+            MediaPhone.CurrentDevice.SetValue(null, phone);
+            MediaPhone.Sta(() =>
+            {
+                using (Form form = new Form())
+                {
+                    GCustomTreeView tree = PhotoPageTests.ShowAlbums(form, phone);
+                    Func<AlbumNode[]> nodes = () => tree.Nodes.Cast<ResNode>().SelectMany(n => n.Nodes.Cast<ResNode>().Prepend(n)).OfType<AlbumNode>().ToArray();
+                    Assert.True(MediaPhone.Pump(() => albums.All(a => nodes().Any(n => n.Text == a))));
+                    foreach (CategoryNode allPhotos in tree.Nodes.OfType<CategoryNode>().Take(1))
+                    {
+                        Assert.True(MediaPhone.Pump(() => ((PhotoPage)allPhotos.ResPage).PhotoCount == all));
+                    }
+                    foreach (string album in albums)
+                    {
+                        AlbumNode node = nodes().Single(n => n.Text == album);
+                        tree.SelectedNode = node;
+                        Assert.True(MediaPhone.Pump(() => node.ResPage != null && ((PhotoPage)node.ResPage).PhotoCount == 1));
+                    }
+                }
+            });
+            MediaPhone.CurrentDevice.SetValue(null, null);
         }
 
         [Fact]
@@ -100,13 +129,14 @@ namespace ZALRELIN.Tests.Part006.Toolbox
         [Fact]
         public void RestoreBringsTheChosenKindsOfEachKindOfBackupToThePhone()
         {
-            IMobileDevice[] phones = ToolboxPhones.Phones(root, "Old", "New");
+            IMobileDevice[] phones = ToolboxPhones.Phones(root, "ios=Old", "New");
             string folder = Directory.CreateDirectory(Path.Combine(root, "Restore")).FullName;
 
-            // The program's own backup, of a phone with a song.
+            // The program's own backup, of an iPhone with a song and an album.
             ToolboxPhones.AddSong(phones[0], "own.mp3");
+            ToolboxPhones.AddToAlbum(phones[0], "Trip", "t.jpg");
             IBackupFileInfo own = new BackupFileInfo(Path.Combine(folder, "Old.bak"), phones[0]);
-            Transfer(phones[0], own.Device, TransferType.Backup, new MusicBackupRestoreItem());
+            Transfer(phones[0], own.Device, TransferType.Backup, new MusicBackupRestoreItem(), new PhotoBackupRestoreItem());
             own.Device.Dispose();
 
             // An old backup folder with a contact.
@@ -155,17 +185,31 @@ namespace ZALRELIN.Tests.Part006.Toolbox
             Assert.Equal("from the berry", ToolboxPhones.Load<ISmsItem>(thread.Items).Single().Body);
             Assert.Equal("/sdcard/Screens/s.png", ToolboxPhones.Load<IPhotoFolder>(phone.PhotoManager, phone.PhotoManager.Folders).Single().Items.Cast<IPhoto>().Single().Path);
             Assert.Equal("png", File.ReadAllText(((ArchiveDevice)phone).GetLocalPath("/sdcard/Screens/s.png")));
+
+            // A new iPhone takes the iPhone's album of its backup and the vendor backup's folder as albums of its own.
+            using (MediaPhone iPhone = new MediaPhone(true))
+            {
+                foreach (string name in new[] { "Old.bak", "GT-I9300_20200102" })
+                {
+                    Transfer(found.Single(f => Path.GetFileName(f.FilePath) == name).Device, iPhone.Device, TransferType.Restore, new PhotoBackupRestoreItem());
+                }
+                ShowsAlbums(iPhone.Device, 2, "Trip", "Screens");
+            }
         }
 
         // A backup of an iPhone restored onto an Android phone, or the reverse: the camera album's photos go into
         // the destination's camera album, another folder under its title, all in the destination's own storage.
+        // An album comes onto an iPhone as an album of its own (a favorite of its library folder), and its photo
+        // shows under All Photos too, also on the phone made anew; an iPhone's album comes onto an Android phone,
+        // as before, in the folder of its library's title.
         [Theory]
-        [InlineData("ios=Alice", "Bob", "/sdcard")]
-        [InlineData("Bob", "ios=Alice", "/var/mobile/Media")]
-        public void RestoreOntoTheOtherKindOfPhonePutsPhotosAndVideosInItsOwnStorage(string from, string to, string storage)
+        [InlineData("ios=Alice", "Bob", "/sdcard", "Photo Library")]
+        [InlineData("Bob", "ios=Alice", "/var/mobile/Media", "Party")]
+        public void RestoreOntoTheOtherKindOfPhonePutsPhotosAndVideosInItsOwnStorage(string from, string to, string storage, string album)
         {
             IMobileDevice[] phones = ToolboxPhones.Phones(root, from, to);
             ToolboxPhones.AddPhoto(phones[0], "DCIM/100APPLE", "a.jpg");
+            ToolboxPhones.AddToAlbum(phones[0], "Party", "p.jpg");
             ToolboxPhones.AddVideo(phones[0], "Movies", "clip.mp4");
             Assert.True(phones[1].PhotoManager.Folders.Add("DCIM/Camera", MediaFolderCategory.Camera).Save().WaitDone());
             IBackupFileInfo own = new BackupFileInfo(Path.Combine(root, "Old.bak"), phones[0]);
@@ -174,10 +218,15 @@ namespace ZALRELIN.Tests.Part006.Toolbox
             Transfer(new BackupFileInfo(own.FilePath).Device, phones[1], TransferType.Restore, new PhotoBackupRestoreItem(), new VideoBackupRestoreItem());
 
             IMobileDevice phone = phones[1];
-            Assert.Equal(storage + "/DCIM/Camera/a.jpg", ToolboxPhones.Load<IPhotoFolder>(phone.PhotoManager, phone.PhotoManager.Folders).Single().Items.Cast<IPhoto>().Single().Path);
+            Assert.True(phone.PhotoManager.Load(null, null).WaitDone());
+            Assert.Equal(storage + "/DCIM/Camera/a.jpg", phone.PhotoManager.Folders.CameraFolder.Items.Cast<IPhoto>().Single().Path);
             Assert.Equal(storage + "/Movies/clip.mp4", ToolboxPhones.Load<IVideoFolder>(phone.VideoManager, phone.VideoManager.Folders).Single().Items.Cast<IVideo>().Single().Path);
             Assert.Equal(new byte[] { 5, 6, 7 }, File.ReadAllBytes(((ArchiveDevice)phone).GetLocalPath(storage + "/DCIM/Camera/a.jpg")));
             Assert.Equal(new byte[] { 8, 9 }, File.ReadAllBytes(((ArchiveDevice)phone).GetLocalPath(storage + "/Movies/clip.mp4")));
+            foreach (IMobileDevice shown in new[] { phone, ToolboxPhones.Phones(root, to)[0] })
+            {
+                ShowsAlbums(shown, 2, album);
+            }
         }
 
         [Fact]

@@ -41,11 +41,29 @@ namespace ZALRELIN.Tests.Part006.Toolbox
             return song;
         }
 
-        public static void AddPhoto(IMobileDevice phone, string album, string name)
+        public static IPhoto AddPhoto(IMobileDevice phone, string album, string name, MediaFolderCategory category = MediaFolderCategory.Camera)
         {
-            IPhotoFolder folder = phone.PhotoManager.Folders.Add(album, MediaFolderCategory.Camera);
+            IPhotoFolder folder = phone.PhotoManager.Folders.Add(album, category);
             Assert.True(folder.Save(null, null).WaitDone());
-            Assert.True(folder.Items.Add(name).Put(new StreamProvider(new MemoryStream(new byte[] { 5, 6, 7 })), null, null).WaitDone());
+            IPhoto photo = folder.Items.Add(name);
+            Assert.True(photo.Put(new StreamProvider(new MemoryStream(new byte[] { 5, 6, 7 })), null, null).WaitDone());
+            return photo;
+        }
+
+        /// <summary>A photo in an album made as the Photos page makes one: a folder, on an iPhone a favorite of its library folder holding the photo put there.</summary>
+        public static void AddToAlbum(IMobileDevice phone, string album, string name)
+        {
+            IPhotoManager photos = phone.PhotoManager;
+            if ((photos.Capacitabilities & MediaCapacitability.LikeAFavorite) != MediaCapacitability.LikeAFavorite)
+            {
+                AddPhoto(phone, album, name, MediaFolderCategory.Library);
+                return;
+            }
+            IPhoto photo = AddPhoto(phone, "Photos/Photo Library", name, MediaFolderCategory.Library);
+            IPhotoFolder library = photos.Folders.GetLibraryFolder();
+            IFavoriteFolder favorite = photos.FavoriteFolders.Add(library.Id, album);
+            favorite.Items.Add(library.Id, photo.Id);
+            Assert.True(favorite.Save().WaitDone());
         }
 
         public static void AddVideo(IMobileDevice phone, string folderPath, string name)
