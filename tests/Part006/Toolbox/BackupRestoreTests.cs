@@ -56,7 +56,7 @@ namespace ZALRELIN.Tests.Part006.Toolbox
         }
 
         /// <summary>The Photos page of the phone, shown as the program's, has the albums, each with its photo, and All Photos (an iPhone's) the count given.</summary>
-        private static void ShowsAlbums(IMobileDevice phone, int all, params string[] albums)
+        internal static void ShowsAlbums(IMobileDevice phone, int all, params string[] albums)
         {
             MediaPhone.CurrentDevice.SetValue(null, phone);
             MediaPhone.Sta(() =>

@@ -27,10 +27,28 @@ namespace ZALRELIN.Device.Backup.Archive
             get { return this.Record.MediaId; }
         }
 
-        /// <summary>The folder of the photo: the one set, else the device's folder of FolderId.</summary>
+        /// <summary>
+        /// The folder of the photo: the one set, else the device's folder holding the photo (an album
+        /// lists a photo of the phone by its id, whichever folder holds it), else the folder of FolderId.
+        /// </summary>
         public IMediaFolder Folder
         {
-            get { return this.folder ?? ((PhotoFolderList)this.album.Device.PhotoManager.Folders).FindItem(this.Record.FolderId); }
+            get
+            {
+                if (this.folder != null)
+                {
+                    return this.folder;
+                }
+                PhotoFolderList folders = (PhotoFolderList)this.album.Device.PhotoManager.Folders;
+                foreach (IPhotoFolder held in folders)
+                {
+                    if (held.Items.Find(this.Record.MediaId) != null)
+                    {
+                        return held;
+                    }
+                }
+                return folders.FindItem(this.Record.FolderId);
+            }
             set { this.folder = value; }
         }
 

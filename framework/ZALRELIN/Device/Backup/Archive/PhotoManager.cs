@@ -49,10 +49,13 @@ namespace ZALRELIN.Device.Backup.Archive
             get { return EPEncodeParams.Build(this.Device.DeviceInfo.ScreenSize, MediaType.Photo, this.Device.DeviceInfo.OSPlatform); }
         }
 
-        /// <summary>An iPhone makes its albums as favorites (PhotoMainPage.AddNewAlbum).</summary>
+        /// <summary>
+        /// An iPhone makes its albums as favorites (PhotoMainPage.AddNewAlbum), and its photos are a
+        /// library, not folders of its file system, as an iPhone's photo manager tells (SupportErase).
+        /// </summary>
         public MediaCapacitability Capacitabilities
         {
-            get { return ArchiveCapacitabilities.Media | (this.Device.DeviceInfo.OSPlatform == MobilePlatformID.iOS ? MediaCapacitability.LikeAFavorite : MediaCapacitability.None); }
+            get { return this.Device.DeviceInfo.OSPlatform == MobilePlatformID.iOS ? (ArchiveCapacitabilities.Media & ~MediaCapacitability.BasedFilesystem) | MediaCapacitability.LikeAFavorite | MediaCapacitability.SupportErase : ArchiveCapacitabilities.Media; }
         }
 
         protected override bool OnLoad(AsyncTask task, object userState)
