@@ -292,7 +292,13 @@ namespace ZALRELIN.Tests.Part006.Media
                         tree.SelectedNode = trip;
                         Assert.True(MediaPhone.Pump(() => ((PhotoPage)trip.ResPage).PhotoCount == 1));
                     }
+                    // Trip b's photo deleted from All Photos leaves its album, so a later photo taking its id is in none.
+                    IPhotoFolder library = phone.Device.PhotoManager.Folders.GetLibraryFolder();
+                    IPhoto b = library.Items.Cast<IPhoto>().Single(p => p.FileName == "b.png");
+                    Assert.True(new DeletePhotoTask(phone.Device, library, new List<GPhotoItem> { new PhotoListItem(phone.Device, library, b, null, 1) }).WaitDone());
                 });
+                Assert.True(phone.Device.PhotoManager.Load(SyncLoadKind.Full, null, null).WaitDone());
+                Assert.Equal(new[] { 1, 0 }, phone.Device.PhotoManager.FavoriteFolders.Cast<IFavoriteFolder>().Select(f => f.Items.Count));
             }
         }
 

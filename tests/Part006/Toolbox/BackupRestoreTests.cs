@@ -16,6 +16,7 @@ using ZALRELIN.Common.Data;
 using ZALRELIN.Device;
 using ZALRELIN.Device.Backup.Archive;
 using ZALRELIN.Device.FolderBackup.Data;
+using ZALRELIN.Device.IOS;
 using ZALRELIN.Device.Transfer;
 using ZALRELIN.Tests.Part006.AppsFiles;
 using ZALRELIN.Tests.Part006.Media;
@@ -45,7 +46,13 @@ namespace ZALRELIN.Tests.Part006.Toolbox
         /// <summary>Runs the items' tasks between the devices as the backup and restore pages do.</summary>
         private static void Transfer(IMobileDevice source, IMobileDevice dest, TransferType type, params BackupRestoreItem[] items)
         {
-            TransferOptions options = TransferOptions.Overwrite | TransferOptions.Backup;
+            Transfer(source, dest, type, TransferOptions.None, items);
+        }
+
+        /// <summary>The same, with the options added, e.g. DeleteAllBeforeCopy when "Delete contents on phone then restore." is ticked.</summary>
+        private static void Transfer(IMobileDevice source, IMobileDevice dest, TransferType type, TransferOptions added, params BackupRestoreItem[] items)
+        {
+            TransferOptions options = TransferOptions.Overwrite | TransferOptions.Backup | added;
             MobileDeviceTransferTask task = new MobileDeviceTransferTask(source, dest, unchecked((TransferContentType)(-1)), options, null, null);
             foreach (BackupRestoreItem item in items)
             {
@@ -186,14 +193,21 @@ namespace ZALRELIN.Tests.Part006.Toolbox
             Assert.Equal("/sdcard/Screens/s.png", ToolboxPhones.Load<IPhotoFolder>(phone.PhotoManager, phone.PhotoManager.Folders).Single().Items.Cast<IPhoto>().Single().Path);
             Assert.Equal("png", File.ReadAllText(((ArchiveDevice)phone).GetLocalPath("/sdcard/Screens/s.png")));
 
-            // A new iPhone takes the iPhone's album of its backup and the vendor backup's folder as albums of its own.
+            // A new iPhone takes the iPhone's album of its backup, restored after its contents are deleted, and the vendor
+            // backup's folder as albums of its own; it keeps its Camera Roll and library folder, also when made anew.
             using (MediaPhone iPhone = new MediaPhone(true))
             {
                 foreach (string name in new[] { "Old.bak", "GT-I9300_20200102" })
                 {
-                    Transfer(found.Single(f => Path.GetFileName(f.FilePath) == name).Device, iPhone.Device, TransferType.Restore, new PhotoBackupRestoreItem());
+                    Transfer(found.Single(f => Path.GetFileName(f.FilePath) == name).Device, iPhone.Device, TransferType.Restore, name == "Old.bak" ? TransferOptions.DeleteAllBeforeCopy : TransferOptions.None, new PhotoBackupRestoreItem());
                 }
-                ShowsAlbums(iPhone.Device, 2, "Trip", "Screens");
+                IMobileDevice anew = new IOSDevice(((ArchiveDevice)iPhone.Device).Folder);
+                Assert.True(anew.Connection.BeginConnect().WaitDone());
+                foreach (IMobileDevice shown in new[] { iPhone.Device, anew })
+                {
+                    ShowsAlbums(shown, 2, "Trip", "Screens");
+                }
+                Assert.Equal(new[] { "Camera Roll", "Photo Library" }, anew.PhotoManager.Folders.Cast<IPhotoFolder>().Select(f => f.Title));
             }
         }
 

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using ZALRELIN.Device.Base;
 
@@ -156,15 +157,15 @@ namespace ZALRELIN.Device.Backup.Archive
             return true;
         }
 
-        /// <summary>Takes every record of this list out of the file and empties the list.</summary>
-        public bool Erase()
+        /// <summary>Takes every record of this list out of the file, but those kept, and empties the list.</summary>
+        public bool Erase(Predicate<TRecord> kept = null)
         {
             List<TRecord> removed;
             lock (this.Device.SyncRoot)
             {
                 List<TRecord> records = this.ReadRecords();
-                removed = records.FindAll(this.Owns);
-                records.RemoveAll(this.Owns);
+                removed = records.FindAll(r => this.Owns(r) && (kept == null || !kept(r)));
+                records.RemoveAll(removed.Contains);
                 this.WriteRecords(records);
             }
             removed.ForEach(this.OnRemoved);

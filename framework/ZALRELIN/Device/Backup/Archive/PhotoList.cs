@@ -23,6 +23,13 @@ namespace ZALRELIN.Device.Backup.Archive
             return photo;
         }
 
+        /// <summary>The file goes with the photo, and the photo out of the albums.</summary>
+        protected override void OnRemoved(MediaRecord record)
+        {
+            base.OnRemoved(record);
+            ((PhotoManager)this.Device.PhotoManager).RemoveFromAlbums(record.Id);
+        }
+
         protected override Photo CreateItem(MediaRecord record)
         {
             return new Photo(this.Device, this, record);
