@@ -22,7 +22,7 @@ namespace ZALRELIN.Device
         Category_CamStream = 6,
         Category_CamShortStream = 7,
         Category_Root = All,
-        Category_Device = 9,
+        Category_Device = Camera,
         Favorite = 10,
         Category_Favorite = Favorite,
         Colloection = 11,

@@ -296,11 +296,15 @@ namespace ZALRELIN.Tests.Part006.Media
             }
         }
 
+        // Then the Camera Roll page's Delete asks and deletes a selected photo (its file too, and All
+        // Photos drops it), and a photo deleted from All Photos leaves the Camera Roll page shown before.
         [Fact]
         public void IPhoneAlbumIsRenamedAndDeleted()
         {
             using (MediaPhone phone = new MediaPhone(true))
             {
+                IPhoto gone = AddPhoto(phone, phone.Device.PhotoManager.Folders.CameraFolder, "a.png");
+                AddPhoto(phone, phone.Device.PhotoManager.Folders.CameraFolder, "b.png");
                 MediaPhone.Sta(() =>
                 {
                     using (PageHost host = new PageHost())
@@ -317,10 +321,26 @@ namespace ZALRELIN.Tests.Part006.Media
                         host.Answer(f => f.GetType() == typeof(Form), DialogResult.Yes);
                         PageHost.Call(page, "miDelete_Click", null, EventArgs.Empty);
                         Assert.True(MediaPhone.Pump(() => tree.Nodes[0].Nodes.Count == 2));
+
+                        string file = ((ArchiveDevice)phone.Device).GetLocalPath(gone.Path);
+                        PhotoPage all = (PhotoPage)((CategoryNode)tree.Nodes[0]).ResPage;
+                        AlbumNode roll = (AlbumNode)tree.Nodes[0].Nodes[0];
+                        tree.SelectedNode = roll;
+                        PhotoPage camera = (PhotoPage)roll.ResPage;
+                        Assert.True(MediaPhone.Pump(() => camera.PhotoCount == 2 && all.PhotoCount == 2));
+                        CategoryView shown = (CategoryView)camera.Controls.Find("pvCategory", true)[0];
+                        shown.Items.Single(i => ((PhotoListItem)i).Photo.FileName == "a.png").Selected = true;
+                        PageHost.Call(camera, "miDelete_Click", null, EventArgs.Empty);
+                        Assert.True(MediaPhone.Pump(() => camera.PhotoCount == 1 && all.PhotoCount == 1 && !File.Exists(file)));
+                        tree.SelectedNode = tree.Nodes[0];
+                        ((CategoryView)all.Controls.Find("pvCategory", true)[0]).SelectAll();
+                        PageHost.Call(all, "btnDelete_Click", null, EventArgs.Empty);
+                        Assert.True(MediaPhone.Pump(() => all.PhotoCount == 0 && camera.PhotoCount == 0));
                     }
                 });
                 Assert.True(phone.Device.PhotoManager.Load(SyncLoadKind.Full, null, null).WaitDone());
                 Assert.Equal("Beach", phone.Device.PhotoManager.FavoriteFolders.Cast<IFavoriteFolder>().Single().Title);
+                Assert.Empty(phone.Device.PhotoManager.Folders.CameraFolder.Items);
             }
         }
 
