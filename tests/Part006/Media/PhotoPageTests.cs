@@ -302,8 +302,8 @@ namespace ZALRELIN.Tests.Part006.Media
             }
         }
 
-        // Then the Camera Roll page's Delete asks and deletes a selected photo (its file too, and All
-        // Photos drops it), and a photo deleted from All Photos leaves the Camera Roll page shown before.
+        // An album is renamed and deleted; then the Camera Roll page's Delete asks and deletes a selected photo (its
+        // file too, and All Photos drops it), and a photo deleted from All Photos leaves the Camera Roll page shown before.
         [Fact]
         public void IPhoneAlbumIsRenamedAndDeleted()
         {
