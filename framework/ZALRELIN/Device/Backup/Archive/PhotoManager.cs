@@ -71,11 +71,8 @@ namespace ZALRELIN.Device.Backup.Archive
         /// <summary>Everything goes; an iPhone keeps its camera and library folders, with no photo left in them, as a new one has them.</summary>
         protected override bool OnClear(AsyncTask task, object userState)
         {
-            if (this.Device.DeviceInfo.OSPlatform != MobilePlatformID.iOS)
-            {
-                return this.favorites.Erase() && this.folders.Erase();
-            }
-            return this.favorites.Erase() && this.folders.Erase(r => r.Category == MediaFolderCategory.Camera || r.Category == MediaFolderCategory.Library) && new PhotoList(this.Device, null).Erase();
+            bool iPhone = this.Device.DeviceInfo.OSPlatform == MobilePlatformID.iOS;
+            return this.favorites.Erase() && this.folders.Erase(r => iPhone && (r.Category == MediaFolderCategory.Camera || r.Category == MediaFolderCategory.Library)) && new PhotoList(this.Device, null).Erase();
         }
 
         /// <summary>An iPhone takes a deleted photo out of every album; an Android album is its folder.</summary>
