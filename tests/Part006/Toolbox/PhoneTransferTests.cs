@@ -18,25 +18,29 @@ namespace ZALRELIN.Tests.Part006.Toolbox
             Directory.Delete(root, true);
         }
 
-        /// <summary>Runs Phone Transfer's task for the items between the phones, as its page does.</summary>
-        private static void Transfer(IMobileDevice source, IMobileDevice dest, params TransferContentsItem[] items)
+        /// <summary>Runs Phone Transfer's task for the items between the phones, as its page does, after its erase when ticked.</summary>
+        private static void Transfer(IMobileDevice source, IMobileDevice dest, bool erase, params TransferContentsItem[] items)
         {
             foreach (TransferContentsItem item in items)
             {
                 item.CreateControl();
                 item.TotalCount = 1;
+                item.IsSelected = true;
             }
-            TransferTask task = new TransferTask(source, dest, items);
-            task.Start();
-            while (!task.IsCompleted)
+            AsyncTask[] tasks = erase ? new AsyncTask[] { new EraseDestDeviceDataTask(dest, items), new TransferTask(source, dest, items, true) } : new AsyncTask[] { new TransferTask(source, dest, items) };
+            foreach (AsyncTask task in tasks)
             {
-                Application.DoEvents();
+                task.Start();
+                while (!task.IsCompleted)
+                {
+                    Application.DoEvents();
+                }
+                Assert.True(task.WaitDone());
             }
-            Assert.True(task.WaitDone());
         }
 
-        // Back onto the iPhone, an Android phone's folders become albums of its library, each with the photo it had,
-        // beside the iPhone's own album, also on the iPhone made anew.
+        // An erase before keeps the Android phone's camera folder. Back onto the iPhone, an Android phone's folders
+        // become albums of its library, each with the photo it had, beside the iPhone's own album.
         [Fact]
         public void MusicVideosPlaylistsAndPhotosGoFromAnIPhoneToAnAndroidPhoneInItsOwnStorageAndAlbumsOntoAnIPhone()
         {
@@ -49,7 +53,7 @@ namespace ZALRELIN.Tests.Part006.Toolbox
             Assert.True(source.MusicManager.Load(null, null).WaitDone());
             Assert.True(dest.PhotoManager.Folders.Add("DCIM/Camera", MediaFolderCategory.Camera).Save().WaitDone());
 
-            Transfer(source, dest, new MusicTransferItem(), new VideoTransferItem(), new PlaylistTransferItem(), new PhotoTransferItem());
+            Transfer(source, dest, true, new MusicTransferItem(), new VideoTransferItem(), new PlaylistTransferItem(), new PhotoTransferItem());
 
             Assert.Equal(4, ToolboxPhones.Load<IAudio>(dest.MusicManager, dest.MusicManager.Musics).Single().Size);
             IPlaylist road = dest.MusicManager.Playlists.Cast<IPlaylist>().Single();
@@ -61,10 +65,16 @@ namespace ZALRELIN.Tests.Part006.Toolbox
             IMobileDevice bob = phones[2];
             ToolboxPhones.AddPhoto(bob, "DCIM/Camera", "b.jpg");
             ToolboxPhones.AddToAlbum(bob, "Party", "p.jpg");
-            Transfer(bob, source, new PhotoTransferItem());
+            Transfer(bob, source, false, new PhotoTransferItem());
+            BackupRestoreTests.ShowsAlbums(source, 4, "Old", "Camera", "Party");
+
+            // With the erase, only Bob's photos and albums are left, in the iPhone's camera and library folders.
+            Transfer(bob, source, true, new PhotoTransferItem());
             foreach (IMobileDevice shown in new[] { source, ToolboxPhones.Phones(root, "ios=From")[0] })
             {
-                BackupRestoreTests.ShowsAlbums(shown, 4, "Old", "Camera", "Party");
+                BackupRestoreTests.ShowsAlbums(shown, 2, "Camera", "Party");
+                Assert.Equal(new[] { "Camera", "Party" }, shown.PhotoManager.FavoriteFolders.Cast<IFavoriteFolder>().Select(f => f.Title));
+                Assert.Equal(new[] { "100APPLE", "Photo Library" }, shown.PhotoManager.Folders.Cast<IPhotoFolder>().Select(f => f.Title));
             }
         }
     }

@@ -68,11 +68,14 @@ namespace ZALRELIN.Device.Backup.Archive
             return SaveAll(task, this.folders, this.favorites);
         }
 
-        /// <summary>Everything goes; an iPhone keeps its camera and library folders, with no photo left in them, as a new one has them.</summary>
+        /// <summary>
+        /// Everything goes; a phone keeps its camera folder, and an iPhone its library folder, with no
+        /// photo left in them, as a new one has them. The folders kept are loaded anew.
+        /// </summary>
         protected override bool OnClear(AsyncTask task, object userState)
         {
             bool iPhone = this.Device.DeviceInfo.OSPlatform == MobilePlatformID.iOS;
-            return this.favorites.Erase() && this.folders.Erase(r => iPhone && (r.Category == MediaFolderCategory.Camera || r.Category == MediaFolderCategory.Library)) && new PhotoList(this.Device, null).Erase();
+            return this.favorites.Erase() && this.folders.Erase(r => r.Category == MediaFolderCategory.Camera || (iPhone && r.Category == MediaFolderCategory.Library)) && new PhotoList(this.Device, null).Erase() && task.ExecuteTask(this.folders.Load(null, null));
         }
 
         /// <summary>An iPhone takes a deleted photo out of every album; an Android album is its folder.</summary>
