@@ -114,6 +114,31 @@ namespace ZALRELIN.Tests.Framework
         }
 
         [Fact]
+        public void AListLoadedTwiceAtOnceHoldsEachRecordOnce()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            try
+            {
+                IMobileDevice device = new ArchiveDevice(dir, "/sdcard");
+                foreach (string title in new[] { "Bob Hits", "Party", "Road" })
+                {
+                    Assert.True(device.MusicManager.Playlists.Add(title).Save().WaitDone());
+                }
+                for (int round = 0; round < 50; round++)
+                {
+                    IMobileDevice again = new ArchiveDevice(dir, "/sdcard");
+                    IAsyncTask first = again.MusicManager.Playlists.Load(null, null);
+                    Assert.True(again.MusicManager.Playlists.Load(null, null).WaitDone() & first.WaitDone());
+                    Assert.Equal(new[] { "Bob Hits", "Party", "Road" }, again.MusicManager.Playlists.Select(p => p == null ? null : p.Title).ToArray());
+                }
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+            }
+        }
+
+        [Fact]
         public void AFileThatIsNoArchiveIsNoBackupAndDoesNotConnect()
         {
             string file = Path.GetTempFileName();

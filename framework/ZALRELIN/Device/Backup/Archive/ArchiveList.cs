@@ -79,13 +79,16 @@ namespace ZALRELIN.Device.Backup.Archive
 
         protected override bool OnLoad(AsyncTask task, object userState)
         {
-            List<TRecord> records = this.ReadRecords();
-            this.ListClear();
-            foreach (TRecord record in records)
+            lock (this.SyncRoot)
             {
-                if (this.Owns(record))
+                List<TRecord> records = this.ReadRecords();
+                this.ListClear();
+                foreach (TRecord record in records)
                 {
-                    this.ListAdd(this.CreateItem(record));
+                    if (this.Owns(record))
+                    {
+                        this.ListAdd(this.CreateItem(record));
+                    }
                 }
             }
             return true;
