@@ -300,6 +300,9 @@ namespace TunesGo
 			mainPage2.CurrentButton = btnDevice;
 			mainPages.Pages.Add(mainPage2);
 			mainPages.ActivePage = mainPage2;
+			// A phone already online (connected by Phone Transfer's own connect form) gets no connect, so its page is loaded here.
+			if (device != null && device.Connection.IsOnline)
+				mainPage2.LoadData();
 		}
 
 		private void Connection_EndConnected(object sender, DeviceConnectingEventArgs e)

@@ -137,6 +137,27 @@ namespace ZALRELIN.Tests.Part006
         }
 
         [Fact]
+        public void PhoneConnectedByPhoneTransferShowsItsMyDevicePageWhenPicked()
+        {
+            using (ProgramRun run = new ProgramRun("android=Alice", "ios=Bob"))
+            {
+                ProgramRun.Assert(() => run.Probe.Has(null, "DeviceInfoPage") && run.Probe.Has(null, "btnChangeDevice"), "the My Device page shows");
+                string other = run.Probe.CurrentDevice() == "Alice" ? "Bob" : "Alice";
+                run.Probe.Click(null, "btnTools");
+                ProgramRun.Assert(() => run.Probe.Has(null, "phoneTransfer"), "the toolbox shows");
+                run.Probe.Click(null, "phoneTransfer");
+                ProgramRun.Assert(() => run.Probe.IsOpen("PhoneTransferForm"), "Phone Transfer opens");
+                // Picked as the destination, the other phone connects through the page's own connect form, which returns when it is done.
+                run.Probe.SetText("PhoneTransferForm", "cmbDestDevice", other);
+                run.Probe.CloseForm("PhoneTransferForm");
+                run.Probe.Click(null, "btnChangeDevice");
+                ProgramRun.Assert(() => run.Probe.Has(null, "DeviceTootips"), "the phones' list shows");
+                run.Probe.Click(null, other);
+                ProgramRun.Assert(() => run.Probe.CurrentDevice() == other && run.Probe.Texts(null, "DeviceInfoPage").Contains(other), "its My Device page shows");
+            }
+        }
+
+        [Fact]
         public void AboutShowsTheVersion()
         {
             using (ProgramRun run = new ProgramRun())
