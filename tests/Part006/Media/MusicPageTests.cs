@@ -1,3 +1,5 @@
+using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
@@ -5,12 +7,16 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using DORLAVIO.Ctrls;
+using TunesGo.Controls;
+using TunesGo.DeviceRes;
 using TunesGo.DeviceRes.MediaCommon;
 using TunesGo.DeviceRes.Music;
 using TunesGo.MediaPlay;
 using Xunit;
 using ZALRELIN.Device;
+using ZALRELIN.Tests.Part006.AppsFiles;
 using ZALRELIN.UI.DataCollectUtil;
+using ZALRELIN.UI.Main;
 
 namespace ZALRELIN.Tests.Part006.Media
 {
@@ -230,6 +236,56 @@ namespace ZALRELIN.Tests.Part006.Media
                         Assert.Contains(song.Path, texts);
                     }
                 });
+            }
+        }
+
+        // Export > "Export to <other phone>", Continue Trial: the song is copied and the progress panel ends; then its
+        // playlist's songs go into the other phone's playlist of that name, the song not copied again.
+        [Fact]
+        public void SongAndThenItsPlaylistAreExportedToAnotherPhone()
+        {
+            using (MediaPhone other = new MediaPhone())
+            using (MediaPhone phone = new MediaPhone(true))
+            {
+                IAudio song = phone.AddSong("First", "Ann", 1, 2);
+                IPlaylist mix = phone.Device.MusicManager.Playlists.Add("Mix");
+                mix.Items.Add(song.Id);
+                Assert.True(mix.Save().WaitDone());
+                MediaPhone.Sta(() =>
+                {
+                    using (Form form = new Form())
+                    {
+                        MusicPage page = phone.ShowSongs(form, 1);
+                        Assert.True(RegisterHelper.Init());
+                        Timer goOn = new Timer { Interval = 200 };
+                        goOn.Tick += delegate
+                        {
+                            Form open = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f is RegisterForm);
+                            if (open != null)
+                                open.DialogResult = DialogResult.OK;
+                        };
+                        goOn.Start();
+                        FieldInfo mask = typeof(MediaPage).GetField("transferingMask", BindingFlags.Instance | BindingFlags.NonPublic);
+                        Action<IList, string, bool> export = (items, playlist, isPlaylist) =>
+                        {
+                            page.ExportMediaToOtherDevice(phone.Device, other.Device, items, playlist, isPlaylist);
+                            Assert.True(MediaPhone.Pump(() => mask.GetValue(page) is TransferProgressControl panel && panel.Visible
+                                && panel.ProgressInfo == DORLAVIO.Localization.ML.GetText("INF_ExportSuccess", "Export Successful!")));
+                            PageHost.Call(mask.GetValue(page), "btnOk_Click", null, EventArgs.Empty);
+                        };
+                        export(new List<IPlayableMedia> { song }, string.Empty, false);
+                        // The song is on the other phone already, so the export is quick: it has ended before the
+                        // panel is shown (slowly, as on a busy PC).
+                        ((Control)mask.GetValue(page)).VisibleChanged += delegate { System.Threading.Thread.Sleep(500); };
+                        export(new List<ExportPlaylistMedia> { new ExportPlaylistMedia(song, mix) }, "Mix", true);
+                        goOn.Stop();
+                    }
+                });
+                Assert.True(other.Device.MusicManager.Load(SyncLoadKind.Full, null, null).WaitDone());
+                IAudio copy = other.Device.MusicManager.Musics.Cast<IAudio>().Single();
+                Assert.Equal("First", copy.Title);
+                Assert.True(other.Device.MusicManager.Playlists.Load(null, null).WaitDone());
+                Assert.NotNull(other.Device.MusicManager.Playlists.Cast<IPlaylist>().Single(p => p.Title == "Mix").Items.FindById(copy.Id));
             }
         }
 

@@ -8,10 +8,11 @@ using ZALRELIN.Device;
 namespace TunesGo.DeviceRes.MediaCommon
 {
     /// <summary>
-    /// Copies songs of one phone to another, starting at once: the songs given (into the other
-    /// phone's playlist of the given name, when they are a playlist's) or all the songs of the
-    /// category. A song the other phone holds already (same name and size) is not copied again
-    /// unless forced. TaskStep tells where it stopped.
+    /// Copies songs of one phone to another: the songs given (into the other phone's playlist of
+    /// the given name, when they are a playlist's ExportPlaylistMedia), started by the page that
+    /// shows its progress, or all the songs of the category, starting at once. A song the other
+    /// phone holds already (same name and size) is not copied again unless forced. TaskStep tells
+    /// where it stopped.
     /// </summary>
     public class ExportToOtherDeviceTask : AsyncTask
     {
@@ -27,7 +28,6 @@ namespace TunesGo.DeviceRes.MediaCommon
             this.medias = medias;
             this.playlistName = isPlaylist ? playlistName : null;
             this.force = force;
-            this.Start();
         }
 
         public ExportToOtherDeviceTask(IWin32Window owner, IMobileDevice sourceDevice, IMobileDevice destDevice, MediaCategoryType category)
@@ -69,8 +69,10 @@ namespace TunesGo.DeviceRes.MediaCommon
             }
             List<IPlayableMedia> songs = new List<IPlayableMedia>();
             long size = 0;
-            foreach (IPlayableMedia song in this.medias ?? (IEnumerable)source.Musics)
+            foreach (object item in this.medias ?? (IEnumerable)source.Musics)
             {
+                ExportPlaylistMedia playlistSong = item as ExportPlaylistMedia;
+                IPlayableMedia song = playlistSong != null ? playlistSong.Media : (IPlayableMedia)item;
                 if (this.medias != null || this.category == MediaCategoryType.None || song.Category == this.category)
                 {
                     songs.Add(song);
