@@ -15,6 +15,7 @@ using ZALRELIN.Device;
 using ZALRELIN.Device.Backup.Archive;
 using ZALRELIN.Device.Management;
 using ZALRELIN.Tests.Part006.AppsFiles;
+using ZALRELIN.UI.Main;
 
 namespace ZALRELIN.Tests.Part006.Media
 {
@@ -233,6 +234,47 @@ namespace ZALRELIN.Tests.Part006.Media
                 });
                 Assert.True(phone.Device.PhotoManager.Load(SyncLoadKind.Full, null, null).WaitDone());
                 Assert.Equal(2, phone.Device.PhotoManager.Folders.Find("New Album").Items.Count);
+            }
+        }
+
+        // Camera album, Export to Device > an iPhone, Continue Trial: the photo lands in her library folder
+        // and in her new album "Camera".
+        [Fact]
+        public void CameraPhotoIsExportedIntoAnIPhoneAlbum()
+        {
+            using (MediaPhone iPhone = new MediaPhone(true))
+            using (MediaPhone phone = new MediaPhone())
+            {
+                AddPhoto(phone, AddAlbum(phone, "Camera"), "a.png");
+                MediaPhone.Sta(() =>
+                {
+                    using (Form form = new Form())
+                    {
+                        GCustomTreeView tree = ShowAlbums(form, phone.Device);
+                        Assert.True(MediaPhone.Pump(() => tree.Nodes.Count == 1));
+                        tree.SelectedNode = tree.Nodes[0];
+                        PhotoPage photos = (PhotoPage)((AlbumNode)tree.Nodes[0]).ResPage;
+                        Assert.True(MediaPhone.Pump(() => photos.PhotoCount == 1));
+                        ((CategoryView)photos.Controls.Find("pvCategory", true)[0]).SelectAll();
+                        Assert.True(RegisterHelper.Init());
+                        Timer goOn = new Timer { Interval = 200 };
+                        goOn.Tick += delegate
+                        {
+                            Form open = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f is RegisterForm);
+                            if (open != null)
+                                open.DialogResult = DialogResult.OK;
+                        };
+                        goOn.Start();
+                        Assert.True(photos.AddPhotoToDevice(iPhone.Device));
+                        Assert.True(MediaPhone.Pump(() => iPhone.Device.PhotoManager.FavoriteFolders.Cast<IFavoriteFolder>().Any(f => f.Title == "Camera" && f.Items.Count == 1)));
+                        goOn.Stop();
+                    }
+                });
+                Assert.True(iPhone.Device.PhotoManager.Load(SyncLoadKind.Full, null, null).WaitDone());
+                IPhoto copy = iPhone.Device.PhotoManager.Folders.GetLibraryFolder().Items.Cast<IPhoto>().Single();
+                IFavoriteFolder album = iPhone.Device.PhotoManager.FavoriteFolders.Cast<IFavoriteFolder>().Single(f => f.Title == "Camera");
+                Assert.Equal(copy.Id, album.Items.Cast<IFavoriteItem>().Single().MediaId);
+                Assert.Equal(File.ReadAllBytes(Path.Combine(phone.Pc, "a.png")), File.ReadAllBytes(((ArchiveDevice)iPhone.Device).GetLocalPath(copy.Path)));
             }
         }
 

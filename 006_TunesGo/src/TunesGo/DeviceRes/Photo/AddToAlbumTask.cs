@@ -8,7 +8,8 @@ namespace TunesGo.DeviceRes.Photo
 {
     /// <summary>
     /// Puts photos into an album of the destination device. A favorite album on the same device
-    /// only links them; otherwise each photo is copied into the album's folder.
+    /// only links them; otherwise each photo is copied into the album's folder (a favorite's own
+    /// folder, the copy then linked into it).
     /// </summary>
     public class AddToAlbumTask : AsyncTaskEx
     {
@@ -74,6 +75,13 @@ namespace TunesGo.DeviceRes.Photo
         {
             IFavoriteFolder favorite = destAlbum as IFavoriteFolder;
             IPhotoFolder folder = destAlbum as IPhotoFolder;
+            foreach (IPhotoFolder photoFolder in device.PhotoManager.Folders)
+            {
+                if (favorite != null && Equals(photoFolder.Id, favorite.DefaultFolderId))
+                {
+                    folder = photoFolder;
+                }
+            }
             for (int i = 0; i < photos.Count && WaitResume(); i++)
             {
                 IPhoto photo = photos[i];
@@ -95,6 +103,11 @@ namespace TunesGo.DeviceRes.Photo
                     if (!success)
                     {
                         copy.RejectChanges();
+                    }
+                    else if (favorite != null)
+                    {
+                        favorite.Items.Add(folder.Id, copy.Id);
+                        success = favorite.Save().WaitDone();
                     }
                 }
                 if (!success)
