@@ -12,6 +12,7 @@ using ZALRELIN.Device;
 using ZALRELIN.Device.Android;
 using ZALRELIN.Device.Backup.Archive;
 using ZALRELIN.Device.Management;
+using ZALRELIN.UI.Main;
 
 namespace ZALRELIN.Tests.Part006.Media
 {
@@ -92,6 +93,20 @@ namespace ZALRELIN.Tests.Part006.Media
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", null);
             Device.Dispose();
             try { Directory.Delete(dir, true); } catch (IOException) { }
+        }
+
+        /// <summary>Goes on with the trial (its form's OK) each time its form asks, until the timer is stopped.</summary>
+        public static System.Windows.Forms.Timer ContinueTrial()
+        {
+            System.Windows.Forms.Timer goOn = new System.Windows.Forms.Timer { Interval = 200 };
+            goOn.Tick += delegate
+            {
+                Form open = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f is RegisterForm);
+                if (open != null)
+                    open.DialogResult = DialogResult.OK;
+            };
+            goOn.Start();
+            return goOn;
         }
 
         /// <summary>Runs the action on a UI thread of its own.</summary>

@@ -257,14 +257,7 @@ namespace ZALRELIN.Tests.Part006.Media
                     {
                         MusicPage page = phone.ShowSongs(form, 1);
                         Assert.True(RegisterHelper.Init());
-                        Timer goOn = new Timer { Interval = 200 };
-                        goOn.Tick += delegate
-                        {
-                            Form open = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f is RegisterForm);
-                            if (open != null)
-                                open.DialogResult = DialogResult.OK;
-                        };
-                        goOn.Start();
+                        Timer goOn = MediaPhone.ContinueTrial();
                         FieldInfo mask = typeof(MediaPage).GetField("transferingMask", BindingFlags.Instance | BindingFlags.NonPublic);
                         Action<IList, string, bool> export = (items, playlist, isPlaylist) =>
                         {

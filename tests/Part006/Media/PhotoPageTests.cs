@@ -219,12 +219,8 @@ namespace ZALRELIN.Tests.Part006.Media
                 {
                     using (Form form = new Form())
                     {
-                        GCustomTreeView tree = ShowAlbums(form, phone.Device);
-                        Assert.True(MediaPhone.Pump(() => tree.Nodes.Count == 1));
-                        tree.SelectedNode = tree.Nodes[0];
-                        PhotoPage photos = (PhotoPage)((AlbumNode)tree.Nodes[0]).ResPage;
-                        Assert.True(MediaPhone.Pump(() => photos.PhotoCount == 2));
-                        ((CategoryView)photos.Controls.Find("pvCategory", true)[0]).SelectAll();
+                        GCustomTreeView tree;
+                        PhotoPage photos = SelectAllPhotos(form, phone.Device, 2, out tree);
                         typeof(PhotoPage).GetMethod("miNewAlbum_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(photos, new object[] { null, EventArgs.Empty });
                         AlbumNode album = tree.Nodes.Cast<AlbumNode>().Single(n => n.Text == "New Album");
                         album.EndEdit(false);
@@ -250,21 +246,10 @@ namespace ZALRELIN.Tests.Part006.Media
                 {
                     using (Form form = new Form())
                     {
-                        GCustomTreeView tree = ShowAlbums(form, phone.Device);
-                        Assert.True(MediaPhone.Pump(() => tree.Nodes.Count == 1));
-                        tree.SelectedNode = tree.Nodes[0];
-                        PhotoPage photos = (PhotoPage)((AlbumNode)tree.Nodes[0]).ResPage;
-                        Assert.True(MediaPhone.Pump(() => photos.PhotoCount == 1));
-                        ((CategoryView)photos.Controls.Find("pvCategory", true)[0]).SelectAll();
+                        GCustomTreeView tree;
+                        PhotoPage photos = SelectAllPhotos(form, phone.Device, 1, out tree);
                         Assert.True(RegisterHelper.Init());
-                        Timer goOn = new Timer { Interval = 200 };
-                        goOn.Tick += delegate
-                        {
-                            Form open = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f is RegisterForm);
-                            if (open != null)
-                                open.DialogResult = DialogResult.OK;
-                        };
-                        goOn.Start();
+                        Timer goOn = MediaPhone.ContinueTrial();
                         Assert.True(photos.AddPhotoToDevice(iPhone.Device));
                         Assert.True(MediaPhone.Pump(() => iPhone.Device.PhotoManager.FavoriteFolders.Cast<IFavoriteFolder>().Any(f => f.Title == "Camera" && f.Items.Count == 1)));
                         goOn.Stop();
@@ -399,6 +384,18 @@ namespace ZALRELIN.Tests.Part006.Media
             form.Controls.Add(page);
             form.Show();
             return page.Controls.OfType<GCustomTreeView>().Single();
+        }
+
+        /// <summary>Shows the Photos page of the phone, its one album picked; gives the album's page with its photos selected.</summary>
+        private static PhotoPage SelectAllPhotos(Form form, IMobileDevice phone, int count, out GCustomTreeView tree)
+        {
+            GCustomTreeView albums = tree = ShowAlbums(form, phone);
+            Assert.True(MediaPhone.Pump(() => albums.Nodes.Count == 1));
+            tree.SelectedNode = tree.Nodes[0];
+            PhotoPage photos = (PhotoPage)((AlbumNode)tree.Nodes[0]).ResPage;
+            Assert.True(MediaPhone.Pump(() => photos.PhotoCount == count));
+            ((CategoryView)photos.Controls.Find("pvCategory", true)[0]).SelectAll();
+            return photos;
         }
 
         /// <summary>Types the name into the album's label editor (a new album's is open) and waits for the album to be saved.</summary>

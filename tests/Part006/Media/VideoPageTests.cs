@@ -39,14 +39,7 @@ namespace ZALRELIN.Tests.Part006.Media
                     RegisterHelper.GetValue(key, out max, out left);
                     RegisterHelper.Commit(key, left - 2);
                     // The trial's form asks before the batch; the user goes on with the trial.
-                    Timer goOn = new Timer { Interval = 200 };
-                    goOn.Tick += delegate
-                    {
-                        Form open = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f is RegisterForm);
-                        if (open != null)
-                            open.DialogResult = DialogResult.OK;
-                    };
-                    goOn.Start();
+                    Timer goOn = MediaPhone.ContinueTrial();
                     TransferTask add = page.AddFiles(files);
                     goOn.Stop();
                     Assert.True(MediaPhone.Done(add));
