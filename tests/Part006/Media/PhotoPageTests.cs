@@ -377,6 +377,28 @@ namespace ZALRELIN.Tests.Part006.Media
             }
         }
 
+        // Add to Album > Party twice for the same iPhone photo: her album links it once, also when read back.
+        [Fact]
+        public void IPhonePhotoAddedTwiceToAnAlbumIsThereOnce()
+        {
+            using (MediaPhone phone = new MediaPhone(true))
+            {
+                IPhotoFolder camera = phone.Device.PhotoManager.Folders.CameraFolder;
+                IPhoto photo = AddPhoto(phone, camera, "a.png");
+                IFavoriteFolder party = phone.Device.PhotoManager.FavoriteFolders.Add(phone.Device.PhotoManager.Folders.GetLibraryFolder().Id, "Party");
+                Assert.True(party.Save().WaitDone());
+                MediaPhone.Sta(() =>
+                {
+                    for (int i = 0; i < 2; i++)
+                    {
+                        Assert.True(new AddToAlbumTask(phone.Device, new List<GPhotoItem> { new PhotoListItem(phone.Device, camera, photo, null, 1) }, camera, party, true, null).WaitDone());
+                    }
+                });
+                Assert.True(phone.Device.PhotoManager.Load(SyncLoadKind.Full, null, null).WaitDone());
+                Assert.Single(phone.Device.PhotoManager.FavoriteFolders.Cast<IFavoriteFolder>().Single().Items);
+            }
+        }
+
         /// <summary>Shows the Photos page of the phone on the form; gives its album tree.</summary>
         internal static GCustomTreeView ShowAlbums(Form form, IMobileDevice phone)
         {

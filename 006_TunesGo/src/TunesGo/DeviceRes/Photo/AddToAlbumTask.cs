@@ -89,7 +89,10 @@ namespace TunesGo.DeviceRes.Photo
                 bool success;
                 if (favorite != null && isSameDevice)
                 {
-                    favorite.Items.Add(FindFolderId(photo), photo.Id);
+                    if (favorite.Items.FindById(photo.Id) == null)
+                    {
+                        favorite.Items.Add(FindFolderId(photo), photo.Id);
+                    }
                     success = favorite.Save().WaitDone();
                 }
                 else
