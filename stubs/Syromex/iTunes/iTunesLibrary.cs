@@ -85,7 +85,7 @@ namespace Syromex.iTunes
 			get { return playlists.List.Where(p => p.Kind != PlaylistKind.General).ToList(); }
 		}
 
-		/// <summary>A new track for a file; its id follows the highest one in the library.</summary>
+		/// <summary>A new track for a file; its id follows the highest one in the library. As iTunes does, it is listed in the library's master list and its Music list (Distinguished Kind 4), when the library has them.</summary>
 		public Track AddTrack(string path, string name, string artist, string album)
 		{
 			NSDictionary entry = new NSDictionary();
@@ -96,6 +96,10 @@ namespace Syromex.iTunes
 			Track track = new Track(entry);
 			track.Path = path;
 			tracks.Add(track);
+			foreach (Playlist playlist in playlists.List.Where(p => p.Kind == PlaylistKind.General || p.DistinguishedKind == 4))
+			{
+				playlist.AddTrack(track.TrackId);
+			}
 			return track;
 		}
 

@@ -40,6 +40,31 @@ namespace ZALRELIN.Tests.Part006.Toolbox
         }
 
         [Fact]
+        public void ASongThatFailsToExportLeavesTheOthersExportedAndANewTrackIsListedInTheLibrarysLists()
+        {
+            // The stand-in library, with its master list and its Music list, and a phone with two songs, one of them with its file removed.
+            string library = Directory.CreateDirectory(Path.Combine(root, "iTunes")).FullName;
+            File.WriteAllText(Path.Combine(library, "iTunes Library.itl"), "<?xml version=\"1.0\" encoding=\"UTF-8\"?><plist version=\"1.0\"><dict><key>Application Version</key><string>12.9.5.5</string><key>Playlists</key><array>"
+                + "<dict><key>Name</key><string>Library</string><key>Master</key><true/></dict><dict><key>Name</key><string>Music</string><key>Distinguished Kind</key><integer>4</integer></dict></array></dict></plist>");
+            LibraryFolder.SetValue(null, library);
+            LibraryFile.SetValue(null, Path.Combine(library, "iTunes Library.itl"));
+            iTunesLibraryHelper.LoadLibrary();
+            Assert.Equal(LoadState.Success, iTunesLibraryHelper.LoadState);
+            IMobileDevice phone = ToolboxPhones.Phones(root, "Phone")[0];
+            IAudio gone = ToolboxPhones.AddSong(phone, "Gone.mp3"), walk = ToolboxPhones.AddSong(phone, "Walk.mp3");
+            File.Delete(Path.Combine(root, "Phone", "Files") + gone.Path);
+
+            // Export to iTunes: the failed song is counted, the other one is exported and listed in both lists.
+            ExportMediaToiTunesTask export = new ExportMediaToiTunesTask(null, phone, new List<IExportItem> { new MediaExportItem(gone), new MediaExportItem(walk) }, false);
+            Assert.True(export.WaitDone());
+            Assert.Equal(1, export.FailedCount);
+            iTunesLibrary saved = Read(Path.Combine(library, "iTunes Library.itl"));
+            Track track = saved.Tracks.Single();
+            Assert.Equal("Walk", track.Name);
+            Assert.Equal(new[] { track.TrackId, track.TrackId }, saved.Playlists.Select(p => p.Items.Single().TrackId));
+        }
+
+        [Fact]
         public void SongsOfThePhoneGoToTheLibraryAndSongsOfTheLibraryToThePhone()
         {
             // The stand-in library, in a folder of its own: a song "Run" in the playlist "Gym".

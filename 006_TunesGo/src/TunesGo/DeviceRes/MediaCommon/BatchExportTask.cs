@@ -48,16 +48,14 @@ namespace TunesGo.DeviceRes.MediaCommon
 
         protected override bool OnWork(object workUserState)
         {
-            bool success = true;
             for (int i = 0; i < this.items.Count && !this.IsCancelled; i++)
             {
                 IExportItem item = (IExportItem)this.items[i];
                 item.Excute(this);
-                success &= item.Result == ExportResult.OK;
                 this.OnProgress((i + 1) * 100 / this.items.Count);
             }
             iTunesLibraryHelper.Save();
-            return success && !this.IsCancelled;
+            return !this.IsCancelled;
         }
 
         protected override void OnCompleted(SyncCompletedEventArgs e)
