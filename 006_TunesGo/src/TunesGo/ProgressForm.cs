@@ -9,7 +9,8 @@ namespace TunesGo
 {
     /// <summary>
     /// A small dialog that shows a job's title and progress; Execute starts the job once the
-    /// dialog is shown. While quitAskCancel is set, closing it asks first and cancels gd.
+    /// dialog is shown. While quitAskCancel is set, closing it (but by its own DialogResult OK:
+    /// Mono reports that close as UserClosing too) asks first and cancels gd.
     /// </summary>
     public class ProgressForm : BaseForm
     {
@@ -96,7 +97,7 @@ namespace TunesGo
 
         protected override void OnFormClosing(FormClosingEventArgs e)
         {
-            if (quitAskCancel && e.CloseReason == CloseReason.UserClosing)
+            if (quitAskCancel && e.CloseReason == CloseReason.UserClosing && DialogResult != DialogResult.OK)
             {
                 if (MsgBox.ShowQuestion(this, ML.GetText("INF_Areyousurecancel", "Are you sure to cancel?")) != DialogResult.Yes)
                 {

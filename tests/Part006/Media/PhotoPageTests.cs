@@ -7,7 +7,9 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using DORLAVIO.Ctrls;
+using TunesGo;
 using TunesGo.Controls;
+using TunesGo.DeviceInfo;
 using TunesGo.DeviceRes;
 using TunesGo.DeviceRes.Photo;
 using Xunit;
@@ -374,6 +376,59 @@ namespace ZALRELIN.Tests.Part006.Media
                 Assert.True(phone.Device.PhotoManager.Load(SyncLoadKind.Full, null, null).WaitDone());
                 Assert.Equal("Beach", phone.Device.PhotoManager.FavoriteFolders.Cast<IFavoriteFolder>().Single().Title);
                 Assert.Empty(phone.Device.PhotoManager.Folders.CameraFolder.Items);
+            }
+        }
+
+        // My Device > Backup Photos to PC: the photos' load closes its dialog by itself, asking nothing; a
+        // progress dialog's Cancel asks "Are you sure to cancel?".
+        [Fact]
+        public void PhotoLoadClosesWithoutAskingAndCancelAsks()
+        {
+            using (MediaPhone phone = new MediaPhone())
+            {
+                AddPhoto(phone, AddAlbum(phone, "Camera"), "a.png");
+                MediaPhone.Sta(() =>
+                {
+                    using (PageHost host = new PageHost())
+                    using (ProgressForm progress = new ProgressForm(phone.Device))
+                    {
+                        int asked = 0;
+                        host.Answer(f => f.GetType() == typeof(Form) && ++asked > 0, DialogResult.Yes);
+                        Assert.True(PhotoLoadForm.ShowPhotoLoad(null, phone.Device));
+                        Assert.Equal(0, asked);
+                        progress.Shown += delegate { PageHost.Get<GButton>(progress, "btnCancel").PerformClick(); };
+                        Assert.Equal(DialogResult.Cancel, progress.ShowDialog());
+                        Assert.NotEqual(0, asked);
+                    }
+                });
+            }
+        }
+
+        // My Device (either page) > Backup Photos to PC, a folder picked: the page starts the export it hands
+        // to its panel, and the photo lands in the folder.
+        [Theory]
+        [InlineData(typeof(DeviceInfoPage))]
+        [InlineData(typeof(DeviceInfoPageForNoiTunes))]
+        public void MyDevicePageBacksThePhotosUpToAPcFolder(Type type)
+        {
+            using (MediaPhone phone = new MediaPhone())
+            {
+                IPhoto photo = AddPhoto(phone, AddAlbum(phone, "Camera"), "a.png");
+                string folder = Path.Combine(phone.Pc, "backup");
+                MediaPhone.Sta(() =>
+                {
+                    using (Form form = new Form())
+                    {
+                        GUserControl owner = new GUserControl { Dock = DockStyle.Fill };
+                        Control page = (Control)Activator.CreateInstance(type, owner);
+                        owner.Controls.Add(page);
+                        form.Controls.Add(owner);
+                        form.Show();
+                        PageHost.Call(page, "DoExportToPC", folder, new List<IPhoto> { photo });
+                        Assert.True(MediaPhone.Pump(() => Directory.Exists(folder) && Directory.GetFiles(folder, "a.png", SearchOption.AllDirectories).Any()));
+                    }
+                });
+                Assert.Equal(File.ReadAllBytes(Path.Combine(phone.Pc, "a.png")), File.ReadAllBytes(Directory.GetFiles(folder, "a.png", SearchOption.AllDirectories).Single()));
             }
         }
 

@@ -786,6 +786,12 @@ namespace TunesGo.DeviceInfo
             {
                 transferingMask.Task = task;
             }
+            // A task handed over unstarted runs once the caller has hooked up its events.
+            BaseAsyncTask unstarted = task as BaseAsyncTask;
+            if (unstarted != null && !unstarted.IsStarted)
+            {
+                SafeBeginInvoke(new MethodInvoker(() => unstarted.Start()));
+            }
         }
 
         #endregion
