@@ -239,8 +239,9 @@ namespace ZALRELIN.Tests.Part006.Media
             }
         }
 
-        // Export > "Export to <other phone>", Continue Trial: the song is copied and the progress panel ends; then its
-        // playlist's songs go into the other phone's playlist of that name, the song not copied again.
+        // Export > "Export to <other phone>", Continue Trial: the song is copied (one trial use) and the progress panel
+        // ends; then its playlist's songs go into the other phone's playlist of that name, the song not copied again
+        // (nor charged).
         [Fact]
         public void SongAndThenItsPlaylistAreExportedToAnotherPhone()
         {
@@ -257,6 +258,7 @@ namespace ZALRELIN.Tests.Part006.Media
                     {
                         MusicPage page = phone.ShowSongs(form, 1);
                         Assert.True(RegisterHelper.Init());
+                        int uses = TryUseHelper.ReadLeftTimes(RegisterHelper.GetCurrentKey("Media"));
                         Timer goOn = MediaPhone.ContinueTrial();
                         FieldInfo mask = typeof(MediaPage).GetField("transferingMask", BindingFlags.Instance | BindingFlags.NonPublic);
                         Action<IList, string, bool> export = (items, playlist, isPlaylist) =>
@@ -272,6 +274,7 @@ namespace ZALRELIN.Tests.Part006.Media
                         ((Control)mask.GetValue(page)).VisibleChanged += delegate { System.Threading.Thread.Sleep(500); };
                         export(new List<ExportPlaylistMedia> { new ExportPlaylistMedia(song, mix) }, "Mix", true);
                         goOn.Stop();
+                        Assert.Equal(uses - 1, TryUseHelper.ReadLeftTimes(RegisterHelper.GetCurrentKey("Media")));
                     }
                 });
                 Assert.True(other.Device.MusicManager.Load(SyncLoadKind.Full, null, null).WaitDone());

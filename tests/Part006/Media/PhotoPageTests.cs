@@ -234,7 +234,7 @@ namespace ZALRELIN.Tests.Part006.Media
         }
 
         // Camera album, Export to Device > an iPhone, Continue Trial: the photo lands in her library folder
-        // and in her new album "Camera".
+        // and in her new album "Camera", for one trial use.
         [Fact]
         public void CameraPhotoIsExportedIntoAnIPhoneAlbum()
         {
@@ -249,10 +249,13 @@ namespace ZALRELIN.Tests.Part006.Media
                         GCustomTreeView tree;
                         PhotoPage photos = SelectAllPhotos(form, phone.Device, 1, out tree);
                         Assert.True(RegisterHelper.Init());
+                        string key = RegisterHelper.GetCurrentKey("Photo");
+                        int uses = TryUseHelper.ReadLeftTimes(key);
                         Timer goOn = MediaPhone.ContinueTrial();
                         Assert.True(photos.AddPhotoToDevice(iPhone.Device));
                         Assert.True(MediaPhone.Pump(() => iPhone.Device.PhotoManager.FavoriteFolders.Cast<IFavoriteFolder>().Any(f => f.Title == "Camera" && f.Items.Count == 1)));
                         goOn.Stop();
+                        Assert.True(MediaPhone.Pump(() => TryUseHelper.ReadLeftTimes(key) == uses - 1));
                     }
                 });
                 Assert.True(iPhone.Device.PhotoManager.Load(SyncLoadKind.Full, null, null).WaitDone());

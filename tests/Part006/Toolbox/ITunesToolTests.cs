@@ -12,6 +12,7 @@ using TunesGo.ToolBox;
 using Xunit;
 using ZALRELIN.Device;
 using ZALRELIN.UI.DeviceResources.Medias.CopyToTunes;
+using ZALRELIN.UI.Main;
 
 namespace ZALRELIN.Tests.Part006.Toolbox
 {
@@ -26,6 +27,7 @@ namespace ZALRELIN.Tests.Part006.Toolbox
         public void Dispose()
         {
             iTunesLibraryHelper.Close();
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", null);
             LibraryFolder.SetValue(null, folder);
             LibraryFile.SetValue(null, file);
             Directory.Delete(root, true);
@@ -77,6 +79,10 @@ namespace ZALRELIN.Tests.Part006.Toolbox
             Assert.Equal(walk.TrackId, saved.Playlists.Single(p => p.Name == "Road").Items.Single().TrackId);
 
             // iTunes to device: the songs of the playlist "Gym" are copied into the phone's "Gym"; "Walk", on the phone already, is not copied again.
+            // Each song copied (to the phone, then back to iTunes) takes one trial use, kept in the test's folder.
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(root, "data"));
+            Assert.True(RegisterHelper.Init());
+            int uses = TryUseHelper.ReadLeftTimes("Media");
             Playlist gym = iTunesLibraryHelper.Library.Playlists.Single(p => p.Name == "Gym");
             gym.AddTrack(walk.TrackId);
             MediaDeduplicationUtil deduplication = new MediaDeduplicationUtil();
@@ -90,6 +96,10 @@ namespace ZALRELIN.Tests.Part006.Toolbox
             IAudio song = songs.Single(s => s.FileName == "run.mp3");
             Assert.Equal(3, song.Size);
             Assert.Equal(new[] { song.Id, songs.Single(s => s.Title == "Walk").Id }, phone.MusicManager.Playlists.Cast<IPlaylist>().Single(p => p.Title == "Gym").Items.Cast<IPlaylistItem>().Select(i => i.MediaId));
+            Assert.Equal(uses - 1, TryUseHelper.ReadLeftTimes("Media"));
+            // Export to iTunes of the phone's song "Run".
+            Assert.True(new ExportMediaToiTunesTask(null, phone, new List<IExportItem> { new MediaExportItem(song) }, false).WaitDone());
+            Assert.Equal(uses - 2, TryUseHelper.ReadLeftTimes("Media"));
         }
     }
 }

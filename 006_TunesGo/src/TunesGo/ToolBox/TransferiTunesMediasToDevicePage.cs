@@ -712,8 +712,8 @@ namespace TunesGo.ToolBox
                         }
 
                         int quota;
-                        // The trial quota is charged with the de-duplicated selection count. If it
-                        // is refused, the sync does not start.
+                        // The trial quota is checked with the de-duplicated selection count (each song
+                        // copied is charged as it is put). If it is refused, the sync does not start.
                         if (!RegisterHelper.TryOperation(RegisterHelper.GetCurrentKey("Media"), totalSelectCount, out quota, this, "iTunestoDevice"))
                         {
                             return;

@@ -7,6 +7,7 @@ using DORLAVIO.Ctrls;
 using Syromex.iTunes;
 using TunesGo.DeviceRes.MediaCommon;
 using ZALRELIN.Device;
+using ZALRELIN.UI.Main;
 
 namespace TunesGo.ToolBox
 {
@@ -126,6 +127,7 @@ namespace TunesGo.ToolBox
                         media = song;
                         synced[track.TrackId] = song;
                         this.deduplicationUtil.AddItem(song);
+                        RegisterHelper.Commit(RegisterHelper.GetCurrentKey("Media"), 1);
                     }
                     else
                     {

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using DORLAVIO.Localization;
 using ZALRELIN.Device;
+using ZALRELIN.UI.Main;
 
 namespace TunesGo.DeviceRes.MediaCommon
 {
@@ -112,6 +113,10 @@ namespace TunesGo.DeviceRes.MediaCommon
                         dest.Musics.Remove(copy);
                         this.FailedCount++;
                         copy = null;
+                    }
+                    else if (this.medias != null)
+                    {
+                        RegisterHelper.Commit(RegisterHelper.GetCurrentKey("Media"), 1);
                     }
                 }
                 if (copy != null && playlist != null && playlist.Items.FindById(copy.Id) == null)

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using ZALRELIN.Device;
+using ZALRELIN.UI.Main;
 
 namespace TunesGo.DeviceRes.MediaCommon
 {
@@ -57,6 +58,7 @@ namespace TunesGo.DeviceRes.MediaCommon
                     TrackId = iTunesLibraryHelper.Library.AddTrack(file, Media.Title, Media.Artist, Media.Album).TrackId;
                 }
                 Result = ExportResult.OK;
+                RegisterHelper.Commit(RegisterHelper.GetCurrentKey("Media"), 1);
             }
             else
             {

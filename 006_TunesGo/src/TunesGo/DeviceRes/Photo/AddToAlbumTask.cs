@@ -3,6 +3,7 @@ using DORLAVIO.Ctrls;
 using DORLAVIO.Localization;
 using TunesGo.Controls;
 using ZALRELIN.Device;
+using ZALRELIN.UI.Main;
 
 namespace TunesGo.DeviceRes.Photo
 {
@@ -100,6 +101,10 @@ namespace TunesGo.DeviceRes.Photo
                         assignable.Assign(photo);
                     }
                     success = copy.Put(new DeviceFileProvider(photo), null).WaitDone();
+                    if (success && !isSameDevice)
+                    {
+                        RegisterHelper.Commit(RegisterHelper.GetCurrentKey("Photo"), 1);
+                    }
                     if (!success)
                     {
                         copy.RejectChanges();
