@@ -24,6 +24,12 @@ namespace ZALRELIN.Tests.Part006.Toolbox
         private readonly string root = Path.Combine(Path.GetTempPath(), "t006-" + Guid.NewGuid().ToString("N"));
         private readonly object folder = LibraryFolder.GetValue(null), file = LibraryFile.GetValue(null);
 
+        // Trial uses taken are kept in the test's folder.
+        public ITunesToolTests()
+        {
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(root, "data"));
+        }
+
         public void Dispose()
         {
             iTunesLibraryHelper.Close();
@@ -104,8 +110,7 @@ namespace ZALRELIN.Tests.Part006.Toolbox
             Assert.Equal(walk.TrackId, saved.Playlists.Single(p => p.Name == "Road").Items.Single().TrackId);
 
             // iTunes to device: the songs of the playlist "Gym" are copied into the phone's "Gym"; "Walk", on the phone already, is not copied again.
-            // Each song copied (to the phone, then back to iTunes) takes one trial use, kept in the test's folder.
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(root, "data"));
+            // Each song copied (to the phone, then back to iTunes) takes one trial use.
             Assert.True(RegisterHelper.Init());
             int uses = TryUseHelper.ReadLeftTimes("Media");
             Playlist gym = iTunesLibraryHelper.Library.Playlists.Single(p => p.Name == "Gym");
