@@ -47,17 +47,24 @@ namespace ZALRELIN.Tests.Part006.Toolbox
             }
         }
 
+        /// <summary>Makes the stand-in library of the plist entries given, in the folder given, the library the program finds; gives its file.</summary>
+        private static string UseLibrary(string library, string entries)
+        {
+            string file = Path.Combine(library, "iTunes Library.itl");
+            File.WriteAllText(file, "<?xml version=\"1.0\" encoding=\"UTF-8\"?><plist version=\"1.0\"><dict><key>Application Version</key><string>12.9.5.5</string>" + entries + "</dict></plist>");
+            LibraryFolder.SetValue(null, library);
+            LibraryFile.SetValue(null, file);
+            iTunesLibraryHelper.LoadLibrary();
+            Assert.Equal(LoadState.Success, iTunesLibraryHelper.LoadState);
+            return file;
+        }
+
         [Fact]
         public void ASongThatFailsToExportLeavesTheOthersExportedAndANewTrackIsListedInTheLibrarysLists()
         {
             // The stand-in library, with its master list and its Music list, and a phone with two songs, one of them with its file removed.
-            string library = Directory.CreateDirectory(Path.Combine(root, "iTunes")).FullName;
-            File.WriteAllText(Path.Combine(library, "iTunes Library.itl"), "<?xml version=\"1.0\" encoding=\"UTF-8\"?><plist version=\"1.0\"><dict><key>Application Version</key><string>12.9.5.5</string><key>Playlists</key><array>"
-                + "<dict><key>Name</key><string>Library</string><key>Master</key><true/></dict><dict><key>Name</key><string>Music</string><key>Distinguished Kind</key><integer>4</integer></dict></array></dict></plist>");
-            LibraryFolder.SetValue(null, library);
-            LibraryFile.SetValue(null, Path.Combine(library, "iTunes Library.itl"));
-            iTunesLibraryHelper.LoadLibrary();
-            Assert.Equal(LoadState.Success, iTunesLibraryHelper.LoadState);
+            string itl = UseLibrary(Directory.CreateDirectory(Path.Combine(root, "iTunes")).FullName, "<key>Playlists</key><array>"
+                + "<dict><key>Name</key><string>Library</string><key>Master</key><true/></dict><dict><key>Name</key><string>Music</string><key>Distinguished Kind</key><integer>4</integer></dict></array>");
             IMobileDevice phone = ToolboxPhones.Phones(root, "Phone")[0];
             IAudio gone = ToolboxPhones.AddSong(phone, "Gone.mp3"), walk = ToolboxPhones.AddSong(phone, "Walk.mp3");
             File.Delete(Path.Combine(root, "Phone", "Files") + gone.Path);
@@ -66,7 +73,7 @@ namespace ZALRELIN.Tests.Part006.Toolbox
             ExportMediaToiTunesTask export = new ExportMediaToiTunesTask(null, phone, new List<IExportItem> { new MediaExportItem(gone), new MediaExportItem(walk) }, false);
             Assert.True(export.WaitDone());
             Assert.Equal(1, export.FailedCount);
-            iTunesLibrary saved = Read(Path.Combine(library, "iTunes Library.itl"));
+            iTunesLibrary saved = Read(itl);
             Track track = saved.Tracks.Single();
             Assert.Equal("Walk", track.Name);
             Assert.Equal(new[] { track.TrackId, track.TrackId }, saved.Playlists.Select(p => p.Items.Single().TrackId));
@@ -79,16 +86,11 @@ namespace ZALRELIN.Tests.Part006.Toolbox
             string library = Directory.CreateDirectory(Path.Combine(root, "iTunes")).FullName;
             string run = Path.Combine(library, "run.mp3");
             File.WriteAllBytes(run, new byte[] { 1, 1, 1 });
-            File.WriteAllText(Path.Combine(library, "iTunes Library.itl"), "<?xml version=\"1.0\" encoding=\"UTF-8\"?><plist version=\"1.0\"><dict><key>Application Version</key><string>12.9.5.5</string>"
-                + "<key>Tracks</key><dict><key>1</key><dict><key>Track ID</key><integer>1</integer><key>Name</key><string>Run</string>"
+            // The library the program finds is the one in that folder.
+            UseLibrary(library, "<key>Tracks</key><dict><key>1</key><dict><key>Track ID</key><integer>1</integer><key>Name</key><string>Run</string>"
                 + "<key>Artist</key><string>Band</string><key>Location</key><string>file://" + run + "</string></dict></dict>"
                 + "<key>Playlists</key><array><dict><key>Name</key><string>Gym</string><key>Playlist Items</key><array><dict>"
-                + "<key>Track ID</key><integer>1</integer></dict></array></dict></array></dict></plist>");
-            // The library the program finds is the one in that folder.
-            LibraryFolder.SetValue(null, library);
-            LibraryFile.SetValue(null, Path.Combine(library, "iTunes Library.itl"));
-            iTunesLibraryHelper.LoadLibrary();
-            Assert.Equal(LoadState.Success, iTunesLibraryHelper.LoadState);
+                + "<key>Track ID</key><integer>1</integer></dict></array></dict></array>");
 
             IMobileDevice phone = ToolboxPhones.Phones(root, "Phone")[0];
             ToolboxPhones.AddSong(phone, "Walk.mp3", "Road");
