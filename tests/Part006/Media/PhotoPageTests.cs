@@ -404,6 +404,22 @@ namespace ZALRELIN.Tests.Part006.Media
             }
         }
 
+        // All Photos > Add Folder on an iPhone: the PC folder becomes an album (a favorite of the library folder) with its photos.
+        [Fact]
+        public void IPhoneFolderAddedFromAllPhotosIsAnAlbum()
+        {
+            using (MediaPhone phone = new MediaPhone(true))
+            {
+                IPhotoFolder library = phone.Device.PhotoManager.Folders.GetLibraryFolder();
+                Assert.True(new AddPhotoTask(phone.Device, library, new List<string> { Image(phone, "a.png"), Image(phone, "b.png") }, "folder3").WaitDone());
+                Assert.True(phone.Device.PhotoManager.Load(SyncLoadKind.Full, null, null).WaitDone());
+                IFavoriteFolder album = phone.Device.PhotoManager.FavoriteFolders.Cast<IFavoriteFolder>().Single();
+                Assert.Equal("folder3", album.Title);
+                Assert.Equal(2, album.Items.Count);
+                Assert.Equal(2, phone.Device.PhotoManager.Folders.GetLibraryFolder().Items.Count);
+            }
+        }
+
         // My Device > Backup Photos to PC: the photos' load closes its dialog by itself, asking nothing; a
         // progress dialog's Cancel asks "Are you sure to cancel?".
         [Fact]

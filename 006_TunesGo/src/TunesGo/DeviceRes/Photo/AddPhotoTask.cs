@@ -9,8 +9,8 @@ namespace TunesGo.DeviceRes.Photo
 
     /// <summary>
     /// Imports PC files into an album. With a folder name the files go into a new album of that
-    /// name (the tree then needs a refresh); into a favorite album they go through the library
-    /// folder.
+    /// name (the tree then needs a refresh; where albums are favorites, a favorite of the library
+    /// folder); into a favorite album they go through the library folder.
     /// </summary>
     public class AddPhotoTask : AsyncTaskEx
     {
@@ -45,7 +45,16 @@ namespace TunesGo.DeviceRes.Photo
         {
             IPhotoFolder folder = destAlbum as IPhotoFolder;
             IFavoriteFolder favorite = destAlbum as IFavoriteFolder;
-            if (NeedRefresh)
+            if (NeedRefresh && (device.PhotoManager.Capacitabilities & MediaCapacitability.LikeAFavorite) == MediaCapacitability.LikeAFavorite)
+            {
+                folder = device.PhotoManager.Folders.GetLibraryFolder();
+                if (folder != null)
+                {
+                    favorite = device.PhotoManager.FavoriteFolders.Add(folder.Id, folderName);
+                    favorite.Save().WaitDone();
+                }
+            }
+            else if (NeedRefresh)
             {
                 folder = device.PhotoManager.Folders.Add(folderName, MediaFolderCategory.Library);
                 folder.Save().WaitDone();
