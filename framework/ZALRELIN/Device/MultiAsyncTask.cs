@@ -62,7 +62,7 @@ namespace ZALRELIN.Device
 					SyncCompletedEventArgs result = child != null && child.CompletedArgs != null
 						? child.CompletedArgs
 						: new SyncCompletedEventArgs(task.UserState, task.IsCancelled ? SyncResult.Cancelled : SyncResult.Success, 0, null);
-					this.itemCompleted(this, new IAsyncTaskCompletedEventArgs(task, result));
+					this.itemCompleted(task, new IAsyncTaskCompletedEventArgs(task, result));
 				}
 			}
 			return success;

@@ -268,6 +268,28 @@ namespace ZALRELIN.Tests.Part006.Media
             }
         }
 
+        // Album Trip > Export to > the other phone, one of its photo files gone: the export tells the page
+        // which album's task ended (so it reloads that phone's page) and that task's one failed photo.
+        [Fact]
+        public void AlbumExportToAnotherPhoneTellsItsEndedAlbumTask()
+        {
+            using (MediaPhone other = new MediaPhone())
+            using (MediaPhone phone = new MediaPhone())
+            {
+                IPhotoFolder trip = AddAlbum(phone, "Trip");
+                File.Delete(((ArchiveDevice)phone.Device).GetLocalPath(AddPhoto(phone, trip, "a.png").Path));
+                AddPhoto(phone, trip, "b.png");
+                AddToAlbumTask add = new AddToAlbumTask(other.Device, trip.Items.Cast<IPhoto>().ToList(), trip, AddAlbum(other, "Trip"), phone.Device);
+                object ended = null;
+                MultiAsyncTask export = new MultiAsyncTask(null, (sender, e) => ended = sender, null);
+                export.Add(add);
+                Assert.False(export.WaitDone());
+                Assert.Same(add, ended);
+                Assert.Equal(1, add.FailedCount);
+                Assert.Equal("b.png", other.Device.PhotoManager.Folders.Find("Trip").Items.Cast<IPhoto>().Single().FileName);
+            }
+        }
+
         // A new album is deleted before it is saved: the page drops it, and the phone never gets it.
         [Fact]
         public void NewAlbumDeletedAtOnceGoes()
