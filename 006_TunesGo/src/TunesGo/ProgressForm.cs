@@ -44,7 +44,6 @@ namespace TunesGo
             btnCancel.Size = new Size(85, 31);
             btnCancel.Name = "btnCancel";
             btnCancel.Text = "Cancel";
-            btnCancel.DialogResult = DialogResult.Cancel;
             btnCancel.Click += btnCancel_Click;
             GControls.Add(lblTitle);
             GControls.Add(lblProgress);
@@ -101,11 +100,12 @@ namespace TunesGo
             {
                 if (MsgBox.ShowQuestion(this, ML.GetText("INF_Areyousurecancel", "Are you sure to cancel?")) != DialogResult.Yes)
                 {
-                    e.Cancel = true;
+                    e.Cancel = quitAskCancel && DialogResult != DialogResult.OK;
                     return;
                 }
                 if (gd != null)
                     gd.Cancel();
+                DialogResult = DialogResult.Cancel;
             }
             base.OnFormClosing(e);
         }

@@ -429,6 +429,32 @@ namespace ZALRELIN.Tests.Part006.Media
             }
         }
 
+        // Cancel asks once; answered after the load has ended meanwhile, Yes still cancels and No lets the load close it as done.
+        [Theory]
+        [InlineData(DialogResult.Yes, DialogResult.Cancel)]
+        [InlineData(DialogResult.No, DialogResult.OK)]
+        public void PhotoLoadCancelAsksOnceAndTheAnswerHoldsWhenTheLoadEndsMeanwhile(DialogResult answer, DialogResult result)
+        {
+            using (MediaPhone phone = new MediaPhone())
+            {
+                AddPhoto(phone, AddAlbum(phone, "Camera"), "a.png");
+                MediaPhone.Sta(() =>
+                {
+                    using (PageHost host = new PageHost())
+                    using (PhotoLoadForm load = new PhotoLoadForm(phone.Device))
+                    using (System.Windows.Forms.Timer stop = new System.Windows.Forms.Timer { Interval = 10000, Enabled = true })
+                    {
+                        int asked = 0;
+                        host.Answer(f => f.GetType() == typeof(Form) && (++asked > 1 || MediaPhone.Pump(() => load.DialogResult == DialogResult.OK)), answer);
+                        load.Shown += delegate { load.BeginInvoke(new MethodInvoker(() => PageHost.Get<GButton>(load, "btnCancel").PerformClick())); };
+                        stop.Tick += delegate { load.Hide(); }; // a dialog left open ends ShowDialog with Cancel
+                        Assert.Equal(result, load.ShowDialog());
+                        Assert.Equal(1, asked);
+                    }
+                });
+            }
+        }
+
         // My Device (either page) > Backup Photos to PC, a folder picked: the page starts the export it hands
         // to its panel, and the photo lands in the folder.
         [Theory]
