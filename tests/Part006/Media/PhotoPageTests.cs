@@ -290,6 +290,36 @@ namespace ZALRELIN.Tests.Part006.Media
             }
         }
 
+        // Alice's Photos page shown while Bob is current: All Photos and her Camera Roll list her photo and work on her phone.
+        [Fact]
+        public void PhotosPageShownWhileAnotherPhoneIsCurrentWorksOnItsPhone()
+        {
+            using (MediaPhone alice = new MediaPhone(true))
+            using (MediaPhone bob = new MediaPhone())
+            {
+                AddPhoto(alice, alice.Device.PhotoManager.Folders.CameraFolder, "a.png");
+                IPhotoFolder party = AddAlbum(bob, "Party");
+                AddPhoto(bob, party, "b.png");
+                AddPhoto(bob, party, "c.png");
+                MediaPhone.Sta(() =>
+                {
+                    using (Form form = new Form())
+                    {
+                        GCustomTreeView tree = ShowAlbums(form, alice.Device);
+                        Assert.True(MediaPhone.Pump(() => tree.Nodes.Count == 1 && tree.Nodes[0].Nodes.Count == 1));
+                        AlbumNode roll = (AlbumNode)tree.Nodes[0].Nodes[0];
+                        tree.SelectedNode = roll;
+                        foreach (PhotoPage page in new[] { (PhotoPage)((CategoryNode)tree.Nodes[0]).ResPage, (PhotoPage)roll.ResPage })
+                        {
+                            Assert.True(MediaPhone.Pump(() => page.PhotoCount == 1));
+                            Assert.Same(alice.Device, page.Device);
+                            Assert.Same(page.CurrentFolder, typeof(PhotoPage).GetField("currentFolder", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(page));
+                        }
+                    }
+                });
+            }
+        }
+
         // A new album is deleted before it is saved: the page drops it, and the phone never gets it.
         [Fact]
         public void NewAlbumDeletedAtOnceGoes()

@@ -38,9 +38,8 @@ namespace TunesGo.DeviceRes
 
         public virtual void LoadData()
         {
-            // The device is re-read on every load so a page reused after switching phones works on
-            // the current one.
-            if (device != MainForm.CurrentDevice)
+            // A page keeps the phone its main page gave it; only a page without one takes the current phone.
+            if (device == null)
             {
                 device = MainForm.CurrentDevice;
             }

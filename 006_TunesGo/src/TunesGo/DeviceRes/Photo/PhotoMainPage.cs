@@ -908,6 +908,12 @@ namespace TunesGo.DeviceRes.Photo
 
         protected override void tvRes_SelectedNodeChanged(object sender, EventArgs e)
         {
+            // The page works on this page's phone, also when it was built while another phone was current.
+            IResNode resNode = tvRes.SelectedNode as IResNode;
+            if (resNode != null)
+            {
+                resNode.ResPage.Device = device;
+            }
             base.tvRes_SelectedNodeChanged(sender, e);
 
             if (selectedNode == null)

@@ -363,6 +363,7 @@ namespace TunesGo.DeviceRes.Photo
         public override void LoadData()
         {
             base.LoadData();
+            this.currentFolder = GetCurrentFolder();
             this.InitUIState();
             if (this.resNode == null)
                 return;
