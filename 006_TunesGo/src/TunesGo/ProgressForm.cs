@@ -100,7 +100,7 @@ namespace TunesGo
             {
                 if (MsgBox.ShowQuestion(this, ML.GetText("INF_Areyousurecancel", "Are you sure to cancel?")) != DialogResult.Yes)
                 {
-                    e.Cancel = DialogResult != DialogResult.OK;
+                    e.Cancel = DialogResult != DialogResult.OK && (gd == null || !gd.IsCompleted);
                     return;
                 }
                 if (gd != null)

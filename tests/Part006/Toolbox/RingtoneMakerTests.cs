@@ -2,10 +2,14 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
+using DORLAVIO.Ctrls;
 using Syromex.Multimedia;
 using TunesGo.ToolBox.RingtoneMaker;
 using Xunit;
 using ZALRELIN.Device;
+using ZALRELIN.Tests.Part006.AppsFiles;
+using ZALRELIN.Tests.Part006.Media;
 
 namespace ZALRELIN.Tests.Part006.Toolbox
 {
@@ -57,6 +61,39 @@ namespace ZALRELIN.Tests.Part006.Toolbox
             string copy = Path.Combine(root, "tone.mp3");
             Assert.True(tone.Read(copy, null).WaitDone());
             Assert.InRange(Length(copy), 3.8, 4.2);
+        }
+
+        // Save to Pc, Cancel, "Are you sure to cancel?" held until the ringtone is made and its message answered, then No: the dialog closes.
+        [Fact]
+        public void NoAfterTheRingtoneWasMadeMeanwhileClosesTheProgress()
+        {
+            string song = Path.Combine(Directory.CreateDirectory(root).FullName, "song.mp3");
+            using (Process ffmpeg = Process.Start(new ProcessStartInfo("ffmpeg", "-v error -f lavfi -i sine=frequency=440:duration=60 \"" + song + "\"") { UseShellExecute = false }))
+            {
+                ffmpeg.WaitForExit();
+            }
+            MediaPhone.Sta(() =>
+            {
+                using (PageHost host = new PageHost())
+                using (MakerProgressForm form = new MakerProgressForm(song, 0, 60, false, Path.Combine(root, "tone.m4r")))
+                using (Timer stop = new Timer { Interval = 20000, Enabled = true })
+                {
+                    Form question = null;
+                    bool told = false, held = false;
+                    host.Answer(f =>
+                    {
+                        if (f.GetType() != typeof(Form))
+                            return false;
+                        question = question ?? f;
+                        return f == question ? told : (told = true); // the question waits until the saved message was answered
+                    }, DialogResult.No);
+                    form.Shown += delegate { form.BeginInvoke(new MethodInvoker(() => PageHost.Get<GButton>(form, "btnCancel").PerformClick())); };
+                    stop.Tick += delegate { held = true; form.Hide(); }; // a dialog left open ends ShowDialog
+                    form.ShowDialog();
+                    Assert.True(told);
+                    Assert.False(held);
+                }
+            });
         }
     }
 }
