@@ -13,9 +13,9 @@ namespace ZALRELIN.Device.FolderBackup
     {
         AppManager owner;
         /// <summary>
-        /// maxId is a per-instance field starting at zero, so every item built this way gets Id 1.
+        /// maxId is shared by all items, so each item built this way gets the next Id.
         /// </summary>
-        int maxId;
+        static int maxId;
 
         /// <summary>
         /// Constructor
