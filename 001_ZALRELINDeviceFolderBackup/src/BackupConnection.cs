@@ -49,6 +49,7 @@ namespace ZALRELIN.Device.FolderBackup
                     this.Status = DeviceConnectionStatus.Online;
                     return true;
                 }
+                this.Status = DeviceConnectionStatus.Offline;
             }
             catch (Exception ex)
             {
@@ -67,8 +68,8 @@ namespace ZALRELIN.Device.FolderBackup
                     this.OnConnected(e);
                 this.OnEndConnected(e);
             }
-            // Reached when the folder is missing or the check threw; the status then remains
-            // Connecting or Offline.
+            // Reached when the folder is missing or the check threw; the status is then
+            // Offline.
             return false;
         }
 
