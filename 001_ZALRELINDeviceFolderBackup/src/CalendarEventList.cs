@@ -34,6 +34,7 @@ namespace ZALRELIN.Device.FolderBackup
                 foreach (CalendarDataSet.CalEventsRow row in source.CalEvents)
                 {
                     CalendarEvent evt = new CalendarEvent(owner, row);
+                    if (evt.Id > maxId) maxId = evt.Id;
                     this.ListAdd(evt);
                     evt.AcceptChanges();
                 }
@@ -42,8 +43,7 @@ namespace ZALRELIN.Device.FolderBackup
         }
 
         /// <summary>
-        /// ids start at 1 per list and may collide with loaded event ids, which are never assigned
-        /// here.
+        /// ids continue after the highest event id seen in this list.
         /// </summary>
         public ICalendarEvent Add()
         {
