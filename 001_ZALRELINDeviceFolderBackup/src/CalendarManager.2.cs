@@ -11,6 +11,8 @@ namespace ZALRELIN.Device.FolderBackup
     /// </summary>
     class CalendarReminderList : DataItemList<CalendarReminderItem, ICalendarReminderItem>, ICalendarReminderList
     {
+        private readonly Random random = new Random();
+
         public CalendarReminderList()
         {
         }
@@ -20,8 +22,8 @@ namespace ZALRELIN.Device.FolderBackup
         public ICalendarReminderItem Add(long minutes)
         {
             // The id is random, so two items can get the same id and Find then returns the earlier
-            // one. Each call also makes a new Random, so calls close together may repeat a value.
-            CalendarReminderItem item = new CalendarReminderItem((new Random()).Next(), minutes);
+            // one. The list keeps one Random, so calls close together do not reuse a seed.
+            CalendarReminderItem item = new CalendarReminderItem(random.Next(), minutes);
             Add(item);
             return item;
         }
@@ -89,6 +91,8 @@ namespace ZALRELIN.Device.FolderBackup
 
     class CalendarAttendeeList : DataItemList<CalendarAttendeeItem, ICalendarAttendeeItem>, ICalendarAttendeeList
     {
+        private readonly Random random = new Random();
+
         public CalendarAttendeeList()
         {
         }
@@ -99,7 +103,7 @@ namespace ZALRELIN.Device.FolderBackup
         {
             // Random id, the same as for reminders: ids are not guaranteed unique, and Find
             // returns the first match.
-            CalendarAttendeeItem item = new CalendarAttendeeItem((new Random()).Next(), name, email);
+            CalendarAttendeeItem item = new CalendarAttendeeItem(random.Next(), name, email);
             Add(item);
             return item;
         }
