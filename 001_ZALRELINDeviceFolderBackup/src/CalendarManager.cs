@@ -74,9 +74,8 @@ namespace ZALRELIN.Device.FolderBackup
         {
             get
             {
-                // ClearAll is reported as supported but the method throws; callers should not
-                // trust this flag for clearing.
-                return MobileSyncSupports.Read | MobileSyncSupports.ClearAll;
+                // The old backup device is read only, so only reading is reported.
+                return MobileSyncSupports.Read;
             }
         }
 
