@@ -954,9 +954,9 @@ namespace ZALRELIN.Device.FolderBackup
 			foreach (ContactsDataSet.DatesRow r in row.GetDatesRows())
 			{
 				DateProperty prop = dates.Add();
-				// ToLocalTime treats an Unspecified kind as UTC. A parsed value can therefore
-				// shift by the machine's UTC offset.
-				DateTime d = GetDate(r).ToLocalTime();
+				// A value parsed from text is already local time, so only the typed DTValue is
+				// converted with ToLocalTime.
+				DateTime d = r.IsDTValueNull() ? GetDate(r) : GetDate(r).ToLocalTime();
 				prop.Id = r.Id;
 				prop.Name = r.Name;
 				prop.Value = d;
