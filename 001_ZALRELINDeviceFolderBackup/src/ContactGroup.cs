@@ -13,8 +13,8 @@ namespace ZALRELIN.Device.FolderBackup
     class ContactGroupList : ReadWriteSyncItemList<ContactGroup, IContactGroup>, IContactGroupList
     {
         /// <summary>
-        /// Groups loaded from the backup keep their stored Ids; maxId starts at zero and only rises
-        /// in Add, so ids from Add can collide with loaded ones.
+        /// Groups loaded from the backup keep their stored Ids; maxId starts at zero and rises
+        /// to the highest loaded Id and in Add, so ids from Add do not collide with loaded ones.
         /// </summary>
         ContactManager owner;
         private int maxId;
@@ -35,6 +35,7 @@ namespace ZALRELIN.Device.FolderBackup
                     // values as unchanged, so only later edits count as changes.
                     ContactGroup group = new ContactGroup(this.owner);
                     group.Id = groupRow.Id;
+                    maxId = Math.Max(maxId, groupRow.Id);
                     group.AccountName = groupRow.AccountName;
                     group.AccountType = groupRow.AccountType;
                     group.Name = groupRow.Name;
