@@ -14,8 +14,8 @@ namespace ZALRELIN.Device.FolderBackup
 		private const string ContactListName = "Contacts.list";
 		private ContactManager owner;
 		/// <summary>
-		/// Ids for new contacts count up from here. Loading never raises this value, so a new id
-		/// can equal the id of a contact that was loaded.
+		/// Ids for new contacts count up from here. Loading raises this value to the highest
+		/// loaded id, so a new id does not equal the id of a contact that was loaded.
 		/// </summary>
 		private int maxId = 0;
 
@@ -34,6 +34,8 @@ namespace ZALRELIN.Device.FolderBackup
 				{
 					Contact item = new Contact(owner, r);
 					base.ListAdd(item);
+					if (item.Id > this.maxId)
+						this.maxId = item.Id;
 					// Accepted after the contact is added, so the changes made while filling its
 					// detail lists don't leave it marked modified.
 					item.AcceptChanges();
