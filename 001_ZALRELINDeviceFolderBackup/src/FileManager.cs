@@ -368,12 +368,11 @@ namespace ZALRELIN.Device.FolderBackup
 			}
 
 			/// <summary>
-			/// Reports false even though FileType is Folder; callers testing IsFolder will not see
-			/// directories here.
+			/// Reports true, matching FileType Folder.
 			/// </summary>
 			public bool IsFolder
 			{
-				get { return false; }
+				get { return FileType == FileSystemType.Folder; }
 			}
 
 			public DateTime CreationTime

@@ -118,6 +118,14 @@ namespace ZALRELIN.Tests.Part001
         }
 
         [Fact]
+        public void BackupFoldersListAsFolders()
+        {
+            string path = MakeBackup();
+            IDeviceFileInfo photos = Connect(path).FileManager.GetDirectories(path).Single(d => d.Name == "Photo");
+            Assert.True(photos.IsFolder);
+        }
+
+        [Fact]
         public void SavingTheReadOnlyBackupFails()
         {
             IMobileDevice device = Connect(MakeBackup());
