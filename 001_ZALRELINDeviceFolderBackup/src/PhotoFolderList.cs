@@ -60,6 +60,6 @@ namespace ZALRELIN.Device.FolderBackup
             return null;
         }
 
-        private long maxId;
+        internal long maxId;
     }
 }

@@ -60,6 +60,8 @@ namespace ZALRELIN.Device.FolderBackup
                        }
                        folder.AcceptChanges();
                    }
+                   maxId = photoId;
+                   folders.maxId = folderId;
                }
            }
            return true;
