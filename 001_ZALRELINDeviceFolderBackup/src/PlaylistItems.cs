@@ -53,8 +53,8 @@ namespace ZALRELIN.Device.FolderBackup
 		{
 			foreach (PlaylistItem item in this)
 			{
-				// Id is an int, so an id boxed as long never matches.
-				if (item.Id.Equals(id))
+				// Compare through the interface id, which has the same boxed type as the id passed in.
+				if (((IObjectIdKeyDataItem)item).Id.Equals(id))
 					return item;
 			}
 
