@@ -29,6 +29,7 @@ namespace ZALRELIN.Device.FolderBackup
                     foreach (KeyValuePair<string, List<string>> kv in playlists)
                     {
                         Playlist playlist = new Playlist(this, kv.Key);
+                        playlist.Id = ++maxId;
                         this.ListAdd(playlist);
                         foreach (string t in kv.Value)
                         {
@@ -52,7 +53,7 @@ namespace ZALRELIN.Device.FolderBackup
 
         IPlaylist IPlaylists.Find(object id)
         {
-            return this.Find((int)id);
+            return this.Find(Convert.ToInt32(id));
         }
 
         public Playlist Find(int id)

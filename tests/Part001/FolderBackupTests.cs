@@ -118,6 +118,17 @@ namespace ZALRELIN.Tests.Part001
         }
 
         [Fact]
+        public void PlaylistIsFoundByItsOwnId()
+        {
+            IMobileDevice device = Connect(MakeBackup());
+            Assert.True(device.MusicManager.Load(null, null).WaitDone());
+            Assert.True(device.MusicManager.Playlists.Load(null, null).WaitDone());
+            IPlaylist road = Assert.Single(device.MusicManager.Playlists);
+
+            Assert.Same(road, device.MusicManager.Playlists.Find(((IObjectIdKeyDataItem)road).Id));
+        }
+
+        [Fact]
         public void BackupFoldersListAsFolders()
         {
             string path = MakeBackup();
