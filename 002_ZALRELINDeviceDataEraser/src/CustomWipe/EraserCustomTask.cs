@@ -275,15 +275,13 @@ namespace ZALRELIN.Device.DataEraser.CustomWipe
                     break;
                 case PrivateCategory.Calendar:
                     CurrentStep = WipePrivatedStep.Calendar;
-                    // Calendar uses the same record key as Messages.
-                    Records.TryGetValue("3d0d7e5fb2ce288813306e4d4636395e047a3d28", out record);
-                    eraser.Add(new EraserData(BackupPath, record));
+                    // Calendar data is matched by the path of its store on the phone.
+                    eraser.AddRange(GetEraserDataByDevPath("Calendar.sqlitedb"));
                     break;
                 case PrivateCategory.Reminder:
                     CurrentStep = WipePrivatedStep.Reminder;
-                    // Reminder uses the same record key as Messages and Calendar.
-                    Records.TryGetValue("3d0d7e5fb2ce288813306e4d4636395e047a3d28", out record);
-                    eraser.Add(new EraserData(BackupPath, record));
+                    // Reminder uses the same store as Calendar.
+                    eraser.AddRange(GetEraserDataByDevPath("Calendar.sqlitedb"));
                     break;
                 case PrivateCategory.Photo:
                     CurrentStep = WipePrivatedStep.Photo;
