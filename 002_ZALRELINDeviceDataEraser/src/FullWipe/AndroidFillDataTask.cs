@@ -120,8 +120,11 @@ namespace ZALRELIN.Device.DataEraser.FullWipe
                 }
             }
 
-            // Reports 100 and returns true even if the loop stopped on failure, cancel or
-            // disconnect.
+            // Reports 100 and returns true only when the device reported the wipe finished.
+            if (!isWipefinished || isfailed || IsCancelled)
+            {
+                return false;
+            }
             OnProgress(100);
 
             return true;
