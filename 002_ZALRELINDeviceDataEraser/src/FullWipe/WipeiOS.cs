@@ -149,7 +149,7 @@ namespace ZALRELIN.Device.DataEraser.FullWipe
             {
                 // The reset files are built in a per-device folder, keyed by UDID, under the
                 // user's application data folder.
-                string BackupPath = System.IO.PathUtils.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData),
+                string BackupPath = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData),
                     "DataEraser_Temp", owner.Device.BaseDevice.UDID);
 
                 eraserTask = new ResetSettingTask(owner, BackupPath, null, null);
