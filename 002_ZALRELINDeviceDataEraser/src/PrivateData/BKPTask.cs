@@ -69,7 +69,9 @@ namespace ZALRELIN.Device.DataEraser.PrivateData
                     if ((customcategory & PrivateCategory.Photo) == PrivateCategory.Photo && this.IsCancelled == false)
                     {
                         backupTask = new BackupPhotosTask(this.device, backupPath);
-                        if ((success = base.ExecuteTask(backupTask, 0.1)) == true)
+                        bool photoSuccess = base.ExecuteTask(backupTask, 0.1);
+                        success = photoSuccess && success;
+                        if (photoSuccess)
                         {
                             if (this.findHandle != null)
                             {
@@ -87,9 +89,8 @@ namespace ZALRELIN.Device.DataEraser.PrivateData
                     if (this.IsCancelled == false)
                     {
                         backupTask = new CustomPrivateBackupTask(this.device, this.backupPath, customcategory, this.findHandle, null, base.UserState);
-                        // A failure here overwrites success from earlier steps. An earlier failure
-                        // followed by a success here still reports true.
-                        success = base.ExecuteTask(backupTask, base.RemainWeight);
+                        // A failure here or in any earlier step makes the task report false.
+                        success = base.ExecuteTask(backupTask, base.RemainWeight) && success;
                     }
                 }
 
