@@ -214,8 +214,8 @@ namespace ZALRELIN.Device.DataEraser.PrivateData
             {
                 this.Sleep(100);
                 this.findCategory = PrivateCategory.CallHistory;
-                // Always reports the iOS 8 call log path, even when the device is older.
-                this.findHandle(this.findCategory, device.BackupDirectoryInfo.CalllogDBFullPath_iOS8);
+                // Reports the call log path that matches the device's major version.
+                this.findHandle(this.findCategory, major < 8 ? device.BackupDirectoryInfo.GetBackupFilePath(CALLLOG_DB_ID) : device.BackupDirectoryInfo.CalllogDBFullPath_iOS8);
                 this.bFindCallLog = true;
             }
 
