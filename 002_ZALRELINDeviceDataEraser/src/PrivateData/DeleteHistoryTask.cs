@@ -63,8 +63,8 @@ namespace ZALRELIN.Device.DataEraser.PrivateData
       
 
         /// <summary>
-        /// Errors are logged and swallowed, so this always returns true unless cancelled; a failed
-        /// delete still lets the wipe and manifest steps run.
+        /// Errors are logged and false is returned, as on cancel; a failed delete stops the wipe
+        /// and manifest steps.
         /// </summary>
         private bool DelHistoryDBInfo(string dbPath)
         {
@@ -92,6 +92,7 @@ namespace ZALRELIN.Device.DataEraser.PrivateData
             catch (Exception ex)
             {
                 Loger.WriteLine("DelHistoryDBInfo failed: ", ex);
+                return false;
             }
             return true;
         }
@@ -114,14 +115,13 @@ namespace ZALRELIN.Device.DataEraser.PrivateData
                     if (array1 != null && array1.Count > 0)
                     {
                             // Walks backwards so Remove does not shift entries still to be
-                            // visited; the loop stops at index 1 and leaves after the first match.
-                            for (int i = array1.Count - 1; i > 0; i--)
+                            // visited; every matching entry down to index 0 is removed.
+                            for (int i = array1.Count - 1; i >= 0; i--)
                             {
                                 object child1 = array1[i];
                                 if (IsDeletedHistory((child1 as NSDictionary).TryGetString("")))
                                 {
                                     array1.Remove(child1);
-                                    break;
                                 }
                             }
                        
