@@ -5,7 +5,9 @@ using Xunit;
 using ZALRELIN.Device;
 using ZALRELIN.Device.DataEraser;
 using ZALRELIN.Device.DataEraser.Common;
+using ZALRELIN.Device.DataEraser.PrivateData;
 using ZALRELIN.Device.IOS.Protocols;
+using ZALRELIN.Device.iTunesBackup;
 
 namespace ZALRELIN.Tests.Part002
 {
@@ -74,6 +76,33 @@ namespace ZALRELIN.Tests.Part002
                     Assert.Equal(new FileInfo(file).Length, record.FileLength);
                     Assert.Equal(ZALRELIN.Common.HashHelper.ComputeFileSHA1(file, true), record.DataHash);
                 }
+            }
+        }
+
+        [Fact]
+        public void ErasingAKikChatRemovesTheExtrasOfItsOwnMessagesOnly()
+        {
+            string db = Path.Combine(Path.GetTempPath(), "p002-kik-" + System.Guid.NewGuid().ToString("N") + ".sqlite");
+            StandInIPhone.Sql(db, "create table Z_PRIMARYKEY (Z_ENT integer, Z_NAME text); insert into Z_PRIMARYKEY values (2, 'KikChat'), (5, 'KikMessage');" +
+                "create table ZKIKCHAT (Z_PK integer primary key); create table ZKIKCHATEXTRA (Z_PK integer primary key, ZCHAT integer);" +
+                "create table ZKIKMESSAGE (Z_PK integer primary key); create table ZKIKMESSAGEEXTRA (Z_PK integer primary key, ZMESSAGE integer);" +
+                "create table ZKIKATTACHMENT (Z_PK integer primary key, ZMESSAGE integer); create table ZKIKATTACHMENTEXTRA (Z_PK integer primary key, ZATTACHMENT integer);" +
+                "create table Z_2MESSAGES (Z_2CHAT integer, Z_5MESSAGES integer);" +
+                "insert into ZKIKCHAT values (1), (2); insert into ZKIKMESSAGE values (1), (2); insert into Z_2MESSAGES values (1, 1), (2, 2);" +
+                "insert into ZKIKMESSAGEEXTRA values (1, 2), (2, 1)");
+            try
+            {
+                using (EraserKikDB kik = new EraserKikDB(db))
+                {
+                    Assert.True(kik.DeleteThead(new ChatThread(null, new ChatThreadRecord { Id = 1 })));
+                }
+                // Chat 1's message 1 loses its extra row; chat 2's message keeps its own.
+                Assert.Equal(1, StandInIPhone.Count(db, "select count(*) from ZKIKMESSAGEEXTRA"));
+                Assert.Equal(2, StandInIPhone.Count(db, "select ZMESSAGE from ZKIKMESSAGEEXTRA"));
+            }
+            finally
+            {
+                File.Delete(db);
             }
         }
     }

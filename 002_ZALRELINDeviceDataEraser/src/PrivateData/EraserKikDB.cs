@@ -25,7 +25,7 @@ namespace ZALRELIN.Device.DataEraser.PrivateData
 
         private const string deleteAttachmentEx = "delete from ZKIKATTACHMENTEXTRA where ZATTACHMENT in (select Z_PK from ZKIKATTACHMENT where ZMESSAGE in ({0}))";
         private const string deleteAttachment = "delete from ZKIKATTACHMENT where ZMESSAGE in ({0})";
-        private const string deleteMsgEx = "delete from ZKIKMESSAGEEXTRA where Z_PK in ({0})";
+        private const string deleteMsgEx = "delete from ZKIKMESSAGEEXTRA where ZMESSAGE in ({0})";
         private const string deleteMsg = "delete from ZKIKMESSAGE where Z_PK in ({0})";
         private const string deleteMsgChat = "delete from Z_{0}MESSAGES where Z_{0}CHAT = @chatid";
         private const string deleteChatEx = "delete from ZKIKCHATEXTRA where ZCHAT = @chatid";
