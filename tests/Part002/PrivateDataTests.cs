@@ -105,5 +105,28 @@ namespace ZALRELIN.Tests.Part002
                 File.Delete(db);
             }
         }
+
+        [Fact]
+        public void RemovingDeletedNotesRemovesTheirOwnBodiesOnly()
+        {
+            string db = Path.Combine(Path.GetTempPath(), "p002-notes-" + System.Guid.NewGuid().ToString("N") + ".sqlite");
+            StandInIPhone.Sql(db, "create table ZNOTE (Z_PK integer primary key, ZDELETEDFLAG integer); create table ZNOTEBODY (Z_PK integer primary key, ZOWNER integer);" +
+                "insert into ZNOTE values (1, 0), (2, 1); insert into ZNOTEBODY values (1, 2), (2, 1)");
+            try
+            {
+                using (EraserNoteDB8 notes = new EraserNoteDB8(db, new System.Version(8, 4), false))
+                {
+                    Assert.True(notes.RemoveDeletedNotes());
+                }
+                // Note 2 was deleted: it and its body go, note 1 keeps its body.
+                Assert.Equal(1, StandInIPhone.Count(db, "select count(*) from ZNOTE"));
+                Assert.Equal(1, StandInIPhone.Count(db, "select count(*) from ZNOTEBODY"));
+                Assert.Equal(1, StandInIPhone.Count(db, "select ZOWNER from ZNOTEBODY"));
+            }
+            finally
+            {
+                File.Delete(db);
+            }
+        }
     }
 }

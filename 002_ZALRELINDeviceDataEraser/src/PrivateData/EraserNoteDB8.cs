@@ -109,11 +109,11 @@ namespace ZALRELIN.Device.DataEraser.PrivateData
         /// <returns>true:成功,false:失败</returns>
         public bool RemoveDeletedNotes()
         {
-            string sql = "delete from ZNOTEBODY where ZNOTEBODY.Z_PK = @id";
-            // Here a body is matched to its note by equal Z_PK, not by ZOWNER as in DeleteItem.
+            string sql = "delete from ZNOTEBODY where ZNOTEBODY.ZOWNER = @id";
+            // Here a body is matched to its note by ZOWNER, as in DeleteItem.
             // The deletes run while the reader is still open on the same helper.
             using (SQLiteDataReader reader = this.helper.ExecuteReader(
-                "select a.Z_PK from ZNOTE as a, ZNOTEBODY as b where a.Z_PK = b.Z_PK and a.ZDELETEDFLAG = 1"))
+                "select a.Z_PK from ZNOTE as a, ZNOTEBODY as b where a.Z_PK = b.ZOWNER and a.ZDELETEDFLAG = 1"))
             {
                 while (reader.Read())
                 {
