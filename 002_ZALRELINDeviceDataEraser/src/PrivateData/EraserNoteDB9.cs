@@ -201,11 +201,12 @@ namespace ZALRELIN.Device.DataEraser.PrivateData
                     // highest used key (Z_MAX). A new row must take Z_MAX+1 and raise Z_MAX, or
                     // later inserts by the app would reuse the key.
                     changeid = pk.maxid;
+                    int changetype = pk.entid;
                     
                     // 查找 transaction 的 ent name = 'transaction'
                     pk = helper.ExecuteDataItem<PrimaryKey>(
                         "select Z_ENT as entid, Z_MAX as maxid from Z_PRIMARYKEY where Z_NAME = 'TRANSACTION' or Z_NAME = 'transaction'");
-                    // The TRANSACTION entity number is also passed as Z_ENT for the change rows.
+                    // The TRANSACTION entity number is passed as Z_ENT for the transaction row.
                     int transtype = pk.entid;
                     // Example: a transaction Z_MAX of 40 gives transaction 41. A change Z_MAX of
                     // 100 gives changes 101 (note) and 102 (cloud state), and the CHANGE counter
@@ -227,7 +228,7 @@ namespace ZALRELIN.Device.DataEraser.PrivateData
                     // cloud-state id.
                     this.helper.ExecuteNonQuery(InsertiOS11ChangeTableNote,
                         new SQLiteParameter("@changeid", changeid),
-                        new SQLiteParameter("@changetype", transtype),
+                        new SQLiteParameter("@changetype", changetype),
                         new SQLiteParameter("@noteid", note.Id),
                         new SQLiteParameter("@transid", transid)
                         );
@@ -235,7 +236,7 @@ namespace ZALRELIN.Device.DataEraser.PrivateData
                     changeid += 1;
                     this.helper.ExecuteNonQuery(InsertiOS11ChangeTableiCloud,
                         new SQLiteParameter("@changeid", changeid),
-                        new SQLiteParameter("@changetype", transtype),
+                        new SQLiteParameter("@changetype", changetype),
                         new SQLiteParameter("@icloudstateid", icloudId),
                         new SQLiteParameter("@transid", transid)
 
