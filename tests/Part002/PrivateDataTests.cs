@@ -128,5 +128,26 @@ namespace ZALRELIN.Tests.Part002
                 File.Delete(db);
             }
         }
+
+        [Fact]
+        public void ErasingAChosenReminderRemovesItFromTheCalendarStore()
+        {
+            using (StandInIPhone iphone = new StandInIPhone())
+            {
+                iphone.Add("HomeDomain", "Library/Calendar/Calendar.sqlitedb",
+                    "create table CalendarItem (ROWID integer primary key, summary text, entity_type integer);" +
+                    "insert into CalendarItem values (1, 'Buy milk', 3), (2, 'Call Ann', 3)");
+                IWipeManager wipe = DataEraserManager.GetWipeManager(iphone.Phone, iphone.WorkDir);
+                Assert.True(wipe.BackupCustomPrivate(PrivateCategory.Reminder, null, null, null).WaitDone());
+                Assert.True(wipe.LoadCustomPrivate(PrivateCategory.Reminder, null, null).WaitDone());
+                IReminder milk = wipe.ReminderManager.Reminders.Cast<IReminder>().Single(r => r.Description == "Buy milk");
+
+                Assert.True(wipe.EraserCustomPrivate(PrivateCategory.Reminder, new[] { milk }, null, null).WaitDone());
+                Assert.True(wipe.RestoreCustomPrivate(PrivateCategory.Reminder, null, null).WaitDone());
+
+                string calendar = BackupService.GetFilePath(iphone.Backup, BackupService.GetBackupFileId("HomeDomain", "Library/Calendar/Calendar.sqlitedb"));
+                Assert.Equal(new long[] { 0, 1 }, new[] { "Buy milk", "Call Ann" }.Select(r => StandInIPhone.Count(calendar, "select count(*) from CalendarItem where summary = '" + r + "'")));
+            }
+        }
     }
 }

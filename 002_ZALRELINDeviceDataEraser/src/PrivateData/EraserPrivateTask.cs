@@ -97,11 +97,9 @@ namespace ZALRELIN.Device.DataEraser.PrivateData
                 return ExecuteTask(eraserTask = new CallHistoryDataSync(owner, checkDeletedList, null, UserState),
                     currentStep.ToString(), currentStep, stepWeight);
             }
-            // Reminder alone also matches here and runs the calendar erase. Because it returns
-            // early, the Reminder branch below is reached only when neither flag matches, which
-            // never happens for Reminder.
-            if ((customCategory & PrivateCategory.Calendar) == PrivateCategory.Calendar
-                || (customCategory & PrivateCategory.Reminder) == PrivateCategory.Reminder)
+            // Calendar and Reminder are erased by separate tasks; Reminder alone reaches the
+            // Reminder branch below.
+            if ((customCategory & PrivateCategory.Calendar) == PrivateCategory.Calendar)
             {
                 currentStep = WipePrivatedStep.Calendar;
                 return ExecuteTask(eraserTask = new CalendarDataSync(owner, checkDeletedList, null, UserState),
