@@ -116,8 +116,13 @@ namespace ZALRELIN.Device.DataEraser.PrivateData
         {
             if (item != null)
             {
-                // Thread attachments are looked up in HomeDomain by their stored path.
-                string udid = BackupService.GetBackupFileId("HomeDomain", item.Path);
+                // Thread attachments are looked up in MediaDomain by their path from the Library/SMS folder.
+                string filepath = item.Path;
+                if (!String.IsNullOrEmpty(filepath) && filepath.Contains("Library/SMS/Attachments"))
+                    filepath = filepath.Substring(filepath.IndexOf("Library/SMS/Attachments"));
+                else if (!String.IsNullOrEmpty(filepath) && filepath.Contains("Library/SMS/Parts"))
+                    filepath = filepath.Substring(filepath.IndexOf("Library/SMS/Parts"));
+                string udid = BackupService.GetBackupFileId("MediaDomain", filepath);
                 String filePath = owner.BackupDirectoryInfo.GetBackupFilePath(udid);
                 if (File.Exists(filePath))
                     return MbdbFileHelper.SetNewFileMbdb(owner.BackupDirectoryInfo.FullName, owner.Version, udid, filePath);
