@@ -85,6 +85,7 @@ namespace ZALRELIN.Device.DataEraser.PrivateData
         private ICollection checkDeletedList;
         private string dbVoiceMemoPath;
         private string dbDevPath;
+        private bool deleteFailed;
 
         public VoiceMemoDataSync(WipeDevice owner, ICollection checkDeletedList, SyncCompletedHandler completed, Object userstate)
             : base(completed, userstate)
@@ -114,6 +115,10 @@ namespace ZALRELIN.Device.DataEraser.PrivateData
             if (DeletedVoiceMemo())
             {
                 EraserSqliteDBHelper.EraserDBDeletedData(dbVoiceMemoPath);
+            }
+            else if (deleteFailed || IsCancelled)
+            {
+                return false;
             }
             {
                 //copy from pc to device
@@ -148,6 +153,7 @@ namespace ZALRELIN.Device.DataEraser.PrivateData
                         }
                     }
                 }
+                ret = false;
             }
             else
             {
@@ -198,6 +204,7 @@ namespace ZALRELIN.Device.DataEraser.PrivateData
                                 if (!db.Delete(id))
                                 {
                                     Loger.WriteLine("DeletedVoiceMemo failed: " + recording.FileName, LogLevel.Warning);
+                                    deleteFailed = true;
                                     return false;
                                 }
 
