@@ -82,6 +82,10 @@ namespace ZALRELIN.Device.DataEraser.SpaceClean
         public bool Remove(ICleanFile value)
         {
             CleanFile cleanfile = this.Find(value.FullName);
+            if (cleanfile == null)
+            {
+                return false;
+            }
             base.ListRemove(cleanfile);
             this.totalsize -= cleanfile.FileSize;
             return true;
