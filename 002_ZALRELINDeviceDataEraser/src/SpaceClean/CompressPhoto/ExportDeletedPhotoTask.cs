@@ -68,7 +68,7 @@ namespace ZALRELIN.Device.DataEraser.SpaceClean.CompressPhoto
                         break;
 
                     progress += increment;
-                    string savepath = System.IO.PathUtils.Combine(SaveDir, photo.FileName);
+                    string savepath = System.IO.Path.Combine(SaveDir, photo.FileName);
 
                     // A photo is deleted only after its export succeeded.
                     if (base.ExecuteTask(filesystem.GetFile(photo.Path, new FileConsumer(savepath)), 0))
@@ -101,6 +101,13 @@ namespace ZALRELIN.Device.DataEraser.SpaceClean.CompressPhoto
                 return false;
             }
 
+            // The helper is disposed before the database import and restart are finished off, so
+            // no open handle stays on the local database.
+            if (helper != null)
+            {
+                helper.Dispose();
+            }
+
             // The database goes back to the device only if at least one photo was exported, or
             // exported and deleted.
             if (this.needDeleted &&isSuccessed)
@@ -108,13 +115,6 @@ namespace ZALRELIN.Device.DataEraser.SpaceClean.CompressPhoto
                 this.ImportPhotoDB();
             }
             this.OnProgress(99);
-
-            // The helper is disposed before the database import and restart are finished off, so
-            // no open handle stays on the local database.
-            if (helper != null)
-            {
-                helper.Dispose();
-            }
 
             // The restart follows the database import so the phone reloads its photo library from
             // the edited database.
@@ -156,9 +156,9 @@ namespace ZALRELIN.Device.DataEraser.SpaceClean.CompressPhoto
         {
             if (this.needDeleted)
             {
-                ExportPhotoDB();
+                bool exported = ExportPhotoDB();
                 this.dbpath = System.IO.Path.Combine(owner.CompressDir, PhotoDBFileName);
-                if (File.Exists(dbpath))
+                if (exported && File.Exists(dbpath))
                 {
                     helper = new PhotoDB5(dbpath, owner.Device.BaseDevice.Info.ProductVersion);
                 }
