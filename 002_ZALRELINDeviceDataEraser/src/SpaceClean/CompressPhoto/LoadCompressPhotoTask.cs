@@ -30,9 +30,9 @@ namespace ZALRELIN.Device.DataEraser.SpaceClean.CompressPhoto
                 PhotoFolder photolib = photomgr.Folders.CameraFolder;
                 if (photolib != null && photolib.Items != null && photolib.Items.Count > 0)
                 {
-                    // Each item adds weight times its position, not a flat weight. For example,
-                    // with 3 items and 50 remaining, the weight is 16.67 and the increments are
-                    // 16.67, 33.3 and 50.
+                    // Each item adds a flat weight. For example,
+                    // with 3 items and 50 remaining, the weight is 16.67 and each increment is
+                    // 16.67.
                     double weight = base.RemainingProgressPercentage / (photolib.Items.Count * 1.0);
                     int i = 0;
                     PhotoFolder foler = new PhotoFolder(photomgr, photomgr.CreateNewFolderId(), photomgr.CreateNewPhotoUID(), "Compress List", MediaFolderCategory.MediaTypedGroup);
@@ -64,7 +64,7 @@ namespace ZALRELIN.Device.DataEraser.SpaceClean.CompressPhoto
                             }
                         }
 
-                        this.OnProgressIncrement(weight * i);
+                        this.OnProgressIncrement(weight);
                     }
                 }
             }
