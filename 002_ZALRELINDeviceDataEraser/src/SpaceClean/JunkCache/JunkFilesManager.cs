@@ -26,9 +26,10 @@ namespace ZALRELIN.Device.DataEraser.SpaceClean.JunkCache
             // runs in that case, so the value is never used.
             double step = 1.0 / GetStep();
 
-            // The three sync and cache kinds are all loaded through one CacheFiles load task. The
-            // CacheFiles flag alone does not trigger it here, although GetStep counts it.
-            if ((kind & CleanKind.iTunesMediaSync) == CleanKind.iTunesMediaSync
+            // The cache and sync kinds are all loaded through one CacheFiles load task. Any of
+            // these flags triggers it, matching GetStep.
+            if ((kind & CleanKind.CacheFiles) == CleanKind.CacheFiles
+                || (kind & CleanKind.iTunesMediaSync) == CleanKind.iTunesMediaSync
                 || (kind & CleanKind.iTunesPhotosSync) == CleanKind.iTunesPhotosSync
                 || (kind & CleanKind.PhotoVideoCache) == CleanKind.PhotoVideoCache)
             {
