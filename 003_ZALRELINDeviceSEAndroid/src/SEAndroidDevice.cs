@@ -199,7 +199,6 @@ namespace ZALRELIN.Device.SEAndroid
                             int count = 0;
                             int interval = 1;
                             int phase1Per = 5;
-                            bOK = device.StorageInfos.WipeSdcard().WaitDone();
 
                             Boolean IsWipefinished = false;
                             Boolean IsClearfinished = false;
@@ -229,10 +228,11 @@ namespace ZALRELIN.Device.SEAndroid
                                     }
                                 }
                             );
+                            bOK = device.StorageInfos.WipeSdcard().WaitDone();
                             // First phase waits for "clearfinish", checking once a second.
                             // Progress moves one point every ten seconds and stays below
                             // phase1Per, so it never passes the 5% given to this phase.
-                            while (!IsClearfinished && device.Connection.IsOnline && !IsWipeFailed)
+                            while (bOK && !IsClearfinished && device.Connection.IsOnline && !IsWipeFailed)
                             {
                                 if (bCancel)
                                 {
@@ -262,7 +262,7 @@ namespace ZALRELIN.Device.SEAndroid
                             // loop also ends after five polls in a row that either reach Synced or
                             // throw, or when the device goes offline, cancellation is requested or
                             // the device reports a failure.
-                            while (zerocount < 5 && device.Connection.IsOnline && !IsWipefinished && !IsCancel && !IsWipeFailed)
+                            while (bOK && zerocount < 5 && device.Connection.IsOnline && !IsWipefinished && !IsCancel && !IsWipeFailed)
                             {
                                 try
                                 {

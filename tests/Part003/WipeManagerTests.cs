@@ -37,5 +37,19 @@ namespace ZALRELIN.Tests.Part003
                 wipeDevice.Dispose();
             }
         }
+
+        [Fact]
+        public void CardWipeEndsWhenThePhoneReportsBeforeTheCommandReturns()
+        {
+            using (StandInAndroid android = new StandInAndroid())
+            {
+                SEAndroidDevice wipeDevice = new SEAndroidDevice(android.Phone);
+                IWipeManager manager = (IWipeManager)((IMobileDevice)android.Phone).Connection.GetService(typeof(IWipeManager));
+
+                Assert.True(manager.FullWipe(WipeLevel.High, WipeCategory.MemCard, null, null, null).WaitDone(30000));
+                Assert.False(File.Exists(android.CardFile));
+                wipeDevice.Dispose();
+            }
+        }
     }
 }

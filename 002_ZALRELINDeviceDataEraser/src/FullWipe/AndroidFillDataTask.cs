@@ -35,14 +35,17 @@ namespace ZALRELIN.Device.DataEraser.FullWipe
             int i = 0;
             int loop = 1;
             float clearstage = 5;
-            //progress 0 - 5
-            ExecuteTask(androidDevice.StorageInfos.WipeSdcard(null, null), 0);
-            int failedcount = 0;
-
             // Device status packets under this path set the finish and failure flags read by both
-            // loops below.
+            // loops below, so the handler is added before the wipe starts.
             string path = "/msg/body[@ns='storageinfo']";
             androidDevice.Session.PacketDispatcher.AddHandler(path, ReceivePacket);
+
+            //progress 0 - 5
+            if (!ExecuteTask(androidDevice.StorageInfos.WipeSdcard(null, null), 0))
+            {
+                return false;
+            }
+            int failedcount = 0;
 
             // This loop ends on "clearfinish", a "failed" packet, a lost connection or
             // cancellation. There is no timeout, so it waits as long as the device stays online.

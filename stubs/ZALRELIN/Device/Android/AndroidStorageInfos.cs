@@ -1,14 +1,12 @@
 // Stand-in for an Android phone's storage service: the stand-in phone's storage, and the card wipe the
-// daemon runs: it clears the card (the phone's shared storage folder), then reports "clearfinish" and
-// "wipefinish" as storageinfo packets once the program listens for them.
+// daemon runs: it clears the card (the phone's shared storage folder), then at once reports "clearfinish"
+// and "wipefinish" as storageinfo packets, before the wipe's task ends.
 using System;
-using System.Threading;
 
 namespace ZALRELIN.Device.Android
 {
     public class AndroidStorageInfos : IStorageSpaceInfos
     {
-        private const int ReportTimeout = 60000;
         private readonly AndroidDevice device;
         private readonly IStorageSpaceInfos storage;
         private volatile bool cancelled;
@@ -76,19 +74,9 @@ namespace ZALRELIN.Device.Android
             AsyncTask task = new AsyncTask(delegate (AsyncTask t, object state)
             {
                 this.cancelled = false;
-                int listeners = this.device.Session.PacketDispatcher.HandlersAdded;
                 this.device.ClearFolder(this.device.StorageRoot);
-                Thread report = new Thread(delegate ()
-                {
-                    for (int waited = 0; waited < ReportTimeout && this.device.Session.PacketDispatcher.HandlersAdded == listeners; waited += 20)
-                    {
-                        Thread.Sleep(20);
-                    }
-                    this.device.Session.PacketDispatcher.Send("storageinfo", this.cancelled ? "failed" : "clearfinish");
-                    this.device.Session.PacketDispatcher.Send("storageinfo", "wipefinish");
-                });
-                report.IsBackground = true;
-                report.Start();
+                this.device.Session.PacketDispatcher.Send("storageinfo", this.cancelled ? "failed" : "clearfinish");
+                this.device.Session.PacketDispatcher.Send("storageinfo", "wipefinish");
                 return true;
             }, null, completed, userState);
             task.Start();

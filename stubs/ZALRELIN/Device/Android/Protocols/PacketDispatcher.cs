@@ -9,15 +9,11 @@ namespace ZALRELIN.Device.Android.Protocols
     {
         private readonly List<KeyValuePair<string, PacketHandler>> handlers = new List<KeyValuePair<string, PacketHandler>>();
 
-        /// <summary>How many handlers were ever added; the phone waits for a new one before it reports a job it was given.</summary>
-        public int HandlersAdded { get; private set; }
-
         public void AddHandler(string xpath, PacketHandler handler)
         {
             lock (this.handlers)
             {
                 this.handlers.Add(new KeyValuePair<string, PacketHandler>(xpath, handler));
-                this.HandlersAdded++;
             }
         }
 
