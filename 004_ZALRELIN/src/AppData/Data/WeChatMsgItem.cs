@@ -71,7 +71,9 @@ namespace ZALRELIN.AppData.Data
                 this.LocalId = item.LocalId;
                 this.ServerId = item.ServerId;
                 this.MsgTime = item.MsgTime;
+                this.Msg = item.Msg;
                 this.Status = item.Status;
+                this.Type = item.Type;
                 this.Des = item.Des;
                 this.Sender = item.Sender;
             }

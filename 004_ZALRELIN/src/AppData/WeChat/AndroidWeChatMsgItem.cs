@@ -46,7 +46,7 @@ namespace ZALRELIN.AppData.WeChat
         }
 
         /// <summary>
-        /// Copies the identity, time, status, direction and sender. Msg, Type, SenderName,
+        /// Copies the identity, time, text, status, type, direction and sender. SenderName,
         /// SenderHeadImage and the attachments are left as they were.
         /// </summary>
         public void Assign(object source)
@@ -59,7 +59,9 @@ namespace ZALRELIN.AppData.WeChat
                 LocalId = item.LocalId;
                 ServerId = item.ServerId;
                 MsgTime = item.MsgTime;
+                Msg = item.Msg;
                 Status = item.Status;
+                Type = item.Type;
                 Des = item.Des;
                 Sender = item.Sender;
             }
