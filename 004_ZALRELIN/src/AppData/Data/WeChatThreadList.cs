@@ -59,12 +59,15 @@ namespace ZALRELIN.AppData.Data
 
 		#region IMobileStatistics Members
 		/// <summary>
-		/// GetLoadStat returns null once the list is Completed, so Start throws in that state.
+		/// GetLoadStat returns null once the list is Completed, so this returns null in that state.
 		/// </summary>
 		public IAsyncTask LoadStat(SyncCompletedHandler completed, object userState)
 		{
 			AsyncTask task = GetLoadStat(completed, userState);
-			task.Start();
+			if (task != null)
+			{
+				task.Start();
+			}
 			return task;
 		}
 
