@@ -154,9 +154,8 @@ namespace ZALRELIN.AppData.DeletedData
 
 
         /// <summary>
-        /// Takes the source database's own path as the backup path. GetScanDeletedDBDir only
-        /// creates folders when that path is an existing directory, so a plain file path gives
-        /// empty dirs and an empty result.
+        /// Takes the folder that holds the source database as the backup path, so the ScanDB
+        /// working folder is created beside the database.
         /// </summary>
         public static string CreateWeChatContactDeletedDB(string srcdbpath, SCANTYPE scantype)
         { 
@@ -165,7 +164,7 @@ namespace ZALRELIN.AppData.DeletedData
             {
                 string inputdir = string.Empty;
                 string outputdir = string.Empty;
-                GetScanDeletedDBDir(srcdbpath,string.Empty, out inputdir, out outputdir);
+                GetScanDeletedDBDir(Path.GetDirectoryName(Path.GetFullPath(srcdbpath)),string.Empty, out inputdir, out outputdir);
                 if (Directory.Exists(inputdir) && Directory.Exists(outputdir))
                 {
                     string deskdb = Path.Combine(inputdir, "WCDB_Contact.sqlite");
