@@ -303,11 +303,11 @@ namespace ZALRELIN.AppData.Data
         #region IFileMedia 成员
 
         /// <summary>
-        /// True for every attachment type except File, read from the parent message.
+        /// True only when the parent message's attachment type is File.
         /// </summary>
         public bool IsFile
         {
-            get { return ((SocialAppWeChatAttachmentType.File != msgItem.AttachmentType)); }
+            get { return ((SocialAppWeChatAttachmentType.File == msgItem.AttachmentType)); }
         }
 
         #endregion

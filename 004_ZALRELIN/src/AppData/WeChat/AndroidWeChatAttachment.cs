@@ -181,11 +181,11 @@ namespace ZALRELIN.AppData.WeChat
         }
 
         /// <summary>
-        /// The value is true for every type except File, so file attachments report false here.
+        /// The value is true only when the attachment type is File.
         /// </summary>
         public bool IsFile
         {
-            get { return !(this.msgItem.AttachmentType == SocialAppWeChatAttachmentType.File); }
+            get { return this.msgItem.AttachmentType == SocialAppWeChatAttachmentType.File; }
         }
 
         public long Size
