@@ -22,12 +22,12 @@ namespace ZALRELIN.AppData.WeChat
         protected SqliteHelper helper;
        
         /// <summary>
-        /// "type &gt;= 1" is part of the join condition, not a WHERE filter. Because this is a left
-        /// join, it never removes rcontact rows; it only limits which img_flag rows are matched.
+        /// "type &gt;= 1" is a WHERE filter, so rcontact rows with a lower type (non-contacts)
+        /// are not returned.
         /// </summary>
         private string selectContactItems = "select rcontact.username, type, nickname as alias, conRemark as description, "
                                                             +" alias as encodename, Reserved2 as headimagestr from rcontact left join img_flag on rcontact.username= img_flag.username "
-                                                            +"and  type >= 1";
+                                                            +"where  type >= 1";
         /// <summary>
         /// Counts only personal contacts: excludes system accounts, chatrooms and types 33 and 4.
         /// This count can therefore differ from the number of rows GetItems returns.
