@@ -29,8 +29,7 @@ namespace ZALRELIN.AppData.WeChat
         }
 
         /// <summary>
-        /// Fills the record through the property setters. msg and type are accepted but not stored,
-        /// so Msg and Type keep their defaults.
+        /// Fills the record through the property setters, including msg and type.
         /// </summary>
         internal AndroidWeChatMsgItem(AndroidWeChatThread thread, string chatid, int tableid, int localid, long servierid, DateTime modifytime, string msg, int status, int type, int des, string sender)
             :this(thread)
@@ -40,7 +39,9 @@ namespace ZALRELIN.AppData.WeChat
             LocalId = localid;
             ServerId = servierid;
             MsgTime = modifytime;
+            Msg = msg;
             Status = status;
+            Type = type;
             Des = des;
             Sender = sender;
         }

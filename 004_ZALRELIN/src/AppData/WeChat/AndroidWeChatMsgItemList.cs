@@ -117,8 +117,7 @@ namespace ZALRELIN.AppData.WeChat
         public AndroidWeChatMsgItem Add(string chatid, int tableid, int localid, long servierid, DateTime modifytime, string msg, int status, int type, int des, string sender)
         {
             // The localid argument is ignored. The item's LocalId comes from the thread counter,
-            // one above the highest id it has seen. The type and msg arguments are not stored
-            // either.
+            // one above the highest id it has seen.
             AndroidWeChatMsgItem item = new AndroidWeChatMsgItem(owner, chatid, tableid, owner.IncLocalId(), servierid, modifytime, msg, status, type, des, sender);
             // Counts only within this list, starting at 1.
             item.autoid = ++this.autoId;
