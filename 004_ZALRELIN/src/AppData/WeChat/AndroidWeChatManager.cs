@@ -188,7 +188,7 @@ namespace ZALRELIN.AppData.WeChat
         {
             List<BaseWeChatChatRecord> chats = new List<BaseWeChatChatRecord>();
             // One row per aux_index (chat). Chats that fail to fill are skipped silently.
-            string chatsql = "select aux_index as username, timestamp as lmodifytime from FTS5MetaMessage group by aux_index order by timestamp";
+            string chatsql = "select aux_index as username, max(timestamp) as lmodifytime from FTS5MetaMessage group by aux_index order by lmodifytime";
             var chatResult = msghelper.ExecuteDataList<ChatInfo>(chatsql);
             foreach (var chatItem in chatResult)
             {

@@ -69,7 +69,7 @@ namespace ZALRELIN.AppData.WeChat
             {
                 try
                 {
-                    string sql = "select count(*) from message where talkerId=@talkerId";
+                    string sql = "select count(*) from message where talker=@talkerId";
                     SQLiteParameter[] param = new SQLiteParameter[] { new SQLiteParameter("@talkerId", wechatid) };
                     iCount = msghelper.ExecuteIntScalar(sql, param);
                 }
@@ -143,10 +143,9 @@ namespace ZALRELIN.AppData.WeChat
         public IList<BaseWeChatChatRecord> GetItems()
         {
             List<BaseWeChatChatRecord> baseWeChatChatList = new List<BaseWeChatChatRecord>();
-            // One row per talker. Rows with type above 10000 are left out. The createTime column
-            // is not aggregated, so the value returned for each group is whatever SQLite picks
-            // from that group.
-            string sql = @"select talker as username, createTime as lmodifytime from message where type <= 10000 group by talker order by createTime";
+            // One row per talker. Rows with type above 10000 are left out. The modify time is the
+            // latest createTime in each group.
+            string sql = @"select talker as username, max(createTime) as lmodifytime from message where type <= 10000 group by talker order by lmodifytime";
             List<ChatInfo> chatInfos = msghelper.ExecuteDataList<ChatInfo>(sql);
             foreach (ChatInfo info in chatInfos)
             {
