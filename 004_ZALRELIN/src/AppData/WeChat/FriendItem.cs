@@ -185,7 +185,7 @@ namespace ZALRELIN.AppData.WeChat
             return nlen;
         }
         /// <summary>
-        /// Walks tag, one-byte length, value records in the remark blob, stopping at the first
+        /// Walks tag, length, value records in the remark blob, stopping at the first
         /// unknown tag. A length that runs past the end is clipped to the bytes left. An exception
         /// part way through keeps the entries parsed so far.
         /// </summary>
@@ -208,9 +208,21 @@ namespace ZALRELIN.AppData.WeChat
                             break;
                         }
                         offset++;
-                        // Only a single length byte is read here, unlike ParseSessionData, so
-                        // values are taken as shorter than 256 bytes.
-                        nlen = (int)byRemark[offset];
+                        if ((type & 7) == 0)
+                        {
+                            while (byRemark[offset] >= 128)
+                            {
+                                offset++;
+                            }
+                            offset++;
+                            continue;
+                        }
+                        // The length may span several bytes, as in ParseSessionData.
+                        nlen = GetFiledLength(byRemark, offset);
+                        while (byRemark[offset] >= 128)
+                        {
+                            offset++;
+                        }
                         offset++;
                         if (nlen > (byRemark.Length - offset))
                         {
@@ -244,7 +256,7 @@ namespace ZALRELIN.AppData.WeChat
         {
             List<string> imagepath = new List<string>();
             imagepath = ParseHeadImageOne(byimage);
-            if (imagepath.Count <= 0)
+            if (imagepath.Count <= 0 && byimage != null)
             {
                 imagepath=ParseHeadImageTwo(byimage);
             }
@@ -275,7 +287,7 @@ namespace ZALRELIN.AppData.WeChat
                                 {
                                     string fn = Encoding.UTF8.GetString(byimage, (i + 1), flen);
                                     imagepath.Add(fn);
-                                    offset += flen;
+                                    offset = i + flen;
                                     i = offset;
                                 }
                             }
@@ -361,6 +373,16 @@ namespace ZALRELIN.AppData.WeChat
                     while (offset < bydata.Length && type != AccountType.Unknown)
                     {
                         offset++;
+                        if ((bydata[offset - 1] & 7) == 0)
+                        {
+                            while (bydata[offset] >= 128)
+                            {
+                                offset++;
+                            }
+                            offset++;
+                            type = GetFiledType(bydata[offset]);
+                            continue;
+                        }
                         nlen = GetFiledLength(bydata, offset);//获取数据长度
                         // The length prefix is assumed to take two bytes when the value is 128 or
                         // more and one byte otherwise, so a prefix of three or more bytes would
@@ -432,7 +454,7 @@ namespace ZALRELIN.AppData.WeChat
                 // written as UTF-8.
                 byte[] username = Encoding.Default.GetBytes(wechatid);
                 Byte[] byheadimage=null;
-                using(var fs=new FileStream(sessiondatapath, FileMode.Open))
+                using(var fs=new FileStream(sessiondatapath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                 {
                     byheadimage=new byte[fs.Length];
                     fs.Read(byheadimage, 0, byheadimage.Length);
@@ -656,8 +678,8 @@ namespace ZALRELIN.AppData.WeChat
             record.encodename = encodename;
             record.flag = flag;
             record.social = social;//疑似与chatroom的数据格式相同
-            // headimage may be null; ParseHeadImageOne returns an empty list for it, but
-            // ParseHeadImageTwo then passes null to FindIndex.
+            // headimage may be null; ParseHeadImageOne returns an empty list for it, and
+            // ParseHeadImageTwo is then skipped.
             record.wechatheadimages = ParseContactHeadImage(headimage);
             if (chatroom != null)
             {
