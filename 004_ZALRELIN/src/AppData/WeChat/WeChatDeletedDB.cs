@@ -140,7 +140,7 @@ namespace ZALRELIN.AppData.WeChat
             return IsPublicUserName(username);
         }
         /// <summary>
-        /// Loads the threads at most once. If no deleted usernameids are found, all rows in the
+        /// Loads the threads at most once. If no deleted usernameids are found, all deleted rows in the
         /// message table are read as a single thread.
         /// </summary>
         private void GetDeleteChatItems()
@@ -186,7 +186,7 @@ namespace ZALRELIN.AppData.WeChat
             }
             else
             {
-                // This query has no isDelete filter and no chatid, so the single thread gets an
+                // This query has no chatid, so the single thread gets an
                 // "UnknownN" id.
                 var msglist = GetAllDeletedMsg();
                 if (msglist != null && msglist.Count > 0)
@@ -284,7 +284,7 @@ namespace ZALRELIN.AppData.WeChat
             {
                 Getfts_message_tableColumnNames();
             }
-            string sqlstr = string.Format("select  {0} as modifytime, {1} as msg, isDelete as isdeleted from fts_message_table", this.CreateTimeName, this.MsgName);
+            string sqlstr = string.Format("select  {0} as modifytime, {1} as msg, isDelete as isdeleted from fts_message_table where isDelete = 1", this.CreateTimeName, this.MsgName);
             return this.helper.ExecuteDataList<FtsMsg>(sqlstr);
         }
         private List<FtsMsg> GetFtsMsgByUsernameId(int usernameid)
