@@ -65,6 +65,8 @@ namespace ZALRELIN.Tests.Part004
                 Assert.Equal("wxid_bob", thread.ChatId);
                 Assert.Equal(new[] { "hi from Bob", "hi Bob" }, thread.WeChatMsgItems.Select(m => m.Msg));
                 Assert.Equal("wxid_bob", thread.WeChatMsgItems.First().Sender);
+                // Text messages carry no attachment.
+                Assert.All(thread.WeChatMsgItems, m => Assert.Empty(m.WeChatAttachments));
             }
         }
 

@@ -289,13 +289,13 @@ namespace ZALRELIN.AppData.WeChat
                         itemrecord.sendername = itemrecord.sender;
                     }
                     if (itemrecord.msgType != SocialAppWeChatAttachmentType.Normal
-                        || itemrecord.msgType != SocialAppWeChatAttachmentType.Normal
-                        || itemrecord.msgType != SocialAppWeChatAttachmentType.Notice
-                        || itemrecord.msgType != SocialAppWeChatAttachmentType.RealtimeLocation
-                        || itemrecord.msgType != SocialAppWeChatAttachmentType.Location
-                        || itemrecord.msgType != SocialAppWeChatAttachmentType.RedPack
-                        || itemrecord.msgType != SocialAppWeChatAttachmentType.UserNotice
-                        || itemrecord.msgType != SocialAppWeChatAttachmentType.Announcement)
+                        && itemrecord.msgType != SocialAppWeChatAttachmentType.Normal
+                        && itemrecord.msgType != SocialAppWeChatAttachmentType.Notice
+                        && itemrecord.msgType != SocialAppWeChatAttachmentType.RealtimeLocation
+                        && itemrecord.msgType != SocialAppWeChatAttachmentType.Location
+                        && itemrecord.msgType != SocialAppWeChatAttachmentType.RedPack
+                        && itemrecord.msgType != SocialAppWeChatAttachmentType.UserNotice
+                        && itemrecord.msgType != SocialAppWeChatAttachmentType.Announcement)
                     {
                         string attachName = string.Empty;
                         if (itemrecord.msgType == SocialAppWeChatAttachmentType.File)
