@@ -192,7 +192,8 @@ namespace ZALRELIN.Device.AppData.Data.Gmail
                 return DownloadImageFileTask.GetImageCacheFileName(url);
             }
 
-            return name;
+            // The URL-derived prefix keeps equal file names from different attachments apart.
+            return DownloadImageFileTask.GetImageCacheFileName(url) + "_" + name;
         }
     }
 }
