@@ -54,5 +54,20 @@ namespace ZALRELIN.Tests.Part004
                 Assert.StartsWith("https://www.google.com/search?q=weather", search.Url);
             }
         }
+
+        [Fact]
+        public void GoogleAppSearchWithPlusSignsForSpacesIsKept()
+        {
+            using (AppFolder folder = new AppFolder())
+            {
+                folder.File(@"cache/WebView/Default/HTTP Cache/Cache_Data/f_000001", Encoding.UTF8.GetBytes(
+                    "\u0000GET https://www.google.com/search?q=trains+to+bergen&client=ms-android\u0000"));
+
+                AppDataManager manager = new AppDataManager();
+                Assert.True(manager.LoadData(LoadKind.Android, BackupAppKind.GoogleQuickSearchBox, folder.Path, null, null).WaitDone());
+
+                Assert.Equal("trains to bergen", Assert.Single(manager.GoogleHistoryManager.Histories).Title);
+            }
+        }
     }
 }

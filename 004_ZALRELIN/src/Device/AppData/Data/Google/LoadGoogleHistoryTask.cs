@@ -1776,7 +1776,7 @@ namespace ZALRELIN.Device.AppData.Data.Google
                 // A key with no '=' or with an empty value gives an empty string, which callers
                 // treat as absent.
                 if (eq < 0 || eq >= parts[i].Length - 1) return string.Empty;
-                return Uri.UnescapeDataString(parts[i].Substring(eq + 1));
+                return Uri.UnescapeDataString(parts[i].Substring(eq + 1).Replace("+", " "));
             }
 
             return string.Empty;
