@@ -3,6 +3,7 @@ using System.Linq;
 using System.Threading;
 using Xunit;
 using ZALRELIN.Device;
+using ZALRELIN.Device.AppData;
 using ZALRELIN.Device.AppData.Data.WhatsApp;
 
 namespace ZALRELIN.Tests.Part004
@@ -48,6 +49,20 @@ namespace ZALRELIN.Tests.Part004
                 Assert.Equal(MediaType.Image, attachment.MediaType);
                 Assert.Equal(photo, attachment.Record.localpath);
                 GC.KeepAlive(manager);
+            }
+        }
+
+        [Fact]
+        public void AppDataManagerLoadEndsCompletedAfterTheDeletedMessageScan()
+        {
+            using (AppFolder folder = new AppFolder())
+            {
+                folder.Db(@"Databases/msgstore.db", "create table messages(_id integer primary key)");
+
+                AppDataManager manager = new AppDataManager();
+                Assert.True(manager.LoadData(LoadKind.Android, BackupAppKind.Whatsapp, folder.Path, null, null).WaitDone());
+
+                Assert.Equal(SyncState.Completed, ((WhatsAppThreadList)manager.WhatsAppManager.Threads).SyncState);
             }
         }
     }

@@ -21,6 +21,8 @@ namespace ZALRELIN.Device.AppData.Data.WhatsApp.Android
 
         private MobileResLoadWay loadWay;
 
+        private bool loadFailed;
+
         public LoadAndroidWhatsAppThreadListTask(WhatsAppThreadList threads, WhatsAppManager manager, SyncCompletedHandler completed, object userState)
             : this(threads, manager, MobileResLoadWay.Normal, completed, userState)
         {
@@ -37,7 +39,7 @@ namespace ZALRELIN.Device.AppData.Data.WhatsApp.Android
         protected override bool OnWork(object workUserState)
         {
             this.LoadData();
-            return !base.IsCancelled;
+            return !this.loadFailed && !base.IsCancelled;
         }
 
         public override void Cancel()
@@ -65,8 +67,8 @@ namespace ZALRELIN.Device.AppData.Data.WhatsApp.Android
             this.OnProgress(index);
             ++index;
 
-            // With deleted-message scanning on, only the recovery database is built here; threads
-            // are not loaded in this pass.
+            // With deleted-message scanning on, the recovery database is built first; threads are
+            // then loaded below.
             if (this.manager.isScanDel)
             {
                 ZALRELIN.Common.Loger.WriteLine("Load deleted whatsapp msg================", ZALRELIN.Common.LogLevel.Fatal);
@@ -76,13 +78,15 @@ namespace ZALRELIN.Device.AppData.Data.WhatsApp.Android
                 if (!result)
                 {
                     ZALRELIN.Common.Loger.WriteLine("CreateDeletedDB whatsapp failed:", ZALRELIN.Common.LogLevel.Fatal);
-                    // On failure SyncState stays SyncStarted; no final state is set on this path.
+                    // On failure the load ends as not completed and the task reports failure.
+                    this.loadFailed = true;
+                    this.threadList.SyncState = SyncState.SyncCanceled;
                     return;
                 }
 
                 ZALRELIN.Common.Loger.WriteLine("Scan deleted whatsapp end", ZALRELIN.Common.LogLevel.Fatal);
             }
-            else
+
             {
                 ZALRELIN.Common.Loger.WriteLine("Load normal whatsapp msg================", ZALRELIN.Common.LogLevel.Fatal);
                 using (WhatsAppDAL dal = new WhatsAppDAL(this.manager.BackupDirWithUDID, this.manager.isScanDel))
@@ -103,8 +107,8 @@ namespace ZALRELIN.Device.AppData.Data.WhatsApp.Android
                         dal.LoadContacts();
                         this.OnProgress(index);
                         ++index;
-                        // By this point index is 6, so the per-thread progress below runs from 6
-                        // up to 90.
+                        // By this point index is 6 (32 after a deleted-message scan), so the
+                        // per-thread progress below runs from there up to 90.
                         List<BaseWhatsappMsgThreadRecord> records = dal.GetThreads();
                         this.OnProgress(index);
                         ++index;
@@ -163,13 +167,15 @@ namespace ZALRELIN.Device.AppData.Data.WhatsApp.Android
                             this.manager.OthersAttachments.Count = dal.GetAttachmentTotalCountByKind(AttachmentKind.Others);
                         }
 
-                        // An exception in the block leaves SyncState at SyncStarted.
+                        // An exception in the block ends the load as not completed.
                         this.threadList.SyncState = base.IsCancelled ? SyncState.SyncCanceled : SyncState.SyncCompeleted;
                     }
                     catch (Exception loadError)
                     {
                         Trace.WriteLine(loadError.Message, "LoadAndroidWAB");
                         Trace.WriteLine(loadError.StackTrace);
+                        this.loadFailed = true;
+                        this.threadList.SyncState = SyncState.SyncCanceled;
                     }
                 }
             }
