@@ -31,9 +31,8 @@ namespace ZALRELIN.Device.AppData.Data.WhatsApp.Android
             //if this thread is loading , wait  -- begin
             if (this.manager.StarredMsgList.SyncState == SyncState.SyncStarted)
             {
-                // If the running load ends as SyncCanceled, this loop only ends when this task is
-                // cancelled.
-                while (this.manager.StarredMsgList.SyncState != SyncState.SyncCompeleted && !base.IsCancelled)
+                // Wait until the running load leaves SyncStarted, or until this task is cancelled.
+                while (this.manager.StarredMsgList.SyncState == SyncState.SyncStarted && !base.IsCancelled)
                 {
                     Thread.Sleep(1000);
                 }
@@ -98,6 +97,10 @@ namespace ZALRELIN.Device.AppData.Data.WhatsApp.Android
                         Trace.WriteLine(ex.Message, "LoadStarredMsgList");
                         this.manager.StarredMsgList.SyncState = SyncState.SyncCanceled;
                     }
+                }
+                else
+                {
+                    this.manager.StarredMsgList.SyncState = SyncState.SyncCompeleted;
                 }
             }
         }

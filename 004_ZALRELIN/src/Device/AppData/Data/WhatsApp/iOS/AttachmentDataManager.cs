@@ -267,7 +267,7 @@ namespace ZALRELIN.Device.AppData.Data.WhatsApp.iOS
             // waiter returns without touching the list.
             if (manager.StarredMsgList.SyncState == SyncState.Syncing)
             {
-                while (manager.StarredMsgList.SyncState != SyncState.SyncCompleted && !IsCancelled)
+                while (manager.StarredMsgList.SyncState == SyncState.Syncing && !IsCancelled)
                     System.Threading.Thread.Sleep(1000);
                 return;
             }
