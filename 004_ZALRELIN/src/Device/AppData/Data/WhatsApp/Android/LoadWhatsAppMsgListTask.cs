@@ -47,7 +47,7 @@ namespace ZALRELIN.Device.AppData.Data.WhatsApp.Android
 
                 // A second request for a thread that is already loading only relays the running
                 // task's progress and waits for it to finish.
-                while (this.thread.Items.SyncState != SyncState.SyncCompeleted && !base.IsCancelled)
+                while (this.thread.Items.SyncState == SyncState.SyncStarted && !base.IsCancelled)
                 {
                     Thread.Sleep(1000);
                 }
@@ -161,6 +161,8 @@ namespace ZALRELIN.Device.AppData.Data.WhatsApp.Android
                     this.thread.Items.Add(msgItem);
                 }
             }
+
+            this.msgIndex = msgBaseList.Count;
 
             // Disposes the DAL created in LoadMsgList once every message has been read.
             dal.Dispose();

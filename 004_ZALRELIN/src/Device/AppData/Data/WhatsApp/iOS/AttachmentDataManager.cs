@@ -43,7 +43,7 @@ namespace ZALRELIN.Device.AppData.Data.WhatsApp.iOS
                 && thread.LoadTask != null)
             {
                 ((ISyncTaskEvents)thread.LoadTask).ProgressChanged += LoadTask_ProgressChanged;
-                while (thread.Items.SyncState != SyncState.SyncCompleted && !IsCancelled)
+                while (thread.Items.SyncState == SyncState.Syncing && !IsCancelled)
                     System.Threading.Thread.Sleep(1000);
                 return;
             }
