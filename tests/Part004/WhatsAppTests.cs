@@ -48,6 +48,8 @@ namespace ZALRELIN.Tests.Part004
                 WhatsAppAttachment attachment = (WhatsAppAttachment)messages[1].Attachments[0];
                 Assert.Equal(MediaType.Image, attachment.MediaType);
                 Assert.Equal(photo, attachment.Record.localpath);
+                // The photo counts as a photo only, not also among the other attachments.
+                Assert.Equal(0, manager.OthersAttachments.Count);
                 GC.KeepAlive(manager);
             }
         }

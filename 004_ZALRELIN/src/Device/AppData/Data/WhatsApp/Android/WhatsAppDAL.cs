@@ -15,6 +15,7 @@ namespace ZALRELIN.Device.AppData.Data.WhatsApp.Android
     class WhatsAppDAL : IDisposable
     {
         static string backupDirPath;
+        static bool listIsScandel;
         //database helper
         SqliteHelper helper;
         SqliteHelper attachHelper;
@@ -41,13 +42,14 @@ namespace ZALRELIN.Device.AppData.Data.WhatsApp.Android
             this.isScandel = isScandel;
 
             // The id lists are static and shared by every instance. They are only dropped when an
-            // instance is built for a different backup folder, so instances on the same folder
-            // reuse ids already loaded.
-            if (WhatsAppDAL.backupDirPath != backupDirPath)
+            // instance is built for a different backup folder or message database, so instances
+            // on the same database reuse ids already loaded.
+            if (WhatsAppDAL.backupDirPath != backupDirPath || WhatsAppDAL.listIsScandel != isScandel)
             {
                 DisposeList(); //dispose list
             }
             WhatsAppDAL.backupDirPath = backupDirPath;
+            WhatsAppDAL.listIsScandel = isScandel;
 
             string dirPath = Path.Combine(backupDirPath, "Databases");
             // Recovered data is read from diff.db instead of msgstore.db. Every record built here
@@ -62,9 +64,8 @@ namespace ZALRELIN.Device.AppData.Data.WhatsApp.Android
             }
             this.attachDBPath = Path.Combine(dirPath, "ws_app.db");
            
-            // Exists tests the message database path, so ws_app.db is opened only when that file
-            // is present.
-            if (Exists)
+            // ws_app.db is opened only when that file is present.
+            if (File.Exists(attachDBPath))
             {
                 this.attachHelper = new SqliteHelper(attachDBPath);
             }
@@ -372,8 +373,11 @@ namespace ZALRELIN.Device.AppData.Data.WhatsApp.Android
                 if (!string.IsNullOrEmpty(item.fromJID))
                 {
                     var mb = GetMember(item.fromJID);
-                    newItem.contactName = mb.ContactName;
-                    newItem.number = mb.Number;
+                    if (mb != null)
+                    {
+                        newItem.contactName = mb.ContactName;
+                        newItem.number = mb.Number;
+                    }
                 }
                 list.Add(newItem, item.msgtype);
             }
@@ -446,8 +450,11 @@ namespace ZALRELIN.Device.AppData.Data.WhatsApp.Android
                 if (!string.IsNullOrEmpty(item.fromJID))
                 {
                     var mb = GetMember(item.fromJID);
-                    newItem.contactName = mb.ContactName;
-                    newItem.number = mb.Number;
+                    if (mb != null)
+                    {
+                        newItem.contactName = mb.ContactName;
+                        newItem.number = mb.Number;
+                    }
                 }
                 // The value is the chat_list row id. It is null-derived when the message's jid has
                 // no chat_list row, because the query uses a left join.
@@ -1134,7 +1141,7 @@ namespace ZALRELIN.Device.AppData.Data.WhatsApp.Android
             public const string SelectAllPhotoAttachmentTotalCount = "select COUNT(_id) from messages where media_wa_type in (1, 23)";
             public const string SelectAllAudioAttachmentTotalCount = "select COUNT(_id) from messages where media_wa_type=2";
             public const string SelectAllVideoAttachmentTotalCount = "select COUNT(_id) from messages where media_wa_type in (3, 13)";
-            public const string SelectAllOthersAttachmentTotalCount = "select COUNT(_id) from messages where media_wa_type not in (0, -1, 2, 2, 3, 13, 23)";
+            public const string SelectAllOthersAttachmentTotalCount = "select COUNT(_id) from messages where media_wa_type not in (0, -1, 1, 2, 3, 13, 23)";
 
             private const string SelectAttachmentInfoPrefix = "select a._id as id, a.key_remote_jid as chat_id, media_wa_type as msgtype, a.media_size as filesize, a.origin as origin, a.media_duration as duration, a.timestamp as createtime, a.remote_resource as authorname, a.media_name as attachmentpath, a.media_url as attachmenturl, a.media_caption as title, a.thumb_image as thumb_image, a.raw_data as raw_data, a.latitude, a.longitude from messages as a";
 
@@ -1142,7 +1149,7 @@ namespace ZALRELIN.Device.AppData.Data.WhatsApp.Android
             public const string SelectPhotoMsgIds = "SELECT _id as id from messages where media_wa_type in (1, 23)";
             public const string SelectAudioMsgIds = "SELECT _id as id from messages where media_wa_type=2";
             public const string SelectVideoMsgIds = "SELECT _id as id from messages where media_wa_type in (3, 13)";
-            public const string SelectOtherMsgIds = "SELECT _id as id from messages where media_wa_type not in (0, -1, 2, 2, 3, 13, 23)";
+            public const string SelectOtherMsgIds = "SELECT _id as id from messages where media_wa_type not in (0, -1, 1, 2, 3, 13, 23)";
 
             public const string SelectWhatsAppAttachmentById = "select a._id as id, a.key_remote_jid as chat_id, media_wa_type as msgtype, a.media_size as filesize, a.origin as origin, a.media_duration as duration, a.timestamp as createtime, a.remote_resource as authorname, a.media_name as attachmentpath, a.media_url as attachmenturl, a.media_caption as title, a.thumb_image as thumb_image, a.raw_data as raw_data, a.latitude, a.longitude from messages as a where  a._id = @id";
 
