@@ -50,8 +50,10 @@ namespace ZALRELIN.Device.AppData.Data.WhatsApp
             searchMsgDic = new Dictionary<int, List<WhatsAppMsgItem>>();
             backupDirPath = backupDir;
             this.isIOS = isIOS;
-            // The isIOS and isWABusiness arguments are not copied into the IsIOS and IsWABusiness
-            // properties; those stay false until set internally.
+            // The isIOS and isWABusiness arguments are copied into the IsIOS and IsWABusiness
+            // properties.
+            this.IsIOS = isIOS;
+            this.IsWABusiness = isWABusiness;
             this.isScanDel = scandel;
         }
 
