@@ -85,8 +85,8 @@ namespace ZALRELIN.Device.AppData.Data.WhatsApp.Android
 
                 if (msgCount > 0)
                 {
-                    // Messages are built on a separate task; this method returns once the first
-                    // messages are processed and does not wait for the rest.
+                    // Messages are built on a separate task; this method follows the progress of
+                    // the first messages and then waits for the rest.
                     AsyncTask async = AsyncTask.NewTask("AsyncLoadMsgData", this.AsyncLoadMsgData, msgBaseList, dal, null, null);
                     async.Start();
                     // Progress only follows the first 50 messages at most; 90 / warnCount is
@@ -106,6 +106,8 @@ namespace ZALRELIN.Device.AppData.Data.WhatsApp.Android
 
                         this.OnProgress(warnPer);
                     }
+
+                    async.WaitDone();
                 }
                 else if (this.allCompleted != null)
                 {
@@ -117,7 +119,7 @@ namespace ZALRELIN.Device.AppData.Data.WhatsApp.Android
                 Trace.WriteLine(ex.StackTrace, "LoadMsgList");
             }
 
-            // Can report completion while the background loader is still adding items.
+            // The background loader has finished adding items when the state is set here.
             this.thread.Items.SyncState = base.IsCancelled ? SyncState.SyncCanceled : SyncState.SyncCompeleted;
             this.thread.LoadTask = null;
         }

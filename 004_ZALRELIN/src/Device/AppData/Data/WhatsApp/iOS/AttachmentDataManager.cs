@@ -19,6 +19,7 @@ namespace ZALRELIN.Device.AppData.Data.WhatsApp.iOS
     {
         private WhatsAppThread thread;
         private int msgIndex;
+        private volatile bool loadDone;
         private SyncCompletedHandler allCompleted;
         public LoadiOSWhatsAppMsgListTask(WhatsAppThread thread, SyncCompletedHandler completed,
             Object userState, SyncCompletedHandler allCompleted)
@@ -78,6 +79,7 @@ namespace ZALRELIN.Device.AppData.Data.WhatsApp.iOS
                         // Messages are built on a separate task that advances msgIndex. The loop
                         // below reads msgIndex from this thread, and the separate task disposes
                         // dal when it is done.
+                        loadDone = false;
                         AsyncTask.NewTask<Dictionary<BaseWhatsappMessageRecord, int>, WhatsAppDAL>(
                             "AsyncLoadMsgData", AsyncLoadMsgData, msgBaseList, dal, null, null).Start();
 
@@ -85,9 +87,9 @@ namespace ZALRELIN.Device.AppData.Data.WhatsApp.iOS
                         // Progress follows at most the first 50 messages. With 10 messages
                         // maxPercent is 10, so percent climbs by one toward msgIndex * 2, or jumps
                         // to 90 / 10 * msgIndex = 9 * msgIndex. The loop ends once msgIndex
-                        // reaches maxPercent, before the other task has finished.
+                        // reaches maxPercent, or on cancel, or when the other task ends.
                         int maxPercent = msgCount < 50 ? msgCount : 50;
-                        while (msgIndex < maxPercent)
+                        while (msgIndex < maxPercent && !IsCancelled && !loadDone)
                         {
                             if (percent < msgIndex * 2)
                             {
@@ -101,10 +103,11 @@ namespace ZALRELIN.Device.AppData.Data.WhatsApp.iOS
                             }
                             OnProgress(percent);
                         }
+                        while (!loadDone)
+                            System.Threading.Thread.Sleep(1000);
                     }
 
-                    // SyncCompleted can be set here while the other task is still adding items.
-                    // Waiters that check SyncState can therefore see a partial list.
+                    // The other task has finished adding items when the state is set here.
                     thread.Items.SyncState = IsCancelled ? SyncState.Canceled : SyncState.SyncCompleted;
                 }
             }
@@ -120,49 +123,56 @@ namespace ZALRELIN.Device.AppData.Data.WhatsApp.iOS
 
         private bool AsyncLoadMsgData(AsyncTask task, Dictionary<BaseWhatsappMessageRecord, int> msgBaseList, WhatsAppDAL dal)
         {
-            // Counting restarts at zero, and the loop in LoadMsgList reads this count to derive
-            // progress.
-            msgIndex = 0;
-            foreach (KeyValuePair<BaseWhatsappMessageRecord, int> msgRecord in msgBaseList)
+            try
             {
-                // The counter goes up before the cancel check, so the waiting loop in LoadMsgList
-                // can still reach its limit after a cancel.
-                msgIndex++;
-                if (IsCancelled) break;
-                WhatsAppMsgItem msg = new WhatsAppMsgItem(thread, msgRecord.Key);
-                // The dictionary value is non-zero only when attachment ids should be looked up
-                // for this message. A zero skips the database query.
-                if (msgRecord.Value != 0)
+                // Counting restarts at zero, and the loop in LoadMsgList reads this count to derive
+                // progress.
+                msgIndex = 0;
+                foreach (KeyValuePair<BaseWhatsappMessageRecord, int> msgRecord in msgBaseList)
                 {
-                    List<int> attachmentIds = dal.GetAttachmentIdList(msg);
-                    foreach (int attachId in attachmentIds)
+                    // The counter goes up before the cancel check, so the waiting loop in LoadMsgList
+                    // can still reach its limit after a cancel.
+                    msgIndex++;
+                    if (IsCancelled) break;
+                    WhatsAppMsgItem msg = new WhatsAppMsgItem(thread, msgRecord.Key);
+                    // The dictionary value is non-zero only when attachment ids should be looked up
+                    // for this message. A zero skips the database query.
+                    if (msgRecord.Value != 0)
                     {
-                        if (IsCancelled) break;
-                        string caption = string.Empty;
-                        WhatsAppAttachment attachment = GetAttachment(attachId, msgRecord.Key.msgType, dal, ref caption);
-                        if (attachment != null)
+                        List<int> attachmentIds = dal.GetAttachmentIdList(msg);
+                        foreach (int attachId in attachmentIds)
                         {
-                            msg.Attachments.Add(attachment);
-                            // Each found attachment appends its caption to the body, so a message
-                            // with several captioned attachments gets all of them in order.
-                            msg.Body += caption;
-                        }
-                        else
-                        {
-                            Trace.WriteLine("find ios attach is null: " + attachId);
+                            if (IsCancelled) break;
+                            string caption = string.Empty;
+                            WhatsAppAttachment attachment = GetAttachment(attachId, msgRecord.Key.msgType, dal, ref caption);
+                            if (attachment != null)
+                            {
+                                msg.Attachments.Add(attachment);
+                                // Each found attachment appends its caption to the body, so a message
+                                // with several captioned attachments gets all of them in order.
+                                msg.Body += caption;
+                            }
+                            else
+                            {
+                                Trace.WriteLine("find ios attach is null: " + attachId);
+                            }
                         }
                     }
+                    thread.Items.Add(msg);
                 }
-                thread.Items.Add(msg);
+
+                dal.Dispose();
+
+                if (allCompleted != null)
+                {
+                    allCompleted(null, new SyncCompletedEventArgs(null, SyncResult.Success, 0, String.Empty));
+                }
+                return true;
             }
-
-            dal.Dispose();
-
-            if (allCompleted != null)
+            finally
             {
-                allCompleted(null, new SyncCompletedEventArgs(null, SyncResult.Success, 0, String.Empty));
+                loadDone = true;
             }
-            return true;
         }
 
         /// <summary>
@@ -321,6 +331,10 @@ namespace ZALRELIN.Device.AppData.Data.WhatsApp.iOS
                         manager.StarredMsgList.SyncState = SyncState.Canceled;
                     }
                 }
+                else
+                {
+                    manager.StarredMsgList.SyncState = SyncState.SyncCompleted;
+                }
             }
         }
     }
@@ -445,7 +459,7 @@ namespace ZALRELIN.Device.AppData.Data.WhatsApp.iOS
         {
             try
             {
-                WhatsAppDAL dal = new WhatsAppDAL(manager.BackupDirWithUDID, false);
+                WhatsAppDAL dal = new WhatsAppDAL(manager.BackupDirWithUDID, manager.IsWABusiness);
                 if (!dal.Exists) return;
 
                 OnProgress(2);
