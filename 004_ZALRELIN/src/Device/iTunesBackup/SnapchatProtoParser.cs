@@ -1721,7 +1721,7 @@ namespace ZALRELIN.Device.iTunesBackup
             {
                 // The two layer bits are zero in ADTS AAC headers and non-zero in MPEG audio
                 // frames, so they tell the two apart.
-                mimeType = ((header[1] & 0x06) == 0) ? "audio/mpeg" : "audio/aac";
+                mimeType = ((header[1] & 0x06) == 0) ? "audio/aac" : "audio/mpeg";
                 mediaType = MediaType.MediaType_Audio;
                 return;
             }
