@@ -213,6 +213,15 @@ namespace ZALRELIN.Tests.Part005
         }
 
         [Fact]
+        public void DeletingABackupNeverOpenedRemovesItsFolder()
+        {
+            History(null);
+            Write("Contacts.spb", PhoneBook(false));
+            new BackupDiretoryInfo(root).GetFiles().Single().Delete();
+            Assert.False(Directory.Exists(bak));
+        }
+
+        [Fact]
         public void Kies1SmsAndMmsLoadFromTheMessageDatabase()
         {
             History(null);

@@ -17,6 +17,7 @@ namespace ZALRELIN.Device.Quavilor.Archive
         public BackupFileInfo(string filePath)
             : base(filePath)
         {
+            this.creationTime = System.IO.Directory.GetCreationTime(filePath);
         }
 
         /// <summary>
@@ -73,27 +74,27 @@ namespace ZALRELIN.Device.Quavilor.Archive
 
         public override void Delete()
         {
-            // Nothing is removed unless Device has been opened; errors while deleting are ignored.
+            // The device is closed first if it has been opened; errors while deleting are ignored.
             if (device != null)
             {
                 device.DisConnect();
                 device.Dispose();
                 device = null;
-                try
-                {
-                    if (tempDirInfo != null)
-                    {
-                        tempDirInfo.Delete(true);
-                    }
-                    // For a single contact entry FullName is the .spb file, which is deleted too.
-                    if (System.IO.File.Exists(FullName))
-                    {
-                        System.IO.File.Delete(FullName);
-                    }
-                    base.Delete();
-                }
-                catch { }
             }
+            try
+            {
+                if (tempDirInfo != null)
+                {
+                    tempDirInfo.Delete(true);
+                }
+                // For a single contact entry FullName is the .spb file, which is deleted too.
+                if (System.IO.File.Exists(FullName))
+                {
+                    System.IO.File.Delete(FullName);
+                }
+                base.Delete();
+            }
+            catch { }
         }
 
         public IMobileDevice Device
