@@ -51,6 +51,14 @@ namespace ZALRELIN.Device.Quavilor
                     this.ListAdd(new CallItem(this.owner, record));
                 }
             }
+
+            foreach (ICallItem call in this)
+            {
+                if (call.Id > this.maxId)
+                {
+                    this.maxId = call.Id;
+                }
+            }
             
             return true;
         }
@@ -58,8 +66,7 @@ namespace ZALRELIN.Device.Quavilor
         #region ICallItemList Members
 
         /// <summary>
-        /// New ids continue from maxId. Loading never sets maxId, so ids added here can collide
-        /// with ids that were loaded.
+        /// New ids continue from maxId. Loading raises maxId to the highest loaded id.
         /// </summary>
         public ICallItem Add(string number, DateTime time, TimeSpan duration, CallType calltype)
         {
