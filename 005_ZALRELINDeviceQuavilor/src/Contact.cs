@@ -37,17 +37,18 @@ namespace ZALRELIN.Device.Quavilor
                 }
             }
 
+            Int32 ownerId;
             public String OwnerId
             {
                 get
                 {
-                    return Record.Id.ToString();
+                    return ownerId.ToString();
                 }
                 set
                 {
                     // Int32.Parse throws on null, empty or non-numeric input. For example, "42"
-                    // sets the id to 42 and "x" throws FormatException.
-                    Record.Id = Int32.Parse(value);
+                    // sets the owner id to 42 and "x" throws FormatException.
+                    ownerId = Int32.Parse(value);
                 }
             }
 
@@ -55,6 +56,7 @@ namespace ZALRELIN.Device.Quavilor
             {
                 // Copies the record, so a clone and its source can be edited independently.
                 Record = (T)source.Record.Clone();
+                ownerId = source.ownerId;
             }
 
             public virtual Object Clone()
