@@ -28,10 +28,15 @@ namespace ZALRELIN.Device.Quavilor
         }
 
         /// <summary>
-        /// As in ContactList, ids count up from 0 and ignore groups already loaded.
+        /// Ids count up past the highest id of the groups already in the list.
         /// </summary>
         public IContactGroup Add()
         {
+            foreach(IContactGroup ic in this)
+            {
+                if(ic.Id > maxId)
+                    maxId = ic.Id;
+            }
             ContactGroup contact = new ContactGroup(this.owner);
             contact.Id = ++maxId;
             this.Add(contact);
