@@ -356,6 +356,8 @@ namespace ZALRELIN.Device.Quavilor
                 // parsing a date leaves this item out entirely.
                 Contact element = new Contact(this.owner, record);
                 this.ListAdd(element);
+                if(element.Id > maxId)
+                    maxId = element.Id;
             }
             #endregion
         }
@@ -368,8 +370,8 @@ namespace ZALRELIN.Device.Quavilor
         }
 
         /// <summary>
-        /// Ids come from maxId, which starts at 0 and ignores loaded ids, so a new contact can take
-        /// the same id as a loaded one.
+        /// Ids come from maxId, which is raised past every loaded id, so a new contact gets an
+        /// id no loaded contact uses.
         /// </summary>
         public Contact Add()
         {

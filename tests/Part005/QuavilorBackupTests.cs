@@ -222,6 +222,16 @@ namespace ZALRELIN.Tests.Part005
         }
 
         [Fact]
+        public void AContactAddedAfterLoadingGetsAnIdNoLoadedContactHas()
+        {
+            History(null);
+            Write("Contacts.spb", PhoneBook(false));
+            IContactManager contacts = Open().ContactManager;
+            Assert.True(contacts.Load(null, null).WaitDone(20000));
+            Assert.Equal(2, contacts.Contacts.Add().Id);
+        }
+
+        [Fact]
         public void Kies1SmsAndMmsLoadFromTheMessageDatabase()
         {
             History(null);
