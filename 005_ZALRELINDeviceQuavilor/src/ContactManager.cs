@@ -52,7 +52,7 @@ namespace ZALRELIN.Device.Quavilor
 
         /// <summary>
         /// The lists are cleared before loading so a reload does not pile entries on top of old
-        /// ones. Labels are not cleared here, unlike in ClearAll.
+        /// ones. Labels are not rebuilt here, unlike in ClearAll.
         /// </summary>
         public IAsyncTask Load(SyncCompletedHandler callback, object userState)
         {
@@ -93,7 +93,7 @@ namespace ZALRELIN.Device.Quavilor
             this.accountList.Clear();
             this.contactList.ListClear();
             this.groupList.ListClear();
-            this.labelList.Clear();
+            this.labelList = new ContactPropertyLabelList(this);
             this.syncState = SyncState.Synchronized;
             this.syncVersion++;
 
