@@ -49,9 +49,8 @@ namespace ZALRELIN.Device.Quavilor
 
         IFavoriteFolder IFavoriteFolders.Find(object id)
         {
-            // id must be a boxed long; a boxed int throws InvalidCastException even though
-            // Favorite ids are int.
-            return Find((long)id);
+            // id may be a boxed int or long; Favorite ids are int.
+            return Find(Convert.ToInt64(id));
         }
 
         public IFavoriteFolder Find(long id)
