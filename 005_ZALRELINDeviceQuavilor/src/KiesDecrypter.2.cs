@@ -93,11 +93,11 @@ namespace ZALRELIN.Device.Quavilor
             {
                 if (!string.IsNullOrEmpty(this.contactPath))
                 {
-                    // A failure is logged and processing continues, so decryptFilePath may still
-                    // be empty at the copy below.
+                    // A failure is logged and the contact step stops before the copy below.
                     if (DecryptFile(this.contactPath, ref decryptFilePath, type, kies) == ServiceState.Failed)
                     {
                         Console.WriteLine("failed");
+                        return string.Empty;
                     }
                     string decryptContactDirectory = Path.GetDirectoryName(decryptContactPath);
                     if (!Directory.Exists(decryptContactDirectory))
@@ -183,15 +183,19 @@ namespace ZALRELIN.Device.Quavilor
                                 byte[] test = new byte[(int)fs2.Length];
                                 fs2.Read(test, 0, (int)fs2.Length);
                                 byte[] content = DecryptAES128(test);
+                                if (content == null)
+                                {
+                                    return string.Empty;
+                                }
                                 string callLogXmlPath = Path.GetDirectoryName(this.decryptCallLogPath);
                                 if (!Directory.Exists(callLogXmlPath))
                                 {
                                     Directory.CreateDirectory(callLogXmlPath);
                                 }
-                                // OpenOrCreate does not truncate the file. Each match writes again
-                                // from the start of the same file, so the last .exml processed
+                                // Create truncates the file. Each match writes again from the
+                                // start of the same file, so the last .exml processed
                                 // wins.
-                                using (FileStream fs1 = new FileStream(this.decryptCallLogPath, FileMode.OpenOrCreate))
+                                using (FileStream fs1 = new FileStream(this.decryptCallLogPath, FileMode.Create))
                                 {
                                     fs1.Write(content, 0, content.Length);
                                 }
@@ -299,9 +303,15 @@ namespace ZALRELIN.Device.Quavilor
             MemoryStream ms = new MemoryStream(value);
             CryptoStream cs = new CryptoStream(ms, transform, CryptoStreamMode.Read);
             // The buffer is sized to the ciphertext, which is never smaller than the plaintext
-            // after padding is removed. Bytes past the plaintext stay zero.
+            // after padding is removed. It is then trimmed to the bytes actually read.
             byte[] byteResult = new byte[value.Length];
-            cs.Read(byteResult, 0, byteResult.Length);
+            int total = 0;
+            int n;
+            while (total < byteResult.Length && (n = cs.Read(byteResult, total, byteResult.Length - total)) > 0)
+            {
+                total += n;
+            }
+            Array.Resize(ref byteResult, total);
             ms.Close();
             cs.Close();
 
@@ -410,7 +420,11 @@ namespace ZALRELIN.Device.Quavilor
                                 }
                             }
                         }
-                        catch { }
+                        catch (Exception ex)
+                        {
+                            Console.WriteLine(ex.Message);
+                            state = ServiceState.Failed;
+                        }
 
                         gzipStream.Close();
                         gzipStream.Dispose();
