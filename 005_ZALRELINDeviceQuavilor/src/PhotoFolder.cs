@@ -23,9 +23,8 @@ namespace ZALRELIN.Device.Quavilor
             // folder to Modified.
             this.photos.ItemChanged += new DataItemChangeEventHandler(photos_ItemChanged);
             Record.From(id, title, category);
-            // Changes only the local parameter, so the folder's attributes field keeps None and
-            // the Renamable or NewAdded bits passed in are lost.
-            attributes |= MediaAttributes.NewAdded;
+            // Keeps the attributes passed in and marks the folder as newly added.
+            this.attributes = attributes | MediaAttributes.NewAdded;
         }
 
         private void photos_ItemChanged(object sender, DataItemChangeEventArgs e)
