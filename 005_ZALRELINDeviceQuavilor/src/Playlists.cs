@@ -38,8 +38,8 @@ namespace ZALRELIN.Device.Quavilor
 
         public MobileSyncMethods SupportSyncMethods
         {
-            // Advertises push and pull even though Add and both Save overloads throw.
-            get { return MobileSyncMethods.Push | MobileSyncMethods.Pull; }
+            // Advertises pull only, since Add and both Save overloads throw.
+            get { return MobileSyncMethods.Pull; }
         }
 
         public IPlaylist Add(string name)
