@@ -93,9 +93,8 @@ namespace ZALRELIN.Device.Quavilor.Serialization
             {
                 buffer[num3++] = Convert.ToByte(str2.Substring(j, 2), 0x10);
             }
-            // The next start is 16 plus the payload hex length beyond the current one, not 24, so
-            // it relies on the layout of the next header.
-            start = (start + 0x10) + ((num - 4) * 2);
+            // The next start is 24 plus the payload hex length beyond the current one.
+            start = (start + 0x18) + ((num - 4) * 2);
             return buffer;
         }
     }
