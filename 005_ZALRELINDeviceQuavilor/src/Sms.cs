@@ -173,14 +173,14 @@ namespace ZALRELIN.Device.Quavilor
         }
 
         /// <summary>
-        /// Setting the contact id has no effect; the getter formats the stored string with the
-        /// invariant culture.
+        /// Setting the contact id has no effect; the getter returns the stored string, which may
+        /// be null.
         /// </summary>
         string ISmsItem.ContactId
         {
             get
             {
-                return this.Record.contactid.ToString(System.Globalization.CultureInfo.InvariantCulture);
+                return this.Record.contactid;
             }
             set
             {
