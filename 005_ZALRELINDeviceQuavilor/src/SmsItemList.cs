@@ -39,6 +39,7 @@ namespace ZALRELIN.Device.Quavilor
         /// </summary>
         internal SmsItemList(SMSManager manager)
         {
+            smsManager = manager;
             isLoadAll = true;
         }
 
@@ -56,7 +57,7 @@ namespace ZALRELIN.Device.Quavilor
             item.autoid = ++autoId;
             // The id comes from the manager-wide counter, so it is unique across all threads
             // rather than within one.
-            item.Id = ++owner.Owner.maxMsgId;
+            item.Id = ++smsManager.maxMsgId;
 
             this.Add(item);
             return item;
@@ -137,15 +138,15 @@ namespace ZALRELIN.Device.Quavilor
             private SmsThread thread;
 
             /// <summary>
-            /// The thread and device are taken from the list's owning thread, so this task only
-            /// works for a thread's own list.
+            /// The device is taken from the list's manager and the thread from its owning thread, so
+            /// reading a database backup only works for a thread's own list.
             /// </summary>
             public LoadSMSItemAsyncTask(SmsItemList smsList, SyncCompletedHandler callback, object userState)
                 : base(callback, userState)
             {
                 owner = smsList;
                 complete = callback;
-                device = smsList.Owner.Owner.Device;
+                device = smsList.smsManager.Device;
                 thread = smsList.Owner;
             }
 
