@@ -254,7 +254,7 @@ namespace ZALRELIN.Device.Quavilor
                                                                 StringBuilder content = new StringBuilder();
                                                                 content.Append(mmsStoreItem.AllContents[textIndex].Trim());
                                                                 //Gives the largest index that equal to the text content
-                                                                while ((mmsAttachData = attachData.Datas[++i]).AttachFileType == "text/plain")
+                                                                while (++i < attachData.Datas.Length && (mmsAttachData = attachData.Datas[i]).AttachFileType == "text/plain")
                                                                 {
                                                                     //append the text to content, and find next attachment
                                                                     content.Append(mmsStoreItem.AllContents[++textIndex].Trim());

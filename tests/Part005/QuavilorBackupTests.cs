@@ -212,6 +212,29 @@ namespace ZALRELIN.Tests.Part005
             Directory.Delete(Path.GetDirectoryName(picture.Path), true);
         }
 
+        /// <summary>One MMS body part in hex: an 8-digit field, the length (4 plus the text's bytes), another 8-digit field, the UTF-8 text.</summary>
+        private static string MmsPart(string text)
+        {
+            byte[] bytes = Encoding.UTF8.GetBytes(text);
+            return "00000000" + (bytes.Length + 4).ToString("X8") + "00000000" + BitConverter.ToString(bytes).Replace("-", "");
+        }
+
+        [Fact]
+        public void Kies3TextOnlyMmsKeepsTheTextOfAllItsParts()
+        {
+            History("2.0");
+            Container("Message.sme", Zip("sms.xml", "<MessageData><SMSList /><MMSList><MMSStoreItem><Folder>inbox</Folder>"
+                + "<Sender>5550101</Sender><CreateDate>2020-01-03T00:00:00Z</CreateDate><MMSBody>" + MmsPart("Hello, ") + MmsPart("world")
+                + "</MMSBody><AttachData><MMSAttachData><AttachFileType>text/plain</AttachFileType></MMSAttachData>"
+                + "<MMSAttachData><AttachFileType>text/plain</AttachFileType></MMSAttachData></AttachData>"
+                + "</MMSStoreItem></MMSList></MessageData>"), "1.0", "zip");
+
+            ISmsThreadList threads = Open().SmsManager.Threads;
+            Load(threads);
+            ISmsItem mms = threads.Cast<ISmsThread>().Single().Items.Cast<ISmsItem>().Single();
+            Assert.Equal("Hello,world", mms.Attachments.Cast<IAttachment>().Single().Title);
+        }
+
         [Fact]
         public void DeletingABackupNeverOpenedRemovesItsFolder()
         {
