@@ -78,7 +78,7 @@ namespace ZALRELIN.Device.Quavilor
         {
             get
             {
-                return MobileSyncSupports.Load;
+                return default(MobileSyncSupports);
             }
         }
 
