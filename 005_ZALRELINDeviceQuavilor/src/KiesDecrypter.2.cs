@@ -377,7 +377,10 @@ namespace ZALRELIN.Device.Quavilor
                         FileStream gzipStream = new FileStream(gzipFileName, FileMode.Create);
 
                         // here originalStream maybe is compress package
-                        crypto.LoadStream(gzipStream);
+                        if (!crypto.LoadStream(gzipStream))
+                        {
+                            state = ServiceState.Failed;
+                        }
                         try
                         {
                             if (version == KiesVersion.Kies1)
@@ -431,7 +434,10 @@ namespace ZALRELIN.Device.Quavilor
                     }
                     else if (header.version == "0.95")
                     {
-                        crypto.LoadStream(outfile);
+                        if (!crypto.LoadStream(outfile))
+                        {
+                            state = ServiceState.Failed;
+                        }
                     }
                 }
 

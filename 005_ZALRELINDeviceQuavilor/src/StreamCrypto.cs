@@ -415,7 +415,9 @@ namespace ZALRELIN.Device.Quavilor
             catch (Exception crytoEx)
             {
                 if (crytoEx is CryptographicException)
-                    LoadStreamWithNoPadding(outFileStream);
+                    return LoadStreamWithNoPadding(outFileStream);
+                Log(crytoEx.ToString());
+                return false;
             }
             finally
             {
@@ -491,6 +493,7 @@ namespace ZALRELIN.Device.Quavilor
             catch (Exception crytoEx)
             {
                 Log(crytoEx.ToString());
+                return false;
             }
             finally
             {
