@@ -236,12 +236,13 @@ namespace ZALRELIN.Tests.Part005
         }
 
         [Fact]
-        public void DeletingABackupNeverOpenedRemovesItsFolder()
+        public void ContactNamesKeepCharactersOutsideTheBasicPlane()
         {
             History(null);
-            Write("Contacts.spb", PhoneBook(false));
-            new BackupDiretoryInfo(root).GetFiles().Single().Delete();
-            Assert.False(Directory.Exists(bak));
+            Write("Contacts.spb", PhoneBook(false).Replace("<FirstName>Ann<", "<FirstName>Ann \U0001F600<"));
+            IContactManager contacts = Open().ContactManager;
+            Assert.True(contacts.Load(null, null).WaitDone(20000));
+            Assert.Equal("Ann \U0001F600", contacts.Contacts.Cast<IContact>().Single().GivenName);
         }
 
         [Fact]
@@ -252,6 +253,15 @@ namespace ZALRELIN.Tests.Part005
             IContactManager contacts = Open().ContactManager;
             Assert.True(contacts.Load(null, null).WaitDone(20000));
             Assert.Equal(2, contacts.Contacts.Add().Id);
+        }
+
+        [Fact]
+        public void DeletingABackupNeverOpenedRemovesItsFolder()
+        {
+            History(null);
+            Write("Contacts.spb", PhoneBook(false));
+            new BackupDiretoryInfo(root).GetFiles().Single().Delete();
+            Assert.False(Directory.Exists(bak));
         }
 
         [Fact]

@@ -48,7 +48,7 @@ namespace ZALRELIN.Device.Quavilor.Utility
                         // Removes every character the XML 1.0 Char production excludes, such as
                         // control characters below 0x20 other than tab, LF and CR, which would
                         // make Load throw.
-                        Regex regex = new Regex(@"[^\u0009\u000A\u000D\u0020-\uD7FF\uE000-\uFFFD\u10000-\u10FFFF]");
+                        Regex regex = new Regex(@"[\uD800-\uDBFF](?![\uDC00-\uDFFF])|(?<![\uD800-\uDBFF])[\uDC00-\uDFFF]|[^\u0009\u000A\u000D\u0020-\uFFFD]");
                         Decoder decoder = Encoding.UTF8.GetDecoder();
                         char[] chars = new char[Encoding.UTF8.GetMaxCharCount(0x10000)];
                         using (FileStream stream = File.Create(wBPath))
@@ -163,9 +163,8 @@ namespace ZALRELIN.Device.Quavilor.Utility
         }
 
         /// <summary>
-        /// The input is in milliseconds. Positive values up to 9999999999 are taken as seconds, and
-        /// the extra /1000 with AddMilliseconds makes them land correctly. For example, 1500000000
-        /// becomes 1500000 ms, and that divided by 1000 is 1500 s.
+        /// The input is in milliseconds. Positive values up to 9999999999 are taken as seconds and
+        /// converted to milliseconds. For example, 1500000000 becomes 1500000000000 ms.
         /// </summary>
         public static DateTime UTCToDateTime(double seconds)
         {
@@ -173,7 +172,7 @@ namespace ZALRELIN.Device.Quavilor.Utility
             {
                 if ((seconds <= 9999999999.0) && (seconds > 0.0))
                 {
-                    seconds /= 1000.0;
+                    seconds *= 1000.0;
                 }
                 DateTime time = originalDateTime;
                 // Values past 9999-12-31 23:59:59, or 0, give DateTime.MinValue instead of an
