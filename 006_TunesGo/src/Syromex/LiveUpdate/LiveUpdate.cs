@@ -143,10 +143,11 @@ namespace Syromex.LiveUpdate
                 }
             }
 
+            if (shouldUpdate)
             try
             {
-                // The timestamp is written even when no check ran, so each skipped automatic call
-                // resets the interval and, with frequent calls, the period may never elapse.
+                // The timestamp is written only when a check ran, so skipped automatic calls
+                // leave the interval running.
                 iniConfig.WriteDateTime(UpdateConsts.SSystemSec, UpdateConsts.SLastUpdateTime, DateTime.Now);
             }
             catch (Exception ex)
