@@ -71,7 +71,7 @@ namespace Syromex.LiveUpdate
                 this.lblProgressMsg.Text = saveDownLoadingText;
                if(this.checkFileEx)
                 {
-                    if (this.liveUpdateMgr.UpdateResponse.NewestVersion.CompareTo(LiveUpdate.iniConfig.ReadValue(UpdateConsts.SDownloadedUpdateSec, UpdateConsts.SVersion, string.Empty)) <= 0)
+                    if (CompareVersionStr(this.liveUpdateMgr.UpdateResponse.NewestVersion, LiveUpdate.iniConfig.ReadValue(UpdateConsts.SDownloadedUpdateSec, UpdateConsts.SVersion, string.Empty)) <= 0)
                     {
                         VirtualDownload();
                         return;
@@ -79,6 +79,24 @@ namespace Syromex.LiveUpdate
                 }
                 this.liveUpdateMgr.DownloadUpdateFile(new DownloadProgressChangedEventHandler(OnDownloadProgressChanged), new AsyncCompletedEventHandler(OnDownloadFileComplete));
             }
+        }
+
+        private static int CompareVersionStr(string a, string b)
+        {
+            string[] pa = a.Split('.');
+            string[] pb = b.Split('.');
+            for (int i = 0; i < Math.Max(pa.Length, pb.Length); ++i)
+            {
+                string sa = i < pa.Length ? pa[i] : "0";
+                string sb = i < pb.Length ? pb[i] : "0";
+                long na, nb;
+                int c = (long.TryParse(sa, out na) && long.TryParse(sb, out nb)) ? na.CompareTo(nb) : sa.CompareTo(sb);
+                if (c != 0)
+                {
+                    return c;
+                }
+            }
+            return 0;
         }
 
         private void VirtualDownload()
@@ -150,7 +168,7 @@ namespace Syromex.LiveUpdate
                 return;
             }
 
-            if (LiveUpdate.iniConfig.ReadValue(UpdateConsts.SDownloadedUpdateSec, UpdateConsts.SVersion, string.Empty).CompareTo(version) > 0)
+            if (CompareVersionStr(LiveUpdate.iniConfig.ReadValue(UpdateConsts.SDownloadedUpdateSec, UpdateConsts.SVersion, string.Empty), version) > 0)
             {
                 string exeFile = LiveUpdate.iniConfig.ReadValue(UpdateConsts.SDownloadedUpdateSec, UpdateConsts.SSetupFile, string.Empty);
                 if (!string.IsNullOrEmpty(exeFile) && System.IO.File.Exists(exeFile))
