@@ -109,6 +109,7 @@ namespace TunesGo.Connection
 
             // Cleared before closing so ShowConnect hands back null.
             this.device = null;
+            this.manualCancel = true;
             this.SafeInvoke(// Safely invoke on the UI-thread.
                 new MethodInvoker(CloseConnectForm)
             );
