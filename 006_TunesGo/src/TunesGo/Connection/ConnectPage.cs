@@ -455,11 +455,14 @@ namespace TunesGo.Connection
           {
             connectingPage.StepInfo = ML.GetText("DriverInstallStep.Replug", "Need replug");
             // When the status needs a replug for setup, the attempt is cancelled on both the
-            // connection and the task; this assumes StartConnect already set connectTask.
+            // connection and the task, when StartConnect set one.
             if (device.Connection.Status == DeviceConnectionStatus.NeedReplugSetup)
             {
               device.Connection.CancelConnect();
-              connectTask.Cancel();
+              if (connectTask != null)
+              {
+                connectTask.Cancel();
+              }
             }
           }
           break;
