@@ -79,7 +79,7 @@ namespace TunesGo.Connection
         {
             base.OnLanguageChanged(args);
             // The device's display name fills {0} in the localized text.
-            this.glblTip.Text = string.Format(ML.GetText("INF_Trust", "Please tap the Trust pop-up on {0}"), device.Connection.DeviceInfo.DisplayName);
+            this.glblTip.Text = string.Format(ML.GetText("INF_Trust", "Please tap the Trust pop-up on {0}"), ((device != null) && (device.Connection.DeviceInfo != null)) ? device.Connection.DeviceInfo.DisplayName : string.Empty);
             this.lbSecondInputPsw.Text = ML.GetText("INF_Trust_Step2", "2. For iOS 11 and later version, input passcode to finally confirm.");
             this.btnRetry.Text = ML.GetText("INF_Retry", "Retry");
             this.labNotice.Text = ML.GetText("INF_NoticePopup", "Can‘t see this popup?");
