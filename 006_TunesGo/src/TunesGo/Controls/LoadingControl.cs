@@ -29,7 +29,7 @@ namespace TunesGo.Controls
             base.OnLoad(e);
             parent = this.Parent;
             progressPercentage = 0;
-            labLoading.Visible = true;
+            labLoading.Visible = (progressType == ProgressType.AccurateProgress);
         }
 
         void LoadingControl_LanguageChanged(object sender, EventArgs e)
