@@ -48,7 +48,7 @@ namespace TunesGo.Controls
 
             this.AdjustUI();
 
-            this.InitVirtualProgressTimer();
+            if (virtualProgressTimer == null) this.InitVirtualProgressTimer();
         }
 
         private void InitVirtualProgressTimer()
@@ -83,6 +83,7 @@ namespace TunesGo.Controls
 
         private void StartVirtualProgress()
         {
+            if (virtualProgressTimer == null) this.InitVirtualProgressTimer();
             virtualProgressTimer.Enabled = true;
 
         }
