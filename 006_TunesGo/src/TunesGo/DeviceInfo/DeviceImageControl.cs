@@ -178,8 +178,8 @@ namespace TunesGo.DeviceInfo
         void imgPhone_LoadCompleted(object sender, System.ComponentModel.AsyncCompletedEventArgs e)
         {
             // Cancelled loads come from CancelAsync when a newer icon replaced this one, so they
-            // are ignored.
-            if (e.Cancelled) return;
+            // are ignored, as are loads that finish after the device was cleared.
+            if (e.Cancelled || this.device == null) return;
 
             if (e.Error == null)
             {
