@@ -62,8 +62,8 @@ namespace TunesGo.DeviceInfo
 
         /// <summary>
         /// The device list handlers are attached to static DeviceManager events before
-        /// InitializeComponent, and this class never detaches them, so they keep this page
-        /// reachable after it is disposed.
+        /// InitializeComponent and detached in Dispose, so they stop keeping this page
+        /// reachable once it is disposed.
         /// </summary>
         public DeviceInfoPage(GUserControl owner)
         {
@@ -591,6 +591,11 @@ namespace TunesGo.DeviceInfo
 
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                DeviceManager.DeviceRemoved -= new DeviceListChangedEventHandler(DeviceManager_DeviceRemoved);
+                DeviceManager.DeviceInserted -= new DeviceListChangedEventHandler(DeviceManager_DeviceInserted);
+            }
             if (disposing && (components != null))
             {
                 components.Dispose();

@@ -50,8 +50,8 @@ namespace TunesGo.DeviceInfo
         public DeviceInfoPageForNoiTunes(GUserControl owner)
         {
             this.owner = owner;
-            // Static DeviceManager events are subscribed here and never removed in Dispose, so the
-            // handlers keep this page reachable for as long as DeviceManager lives.
+            // Static DeviceManager events are subscribed here and removed in Dispose, so the
+            // handlers stop keeping this page reachable once it is disposed.
             DeviceManager.DeviceRemoved += new DeviceListChangedEventHandler(DeviceManager_DeviceRemoved);
             DeviceManager.DeviceInserted += new DeviceListChangedEventHandler(DeviceManager_DeviceInserted);
             InitializeComponent();
@@ -60,6 +60,11 @@ namespace TunesGo.DeviceInfo
     
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                DeviceManager.DeviceRemoved -= new DeviceListChangedEventHandler(DeviceManager_DeviceRemoved);
+                DeviceManager.DeviceInserted -= new DeviceListChangedEventHandler(DeviceManager_DeviceInserted);
+            }
             if (disposing && components != null) 
             {
                 components.Dispose();
@@ -895,10 +900,18 @@ namespace TunesGo.DeviceInfo
 
         private void btnCopyMusicToOtherDevice_ListButtonClick(object sender, EventArgs e)
         {
+            if (device == null ||
+                device.Connection == null ||
+                !device.Connection.IsOnline)
+            {
+                Trace.WriteLine("<TG_Copy2iTunesForm> device is null or disonline....");
+                Program.MainForm.CheckCurrDeviceIsOnline();
+                return;
+            }
             SimpleDataCollectHelper.NullValueCollect("ToolBox_PhoneTransfer");
             Dictionary<string, string> dic = new Dictionary<string, string>();
             // The statistics key is the platform name followed by "Home_ToOtherDevice", with a
-            // null value. This line reads device.Connection without checking it first.
+            // null value. The device and its connection are checked above before this line.
             dic.Add(device.Connection.DeviceInfo.OSPlatform.ToString()+"Home_ToOtherDevice", null);
             GACollectHelper.CollectDataByThread("Home", dic);
 
