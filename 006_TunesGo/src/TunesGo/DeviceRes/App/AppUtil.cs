@@ -265,7 +265,7 @@ namespace TunesGo.DeviceRes.App
                 // A null or empty name writes nothing, and write errors are caught and ignored.
                 if (!string.IsNullOrEmpty(fileName))
                 {
-                    pFileStream = new FileStream(fileName, System.IO.FileMode.OpenOrCreate);
+                    pFileStream = new FileStream(fileName, System.IO.FileMode.Create);
                     pFileStream.Write(pReadByte, 0, pReadByte.Length);
                 }
             }
@@ -340,8 +340,8 @@ namespace TunesGo.DeviceRes.App
                 else
                 {
                     // When ShouldShow is false, the stored ShouldOverwrite decides for every
-                    // remaining item with no name check.
-                    bShouldCopy = CopyFileConfirmForm.ShouldOverwrite;
+                    // remaining item whose name already exists; other items are kept.
+                    bShouldCopy = CopyFileConfirmForm.ShouldOverwrite || !CheckFileName(Global.ReplaceFileNameInvalidChars(item.DisplayName, '_') + ".apk", names);
                 }
                 if (bShouldCopy)
                 {
