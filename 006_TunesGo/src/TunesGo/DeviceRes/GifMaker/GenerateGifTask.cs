@@ -102,7 +102,7 @@ namespace TunesGo.DeviceRes.GifMaker
 
             if (gifMakeType == GifMakeType.VideoToGif)
             {
-                result = MacToGifHangle(true);
+                result = VideoToGifHangle();
             }
             else if (gifMakeType == GifMakeType.ImagesToGif)
             {
