@@ -1,9 +1,14 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Linq;
+using System.Threading;
 using TunesGo.DeviceRes.GifMaker;
+using TunesGo.DeviceRes.Photo;
 using Xunit;
+using ZALRELIN.Device;
 
 namespace ZALRELIN.Tests.Part006.Media
 {
@@ -44,6 +49,34 @@ namespace ZALRELIN.Tests.Part006.Media
                         }
                     }
                 });
+            }
+        }
+
+        [Fact]
+        public void TwoPhonePhotosAreBothCopiedForTheGif()
+        {
+            using (MediaPhone phone = new MediaPhone())
+            {
+                // An album of its own, so no thumbnail cached by another run stands in for the phone's copy.
+                IPhotoFolder album = phone.Device.PhotoManager.Folders.Add("Camera " + Guid.NewGuid().ToString("N"), MediaFolderCategory.Camera);
+                Assert.True(album.Save().WaitDone());
+                List<PhotoPage.PhotoItem> items = new List<PhotoPage.PhotoItem>();
+                foreach (string name in new[] { "a.png", "b.png" })
+                {
+                    IPhoto photo = album.Items.Add(name);
+                    Assert.True(photo.Put(new FileProvider(Picture(phone, name, 16, Color.Red, ImageFormat.Png)), null, null).WaitDone());
+                    items.Add(new PhotoPage.PhotoItem(photo, string.Empty, string.Empty, MediaFolderCategory.Camera));
+                }
+                LoadDeviceResTask load = new LoadDeviceResTask(phone.Device, items, GifMakeType.ImagesToGif);
+                using (ManualResetEvent done = new ManualResetEvent(false))
+                {
+                    load.ProgressChanged = delegate { };
+                    load.Completed = delegate { done.Set(); };
+                    load.ExportResources();
+                    Assert.True(done.WaitOne(30000));
+                }
+                // Each copied picture is kept upright under a name ending in "Ex".
+                Assert.Equal(new[] { "aEx.png", "bEx.png" }, Array.ConvertAll(Directory.GetFiles(load.ExportFolder), Path.GetFileName).OrderBy(n => n));
             }
         }
 

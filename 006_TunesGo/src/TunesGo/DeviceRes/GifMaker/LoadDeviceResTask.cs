@@ -110,7 +110,7 @@ namespace TunesGo.DeviceRes.GifMaker
             string sourceFile = item.Photo.Path;
             destFile = Path.Combine(temOutputRes, 
                 Path.GetFileName(sourceFile));
-            // If the file is gone from the device no task starts and Completed is never raised.
+            // If the file is gone from the device no task starts and Completed is raised at once.
             if (device.FileManager.Exists(item.Photo.Path))
             {
                 IIOSPhoto iosp = item.Photo as IIOSPhoto;
@@ -128,6 +128,10 @@ namespace TunesGo.DeviceRes.GifMaker
                     singleResTask.ProgressChanged += new ProgressChangedEventHandler(singleResTask_ProgressChanged);
                 }
             }
+            else
+            {
+                OnExportPhotoVideoCompleted(this, null);
+            }
         }
 
         /// <summary>
@@ -144,8 +148,8 @@ namespace TunesGo.DeviceRes.GifMaker
 
         /// <summary>
         /// Copies the images one at a time. Each finished copy calls back into this method through
-        /// OnExportCompleted, or it recurses directly after a cache hit, until the index passes the
-        /// end of the list.
+        /// OnExportCompleted, or it recurses directly after a cache hit or for a photo no longer on
+        /// the device, until the index passes the end of the list.
         /// </summary>
         private void ExportSingleRes()
         {
@@ -231,6 +235,10 @@ namespace TunesGo.DeviceRes.GifMaker
                             singleResTask.ProgressChanged += new ProgressChangedEventHandler(singleResTask_ProgressChanged);
                         }
                     }
+                    else
+                    {
+                        ExportSingleRes();
+                    }
                 }
             }
             catch (Exception ex)
@@ -247,6 +255,7 @@ namespace TunesGo.DeviceRes.GifMaker
         {
             if (this.oldDestFile == this.destFile)
                 return;
+            string finishedFile = this.destFile;
             if (gifMaketype == GifMakeType.ImagesToGif)
             {
                 Image outputImg = null;
@@ -365,7 +374,7 @@ namespace TunesGo.DeviceRes.GifMaker
                 }
             }
             // Remembered so that a second callback for the same file is ignored.
-            this.oldDestFile = this.destFile;
+            this.oldDestFile = finishedFile;
         }
         /// <summary>
         /// Only sets a flag; ExportSingleRes acts on it before the next file.
