@@ -88,8 +88,9 @@ namespace TunesGo.DeviceRes.Information.Contact
                 groups = new List<DistListItem>();
 
                 Trace.WriteLine("MG Outlook ----------------- Office Initialization start");
-                // oApp is never assigned in the shown code; if it is null here the exception is
-                // caught and Init returns false.
+                // oApp is created on first use; any failure here is caught and Init returns false.
+                if (oApp == null)
+                    oApp = new Application();
                 oNS = oApp.GetNamespace("mapi");
                 ((_NameSpace)oNS).Logon(Missing.Value, Missing.Value, true, true);
                 mapiFolders = oNS.GetDefaultFolder(OlDefaultFolders.olFolderContacts);
@@ -270,17 +271,18 @@ namespace TunesGo.DeviceRes.Information.Contact
                 oAllContacts.Clear();
             foreach (object item in mapiFolders.Items)
             {
-                // The cast throws on the first item that is not a contact, such as a distribution
-                // list, so the whole refresh fails.
-                oAllContacts.Add((ContactItem)item);
+                // Items that are not contacts, such as distribution lists, are skipped.
+                if (item is ContactItem)
+                    oAllContacts.Add((ContactItem)item);
             }
             // Only one level of subfolders is read, unlike traverseAllContactFolder, which walks
             // the full tree.
             foreach (var folder in mapiFolders.Folders)
             {
-                foreach (ContactItem item in ((MAPIFolder)folder).Items)
+                foreach (object item in ((MAPIFolder)folder).Items)
                 {
-                    oAllContacts.Add(item);
+                    if (item is ContactItem)
+                        oAllContacts.Add((ContactItem)item);
                 }
             }
         }
@@ -526,8 +528,11 @@ namespace TunesGo.DeviceRes.Information.Contact
 
             // Unlike the calendar export, every contact is written with no filter, named 0.vcf,
             // 1.vcf and so on.
-            foreach (ContactItem item in folder.Items)
+            foreach (object entry in folder.Items)
             {
+                ContactItem item = entry as ContactItem;
+                if (item == null)
+                    continue;
                 do
                 {
                     savePath = Path.Combine(folderPath, count + ".vcf");
