@@ -109,6 +109,10 @@ namespace TunesGo.DeviceRes.Information.SMS
             if (e.CompletedState == TaskState.Finished)
             {
                 this.lblTitle.Text = ML.GetText("INF_ExportSuccess", "Export Successful!");
+                if (task is ExportSmsToHtmlTask && ((ExportSmsToHtmlTask)task).FailedCount > 0)
+                {
+                    this.lblTitle.Text = string.Format(ML.GetText("INF_ExportFailed", "Export Media Failed. {0}"), string.Empty);
+                }
                 this.btnCancel.Enabled = true;
                 this.btnCancel.Text = ML.GetText("INF_OK", "OK");
                 this.btnCancel.Tag = 1;
@@ -230,6 +234,7 @@ namespace TunesGo.DeviceRes.Information.SMS
         private string currentPath;
 
         int index = 0;
+        private int failedCount = 0;
         private int oldPercent = 0;
         private IWin32Window owner;
 
@@ -297,6 +302,7 @@ namespace TunesGo.DeviceRes.Information.SMS
                         }
                         catch (Exception ex)
                         {
+                            failedCount++;
                             Loger.Write(ex);
                         }
                     }
@@ -774,7 +780,7 @@ namespace TunesGo.DeviceRes.Information.SMS
 
         public int FailedCount
         {
-            get { return 0; }
+            get { return failedCount; }
         }
     }
 }
