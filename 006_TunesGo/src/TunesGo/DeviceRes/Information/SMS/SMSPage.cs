@@ -323,11 +323,16 @@ namespace TunesGo.DeviceRes.Information.SMS
                                 OnLoadThreadSMSItems(null, new SyncCompletedEventArgs(null, SyncResult.Completed, 0, ""));
                             }
                         }
+                        else
+                        {
+                            OnLoadThreadSMSItems(null, new SyncCompletedEventArgs(null, SyncResult.Completed, 0, ""));
+                        }
                     }
                     catch (Exception ex)
                     {
                         // One bad thread is logged and skipped so the others still load.
                         Trace.WriteLine("[InfoMainPage] - Load SMS Error: " + ex.Message);
+                        OnLoadThreadSMSItems(null, new SyncCompletedEventArgs(null, SyncResult.Completed, 0, ""));
                     }
                 }
             }
@@ -900,9 +905,9 @@ namespace TunesGo.DeviceRes.Information.SMS
                     }
                     sendSMSPage.ClearContent();
 
-                    // This delete passes no caches (null), unlike DeleteConversationSMS, so the
-                    // cached lists are not updated here.
-                    using (DeleteForm deleteFrom = new DeleteForm(device, null, delList, ML.GetText("INF_DeletingDialogs", "Deleting Dialogs ..."), null, null))
+                    // The caches are passed to the delete form, as in DeleteConversationSMS, so
+                    // the deleted thread can be removed from them.
+                    using (DeleteForm deleteFrom = new DeleteForm(device, null, delList, ML.GetText("INF_DeletingDialogs", "Deleting Dialogs ..."), this.allThreadsItems, this.allUnReadThreasItems))
                     {
                         deleteFrom.ShowDialog(this);
                     }
