@@ -961,6 +961,7 @@ namespace TunesGo.DeviceRes.Music
 			ExportMediaToiTunesTask exportMediaToiTunesTask = new ExportMediaToiTunesTask(owner, curDevice, list, false);
 			transferingMask_AsscionTask(exportMediaToiTunesTask, canStop: false, 100);
 			exportMediaToiTunesTask.StatusTextChangedEventHandler += transferTask_StatusTextChangedEventHandler;
+			exportMediaToiTunesTask.Start();
 		}
 
 		private void OnExportToiTunes(object sender, EventArgs e)
@@ -1066,6 +1067,7 @@ namespace TunesGo.DeviceRes.Music
 					transferingMask_AsscionTask(exportToOtherDeviceTask, canStop: false, 100);
 					exportToOtherDeviceTask.StatusTextChangedEventHandler += transferTask_StatusTextChangedEventHandler;
 					exportToOtherDeviceTask.Completed += exportMediaToOtherDeviceTask_Complete;
+					exportToOtherDeviceTask.Start();
 				}
 			});
 		}
