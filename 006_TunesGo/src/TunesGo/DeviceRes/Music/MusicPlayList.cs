@@ -112,14 +112,15 @@ namespace TunesGo.DeviceRes.Music
         }
 
         /// <summary>
-        /// Unlike enumeration, this casts the raw list element, so it yields null unless the stored
-        /// element is itself an IPlayTrack.
+        /// Like enumeration, this yields each item's Music; an element that is not a MusicListItem
+        /// yields null unless the stored element is itself an IPlayTrack.
         /// </summary>
         public IPlayTrack this[int index]
         {
             get
             {
-                return list[index] as IPlayTrack;
+                MusicListItem item = list[index] as MusicListItem;
+                return item != null ? item.Music as IPlayTrack : list[index] as IPlayTrack;
             }
             set
             {
