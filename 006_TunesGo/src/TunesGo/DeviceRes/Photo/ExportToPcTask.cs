@@ -337,14 +337,18 @@ namespace TunesGo.DeviceRes.Photo
                         try
                         {
                             // The thumbnail path skips GetExportDestPath, so it gets no per-type
-                            // subfolder or HEIC folder and is not checked against existing files.
-                            // File.Copy with overwrite=true replaces any file already there.
+                            // subfolder or HEIC folder. An existing file of the same name is kept
+                            // and the thumbnail is written to a non-clashing name instead.
                             this.destFile = string.IsNullOrEmpty(destAlbumPath) ? System.IO.Path.Combine(this.destPath, System.IO.Path.GetFileName(photo3.Path)) : System.IO.Path.Combine(destAlbumPath, System.IO.Path.GetFileName(photo3.Path));
                             // Thumbnails are JPEG data, so the extension is forced to .jpg. For
                             // example, IMG_1.HEIC becomes IMG_1.jpg.
                             if (!Global.GetFileExt(this.destFile).Equals(".jpg", StringComparison.OrdinalIgnoreCase))
                             {
                                 this.destFile = System.IO.Path.ChangeExtension(this.destFile, ".jpg");
+                            }
+                            if (File.Exists(this.destFile))
+                            {
+                                this.destFile = Global.GetUsableFilePath(System.IO.Path.GetDirectoryName(this.destFile), System.IO.Path.GetFileName(this.destFile));
                             }
                             Trace.WriteLine("<Export_Photo> thumbPath: " + this.destFile);
                             if (File.Exists(cachedFileName))
