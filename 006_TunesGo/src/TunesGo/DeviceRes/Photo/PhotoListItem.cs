@@ -391,7 +391,9 @@ namespace TunesGo.DeviceRes.Photo
 								var img = new Bitmap(image);
                                 // The fetched image is centre-cropped to a square of thumbSize,
                                 // rotated, and then saved to the cache already rotated.
+                                var full = img;
                                 img = this.GetThumbImg(img, new Size(thumbSize, thumbSize));
+                                full.Dispose();
 								this.BuildThumbnail(img);
 								img.Save(path);
 							}
