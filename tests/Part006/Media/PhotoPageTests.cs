@@ -190,6 +190,33 @@ namespace ZALRELIN.Tests.Part006.Media
         }
 
         [Fact]
+        public void RenamingAnAlbumInAFolderOfItsNameLeavesOtherFoldersAlone()
+        {
+            using (MediaPhone phone = new MediaPhone())
+            {
+                ArchiveDevice device = (ArchiveDevice)phone.Device;
+                AddPhoto(phone, AddAlbum(phone, "Photos/Photos"), "a.png");
+                string notes = device.GetLocalPath(device.StorageRoot.TrimEnd('/') + "/Trip/Trip/notes.txt");
+                Directory.CreateDirectory(Path.GetDirectoryName(notes));
+                File.WriteAllText(notes, "kept");
+                MediaPhone.Sta(() =>
+                {
+                    using (Form form = new Form())
+                    {
+                        GCustomTreeView tree = ShowAlbums(form, phone.Device);
+                        Assert.True(MediaPhone.Pump(() => tree.Nodes.Count == 1));
+                        Rename(tree.Nodes.Cast<AlbumNode>().Single(), "Trip");
+                    }
+                });
+                // The album moves to Photos/Trip; the folder Trip/Trip is no target of the rename.
+                Assert.True(File.Exists(notes));
+                Assert.True(phone.Device.PhotoManager.Load(SyncLoadKind.Full, null, null).WaitDone());
+                IPhoto photo = phone.Device.PhotoManager.Folders.Find("Trip").Items.Cast<IPhoto>().Single();
+                Assert.True(File.Exists(device.GetLocalPath(photo.Path)));
+            }
+        }
+
+        [Fact]
         public void UserAlbumIsOfferedInAddToAlbum()
         {
             using (MediaPhone phone = new MediaPhone())

@@ -126,11 +126,11 @@ namespace TunesGo.DeviceRes.Photo
                     miExportSelectedAlbums.Enabled = true;
                 }
 
-                if (tvRes.Nodes.Count == 0)
+                if (tvRes.Nodes.Count == 0 && device.PhotoManager.Folders.Count != 0)
                 {
                     // If the tree is still empty after a successful load, this waits 50 ms on the
-                    // UI thread and queues a full reload. It repeats for as long as the device
-                    // reports nothing to show.
+                    // UI thread and queues a full reload. It is done only when the device reports
+                    // folders that produced no nodes.
                     System.Threading.Thread.Sleep(50);
                     SafeBeginInvoke(new MethodInvoker(LoadData));
                 }
@@ -402,10 +402,12 @@ namespace TunesGo.DeviceRes.Photo
             if (MainForm.CurrentIsIOS == false && album is IPhotoFolder)
             {
                 string newFolderPath = (album as IPhotoFolder).Path;
-                // Builds the target path by swapping the old title for the new one. Replace swaps
-                // every occurrence of the title in the path, not just the last segment. Anything
+                // Builds the target path by swapping the old title for the new one. Only the last
+                // occurrence of the title in the path is swapped. Anything
                 // already at that path is deleted recursively before the rename.
-                newFolderPath = newFolderPath.Replace(album.Title, e.Label);
+                int titleIndex = newFolderPath.LastIndexOf(album.Title);
+                if (titleIndex >= 0)
+                    newFolderPath = newFolderPath.Substring(0, titleIndex) + e.Label + newFolderPath.Substring(titleIndex + album.Title.Length);
                 if (device.FileManager.Exists(newFolderPath))
                 {
                     device.FileManager.DeleteDirectory(newFolderPath, true);
