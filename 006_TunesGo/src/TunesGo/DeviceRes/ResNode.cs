@@ -97,8 +97,8 @@ namespace TunesGo.DeviceRes
             {
                 this.onAfterLabelEdit(this, e);
             }
-            // On cancel the label stays hidden, unlike on commit.
-            this.lblText.Visible = !e.CancelEdit;
+            // The label is shown again on both cancel and commit.
+            this.lblText.Visible = true;
 
             // A null Label means the text did not change. An empty Label is replaced with the old
             // text rather than clearing the node.
