@@ -186,9 +186,8 @@ namespace TunesGo.DeviceRes.Transfer
         {
             if (TunesGo.Connection.ConnectForm.ShowConnect(this, ref device))
             {
-                // Whichever device reconnects, the result is stored as the target, even when it
-                // was called with the source.
-                if (this.destDevice != device)
+                // A reconnected device is stored as the target unless it is the source.
+                if (this.destDevice != device && this.sourceDevice != device)
                 {
                     this.destDevice = device;
                 }
