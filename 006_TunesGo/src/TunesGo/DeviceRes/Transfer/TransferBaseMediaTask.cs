@@ -32,7 +32,7 @@ namespace TunesGo.DeviceRes.Transfer
 
       // Free space is read once here, and later placement decisions work from these cached
       // counters.
-      this.ExCardAvailableSpace = destDevice.StorageInfos.ExternalCard.Available;
+      this.ExCardAvailableSpace = destDevice.StorageInfos.ExternalCard?.Available ?? 0;
       this.CardAvailableSpace = destDevice.StorageInfos.Card.Available;
 
       string totalTextTemplate = " (0/" + this.transferItem.TotalCount.ToString() + ")";
@@ -68,6 +68,7 @@ namespace TunesGo.DeviceRes.Transfer
           // failure branch.
           if (uploadStream.Length == 0)
           {
+            IFileProviderHelper.Dispose(uploadStream);
             uploadStream = null;
           }
         }
@@ -80,7 +81,15 @@ namespace TunesGo.DeviceRes.Transfer
           uploadStream = new DeviceFileProvider(sourceMedia, false);
         }
         // Cancellation is checked after conversion and before the upload starts.
-        if (IsCancelled) { return false; }
+        if (IsCancelled)
+        {
+          if (uploadStream != null)
+          {
+            IFileProviderHelper.Dispose(uploadStream);
+            uploadStream = null;
+          }
+          return false;
+        }
         if (uploadStream != null)
         {
           this.uploadMedia = destMedia;
@@ -130,8 +139,12 @@ namespace TunesGo.DeviceRes.Transfer
           // Outside a transaction, pending changes on the destination are rolled back after each
           // item.
           destMedia.RejectChanges();
+          if (uploadStream != null)
+          {
+            IFileProviderHelper.Dispose(uploadStream);
+          }
         }
-        else
+        else if (!success)
         {
           CloseUploadStream();
         }
@@ -227,7 +240,7 @@ namespace TunesGo.DeviceRes.Transfer
           // that local copy.
           bool ret = sourceMedia.Get(new FileConsumer(cacheSourceFile), null, null).WaitDone();
           if (!ret) return false;
-          var convertTask = StartConvertFile(sourceMedia, cacheSourceFile, destMediaMgr);
+          var convertTask = this.convertTaskItem = StartConvertFile(sourceMedia, cacheSourceFile, destMediaMgr);
           if(convertTask.WaitDone())
           {
             convertedFileName = convertTask.OutputFileName;

@@ -277,7 +277,7 @@ namespace TunesGo.DeviceRes.Transfer
                 }
                 else
                 {
-                    totalSize = destDevice.StorageInfos.Card.Available + destDevice.StorageInfos.ExternalCard.Available;
+                    totalSize = destDevice.StorageInfos.Card.Available + (destDevice.StorageInfos.ExternalCard?.Available ?? 0);
                 }
                 try
                 {
