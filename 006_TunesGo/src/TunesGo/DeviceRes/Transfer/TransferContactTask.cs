@@ -72,8 +72,7 @@ namespace TunesGo.DeviceRes.Transfer
         /// The steps run in order: the destination is prepared, then labels, then accounts, then
         /// the source-account lookup, then the default account, then contacts. Contacts rely on the
         /// labels and groups being saved first for label conversion and group ids. Any exception is
-        /// logged and the method still returns the last isOk value, true unless TransferContact
-        /// returned first.
+        /// logged and the method returns false.
         /// </summary>
         protected override bool OnWork(object workUserState)
         {
@@ -128,6 +127,7 @@ namespace TunesGo.DeviceRes.Transfer
             catch (Exception e)
             {
                 Loger.WriteLine(e.Message);
+                isOk = false;
             }
 
             return isOk;
