@@ -27,7 +27,7 @@ namespace TunesGo.DeviceRes.Transfer
             this.sourceDevice = sourceDevice;
 
             // These are static events, so the page stays referenced by DeviceManager for as long
-            // as they are subscribed.
+            // as they are subscribed; Dispose detaches them.
             DeviceManager.DeviceInserted += new DeviceListChangedEventHandler(DeviceManager_DeviceInserted);
             DeviceManager.DeviceRemoved += new DeviceListChangedEventHandler(DeviceManager_DeviceRemoved);
         }
@@ -254,6 +254,11 @@ namespace TunesGo.DeviceRes.Transfer
         /// </summary>
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                DeviceManager.DeviceInserted -= new DeviceListChangedEventHandler(DeviceManager_DeviceInserted);
+                DeviceManager.DeviceRemoved -= new DeviceListChangedEventHandler(DeviceManager_DeviceRemoved);
+            }
             if (disposing && (components != null))
             {
                 components.Dispose();

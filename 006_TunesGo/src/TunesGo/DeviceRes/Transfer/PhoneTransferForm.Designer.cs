@@ -13,6 +13,10 @@ namespace TunesGo.DeviceRes.Transfer
 
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                ZALRELIN.Device.Management.DeviceManager.DeviceRemoved -= new ZALRELIN.Device.DeviceListChangedEventHandler(DeviceManager_DeviceRemoved);
+            }
             if (disposing && (components != null))
             {
                 components.Dispose();

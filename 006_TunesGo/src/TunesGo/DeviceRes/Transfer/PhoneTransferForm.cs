@@ -67,12 +67,16 @@ namespace TunesGo.DeviceRes.Transfer
                     switch (currentStep)
                     {
                         case TransferStep.Prepare:
-                            // Going back to Prepare discards the old transfer page and builds a
+                            // Going back to Prepare discards the old pages and builds a
                             // fresh device selection page for the source device.
                             this.gPrePareWizardPage.Controls.Clear();
                             if (transferPage != null)
                             {
                                 transferPage.Dispose();
+                            }
+                            if (destDeviceSelectPage != null)
+                            {
+                                destDeviceSelectPage.Dispose();
                             }
                             this.destDeviceSelectPage = new DestDeviceSelectPage(sourceDevice);
                             this.destDeviceSelectPage.Dock = DockStyle.Fill;

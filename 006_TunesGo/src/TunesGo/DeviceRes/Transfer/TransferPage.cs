@@ -166,8 +166,8 @@ namespace TunesGo.DeviceRes.Transfer
         private List<IMobileDevice> rebootDevices = new List<IMobileDevice>();
 
         /// <summary>
-        /// Hooks to the device and to DeviceManager are attached here. The ones shown are never
-        /// detached on dispose, apart from DeviceRemoved in task_Completed.
+        /// Hooks to the device and to DeviceManager are attached here. The ones shown are
+        /// detached on dispose; DeviceRemoved is also detached in task_Completed.
         /// </summary>
         public TransferPage(IMobileDevice sourceDevice, IMobileDevice destDevice)
         {
@@ -488,7 +488,7 @@ namespace TunesGo.DeviceRes.Transfer
         /// <summary>
         /// If the erase was cancelled, the page goes back to item selection. If it succeeded, the
         /// transfer task is created here, so the copy always follows a finished erase. Any other
-        /// result leaves the page as it is.
+        /// result ends the session through task_Completed.
         /// </summary>
         private void eraseTask_Completed(object sender, SyncCompletedEventArgs e)
         {
@@ -517,6 +517,10 @@ namespace TunesGo.DeviceRes.Transfer
                 this.asyncTask.Completed += task_Completed;
                 this.asyncTask.Start();
 
+            }
+            else
+            {
+                task_Completed(sender, e);
             }
         }
 
@@ -1102,6 +1106,12 @@ namespace TunesGo.DeviceRes.Transfer
 
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                DeviceManager.DeviceRemoved -= DeviceManager_DeviceRemoved;
+                if (destDevice != null)
+                    destDevice.Connection.Shutdowning -= Device_Shutdowning;
+            }
             if (disposing && components != null)
             {
                 components.Dispose();
