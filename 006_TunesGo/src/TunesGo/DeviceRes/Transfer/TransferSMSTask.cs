@@ -196,7 +196,7 @@ namespace TunesGo.DeviceRes.Transfer
                         // An item without its own number takes the thread's first number.
                         if (string.IsNullOrEmpty(number))
                         {
-                            number = numbers.Length != 0 ? numbers[0] : sourceItem.Number;
+                            number = numbers != null && numbers.Length != 0 ? numbers[0] : sourceItem.Number;
                         }
                         // Only Symbian targets have an empty number replaced by "Draft".
                         if (string.IsNullOrEmpty(number) && destDevice.DeviceInfo.OSPlatform == MobilePlatformID.Symbian)
@@ -261,7 +261,7 @@ namespace TunesGo.DeviceRes.Transfer
                     if (isWin8Platform && destDevice.Connection.Mode != DeviceConnectionMode.PhotoImport && destThread.ItemState != DataItemState.Unchanged)
                     {
                         
-                        string firstNmu = numbers.Length != 0 ? numbers[0] : string.Empty;
+                        string firstNmu = numbers != null && numbers.Length != 0 ? numbers[0] : string.Empty;
                         ISmsItem dummyItem = destThread.Items.Add(SmsType.Sms, firstNmu, "Dummy Message");
                         curTask = dummyItem.Save();
                         if (!inTransaction)
@@ -307,6 +307,7 @@ namespace TunesGo.DeviceRes.Transfer
                 // Errors are logged, not rethrown, so the finally block still commits or rolls
                 // back the open transaction.
                 Loger.WriteLine(e.Message, LogLevel.ERROR);
+                result = false;
             }
             finally
             {
