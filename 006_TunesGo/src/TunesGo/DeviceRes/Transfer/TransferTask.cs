@@ -193,9 +193,13 @@ namespace TunesGo.DeviceRes.Transfer
             if (destDevice.DeviceInfo.OSPlatform == MobilePlatformID.WS && hasSms)
             {
                 smsStepState = SmsStepStates.Transfered;
-                IAsyncTask checkTask = (destDevice.SmsManager as IMobilePrepareSaveSync).CheckSave(PurposeOfPrepareSave.PrepareSaveAfterImport);
-                checkTask.StepChanged += StepChangedForSmsOpreation;
-                checkTask.WaitDone(2 * 60 * 1000);
+                IMobilePrepareSaveSync checkSync = destDevice.SmsManager as IMobilePrepareSaveSync;
+                IAsyncTask checkTask = checkSync != null ? checkSync.CheckSave(PurposeOfPrepareSave.PrepareSaveAfterImport) : null;
+                if (checkTask != null)
+                {
+                    checkTask.StepChanged += StepChangedForSmsOpreation;
+                    checkTask.WaitDone(2 * 60 * 1000);
+                }
             }
             // Cancellation is reported as a Cancelled result even when the subtasks returned
             // normally.
