@@ -158,8 +158,8 @@ namespace TunesGo.DeviceRes.Transfer
                         selectFolder = defaultDestFolder;
                     }
 
-                    // Add may also return null; then no folder is saved and the files in this
-                    // group are added to a null folder.
+                    // Add may also return null; then no folder is saved and the group is counted
+                    // as failed below.
                     if (selectFolder == null)
                     {
                         MediaFolderCategory folderCategory = movGroup.Category;
@@ -184,9 +184,8 @@ namespace TunesGo.DeviceRes.Transfer
                                 {
                                     bIsTransfer = false;
                                     curTask = null;
-                                    // Leaves the whole folder loop, not just this group, so later
-                                    // folders are not copied.
-                                    break;	  //相册创建失败，跳出循环
+                                    // Skips only this group; its items are counted as failed
+                                    // below and later folders are still copied.
                                 }
                             }
                         }
@@ -225,6 +224,10 @@ namespace TunesGo.DeviceRes.Transfer
                         }
                         #endregion
 
+                        if (selectFolder == null)
+                        {
+                            bIsTransfer = false;
+                        }
                         // Reached only when folder creation failed: the whole group counts as
                         // failed and done, so progress still reaches the total.
                         if (!bIsTransfer)
