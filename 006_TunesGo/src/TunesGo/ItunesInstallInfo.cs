@@ -83,7 +83,7 @@ namespace TunesGo
 
 
             string winStoreDir = GetiTunesDirName();
-            string sLibrary = "Library";
+            string sLibrary = "Local\\Packages\\{0}\\LocalCache\\Roaming\\Apple Computer";
 
             string winStoreFolderPath = Path.Combine(pApplicationData, string.Format(sLibrary, winStoreDir));
             if (!Directory.Exists(winStoreFolderPath))
