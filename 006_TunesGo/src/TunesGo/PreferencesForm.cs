@@ -256,8 +256,12 @@ namespace TunesGo
 
         private void btnDefault_Click(object sender, EventArgs e)
         {
-            if (this.cbLanguage.Items.Count > 0)
-                this.cbLanguage.SelectedIndex = 1;
+            // Default picks the default language (English), wherever it sorts in the list.
+            foreach (PreferencesForm.LangItem langItem in this.cbLanguage.Items)
+            {
+                if (langItem.Value == "ENG")
+                    this.cbLanguage.SelectedItem = langItem;
+            }
             this.ckbUpdate.Checked = true;
             this.txtMusicPath.Text = "/Music";
             this.txtVideoPath.Text = "/Video";

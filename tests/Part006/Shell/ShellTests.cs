@@ -188,6 +188,33 @@ namespace ZALRELIN.Tests.Part006
             }
         }
 
+        // Default puts back every default, English among them, also with the one language the program lists.
+        [Fact]
+        public void PreferencesDefaultPutsBackTheDefaultsWithTheOneLanguageListed()
+        {
+            string customization = Path.GetTempFileName();
+            File.WriteAllText(customization, "<Customization><SupportLanguage>ENG,FRA,DEU</SupportLanguage></Customization>");
+            Syromex.CBS.CustomizeClient.Init(customization, "ENG");
+            try
+            {
+                using (TunesGo.PreferencesForm form = new TunesGo.PreferencesForm())
+                {
+                    form.Show();
+                    Func<string, Control> control = name => (Control)typeof(TunesGo.PreferencesForm).GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(form);
+                    control("txtMusicPath").Text = "/Songs";
+                    typeof(TunesGo.PreferencesForm).GetMethod("btnDefault_Click", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(form, new object[] { form, EventArgs.Empty });
+                    Assert.Equal("/Music", control("txtMusicPath").Text);
+                    Assert.Equal("English", control("cbLanguage").GetType().GetProperty("SelectedItem").GetValue(control("cbLanguage")).ToString());
+                }
+            }
+            finally
+            {
+                // The test domain's program has no customization: none again.
+                File.Delete(customization);
+                Syromex.CBS.CustomizeClient.Init(customization, null);
+            }
+        }
+
         [Fact]
         public void FeedbackNeedsAnEmailAndReachesTheSupportOutbox()
         {
