@@ -41,6 +41,12 @@ namespace TunesGo.ToolBox.BackupAndRestore
             stopwatch.Start();
         }
 
+        protected override void OnFormClosed(System.Windows.Forms.FormClosedEventArgs e)
+        {
+            DeviceManager.DeviceRemoved -= new DeviceListChangedEventHandler(this.DeviceManager_DeviceRemoved);
+            base.OnFormClosed(e);
+        }
+
         private void InitBackupPage()
         {
             if (this.sourceDevice != null)

@@ -603,6 +603,10 @@ namespace TunesGo.ToolBox.BackupAndRestore
 
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                DeviceManager.DeviceRemoved -= new DeviceListChangedEventHandler(this.DeviceManager_DeviceRemoved);
+            }
             if (disposing && this.components != null)
             {
                 this.components.Dispose();
