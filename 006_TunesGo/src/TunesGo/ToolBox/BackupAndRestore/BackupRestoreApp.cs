@@ -171,10 +171,11 @@ namespace TunesGo.ToolBox.BackupAndRestore
                             // Result is only set if the completion callback ran; it can still be
                             // null at this point.
                             SyncCompletedEventArgs complateArgs = resultHost.Result;
-                            Loger.WriteLine(string.Format("TransferAppdata TransferFile Error, Code :{0} ErrorText:{1}", complateArgs.ErrorCode, complateArgs.ErrorText), LogLevel.TRANSFER_RESTORE_MEDIA);
+                            if (complateArgs != null)
+                                Loger.WriteLine(string.Format("TransferAppdata TransferFile Error, Code :{0} ErrorText:{1}", complateArgs.ErrorCode, complateArgs.ErrorText), LogLevel.TRANSFER_RESTORE_MEDIA);
                             // HandleErrorReinstall always returns false in the code shown, so this
                             // loop runs once and a failed install yields null.
-                            if (complateArgs != null && complateArgs.Result == SyncResult.Failed && this.HandleErrorReinstall(appItem, complateArgs))
+                            if (complateArgs != null && this.HandleErrorReinstall(appItem, complateArgs))
                             {
                                 reinstall = true;
                             }
