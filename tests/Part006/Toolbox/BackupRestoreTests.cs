@@ -243,6 +243,29 @@ namespace ZALRELIN.Tests.Part006.Toolbox
             }
         }
 
+        // The restore task of older backups (RestorePage's), from a source not loaded yet, brings a calendar with its events.
+        [Fact]
+        public void RestoreFromASourceNotLoadedYetBringsTheCalendarsEvents()
+        {
+            IMobileDevice[] phones = ToolboxPhones.Phones(root, "Old", "New");
+            ICalendar home = phones[0].CalendarManager.Calendars.Add();
+            home.Title = "Home";
+            Assert.True(home.Save().WaitDone());
+            ICalendarEvent meeting = phones[0].CalendarManager.Events.Add();
+            meeting.Title = "Dentist";
+            meeting.CalendarId = home.Id;
+            meeting.StartTime = DateTime.Today.AddHours(9);
+            meeting.EndTime = DateTime.Today.AddHours(10);
+            Assert.True(meeting.Save().WaitDone());
+
+            IMobileDevice source = ToolboxPhones.Phones(root, "Old")[0];
+            CalendarBackUpRestoreItem calendars = new CalendarBackUpRestoreItem { Title = "Calendars {0}", CurTransferType = TransferType.Restore };
+            BackupRestoreTask restore = new BackupRestoreTask(source, phones[1], new List<BackupRestoreItem> { calendars });
+            restore.Start();
+            Assert.True(restore.WaitDone());
+            Assert.Equal("Dentist", ToolboxPhones.Load<ICalendarEvent>(phones[1].CalendarManager.Events).Single().Title);
+        }
+
         [Fact]
         public void RestoreTakesTheBackupOfTheRowLastClicked()
         {

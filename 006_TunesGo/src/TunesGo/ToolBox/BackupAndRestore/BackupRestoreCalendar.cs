@@ -87,6 +87,13 @@ namespace TunesGo.ToolBox.BackupAndRestore
                 curTask = null;
             }
 
+            if ((sourceDevice.CalendarManager.Events.SyncState != SyncState.Loaded) && isNeedLoad)
+            {
+                curTask = sourceDevice.CalendarManager.Events.Load(null, null);
+                curTask.WaitDone();
+                curTask = null;
+            }
+
             // The destination calendars must be loaded before the title map is built, or every
             // source calendar would look new and be added again.
             if (destDevice.CalendarManager.Calendars.SyncState != SyncState.Loaded)
@@ -213,11 +220,12 @@ namespace TunesGo.ToolBox.BackupAndRestore
                             // Falls back to the calendar id when the event carries no calendar
                             // name; the title found must match a key in sourceCalendarMap or the
                             // event is dropped.
-                            calendarTitle =
-                                sourceDevice.CalendarManager.Calendars.Find(sourceCalendarEvent.CalendarId).Title;
+                            var idCalendar =
+                                sourceDevice.CalendarManager.Calendars.Find(sourceCalendarEvent.CalendarId);
+                            calendarTitle = idCalendar != null ? idCalendar.Title : null;
                         }
                         ICalendar sourceCalendar;
-                        if (sourceCalendarMap.TryGetValue(calendarTitle, out sourceCalendar))
+                        if (calendarTitle != null && sourceCalendarMap.TryGetValue(calendarTitle, out sourceCalendar))
                         {
                             calendarEventDictionary[sourceCalendar].Add(sourceCalendarEvent);
                         }
