@@ -270,6 +270,7 @@ namespace TunesGo.ToolBox.BackupAndRestore
 		private void TransferContacts()
 		{
 			IContactList destContacts = this.destDevice.ContactManager.Contacts;
+			this.destCapacitabibities = this.destDevice.ContactManager.Capacitabibities;
 			MobileSyncMethods sourceSupportSync = destContacts.SupportSyncMethods;
 			// The flag is true when the destination does support MobileTransaction. In that case
 			// contacts are saved in batches of transaction.BatchCount, which replaces the default
@@ -290,6 +291,11 @@ namespace TunesGo.ToolBox.BackupAndRestore
 			{
 				if (this.IsCancelled)
 				{
+					if (this.inTransaction)
+					{
+						transaction.Rollback();
+						this.inTransaction = false;
+					}
 					return;
 				}
 
@@ -532,8 +538,8 @@ namespace TunesGo.ToolBox.BackupAndRestore
 				if (prop.ItemState != DataItemState.Deleted &&
 					!string.IsNullOrEmpty(prop.Value))
 				{
-					// destCapacitabibities is read here, but it is not assigned anywhere in this
-					// class, so it keeps its default unless a derived type sets it.
+					// destCapacitabibities is read here; it is assigned from the destination
+					// contact manager at the start of TransferContacts.
 					if ((destCapacitabibities & ContactCapacitabilities.MultipleNickName) == ContactCapacitabilities.MultipleNickName)
 					{
 						if (!PropExists(destContact.NickNames, prop.Value))
