@@ -221,7 +221,8 @@ namespace TunesGo.ToolBox.BackupAndRestore
                     case "NeedUnlock":
                         if (this.backupFatherTask != null && !this.backupFatherTask.IsCompleted)
                         {
-                            MsgBox.ShowWarn(this, string.Format(DORLAVIO.Localization.ML.GetText("INF_PhoneTransfer_HasPasswordProtected", "TunesGo could not connect to the phone because it is locked with a passcode. You must enter your passcode on the {0} first."), destDevice.DeviceInfo.DisplayName));
+                            IMobileDevice lockedDevice = (CurTransferType == TransferType.Backup || destDevice == null) ? sourceDevice : destDevice;
+                            MsgBox.ShowWarn(this, string.Format(DORLAVIO.Localization.ML.GetText("INF_PhoneTransfer_HasPasswordProtected", "TunesGo could not connect to the phone because it is locked with a passcode. You must enter your passcode on the {0} first."), lockedDevice != null ? lockedDevice.DeviceInfo.DisplayName : string.Empty));
                         }
                         break;
                     case "ChangeSmsApp":
@@ -835,7 +836,11 @@ namespace TunesGo.ToolBox.BackupAndRestore
                             }
                             else
                             {
-                                loadTask.Cancel();
+                                IAsyncTask stepTask = (sender as IAsyncTask) ?? loadTask;
+                                if (stepTask != null)
+                                {
+                                    stepTask.Cancel();
+                                }
                                 e.Cancel = true;
                             }
                         }
