@@ -394,7 +394,7 @@ namespace TunesGo.ToolBox.BackupAndRestore
       
                         // Photos marked Delete are ignored, so a cover is never pointed at an item
                         // being removed.
-                        if (sourceFolder.CoverMediaId != null && photoDict != null && photoDict.TryGetValue(sourceFolder.CoverMediaId, out photo) && photo != null && photo.ItemState != DataItemState.Delete)
+                        if (destFolder != null && sourceFolder.CoverMediaId != null && photoDict != null && photoDict.TryGetValue(sourceFolder.CoverMediaId, out photo) && photo != null && photo.ItemState != DataItemState.Delete)
                         {
                             destFolder.CoverMediaId = photo.Id;
                         }
