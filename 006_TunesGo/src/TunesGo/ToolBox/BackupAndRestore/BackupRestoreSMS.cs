@@ -357,6 +357,7 @@ namespace TunesGo.ToolBox.BackupAndRestore
             catch (Exception ex)
             {
                 Loger.WriteLine(ex.Message);
+                success = false;
             }
             finally
             {
