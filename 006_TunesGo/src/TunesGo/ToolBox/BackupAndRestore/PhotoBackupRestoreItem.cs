@@ -439,13 +439,13 @@ namespace TunesGo.ToolBox.BackupAndRestore
                 return;
             }
             // Deselecting apps also drops the appdata child, because appdata cannot be transferred
-            // without its apps. The page total is lowered by this item's TotalCount, not the
-            // child's, before the base click toggles this item.
+            // without its apps. The page total is lowered by the child's TotalCount before the
+            // base click toggles this item.
             if (IsSelected && ChildItem.IsSelected)
             {
                 ChildItem.IsSelected = false;
                 ChildItem.ImgSelectedIconSkin = "imgBackupRestoreItemNotSelectedIcon";
-                backupRestorePage.SelectedToltalCount -= TotalCount;
+                backupRestorePage.SelectedToltalCount -= ChildItem.TotalCount;
             }
             base.imgSelectedIcon_Click(sender, e);
         }
@@ -648,13 +648,13 @@ namespace TunesGo.ToolBox.BackupAndRestore
                 return;
             }
             // Picking appdata while its parent app item is unselected selects the parent too. The
-            // parent's icon is set by hand and the page total is raised by this item's TotalCount,
+            // parent's icon is set by hand and the page total is raised by the parent's TotalCount,
             // before the base click toggles this item.
             if (!IsSelected && !ParentItem.IsSelected)
             {
                 ParentItem.IsSelected = true;
                 ParentItem.ImgSelectedIconSkin = "imgBackupRestoreSelectedIcon";
-                backupRestorePage.SelectedToltalCount += TotalCount;
+                backupRestorePage.SelectedToltalCount += ParentItem.TotalCount;
             }
             base.imgSelectedIcon_Click(sender, e);
         }
