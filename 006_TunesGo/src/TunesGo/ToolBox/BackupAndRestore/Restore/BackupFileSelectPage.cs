@@ -21,6 +21,7 @@ namespace TunesGo.ToolBox.BackupAndRestore.Restore
         List<IBackupFileInfo> fileInfosList;
         BackupFileInfoCompare fileInfoCompare;
         private bool isSelectBackupFile = true;
+        private volatile List<IBackupFileInfo> currentPassList;
         IMobileDevice destDevice;
 
         public BackupFileSelectPage(IMobileDevice destDevice)
@@ -197,7 +198,9 @@ namespace TunesGo.ToolBox.BackupAndRestore.Restore
         {
             glvBackupFile.Items.Clear();
 
-            ThreadPool.QueueUserWorkItem(AddRestoreListItemsProc, fileInfosList);
+            List<IBackupFileInfo> passList = new List<IBackupFileInfo>(fileInfosList);
+            currentPassList = passList;
+            ThreadPool.QueueUserWorkItem(AddRestoreListItemsProc, passList);
         }
         /// <summary>
         /// Runs on a thread-pool thread. It blocks on each connection in turn, so the list fills
@@ -209,7 +212,7 @@ namespace TunesGo.ToolBox.BackupAndRestore.Restore
             {
                 // isSelectBackupFile is the cancel flag for this loop. It is checked again after
                 // the slow connection attempts so that the loop stops before adding anything more.
-                if (!isSelectBackupFile)
+                if (!isSelectBackupFile || state != currentPassList)
                     break;
 
                 IMobileDevice device = null;
@@ -268,6 +271,9 @@ namespace TunesGo.ToolBox.BackupAndRestore.Restore
                             this.SafeInvoke(new MethodInvoker(
                             () =>
                             {
+                                if (state != currentPassList)
+                                    return;
+
                                 this.gPnlNoFileMessage.Visible = false;
 
                                 // A new RestoreFileItem is built for every file. So Contains only
