@@ -196,9 +196,9 @@ namespace TunesGo.ToolBox.BackupAndRestore.Restore
 
         private void RestoreForm_FormClosing(object sender, FormClosingEventArgs e)
         {
-            // The check is only made when the old-style page exists; without it, closing is never
+            // The check is only made when a restore page exists; without one, closing is never
             // blocked.
-            if (this.restorePage != null)
+            if (this.restorePage != null || this.restore2018Page != null)
             {
                 switch (this.CurrentRestoreStep)
                 {
