@@ -264,7 +264,7 @@ namespace TunesGo.ToolBox.BackupAndRestore.Restore
     }
     /// <summary>
     /// Totals are rebuilt from zero on every call, so calling it again does not double count. App
-    /// size is added only when music is not selected, and app items never add to DestTotalFileSize.
+    /// size is added whenever apps are selected, and app items never add to DestTotalFileSize.
     /// </summary>
     public void CalculateTotalSize()
     {
@@ -285,7 +285,7 @@ namespace TunesGo.ToolBox.BackupAndRestore.Restore
         this.SourceTotalSize += this.restoreVideoItem.TotalFileSize;
         this.DestTotalFileSize += this.restoreVideoItem.DestFileSize;
       }
-      if (this.restoreAppItem.IsSelected && !this.restoreMusicItem.IsSelected)
+      if (this.restoreAppItem.IsSelected)
       {
         this.SourceTotalSize += this.restoreAppItem.TotalFileSize;
       }

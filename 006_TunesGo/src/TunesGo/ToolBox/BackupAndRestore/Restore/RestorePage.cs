@@ -312,8 +312,8 @@ namespace TunesGo.ToolBox.BackupAndRestore.Restore
 				this.SourceTotalSize += this.restoreVideoItem.TotalFileSize;
 				this.DestTotalFileSize += this.restoreVideoItem.DestFileSize;
 			}
-			// App size is counted only when music is not also selected.
-			if (this.restoreAppItem.IsSelected && !this.restoreMusicItem.IsSelected)
+			// App size is counted whenever apps are selected.
+			if (this.restoreAppItem.IsSelected)
 			{
 				this.SourceTotalSize += this.restoreAppItem.TotalFileSize;
 			}
