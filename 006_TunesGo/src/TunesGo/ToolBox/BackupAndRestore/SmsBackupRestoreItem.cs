@@ -194,6 +194,7 @@ namespace TunesGo.ToolBox.BackupAndRestore
         protected override void OnDestStatLoad(IMobileReadSync destManager)
         {
             // Only attachment sizes are counted on the target, with no per-message estimate.
+            if (destDevice.SmsManager.AllSms != null)
             for (int i = 0; i < destDevice.SmsManager.AllSms.Count; ++i)
             {
                 for (int j = 0; j < destDevice.SmsManager.AllSms[i].Attachments.Count; ++j)
