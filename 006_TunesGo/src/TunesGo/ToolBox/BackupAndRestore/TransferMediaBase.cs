@@ -135,8 +135,11 @@ namespace TunesGo.ToolBox.BackupAndRestore
             }
             finally
             {
-                // The upload provider is released on every exit path.
-                CloseUploadStream();
+                // The upload provider is released here unless a put task in a transaction still reads it.
+                if (!inTransaction || !ret)
+                {
+                    CloseUploadStream();
+                }
             }
 
             return ret;
@@ -242,7 +245,7 @@ namespace TunesGo.ToolBox.BackupAndRestore
                         return false;
                     }
 
-                    var convertTask = StartConvertFile(sourceMedia, cacheFileName, destMediaMgr);
+                    var convertTask = this.convertTaskItem = StartConvertFile(sourceMedia, cacheFileName, destMediaMgr);
 
                     if (convertTask.WaitDone())
                     {
