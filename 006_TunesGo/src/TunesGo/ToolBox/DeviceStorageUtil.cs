@@ -103,7 +103,7 @@ namespace TunesGo.ToolBox
                 // The internal figure is lowered on every call that reaches here, even when the
                 // returned path is empty.
                 cardAvailableSpace = cardAvailableSpace - filesize - (1024 * 1024);
-            cardType = "CardType";
+            cardType = "Internal";
 
                 return rootPath;
             
