@@ -1000,10 +1000,11 @@ namespace TunesGo.ToolBox
                 {
                     this.InitAlliTunesLibraryChildNodes();
                 }
-                // This runs on the AsyncTask thread, and it checks rows so they match the "Entire
-                // library" box, which is checked by default. playlistInited keeps the load to
-                // once; later calls only retarget the existing rows to the current device.
-                CheckAllPlaylist(rbEntirelibrary.Checked);
+                // This runs on the AsyncTask thread, and the rows are checked on the UI thread so
+                // they match the "Entire library" box, which is checked by default. playlistInited
+                // keeps the load to once; later calls only retarget the existing rows to the
+                // current device.
+                this.SafeInvoke(new MethodInvoker(() => { CheckAllPlaylist(rbEntirelibrary.Checked); }));
                 playlistInited = true;
             }
             else
@@ -1058,11 +1059,12 @@ namespace TunesGo.ToolBox
 
         private void TransferiTunesMediasToDevicePage_FormClosing(object sender, FormClosingEventArgs e)
         {
-            // Closing while a transfer is running asks first. The current item is still cancelled
-            // even when the user chooses to keep the window open.
+            // Closing while a transfer is running asks first. The current item is cancelled only
+            // when the window actually closes.
             if (btnCancel.Visible && MsgBox.ShowQuestion(ML.GetText("INF_ASKCancel", "Are your Cancel?")) != DialogResult.Yes)
             {
                 e.Cancel = true;
+                return;
             }
 
             if (this.curSyncItem != null)
@@ -1117,6 +1119,11 @@ namespace TunesGo.ToolBox
 
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                DeviceManager.DeviceInserted -= DeviceManager_DeviceInserted;
+                DeviceManager.DeviceRemoved -= DeviceManager_DeviceRemoved;
+            }
             if (disposing && (components != null))
             {
                 components.Dispose();
