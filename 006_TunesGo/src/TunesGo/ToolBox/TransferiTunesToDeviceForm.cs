@@ -29,7 +29,7 @@ namespace TunesGo.ToolBox
             this.InitializeComponent();
             this.canSelectDevice = canSelectDevice;
             // Subscribed to a static event, so this handler keeps the form reachable until it is
-            // removed in toiTunesControl_CloseClick.
+            // removed in toiTunesControl_CloseClick or when the form is disposed.
             ZALRELIN.Device.Management.DeviceManager.DeviceRemoved += new ZALRELIN.Device.DeviceListChangedEventHandler(this.DeviceManager_DeviceRemoved);
             this.device = device;
             ((ZALRELIN.Device.IDeviceConnectionEvents) device.Connection).EndConnected += new ZALRELIN.Device.DeviceConnectingEventHandler(this.OnDeviceEndConnected);
@@ -39,6 +39,10 @@ namespace TunesGo.ToolBox
 
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                ZALRELIN.Device.Management.DeviceManager.DeviceRemoved -= new ZALRELIN.Device.DeviceListChangedEventHandler(this.DeviceManager_DeviceRemoved);
+            }
             if (disposing && (this.components != null))
             {
                 this.components.Dispose();
