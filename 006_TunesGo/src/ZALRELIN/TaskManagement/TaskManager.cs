@@ -430,12 +430,15 @@ namespace ZALRELIN.TaskManagement
         }
 
         /// <summary>
-        /// Decremented for every completion, but InvokeTaskStarted counts only jobs with
-        /// CountWorking, so the two need to be raised in matching pairs.
+        /// Decremented only for jobs with CountWorking, as InvokeTaskStarted counts only those,
+        /// so the two need to be raised in matching pairs.
         /// </summary>
         internal void InvokeTaskCompleted(TaskCompletedEventArgs e)
         {
-            workingTaskCount--;
+            if (e.TaskItem.CountWorking)
+            {
+                workingTaskCount--;
+            }
             OnTaskCompleted(e);
         }
 
