@@ -53,8 +53,7 @@ namespace ZALRELIN.UI.DeviceResources.Medias.CopyToTunes
             /// </summary>
             CopyedActive,
             /// <summary>
-            /// Sets no page or caption; only btnOperate.Enabled is reset, and btnOperate_Click
-            /// ignores this state.
+            /// Shows the same page as CopyCancel; btnOperate_Click rescans from this state.
             /// </summary>
             CopyError,
             /// <summary>
@@ -326,7 +325,7 @@ namespace ZALRELIN.UI.DeviceResources.Medias.CopyToTunes
         IMobileDevice curDevice;
         /// <summary>
         /// First stage of a scan: loads the device media, then the playlists, then runs the match.
-        /// Exceptions are traced and swallowed, so the control can stay in Matching.
+        /// Exceptions are traced and the control moves to MatchedCancel so a rescan is possible.
         /// </summary>
         public void StartMatch(IMobileDevice device)
         {
@@ -353,6 +352,7 @@ namespace ZALRELIN.UI.DeviceResources.Medias.CopyToTunes
             catch (Exception e)
             {
                 Trace.WriteLine(String.Format("MatchCopyControl StatMatch Except {0}", e.Message));
+                State = ScanCopyState.MatchedCancel;
             }
         }
         /// <summary>
@@ -365,6 +365,11 @@ namespace ZALRELIN.UI.DeviceResources.Medias.CopyToTunes
             {
                 // Cleared first so a cancel during the next stage goes to matchTask.
                 this.mediaLoadTask = null;
+                if (this.state == ScanCopyState.ForceClose)
+                {
+                    OnClose();
+                    return;
+                }
 
                 if (e.Result == SyncResult.Successed)
                 {
@@ -393,6 +398,11 @@ namespace ZALRELIN.UI.DeviceResources.Medias.CopyToTunes
         {
             SafeInvoke(new MethodInvoker(() =>
             {
+                if (this.state == ScanCopyState.ForceClose)
+                {
+                    OnClose();
+                    return;
+                }
                 if (e.Result == SyncResult.Successed)
                 {
                     StartMatch();
@@ -553,9 +563,9 @@ namespace ZALRELIN.UI.DeviceResources.Medias.CopyToTunes
                     case SyncResult.Cancelled:
                         State = ScanCopyState.MatchedCancel;
                         break;
-                    // Other results leave State at Matching, so the panel stays on the progress
-                    // page.
+                    // Other results show the rescan page.
                     default:
+                        State = ScanCopyState.MatchedCancel;
                         break;
                 }
             }));
@@ -743,8 +753,8 @@ namespace ZALRELIN.UI.DeviceResources.Medias.CopyToTunes
                             return;
                         }
 
-                        // Cancel before any item began is shown as CopyError, whose page is left
-                        // unchanged.
+                        // Cancel before any item began is shown as CopyError, which uses the
+                        // CopyCancel page.
                         if (task.IsCancelled && currentListViewItem != null)
                         {
                             State = ScanCopyState.CopyCancel;
@@ -989,11 +999,12 @@ namespace ZALRELIN.UI.DeviceResources.Medias.CopyToTunes
                             btnOperate.Text = ML.GetText("INF_RebuildRescanBtn", "Rescan");
                             this.headerPage.ActivePage = cancelHeaderControl;
                             //取消时候，正在拷贝的项，应该移除这个已拷贝了的数据
-                            currentListViewItem.StopExport();
+                            if (currentListViewItem != null)
+                                currentListViewItem.StopExport();
                             break;
                         case ScanCopyState.CopyError:
                             {
-                                break;
+                                goto case ScanCopyState.CopyCancel;
                             }
                         case ScanCopyState.Copyed:
                             {
@@ -1103,8 +1114,8 @@ namespace ZALRELIN.UI.DeviceResources.Medias.CopyToTunes
         }
         void btnOperate_Click(object sender, EventArgs e)
         {
-            // MatchedCancel and CopyCancel rescan with the constructor's device, not curDevice;
-            // CopyError and ForceClose do nothing.
+            // MatchedCancel, CopyCancel and CopyError rescan with the constructor's device, not
+            // curDevice; ForceClose does nothing.
             switch (state)
             {
                 case ScanCopyState.Matching:
@@ -1121,6 +1132,7 @@ namespace ZALRELIN.UI.DeviceResources.Medias.CopyToTunes
                     break;
                 case ScanCopyState.MatchedCancel:
                 case ScanCopyState.CopyCancel:
+                case ScanCopyState.CopyError:
                     StartMatch(device);
                     break;
                 default:
