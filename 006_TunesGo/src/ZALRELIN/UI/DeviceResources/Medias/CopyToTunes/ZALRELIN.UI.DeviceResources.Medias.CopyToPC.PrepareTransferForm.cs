@@ -141,16 +141,16 @@ namespace ZALRELIN.UI.DeviceResources.Medias.CopyToTunes
 
         private void transferData(LibraryType type, bool toDevice)
         {
-            // The PC-to-device form is queued with BeginInvoke so that it opens after this dialog
-            // has closed and not nested inside it.
+            // The PC-to-device form is queued on the UI thread's synchronization context so that it
+            // opens after this dialog has closed and not nested inside it.
             if(toDevice)
             {
-                this.BeginInvoke(new System.Windows.Forms.MethodInvoker(
+                IMobileDevice targetDevice = this.device;
+                System.Threading.SynchronizationContext.Current.Post(
                     delegate
                     {
-                        TunesGo.ToolBox.TransferiTunesToDeviceForm.ShowiTunes2DeviceForm(this.device);
-                    }
-                  ));
+                        TunesGo.ToolBox.TransferiTunesToDeviceForm.ShowiTunes2DeviceForm(targetDevice);
+                    }, null);
                 this.Close();
             }
             else
