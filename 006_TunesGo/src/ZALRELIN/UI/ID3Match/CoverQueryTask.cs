@@ -281,7 +281,7 @@ namespace ZALRELIN.UI.ID3Match
                 request.ContentType = "application/x-www-form-urlencoded";
                 request.Referer = "http://music.163.com/";
                 Cookie cookie = new Cookie("appver", "1.5.0.75771");
-                cookie.Domain = "http://music.163.com/";
+                cookie.Domain = "music.163.com";
                 CookieContainer container = new CookieContainer();
                 request.CookieContainer = container;
                 request.CookieContainer.Add(cookie);
@@ -572,9 +572,12 @@ namespace ZALRELIN.UI.ID3Match
                 {
                     using (Stream responseStream = httpWebReponse.GetResponseStream())
                     {
-                        // GDI+ needs the source stream to stay open for the Image's lifetime; this
-                        // stream is disposed on return.
-                        return Image.FromStream(responseStream);
+                        // GDI+ needs the source stream to stay open for the Image's lifetime, so the
+                        // image is decoded from an in-memory copy that is left open.
+                        MemoryStream memoryStream = new MemoryStream();
+                        responseStream.CopyTo(memoryStream);
+                        memoryStream.Position = 0;
+                        return Image.FromStream(memoryStream);
                     }
                 }
             }
