@@ -1,4 +1,4 @@
-// Stand-in for the Gracenote SDK album enumerator: hasNext moves to the next album.
+// Stand-in for the Gracenote SDK album enumerator: hasNext tells whether an album follows, next moves to it.
 using System.Collections.Generic;
 
 namespace GracenoteSDK
@@ -15,17 +15,12 @@ namespace GracenoteSDK
 
 		public bool hasNext()
 		{
-			return ++index < list.Count;
-		}
-
-		public GnAlbum Current
-		{
-			get { return list[index]; }
+			return index + 1 < list.Count;
 		}
 
 		public GnAlbum next()
 		{
-			return Current;
+			return list[++index];
 		}
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for the Gracenote SDK track enumerator: hasNext moves to the next track.
+// Stand-in for the Gracenote SDK track enumerator: hasNext tells whether a track follows, next moves to it.
 using System.Collections.Generic;
 
 namespace GracenoteSDK
@@ -15,12 +15,12 @@ namespace GracenoteSDK
 
 		public bool hasNext()
 		{
-			return ++index < list.Count;
+			return index + 1 < list.Count;
 		}
 
-		public GnTrack Current
+		public GnTrack next()
 		{
-			get { return list[index]; }
+			return list[++index];
 		}
 	}
 }

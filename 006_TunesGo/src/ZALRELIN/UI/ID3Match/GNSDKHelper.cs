@@ -463,7 +463,7 @@ namespace ZALRELIN.UI.ID3Match
             var album = response.Albums.GetEnumerator();
             while (album.hasNext())
             {
-                GnAlbum g_album = album.Current;
+                GnAlbum g_album = album.next();
                 // Each album starts from the caller's tag as modified by earlier albums, because
                 // tag is reassigned inside the loop.
                 MediaID3Info lastAlbumTaga = tag.Copy();
@@ -489,7 +489,7 @@ namespace ZALRELIN.UI.ID3Match
                 while (trackenum.hasNext())
                 {
                     MediaID3Info lastTrackTag = lastAlbumTaga.Copy();
-                    GnTrack curTrack = trackenum.Current;
+                    GnTrack curTrack = trackenum.next();
                     string artistName = GetString(curTrack.Artist.Name.Display);
                     if (!String.IsNullOrEmpty(artistName))
                         lastTrackTag.Artist = artistName;
@@ -533,7 +533,7 @@ namespace ZALRELIN.UI.ID3Match
             var album = response.Albums.GetEnumerator();
             while (album.hasNext())
             {
-                GnAlbum g_album = album.Current;
+                GnAlbum g_album = album.next();
                 MediaID3Info lastAlbumTaga = tag.Copy();
                 if (String.IsNullOrEmpty(lastAlbumTaga.Album_name))
                     lastAlbumTaga.Album_name = GetString(g_album.Title.Display);
@@ -554,7 +554,7 @@ namespace ZALRELIN.UI.ID3Match
                 while (westenum.hasNext())
                 {
                     MediaID3Info lastTrackTag = lastAlbumTaga.Copy();
-                    GnTrack curTrack = westenum.Current;
+                    GnTrack curTrack = westenum.next();
                     string artistName = GetString(curTrack.Artist.Name.Display);
                     // The check is against the incoming tag's artist, so the artist fills only
                     // when the caller had none, even if an earlier track in this loop already set
@@ -589,7 +589,7 @@ namespace ZALRELIN.UI.ID3Match
                 while (trackenum.hasNext())
                 {
                     MediaID3Info lastTrackTag = lastAlbumTaga.Copy();
-                    GnTrack curTrack = trackenum.Current;
+                    GnTrack curTrack = trackenum.next();
                     Console.WriteLine(g_album.Title.Display + "_" + g_album.Artist.Name.Display + "_" + g_album.Year.ToString() + "_" + g_album.Genre(GnDataLevel.kDataLevel_1)
                         + "_" + curTrack.Title.Display + "_" + curTrack.Artist.Name.Display + "_" + curTrack.TrackNumber.ToString());
 
@@ -768,7 +768,7 @@ namespace ZALRELIN.UI.ID3Match
                                     {
                                         break;
                                     }
-                                    GnAlbum ga = aEnumerator.Current;
+                                    GnAlbum ga = aEnumerator.next();
                                     MediaID3Info lmi = new MediaID3Info();
                                     lmi.Album_name = ga.Title.Display;
                                     lmi.AlbumArtist = ga.Artist.Name.Display;
@@ -779,7 +779,7 @@ namespace ZALRELIN.UI.ID3Match
                                     bool bGet = false;
                                     while (enumeratorMatchTrack.hasNext())
                                     {
-                                        GnTrack gt = enumeratorMatchTrack.Current;
+                                        GnTrack gt = enumeratorMatchTrack.next();
                                         lmi.Artist = gt.Artist.Name.Display;
                                         lmi.Track_title = gt.Title.Display;
                                         lmi.Track_trackNum = gt.TrackNumber;
@@ -793,7 +793,7 @@ namespace ZALRELIN.UI.ID3Match
                                         var enumerator = ga.Tracks.GetEnumerator();
                                         while (enumerator.hasNext())
                                         {
-                                            GnTrack gt = enumerator.Current;
+                                            GnTrack gt = enumerator.next();
                                             lmi.Artist = gt.Artist.Name.Display;
                                             lmi.Track_title = gt.Title.Display;
                                             lmi.Track_trackNum = gt.TrackNumber;
@@ -858,13 +858,13 @@ namespace ZALRELIN.UI.ID3Match
             {
                 // A copy is passed, so the original tag is replaced only through the assignments
                 // below.
-                MediaID3Info nask = GNSDKHelper.GetTag(inputStream, this, tag.Copy(), ref FixFailedReason, fillAll);
+                MediaID3Info src = tag.Copy();
+                MediaID3Info nask = GNSDKHelper.GetTag(inputStream, this, src, ref FixFailedReason, fillAll);
                 if (fillAll == true)
                 {
-                    // GetTag gets a copy, so nask can never be the same instance as tag and this
-                    // check is always false. In fillAll mode the task therefore always succeeds
-                    // and adopts nask.
-                    if (object.ReferenceEquals(nask, tag) && !nask.ID3IsComplete())
+                    // GetTag returns the passed copy itself when nothing was filled, which counts
+                    // as failure unless that tag is already complete.
+                    if (object.ReferenceEquals(nask, src) && !nask.ID3IsComplete())
                     {
                         return false;
                     }
