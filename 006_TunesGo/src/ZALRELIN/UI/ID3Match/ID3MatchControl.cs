@@ -134,7 +134,7 @@ namespace ZALRELIN.UI.ID3Match
                 // assignment is harmless because indexer assignment overwrites.
                 if (graceNoteFailedRecod == null)
                 {
-                    graceNoteFailedRecod = new Dictionary<long, object>();
+                    graceNoteFailedRecod = GetAllFailedRecord();
                     graceNoteFailedRecod[id3info.ID] = null;
                 }
                 graceNoteFailedRecod[id3info.ID] = null;
@@ -569,7 +569,10 @@ namespace ZALRELIN.UI.ID3Match
                             fs.Flush();
                             if (thumbnailPullTask.WaitDone() && fs.Length > 0)
                             {
-                                bmImage = Image.FromStream(fs, false, true);
+                                using (Image pulledImage = Image.FromStream(fs, false, true))
+                                {
+                                    bmImage = new Bitmap(pulledImage);
+                                }
                             }
                         }
                     }
