@@ -158,9 +158,9 @@ namespace ZALRELIN.Device.BlackBerry
         
         IFileManager IMobileDevice.FileManager
         {
-            // Returns the field directly, so through the interface this is null until the internal
-            // FileManager property has been used once.
-            get { return fileManager; }
+            // Goes through the internal FileManager property, so the shared instance is created on
+            // first access.
+            get { return this.FileManager; }
         }
         
         public bool IsStorageExists
