@@ -37,6 +37,7 @@ namespace ZALRELIN.Device.BlackBerry
                 {
                     var callItem = new CallItem(owner, rec);
 			        ListAdd(callItem);
+			        maxId = Math.Max(maxId, callItem.Id);
 			        // Marks each loaded item unchanged so it is not treated as a pending edit.
 			        callItem.AcceptChanges();
 		        }
@@ -50,7 +51,7 @@ namespace ZALRELIN.Device.BlackBerry
         public ICallItem Add(string number, DateTime time, TimeSpan duration, CallType calltype)
 		{
             var item = new CallItem(owner, number, time, duration, calltype);
-            // maxId is only raised here and not by loading, so after a load a new id can collide
+            // maxId is raised here and by loading, so a new id does not collide
             // with an id already read from the file.
             item.Id = ++maxId;
             
