@@ -31,8 +31,9 @@ namespace ZALRELIN.Device.BlackBerry
         #region Data
 
         /// <summary>
-        /// Clears and reloads every time, so a second load does not duplicate contacts, but groups
-        /// and the account are appended to the owner's lists again on each call.
+        /// Clears and reloads every time, so a second load does not duplicate contacts; groups
+        /// and the account are added to the owner's lists only while it has no account, so a
+        /// second load does not add them again.
         /// </summary>
         protected override bool OnLoad(AsyncTask task, object userState)
         {
@@ -50,10 +51,12 @@ namespace ZALRELIN.Device.BlackBerry
                 }
             }
 
-            // Unlike the contact records, this result is not null-checked; a null return throws
-            // here.
+            if (this.owner.Accounts.Count > 0)
+                return true;
+
+            // A null result is treated as an empty set of group records.
             var groupRecords = this.owner.Device.FileManager.LoadContent<ContactGroupRecord>();
-            foreach (var r in groupRecords)
+            foreach (var r in groupRecords ?? new ContactGroupRecord[0])
             {
                 var group = new ContactGroup(owner, r);
                 // Groups read from the backup get a fixed account name and type so they match the
@@ -81,11 +84,15 @@ namespace ZALRELIN.Device.BlackBerry
         }
 
         /// <summary>
-        /// Ids are handed out from maxId, which starts at zero and is never raised by OnLoad, so
-        /// new ids can equal ids of loaded contacts.
+        /// Ids are handed out from maxId, which is first raised to the highest id in the list, so
+        /// new ids do not equal ids of loaded contacts.
         /// </summary>
         public Contact Add()
         {
+            using (var enumerator = this.GetEnumerator())
+                while (enumerator.MoveNext())
+                    if (enumerator.Current.Id > maxId)
+                        maxId = enumerator.Current.Id;
             var c = new Contact(owner);
             c.Id = ++maxId;
             this.Add(c);
@@ -162,13 +169,14 @@ namespace ZALRELIN.Device.BlackBerry
         #region Data
 
         /// <summary>
-        /// Appends without clearing, so loading twice doubles the groups; a null record array
-        /// throws.
+        /// Clears before loading, so loading twice does not double the groups; a null record array
+        /// loads no groups.
         /// </summary>
         protected override bool OnLoad(AsyncTask task, object userState)
         {
+            this.ListClear();
             var records = this.owner.Device.FileManager.LoadContent<ContactGroupRecord>();
-            for (int i = 0; i < records.Length; i++)
+            for (int i = 0; records != null && i < records.Length; i++)
             {
                 ContactGroupRecord r = records[i];
                 var group = new ContactGroup(owner, r);
@@ -184,10 +192,14 @@ namespace ZALRELIN.Device.BlackBerry
         }
 
         /// <summary>
-        /// Same id rule as ContactList.Add: counting starts at zero regardless of loaded groups.
+        /// Same id rule as ContactList.Add: counting continues from the highest id in the list.
         /// </summary>
         public IContactGroup Add()
         {
+            using (var enumerator = this.GetEnumerator())
+                while (enumerator.MoveNext())
+                    if (enumerator.Current.Id > maxId)
+                        maxId = enumerator.Current.Id;
             var c = new ContactGroup(owner);
             c.Id = ++maxId;
             this.Add(c);

@@ -116,6 +116,21 @@ namespace ZALRELIN.Tests.Part007
         }
 
         [Fact]
+        public void ContactsLoadedTwiceKeepOneGroupAndOneAccount()
+        {
+            string path = WriteBackup(Path.Combine(dir, "twice.bbb"),
+                Tuple.Create("Address Book - All", ContactRecord(Text(0x20, "Ann"), Text(0x20, "Lee"), Text(0x3b, "Friends"))));
+            var device = (BlackBerryDevice)new BackupFileInfo(path).Device;
+
+            Assert.True(device.ContactManager.Load(null, null).WaitDone());
+            Assert.True(device.ContactManager.Load(null, null).WaitDone());
+
+            Assert.Single(device.ContactManager.Contacts.Cast<IContact>());
+            Assert.Single(device.ContactManager.Groups.Cast<IContactGroup>());
+            Assert.Single(device.ContactManager.Accounts.Cast<IContactAccount>());
+        }
+
+        [Fact]
         public void RecordCutShortEndsItsDatabaseAndTheRecordsBeforeItLoad()
         {
             byte[] call = Record(Text(12, "5551234"));
