@@ -79,7 +79,7 @@ namespace ZALRELIN.Device.BlackBerry
         /// </summary>
         public new Version OSVersionCode
         {
-            get { return new Version(base.OSVersionCode); }
+            get { return base.OSVersionCode == null ? null : new Version(base.OSVersionCode); }
             // Stores only the major and minor parts, for example 10.3.1 becomes "10.3". The getter
             // then needs a value that Version can parse.
             set { base.OSVersionCode = value.ToString(2); }
