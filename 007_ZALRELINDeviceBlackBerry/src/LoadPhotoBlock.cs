@@ -119,6 +119,10 @@ namespace ZALRELIN.Device.BlackBerry
                         start += (int)FileLength + (this.TotalRecordLength - tLength);
                         tLength = this.TotalRecordLength;
                     }
+                    else
+                    {
+                        tLength += 3;
+                    }
                 }
                 return start;
             }
