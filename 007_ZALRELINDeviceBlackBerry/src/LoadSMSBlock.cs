@@ -184,6 +184,11 @@ namespace ZALRELIN.Device.BlackBerry
                         {
                             // An empty field adds only its 3-byte header to the count.
                             recordLength += 3;
+                            if (recordLength >= this.TotalRecordLength)
+                            {
+                                flag = 0;
+                                break;
+                            }
                         }
                     }
                     this.record.Record.Number = this.record.Record.Number.TrimEnd(new char[] { ',' });
