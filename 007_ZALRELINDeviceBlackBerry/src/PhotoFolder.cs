@@ -112,7 +112,7 @@ namespace ZALRELIN.Device.BlackBerry
 		{
 			get
 			{
-				return this.path;
+				return this.Record.path ?? this.path;
 			}
 		}
 
