@@ -321,8 +321,8 @@ namespace ZALRELIN.Device.BlackBerry
         ///////////////////////////////////////////////////////////////////////
         IFavoriteFolder IFavoriteFolders.Find(object id)
         {
-            // The id must be a boxed long; a boxed int throws InvalidCastException.
-            return Find((long)id);
+            // The id may be a boxed int or a boxed long.
+            return Find(Convert.ToInt64(id));
         }
 
         ///////////////////////////////////////////////////////////////////////
