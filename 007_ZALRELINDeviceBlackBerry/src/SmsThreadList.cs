@@ -46,6 +46,10 @@ namespace ZALRELIN.Device.BlackBerry
 				{
 					SmsThread smsThread = new SmsThread(owner, msgThreadRecord);
 					base.ListAdd(smsThread);
+					if (smsThread.Id > this.maxId)
+					{
+						this.maxId = smsThread.Id;
+					}
 					smsThread.AcceptChanges();
 					MsgItemRecord[] items = msgThreadRecord.Items;
 					foreach (MsgItemRecord msgItemRecord in items)
@@ -90,7 +94,7 @@ namespace ZALRELIN.Device.BlackBerry
 			SmsThread smsThread = new SmsThread(owner, id, numbers, lastTime);
 			SmsThread obj = smsThread;
 			// The caller's id is always overwritten; the counter starts at 0, so the first thread
-			// gets 1. Loaded threads do not advance maxId, so a new id can match a loaded one.
+			// gets 1. Loaded threads advance maxId, so a new id follows the highest loaded one.
 			int num = this.maxId + 1;
 			this.maxId = num;
 			obj.Id = num;
