@@ -91,8 +91,11 @@ namespace ZALRELIN.Device.BlackBerry
             
             if (packetFileInfo != null)
             {
-                // Needs GetBackupPackets to have run at least once, because packetList is created
-                // only there.
+                // packetList is created here as well when GetBackupPackets has not run yet.
+                if (packetList == null)
+                {
+                    packetList = new List<IBBBackupFileInfo>();
+                }
                 packetList.Add(packetFileInfo);
             }
                                     
