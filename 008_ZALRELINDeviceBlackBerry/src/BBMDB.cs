@@ -337,7 +337,10 @@ namespace ZALRELIN.Device.BlackBerry
 						if (File.Exists(tFileName))
 						{
 							pathName = Path.Combine(rootDir, sshAttach.FileName);
-							File.Copy(tFileName, pathName, true);
+							if (tFileName != pathName)
+							{
+								File.Copy(tFileName, pathName, true);
+							}
 						}
 					}
 					else
@@ -791,12 +794,12 @@ namespace ZALRELIN.Device.BlackBerry
 		#region Plug functions:公共方法
 		private DateTime ConvertTimeStamp(long timeStamp, bool isMillisecond)
 		{
-			DateTime ret = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1));
+			DateTime ret = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 			if (isMillisecond)
 			{
-				return ret.AddMilliseconds(timeStamp);
+				return ret.AddMilliseconds(timeStamp).ToLocalTime();
 			}
-			return ret.AddSeconds(timeStamp);
+			return ret.AddSeconds(timeStamp).ToLocalTime();
 		}
 
 		private void GetCurDevUserId()

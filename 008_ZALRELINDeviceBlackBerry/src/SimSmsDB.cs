@@ -607,14 +607,13 @@ namespace ZALRELIN.Device.BlackBerry
         }
 
         /// <summary>
-        /// Treats the value as milliseconds since the Unix epoch. The epoch is shifted to local
-        /// time with the current offset, so daylight-saving changes between then and now are not
-        /// applied per date.
+        /// Treats the value as milliseconds since the Unix epoch. The UTC time is shifted to local
+        /// time with the offset at that date, so daylight-saving changes are applied per date.
         /// </summary>
         private DateTime ConvertTimeStamp(long timeStamp)
         {
-            DateTime refTime = new DateTime(1970, 1, 1);
-            return TimeZone.CurrentTimeZone.ToLocalTime(refTime).AddMilliseconds(timeStamp);
+            DateTime refTime = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+            return refTime.AddMilliseconds(timeStamp).ToLocalTime();
         }
 
         private List<DBThreadItem> QueryAllDBThreads()
