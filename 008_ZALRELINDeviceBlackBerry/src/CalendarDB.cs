@@ -71,6 +71,7 @@ namespace ZALRELIN.Device.BlackBerry
                 return;
             }
             List<CalendarDBItem> calendarList = this.QueryCalendarList();
+            HashSet<int> loadedAccountIds = new HashSet<int>();
             foreach (CalendarDBItem item in calendarList)
             {
                 //add calendar
@@ -86,7 +87,8 @@ namespace ZALRELIN.Device.BlackBerry
 
                 // Events are looked up by the calendar's account id, because the query filters on
                 // account_id.
-                List<EventDBItem> queryEvents = this.QueryEventsById(calendarItem.AccountId);
+                List<EventDBItem> queryEvents = loadedAccountIds.Add(calendarItem.AccountId)
+                    ? this.QueryEventsById(calendarItem.AccountId) : new List<EventDBItem>();
                 foreach (EventDBItem inItem in queryEvents)
                 {
                     BB10CalendarEventItem eventItem = new BB10CalendarEventItem();

@@ -161,6 +161,25 @@ namespace ZALRELIN.Tests.Part008
             Assert.Equal("song", device.MusicManager.Musics.Cast<IAudio>().Single().Title);
         }
 
+        IMobileDevice UnpackedDevice(string root)
+        {
+            var info = (BB10BackupFileInfo)DecryptHelper.ParseBB10Packet(WriteBbb("z10.bbb", "10.3.1.2726"));
+            info.UnzipDirPath = root;
+            info.Decompressed = true;
+            return info.Device;
+        }
+
+        [Fact]
+        public void AnAccountWithTwoCalendarsGivesEachEventOnce()
+        {
+            string root = WriteUnpacked();
+            Db(root, PimDir + "/1-pim.db", "INSERT INTO Calendar VALUES(2, 5);");
+            IMobileDevice device = UnpackedDevice(root);
+
+            Assert.True(device.CalendarManager.Load(null, null).WaitDone());
+            Assert.Equal("Dentist", device.CalendarManager.Events.Cast<ICalendarEvent>().Single().Title);
+        }
+
         [Fact]
         public void BackupNeedingAKeyReportsTheRefusalAndNothingIsDecrypted()
         {
