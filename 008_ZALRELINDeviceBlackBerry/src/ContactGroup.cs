@@ -30,7 +30,8 @@ namespace ZALRELIN.Device.BlackBerry
                 Id = Id,
                 MemberCount = memberCount,
                 AccountName = AccountName,
-                AccountType = AccountType
+                AccountType = AccountType,
+                Note = Note
             };
         }
 
