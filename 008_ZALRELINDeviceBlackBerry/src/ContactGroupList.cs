@@ -30,12 +30,16 @@ namespace ZALRELIN.Device.BlackBerry
         #endregion
 
         /// <summary>
-        /// groupsDict is never assigned in this class, so this lookup needs it to be set before
-        /// use.
+        /// groupsDict is never assigned in this class, so this lookup falls back to a linear
+        /// search when it is unset.
         /// </summary>
         public ContactGroup FindByDict(int groupId)
         {
             ContactGroup contactGroup = null;
+            if (groupsDict == null)
+            {
+                return Find(groupId);
+            }
             groupsDict.TryGetValue(groupId, out contactGroup);
 
             return contactGroup;
