@@ -77,8 +77,8 @@ namespace ZALRELIN.Device.BlackBerry
                 return this.Load(null, null).WaitDone();
             }
 
-            // Returns false when the state was already Loaded and no wait happened.
-            return ok;
+            // Returns true when the state was already Loaded and no wait happened.
+            return true;
         }
 
         #endregion
