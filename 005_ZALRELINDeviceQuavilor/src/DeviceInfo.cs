@@ -333,8 +333,8 @@ namespace ZALRELIN.Device.Quavilor
         {
             get
             {
-                // Throws if the stored text is null or not a valid version string.
-                return new Version(base.OSVersionCode);
+                // Null if the stored text is not set; throws if it is not a valid version string.
+                return base.OSVersionCode == null ? null : new Version(base.OSVersionCode);
             }
             set
             {

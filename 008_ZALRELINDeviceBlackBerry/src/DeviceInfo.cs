@@ -156,9 +156,9 @@ namespace ZALRELIN.Device.BlackBerry
         /// </summary>
         public new Version OSVersionCode
         {
-            get { return new Version(base.OSVersionCode); }
-            // Stores only major.minor, so 10.3.1 reads back as 10.3; the getter throws if the base
-            // string is null or badly formed.
+            get { return string.IsNullOrEmpty(base.OSVersionCode) ? null : new Version(base.OSVersionCode); }
+            // Stores only major.minor, so 10.3.1 reads back as 10.3; the getter returns null if the base
+            // string is not set and throws if it is badly formed.
             set { base.OSVersionCode = value.ToString(2); }
         }
         #endregion
