@@ -188,8 +188,8 @@ namespace ZALRELIN.Device.BlackBerry
             #endregion
 
             /// <summary>
-            /// Any exception stops the loop and returns the contacts converted so far. That means
-            /// one bad row drops every contact after it, not only itself.
+            /// An exception while converting a row skips only that row. An exception from the
+            /// main query returns the contacts converted so far.
             /// </summary>
             public List<Contact> GetContacts()
             {
@@ -201,8 +201,14 @@ namespace ZALRELIN.Device.BlackBerry
                     {
                         foreach (DataRow dataRow in dataRows)
                         {
-                            Contact contact = ConvertToContact(dataRow);
-                            retContacts.Add(contact);
+                            try
+                            {
+                                Contact contact = ConvertToContact(dataRow);
+                                retContacts.Add(contact);
+                            }
+                            catch (Exception)
+                            {
+                            }
                         }
                     }
                 }
@@ -271,7 +277,7 @@ namespace ZALRELIN.Device.BlackBerry
 
             /// <summary>
             /// Dates are not wrapped in a try. A value that Convert.ToDateTime cannot parse goes up
-            /// through ConvertToContact and ends GetContacts early.
+            /// through ConvertToContact and makes GetContacts skip that contact.
             /// </summary>
             private void SetContactDate(Contact item) {
                 List<SQLiteParameter> sqlParams = new List<SQLiteParameter>();
@@ -367,11 +373,12 @@ namespace ZALRELIN.Device.BlackBerry
                     foreach (DataRow row in dataRows)
                     {
                         SubKind subKind = GetSubKind(row);
-                        // There is no case for PropertyKind.fax, so fax rows are read but dropped.
+                        // Fax rows are added to the phone numbers.
                         // Phone and fax are separate kind values in the query.
                         switch (kind)
                         {
                             case PropertyKind.phone:
+                            case PropertyKind.fax:
                                 Contact.NormalProperty phone = this.ConvertToNormalItem<Contact.NormalProperty>(row, kind);
                                 contact.PhoneNumbers.Add(phone);
                                 break;

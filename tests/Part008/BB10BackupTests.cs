@@ -181,6 +181,21 @@ namespace ZALRELIN.Tests.Part008
         }
 
         [Fact]
+        public void AnEmptyDateDropsNoOtherContactAndFaxNumbersAreKept()
+        {
+            string root = WriteUnpacked();
+            Db(root, PimDir + "/2-pim.db", "INSERT INTO ContactAttribute VALUES(1, 'date', 'birthday', NULL, '', NULL);" +
+                "INSERT INTO Contact VALUES(2, NULL, NULL);" +
+                "INSERT INTO ContactAttribute VALUES(2, 'name', 'given', NULL, 'Bob', NULL), (2, 'fax', 'work', 'Work fax', '5550000', NULL);");
+            IMobileDevice device = UnpackedDevice(root);
+
+            Assert.True(device.ContactManager.Load(null, null).WaitDone());
+            IContact contact = device.ContactManager.Contacts.Cast<IContact>().Single();
+            Assert.Equal("Bob", contact.GivenName);
+            Assert.Equal("5550000", contact.PhoneNumbers.Cast<IContactNormalProperty>().Single().Value);
+        }
+
+        [Fact]
         public void BackupNeedingAKeyReportsTheRefusalAndNothingIsDecrypted()
         {
             var info = (BB10BackupFileInfo)DecryptHelper.ParseBB10Packet(WriteBbb("z10.bbb", "10.3.1.2726"));
