@@ -143,7 +143,7 @@ namespace ZALRELIN.Device.BlackBerry
 			System.Diagnostics.Trace.WriteLine("<MT_BB> start get videoList...");
 			videoList = new List<string>();
 			AddCamera(false, true);
-			AddTooLongPathFile(false,true,true);
+			AddTooLongPathFile(false,true,false);
 	
 			DirectoryInfo videoDirectory = null;
 			string videoPath = System.IO.Path.Combine(mediaRootPath, @"videos");
