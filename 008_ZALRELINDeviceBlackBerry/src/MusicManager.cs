@@ -93,9 +93,9 @@ namespace ZALRELIN.Device.BlackBerry
 
         public MediaCapacitability Capacitabilities
         {
-            // The flags say delete, write and edit, but the save and add members here throw
+            // Only delete is offered; the save and add members here throw
             // NotSupportedException.
-            get { return MediaCapacitability.Delete | MediaCapacitability.Write | MediaCapacitability.Edit; }
+            get { return MediaCapacitability.Delete; }
         }
 
         #endregion
