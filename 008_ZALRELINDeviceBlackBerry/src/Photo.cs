@@ -108,7 +108,7 @@ internal class Photo : DataItem<Photo.PhotoRecord>, IPhoto
 	{
 		Record.id						= photoInfo.Id;
 		Record.addedTime				= photoInfo.CreateTime;
-		Record.extension				= System.IO.Path.GetExtension(photoInfo.Path).TrimStart( new char[] { '.' });
+		Record.extension				= (System.IO.Path.GetExtension(photoInfo.Path) ?? string.Empty).TrimStart( new char[] { '.' });
 		Record.title					= photoInfo.Title;
 		Record.filename					= System.IO.Path.GetFileName( photoInfo.Path);
 		Record.storeMedium				= StoreMedium.Phone;
