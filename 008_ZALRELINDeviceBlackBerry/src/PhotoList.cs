@@ -38,12 +38,12 @@ internal class PhotoList : DataItemList<Photo, IPhoto>, IPhotoList
 	}
 
 	/// <summary>
-	/// Both timestamps are the local time now, and the media type defaults to Audio.
+	/// Both timestamps are the local time now, and the media type defaults to Photo.
 	/// </summary>
 	public IPhoto Add( string destFileName)
 	{
 		DateTime now = DateTime.Now;
-		return Add( destFileName, MediaType.Audio, now, now);
+		return Add( destFileName, MediaType.Photo, now, now);
 	}
 
 	public IPhoto Add( string destFileName, MediaType mediaType, DateTime createTime, DateTime modifiedTime)
