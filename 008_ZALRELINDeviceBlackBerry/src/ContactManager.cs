@@ -172,13 +172,11 @@ namespace ZALRELIN.Device.BlackBerry
         {
             get
             {
-                // These flags include Save and RemoveAll, even though ClearAll, PrepareSave and
-                // the list Save methods throw.
+                // Save and RemoveAll are not offered, as ClearAll, PrepareSave and the list Save
+                // methods throw.
                 return ContactCapacitabilities.Account |
                     ContactCapacitabilities.Group |
-                    ContactCapacitabilities.FindByNumber |
-                    ContactCapacitabilities.RemoveAll |
-                    ContactCapacitabilities.Save;
+                    ContactCapacitabilities.FindByNumber;
             }
         }
 

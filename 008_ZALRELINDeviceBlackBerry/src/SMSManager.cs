@@ -75,8 +75,7 @@ namespace ZALRELIN.Device.BlackBerry
 		{
 			get
 			{
-				return SmsCapacitabilities.SupportSaveChangesToDevice |
-						SmsCapacitabilities.SupportOrigineData;
+				return SmsCapacitabilities.SupportOrigineData;
 			}
 		}
 		
