@@ -274,21 +274,23 @@ namespace ZALRELIN.Device.BlackBerry
 
                 switch (smsItem.folderId)
                 {
-                    // Read state is set only for inbox messages and is true only when status
-                    // equals 1. In every other folder Read keeps its default of false, so those
-                    // messages add to the thread's unread count.
+                    // Inbox messages are read only when status equals 1. Draft, sent and pending
+                    // messages are marked read; in any other folder Read keeps its default of false.
                     case 1:// sms inbox
                         sms.SendState = SmsSendState.Received;
                         sms.Read = smsItem.status == 1;
                         break;
                     case 2:// sms draft
                         sms.SendState = SmsSendState.Draft;
+                        sms.Read = true;
                         break;
                     case 3:
                         sms.SendState = SmsSendState.Sent;
+                        sms.Read = true;
                         break;
                     case 4:
                         sms.SendState = SmsSendState.Pending;
+                        sms.Read = true;
                         break;
                 }
                 return sms;
@@ -332,11 +334,12 @@ namespace ZALRELIN.Device.BlackBerry
                     {
                         // The copy happens only when the file name differs and the attachment name
                         // has an extension. For example, a stored file named 1234 with the name
-                        // pic.jpg is copied to NewAttachFiles/pic.jpg.
+                        // pic.jpg and rowId 7 is copied to NewAttachFiles/7/pic.jpg.
                         if (!(Path.GetFileName(localPath) == dbAttach.name) && !string.IsNullOrEmpty(attach.Extension))
                         {
                             // change file name
-                            string newFile = GetNewAttachPath(dbAttach.name);
+                            string newFile = GetNewAttachPath(Path.Combine(dbAttach.rowId.ToString(), dbAttach.name));
+                            Directory.CreateDirectory(Path.GetDirectoryName(newFile));
                             File.Copy(localPath, newFile, true);
                             attach.Path = newFile;
                         }
@@ -371,7 +374,8 @@ namespace ZALRELIN.Device.BlackBerry
                 {
                     try{
                         byte[] fileBytes = System.Text.Encoding.Default.GetBytes(dbAttach.bodyBytes);
-                        string localPath = GetNewAttachPath(dbAttach.name);
+                        string localPath = GetNewAttachPath(Path.Combine(dbAttach.rowId.ToString(), dbAttach.name));
+                        Directory.CreateDirectory(Path.GetDirectoryName(localPath));
                         // Removes the trailing ".txt" (4 characters) from these two double
                         // extensions. For example, a.cs.txt becomes a.cs.
                         if (dbAttach.name.EndsWith(".cs.txt") || dbAttach.name.EndsWith(".xls.txt"))

@@ -196,6 +196,25 @@ namespace ZALRELIN.Tests.Part008
         }
 
         [Fact]
+        public void SentMessagesAreReadAndAttachmentsOfOneNameKeepTheirOwnFiles()
+        {
+            string root = WriteUnpacked();
+            Db(root, TextDir + "/messages.db",
+                "INSERT INTO Messages VALUES(11, 'application/vnd.blackberry.mms', 1, 3, 1, '', 0, 0, 0, 0, 0, '', '', 0), (12, 'application/vnd.blackberry.mms', 1, 3, 1, '', 0, 0, 0, 0, 0, '', '', 0);" +
+                "INSERT INTO Attachments VALUES('photo.jpg', 'image/jpeg', '/var/db/text_messaging/att/1', NULL, 11, NULL, NULL, 1), ('photo.jpg', 'image/jpeg', '/var/db/text_messaging/att/2', NULL, 12, NULL, NULL, 1);");
+            File(root, TextDir + "/att/1", 2500);
+            File(root, TextDir + "/att/2", 3500);
+            IMobileDevice device = UnpackedDevice(root);
+
+            Assert.True(device.SmsManager.Threads.Load(null, null).WaitDone());
+            ISmsThread thread = device.SmsManager.Threads.Cast<ISmsThread>().Single();
+            Assert.Equal(0, thread.UnReadCount);
+            ISmsItem[] items = thread.Items.Cast<ISmsItem>().ToArray();
+            Assert.Equal(2500, new FileInfo(items.Single(i => i.Id == 11).Attachments.Cast<IAttachment>().Single().Path).Length);
+            Assert.Equal(3500, new FileInfo(items.Single(i => i.Id == 12).Attachments.Cast<IAttachment>().Single().Path).Length);
+        }
+
+        [Fact]
         public void BackupNeedingAKeyReportsTheRefusalAndNothingIsDecrypted()
         {
             var info = (BB10BackupFileInfo)DecryptHelper.ParseBB10Packet(WriteBbb("z10.bbb", "10.3.1.2726"));
