@@ -262,8 +262,7 @@ namespace ZALRELIN.Device.BlackBerry
             public StoreMedium storeMedium = StoreMedium.Device;
 
             /// <summary>
-            /// The path constructor leaves this default as is, so videos built from a path report
-            /// MediaType.Music.
+            /// The path constructor sets this to MediaType.Video.
             /// </summary>
             public MediaType type = MediaType.Music;
 
@@ -284,6 +283,7 @@ namespace ZALRELIN.Device.BlackBerry
             public VideoRecord(string path, long id)
             {
                 this.id = id;
+                this.type = MediaType.Video;
                 this.title = System.IO.Path.GetFileNameWithoutExtension(path);
                 this.path = path;
                 this.filename = System.IO.Path.GetFileName(path);

@@ -215,6 +215,18 @@ namespace ZALRELIN.Tests.Part008
         }
 
         [Fact]
+        public void VideosOfABackupAreVideos()
+        {
+            string root = WriteUnpacked();
+            File(root, "M/media/videos/clip.mp4", 5000);
+            IMobileDevice device = UnpackedDevice(root);
+
+            Assert.True(device.VideoManager.Load(null, null).WaitDone());
+            IFileMedia video = device.VideoManager.Folders.Cast<IVideoFolder>().SelectMany(f => f.Items.Cast<IFileMedia>()).Single();
+            Assert.Equal(MediaType.Video, video.MediaType);
+        }
+
+        [Fact]
         public void BackupNeedingAKeyReportsTheRefusalAndNothingIsDecrypted()
         {
             var info = (BB10BackupFileInfo)DecryptHelper.ParseBB10Packet(WriteBbb("z10.bbb", "10.3.1.2726"));
