@@ -3,6 +3,7 @@ using System.Linq;
 using System.Threading;
 using Xunit;
 using ZALRELIN.Device;
+using ZALRELIN.Device.AppData;
 using ZALRELIN.Device.AppData.Data.WhatsApp;
 
 namespace ZALRELIN.Tests.Part004
@@ -47,7 +48,23 @@ namespace ZALRELIN.Tests.Part004
                 WhatsAppAttachment attachment = (WhatsAppAttachment)messages[1].Attachments[0];
                 Assert.Equal(MediaType.Image, attachment.MediaType);
                 Assert.Equal(photo, attachment.Record.localpath);
+                // The photo counts as a photo only, not also among the other attachments.
+                Assert.Equal(0, manager.OthersAttachments.Count);
                 GC.KeepAlive(manager);
+            }
+        }
+
+        [Fact]
+        public void AppDataManagerLoadEndsCompletedAfterTheDeletedMessageScan()
+        {
+            using (AppFolder folder = new AppFolder())
+            {
+                folder.Db(@"Databases/msgstore.db", "create table messages(_id integer primary key)");
+
+                AppDataManager manager = new AppDataManager();
+                Assert.True(manager.LoadData(LoadKind.Android, BackupAppKind.Whatsapp, folder.Path, null, null).WaitDone());
+
+                Assert.Equal(SyncState.Completed, ((WhatsAppThreadList)manager.WhatsAppManager.Threads).SyncState);
             }
         }
     }

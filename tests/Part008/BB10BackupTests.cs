@@ -161,6 +161,71 @@ namespace ZALRELIN.Tests.Part008
             Assert.Equal("song", device.MusicManager.Musics.Cast<IAudio>().Single().Title);
         }
 
+        IMobileDevice UnpackedDevice(string root)
+        {
+            var info = (BB10BackupFileInfo)DecryptHelper.ParseBB10Packet(WriteBbb("z10.bbb", "10.3.1.2726"));
+            info.UnzipDirPath = root;
+            info.Decompressed = true;
+            return info.Device;
+        }
+
+        [Fact]
+        public void AnAccountWithTwoCalendarsGivesEachEventOnce()
+        {
+            string root = WriteUnpacked();
+            Db(root, PimDir + "/1-pim.db", "INSERT INTO Calendar VALUES(2, 5);");
+            IMobileDevice device = UnpackedDevice(root);
+
+            Assert.True(device.CalendarManager.Load(null, null).WaitDone());
+            Assert.Equal("Dentist", device.CalendarManager.Events.Cast<ICalendarEvent>().Single().Title);
+        }
+
+        [Fact]
+        public void AnEmptyDateDropsNoOtherContactAndFaxNumbersAreKept()
+        {
+            string root = WriteUnpacked();
+            Db(root, PimDir + "/2-pim.db", "INSERT INTO ContactAttribute VALUES(1, 'date', 'birthday', NULL, '', NULL);" +
+                "INSERT INTO Contact VALUES(2, NULL, NULL);" +
+                "INSERT INTO ContactAttribute VALUES(2, 'name', 'given', NULL, 'Bob', NULL), (2, 'fax', 'work', 'Work fax', '5550000', NULL);");
+            IMobileDevice device = UnpackedDevice(root);
+
+            Assert.True(device.ContactManager.Load(null, null).WaitDone());
+            IContact contact = device.ContactManager.Contacts.Cast<IContact>().Single();
+            Assert.Equal("Bob", contact.GivenName);
+            Assert.Equal("5550000", contact.PhoneNumbers.Cast<IContactNormalProperty>().Single().Value);
+        }
+
+        [Fact]
+        public void SentMessagesAreReadAndAttachmentsOfOneNameKeepTheirOwnFiles()
+        {
+            string root = WriteUnpacked();
+            Db(root, TextDir + "/messages.db",
+                "INSERT INTO Messages VALUES(11, 'application/vnd.blackberry.mms', 1, 3, 1, '', 0, 0, 0, 0, 0, '', '', 0), (12, 'application/vnd.blackberry.mms', 1, 3, 1, '', 0, 0, 0, 0, 0, '', '', 0);" +
+                "INSERT INTO Attachments VALUES('photo.jpg', 'image/jpeg', '/var/db/text_messaging/att/1', NULL, 11, NULL, NULL, 1), ('photo.jpg', 'image/jpeg', '/var/db/text_messaging/att/2', NULL, 12, NULL, NULL, 1);");
+            File(root, TextDir + "/att/1", 2500);
+            File(root, TextDir + "/att/2", 3500);
+            IMobileDevice device = UnpackedDevice(root);
+
+            Assert.True(device.SmsManager.Threads.Load(null, null).WaitDone());
+            ISmsThread thread = device.SmsManager.Threads.Cast<ISmsThread>().Single();
+            Assert.Equal(0, thread.UnReadCount);
+            ISmsItem[] items = thread.Items.Cast<ISmsItem>().ToArray();
+            Assert.Equal(2500, new FileInfo(items.Single(i => i.Id == 11).Attachments.Cast<IAttachment>().Single().Path).Length);
+            Assert.Equal(3500, new FileInfo(items.Single(i => i.Id == 12).Attachments.Cast<IAttachment>().Single().Path).Length);
+        }
+
+        [Fact]
+        public void VideosOfABackupAreVideos()
+        {
+            string root = WriteUnpacked();
+            File(root, "M/media/videos/clip.mp4", 5000);
+            IMobileDevice device = UnpackedDevice(root);
+
+            Assert.True(device.VideoManager.Load(null, null).WaitDone());
+            IFileMedia video = device.VideoManager.Folders.Cast<IVideoFolder>().SelectMany(f => f.Items.Cast<IFileMedia>()).Single();
+            Assert.Equal(MediaType.Video, video.MediaType);
+        }
+
         [Fact]
         public void BackupNeedingAKeyReportsTheRefusalAndNothingIsDecrypted()
         {

@@ -29,8 +29,7 @@ namespace ZALRELIN.AppData.WeChat
         }
 
         /// <summary>
-        /// Fills the record through the property setters. msg and type are accepted but not stored,
-        /// so Msg and Type keep their defaults.
+        /// Fills the record through the property setters, including msg and type.
         /// </summary>
         internal AndroidWeChatMsgItem(AndroidWeChatThread thread, string chatid, int tableid, int localid, long servierid, DateTime modifytime, string msg, int status, int type, int des, string sender)
             :this(thread)
@@ -40,13 +39,15 @@ namespace ZALRELIN.AppData.WeChat
             LocalId = localid;
             ServerId = servierid;
             MsgTime = modifytime;
+            Msg = msg;
             Status = status;
+            Type = type;
             Des = des;
             Sender = sender;
         }
 
         /// <summary>
-        /// Copies the identity, time, status, direction and sender. Msg, Type, SenderName,
+        /// Copies the identity, time, text, status, type, direction and sender. SenderName,
         /// SenderHeadImage and the attachments are left as they were.
         /// </summary>
         public void Assign(object source)
@@ -59,7 +60,9 @@ namespace ZALRELIN.AppData.WeChat
                 LocalId = item.LocalId;
                 ServerId = item.ServerId;
                 MsgTime = item.MsgTime;
+                Msg = item.Msg;
                 Status = item.Status;
+                Type = item.Type;
                 Des = item.Des;
                 Sender = item.Sender;
             }
