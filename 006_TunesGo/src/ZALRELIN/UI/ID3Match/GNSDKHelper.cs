@@ -859,21 +859,21 @@ namespace ZALRELIN.UI.ID3Match
                 // A copy is passed, so the original tag is replaced only through the assignments
                 // below.
                 MediaID3Info src = tag.Copy();
-                MediaID3Info nask = GNSDKHelper.GetTag(inputStream, this, src, ref FixFailedReason, fillAll);
+                MediaID3Info filledTag = GNSDKHelper.GetTag(inputStream, this, src, ref FixFailedReason, fillAll);
                 if (fillAll == true)
                 {
                     // GetTag returns the passed copy itself when nothing was filled, which counts
                     // as failure unless that tag is already complete.
-                    if (object.ReferenceEquals(nask, src) && !nask.ID3IsComplete())
+                    if (object.ReferenceEquals(filledTag, src) && !filledTag.ID3IsComplete())
                     {
                         return false;
                     }
-                    tag = nask;
+                    tag = filledTag;
                     return true;
                 }
                 else
                 {
-                    tag = nask.Copy();
+                    tag = filledTag.Copy();
                     // Without fillAll, success means the filled tag passes IsCompleted. The copy
                     // is kept either way, so Tag reflects any partial fill.
                     return tag.IsCompleted();
