@@ -466,29 +466,29 @@ namespace ZALRELIN.UI.ID3Match
                 GnAlbum g_album = album.next();
                 // Each album starts from the caller's tag as modified by earlier albums, because
                 // tag is reassigned inside the loop.
-                MediaID3Info lastAlbumTaga = tag.Copy();
+                MediaID3Info lastAlbumTag = tag.Copy();
                 if (!string.IsNullOrEmpty(g_album.Title.Display))
                 {
-                    lastAlbumTaga.Album_name = GetString(g_album.Title.Display);
+                    lastAlbumTag.Album_name = GetString(g_album.Title.Display);
                 }
 
                 if (!String.IsNullOrEmpty(g_album.Artist.Name.Display))
                 {
-                    lastAlbumTaga.AlbumArtist = GetString(g_album.Artist.Name.Display);
+                    lastAlbumTag.AlbumArtist = GetString(g_album.Artist.Name.Display);
                 }
 
                 if (!String.IsNullOrEmpty(g_album.Year))
-                    lastAlbumTaga.Album_year = GetString(g_album.Year);
+                    lastAlbumTag.Album_year = GetString(g_album.Year);
 
                 if (!String.IsNullOrEmpty(g_album.Genre(GnDataLevel.kDataLevel_1)))
-                    lastAlbumTaga.Album_genre = g_album.Genre(GnDataLevel.kDataLevel_1);
+                    lastAlbumTag.Album_genre = g_album.Genre(GnDataLevel.kDataLevel_1);
 
 
                 var trackenum = g_album.TracksMatched.GetEnumerator();
                 bool bMatchedAlbum = false;
                 while (trackenum.hasNext())
                 {
-                    MediaID3Info lastTrackTag = lastAlbumTaga.Copy();
+                    MediaID3Info lastTrackTag = lastAlbumTag.Copy();
                     GnTrack curTrack = trackenum.next();
                     string artistName = GetString(curTrack.Artist.Name.Display);
                     if (!String.IsNullOrEmpty(artistName))
@@ -502,7 +502,7 @@ namespace ZALRELIN.UI.ID3Match
 
                     // Later tracks of the same album build on this track's values, so a field one
                     // track leaves empty can keep the previous track's value.
-                    lastAlbumTaga = lastTrackTag.Copy();
+                    lastAlbumTag = lastTrackTag.Copy();
 
                     tag = lastTrackTag.Copy();
                     if (lastTrackTag.IsCompleted())
@@ -534,18 +534,18 @@ namespace ZALRELIN.UI.ID3Match
             while (album.hasNext())
             {
                 GnAlbum g_album = album.next();
-                MediaID3Info lastAlbumTaga = tag.Copy();
-                if (String.IsNullOrEmpty(lastAlbumTaga.Album_name))
-                    lastAlbumTaga.Album_name = GetString(g_album.Title.Display);
+                MediaID3Info lastAlbumTag = tag.Copy();
+                if (String.IsNullOrEmpty(lastAlbumTag.Album_name))
+                    lastAlbumTag.Album_name = GetString(g_album.Title.Display);
 
-                if (String.IsNullOrEmpty(lastAlbumTaga.AlbumArtist))
-                    lastAlbumTaga.AlbumArtist = GetString(g_album.Artist.Name.Display);
+                if (String.IsNullOrEmpty(lastAlbumTag.AlbumArtist))
+                    lastAlbumTag.AlbumArtist = GetString(g_album.Artist.Name.Display);
 
-                if (String.IsNullOrEmpty(lastAlbumTaga.Album_year))
-                    lastAlbumTaga.Album_year = GetString(g_album.Year);
+                if (String.IsNullOrEmpty(lastAlbumTag.Album_year))
+                    lastAlbumTag.Album_year = GetString(g_album.Year);
 
-                if (String.IsNullOrEmpty(lastAlbumTaga.Album_genre))
-                    lastAlbumTaga.Album_genre = g_album.Genre(GnDataLevel.kDataLevel_1);
+                if (String.IsNullOrEmpty(lastAlbumTag.Album_genre))
+                    lastAlbumTag.Album_genre = g_album.Genre(GnDataLevel.kDataLevel_1);
 
                 GnTrackEnumerator westenum = g_album.TracksMatched.GetEnumerator();
                 bool bMatchedAlbum = false;
@@ -553,7 +553,7 @@ namespace ZALRELIN.UI.ID3Match
                 // 先从专辑查找Track
                 while (westenum.hasNext())
                 {
-                    MediaID3Info lastTrackTag = lastAlbumTaga.Copy();
+                    MediaID3Info lastTrackTag = lastAlbumTag.Copy();
                     GnTrack curTrack = westenum.next();
                     string artistName = GetString(curTrack.Artist.Name.Display);
                     // The check is against the incoming tag's artist, so the artist fills only
@@ -572,7 +572,7 @@ namespace ZALRELIN.UI.ID3Match
                     {
                         // Only a complete match is copied back, so partial values from earlier
                         // matched tracks do not carry over to the next one.
-                        lastAlbumTaga = lastTrackTag.Copy();
+                        lastAlbumTag = lastTrackTag.Copy();
                         tag = lastTrackTag.Copy();
                         bMatchedAlbum = true;
                         break;
@@ -588,7 +588,7 @@ namespace ZALRELIN.UI.ID3Match
                 GnTrackEnumerator trackenum = g_album.Tracks.GetEnumerator();
                 while (trackenum.hasNext())
                 {
-                    MediaID3Info lastTrackTag = lastAlbumTaga.Copy();
+                    MediaID3Info lastTrackTag = lastAlbumTag.Copy();
                     GnTrack curTrack = trackenum.next();
                     Console.WriteLine(g_album.Title.Display + "_" + g_album.Artist.Name.Display + "_" + g_album.Year.ToString() + "_" + g_album.Genre(GnDataLevel.kDataLevel_1)
                         + "_" + curTrack.Title.Display + "_" + curTrack.Artist.Name.Display + "_" + curTrack.TrackNumber.ToString());
@@ -605,16 +605,16 @@ namespace ZALRELIN.UI.ID3Match
 
                     if (lastTrackTag.IsCompleted())
                     {
-                        lastAlbumTaga = lastTrackTag.Copy();
+                        lastAlbumTag = lastTrackTag.Copy();
                         break;
                     }
                 }
 
                 // If neither pass completes the tag, the next album is tried starting again from
                 // the unchanged tag.
-                if (lastAlbumTaga.IsCompleted())
+                if (lastAlbumTag.IsCompleted())
                 {
-                    tag = lastAlbumTaga.Copy();
+                    tag = lastAlbumTag.Copy();
                     break;
                 }
             }
