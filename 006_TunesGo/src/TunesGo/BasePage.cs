@@ -11,7 +11,7 @@ namespace TunesGo
         protected IMobileDevice device;
 
         /// <summary>The SyncVersion of the device data the page last showed.</summary>
-        protected int gc;
+        protected int syncVersion;
 
         /// <summary>A page starts on the phone the program shows (a photo page finds its album by it at once).</summary>
         public BasePage()
@@ -31,8 +31,8 @@ namespace TunesGo
 
         public int SyncVersion
         {
-            get { return gc; }
-            set { gc = value; }
+            get { return syncVersion; }
+            set { syncVersion = value; }
         }
 
         /// <summary>Called when Device is set.</summary>

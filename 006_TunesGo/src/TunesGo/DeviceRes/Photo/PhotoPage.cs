@@ -519,7 +519,7 @@ namespace TunesGo.DeviceRes.Photo
             {
                 IPhotoAlbum camAlbum = device.PhotoManager.Folders.CameraFolder;
                 IPhotoAlbum libAlbum = device.PhotoManager.Folders.GetLibraryFolder();
-                this.gc = device.PhotoManager.SyncVersion;
+                this.syncVersion = device.PhotoManager.SyncVersion;
 
                 pfDics = new Dictionary<IPhoto, IPhotoAlbum>();
                 Dictionary<IPhoto, IFavoriteItem> dicTmp = null;
@@ -634,7 +634,7 @@ namespace TunesGo.DeviceRes.Photo
             Dictionary<IPhoto, IFavoriteItem> pfDics = null;
             try
             {
-                this.gc = device.PhotoManager.SyncVersion;
+                this.syncVersion = device.PhotoManager.SyncVersion;
 
                 pfDics = new Dictionary<IPhoto, IFavoriteItem>();
                 photos = GetPhotoFromFolder(album, ref pfDics);

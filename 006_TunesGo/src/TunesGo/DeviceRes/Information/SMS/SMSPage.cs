@@ -229,9 +229,9 @@ namespace TunesGo.DeviceRes.Information.SMS
             ISmsManager mgr = this.device.SmsManager;
             // Handles each sync version only once, so a repeated callback for the same load does
             // not rebuild the list or show the permission dialog twice.
-            if (gc != mgr.Threads.SyncVersion)
+            if (syncVersion != mgr.Threads.SyncVersion)
             {
-                gc = mgr.Threads.SyncVersion;
+                syncVersion = mgr.Threads.SyncVersion;
                 if (e.Result == SyncResult.Completed)
                 {
                     // A completed thread sync goes on to load the messages of each thread. Any
