@@ -10,13 +10,13 @@ namespace TunesGo
     /// <summary>
     /// A small dialog that shows a job's title and progress; Execute starts the job once the
     /// dialog is shown. While quitAskCancel is set, closing it (but by its own DialogResult OK:
-    /// Mono reports that close as UserClosing too) asks first and cancels gd.
+    /// Mono reports that close as UserClosing too) asks first and cancels runningTask.
     /// </summary>
     public class ProgressForm : BaseForm
     {
         protected IMobileDevice device;
         /// <summary>The running job, cancelled when the user closes the dialog.</summary>
-        protected IAsyncTask gd;
+        protected IAsyncTask runningTask;
         protected bool quitAskCancel;
         protected GLabel lblTitle;
         protected GLabel lblProgress;
@@ -100,11 +100,11 @@ namespace TunesGo
             {
                 if (MsgBox.ShowQuestion(this, ML.GetText("INF_Areyousurecancel", "Are you sure to cancel?")) != DialogResult.Yes)
                 {
-                    e.Cancel = DialogResult != DialogResult.OK && (gd == null || !gd.IsCompleted);
+                    e.Cancel = DialogResult != DialogResult.OK && (runningTask == null || !runningTask.IsCompleted);
                     return;
                 }
-                if (gd != null)
-                    gd.Cancel();
+                if (runningTask != null)
+                    runningTask.Cancel();
                 DialogResult = DialogResult.Cancel;
             }
             base.OnFormClosing(e);

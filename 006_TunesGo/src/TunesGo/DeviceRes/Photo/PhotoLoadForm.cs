@@ -30,13 +30,13 @@ namespace TunesGo.DeviceRes.Photo
 		}
 
 		/// <summary>
-		/// gd is the load task. ProgressChanged is attached after Load returns, so progress raised
+		/// runningTask is the load task. ProgressChanged is attached after Load returns, so progress raised
 		/// before that point is not shown.
 		/// </summary>
 		protected override void Execute(object state)
 		{
-			gd = device.PhotoManager.Load(OnLoadPhotos, null);
-			gd.ProgressChanged += new ProgressChangedEventHandler(task_ProgressChanged);
+			runningTask = device.PhotoManager.Load(OnLoadPhotos, null);
+			runningTask.ProgressChanged += new ProgressChangedEventHandler(task_ProgressChanged);
             
 		}
         public void task_ProgressChanged(object sender, ProgressChangedEventArgs e)

@@ -40,8 +40,8 @@ namespace TunesGo.ToolBox.Repair
 
         protected override void Execute(object state)
         {
-            this.gd = Repair(this.device, this.OnRepaired);
-            this.gd.ProgressChanged += (sender, e) => this.SafeBeginInvoke(new MethodInvoker(() => this.UpdateProgress(e.ProgressPercentage, 100, true)));
+            this.runningTask = Repair(this.device, this.OnRepaired);
+            this.runningTask.ProgressChanged += (sender, e) => this.SafeBeginInvoke(new MethodInvoker(() => this.UpdateProgress(e.ProgressPercentage, 100, true)));
         }
 
         private void OnRepaired(object sender, SyncCompletedEventArgs e)

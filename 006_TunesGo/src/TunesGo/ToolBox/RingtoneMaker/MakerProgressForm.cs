@@ -55,8 +55,8 @@ namespace TunesGo.ToolBox.RingtoneMaker
 
         protected override void Execute(object state)
         {
-            this.gd = this.MakeRingtone(this.OnMade);
-            this.gd.ProgressChanged += (sender, e) => this.SafeBeginInvoke(new MethodInvoker(() => this.UpdateProgress(e.ProgressPercentage, 100, true)));
+            this.runningTask = this.MakeRingtone(this.OnMade);
+            this.runningTask.ProgressChanged += (sender, e) => this.SafeBeginInvoke(new MethodInvoker(() => this.UpdateProgress(e.ProgressPercentage, 100, true)));
         }
 
         private bool Make(AsyncTask task)

@@ -35,7 +35,7 @@ namespace TunesGo.DeviceRes.Information.SMS
         {
             AsyncTask task = AsyncTask.NewTask("DeleteSms", this.Delete, this.OnDeleted, null);
             task.ProgressChanged += this.task_ProgressChanged;
-            this.gd = task;
+            this.runningTask = task;
             task.Start();
         }
 

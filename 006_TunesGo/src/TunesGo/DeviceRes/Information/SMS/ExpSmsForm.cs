@@ -44,7 +44,7 @@ namespace TunesGo.DeviceRes.Information.SMS
         {
             AsyncTask task = AsyncTask.NewTask("SmsExport", this.Export, this.OnExported, null);
             task.ProgressChanged += this.task_ProgressChanged;
-            this.gd = task;
+            this.runningTask = task;
             task.Start();
         }
 

@@ -42,7 +42,7 @@ namespace TunesGo.DeviceRes.Information.SMS
         {
             AsyncTask task = AsyncTask.NewTask("SmsImport", this.Import, this.OnImported, null);
             task.ProgressChanged += this.task_ProgressChanged;
-            this.gd = task;
+            this.runningTask = task;
             task.Start();
         }
 
