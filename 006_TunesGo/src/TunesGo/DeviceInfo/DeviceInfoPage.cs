@@ -328,7 +328,7 @@ namespace TunesGo.DeviceInfo
 
 
 
-            List<IPhoto> pedd = new List<IPhoto>();
+            List<IPhoto> exportItems = new List<IPhoto>();
             int i = 0;
 
             foreach (IPhoto item in items)
@@ -338,13 +338,13 @@ namespace TunesGo.DeviceInfo
                     break;
                 }
 
-                pedd.Add(item);
+                exportItems.Add(item);
                 i = i + 1;
             }
 
 
 
-            ExportToPC(pedd);
+            ExportToPC(exportItems);
         }
 
         private void ExportToPC(List<IPhoto> items)
