@@ -62,16 +62,16 @@ namespace TunesGo
 
             string executePath = Path.GetDirectoryName(Application.ExecutablePath);
             string sourceFile = Path.Combine(executePath, "libMonoPosixHelper.png");
-            string libMonoPosixElpler = Path.Combine(executePath, "libMonoPosixHelper.dylib");
+            string libMonoPosixHelper = Path.Combine(executePath, "libMonoPosixHelper.dylib");
             // Copies the bundled helper to its dylib name only once, then loads it into the
             // process before any other initialisation.
-            if (File.Exists(sourceFile) && !File.Exists(libMonoPosixElpler))
+            if (File.Exists(sourceFile) && !File.Exists(libMonoPosixHelper))
             {
-                File.Copy(sourceFile, libMonoPosixElpler, true);
+                File.Copy(sourceFile, libMonoPosixHelper, true);
             }
-            if (File.Exists(libMonoPosixElpler))
+            if (File.Exists(libMonoPosixHelper))
             {
-                ObjCRuntime.Dlfcn.dlopen(libMonoPosixElpler, 0);
+                ObjCRuntime.Dlfcn.dlopen(libMonoPosixHelper, 0);
             }
 
             InitConfigFile(); 
