@@ -36,16 +36,16 @@ namespace TunesGo
 
                 if (string.IsNullOrEmpty(ret))
                 {
-                    string uhr = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
+                    string packagesDir = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
                     // Goes up from the roaming AppData folder so that Local\Packages is looked up
                     // beside it.
-                    uhr = Path.GetDirectoryName(uhr);
-                    uhr = Path.Combine(uhr, "Local\\Packages");
+                    packagesDir = Path.GetDirectoryName(packagesDir);
+                    packagesDir = Path.Combine(packagesDir, "Local\\Packages");
 
-                    if (Directory.Exists(uhr))
+                    if (Directory.Exists(packagesDir))
                     {
 
-                        foreach (var i in Directory.GetDirectories(uhr))
+                        foreach (var i in Directory.GetDirectories(packagesDir))
                         {
                             string name = Path.GetFileName(i);
 
