@@ -17,16 +17,16 @@ namespace TunesGo
 
             try
             {
-                string apth = ZALRELIN.iTunesApp.iTunesAppHelper.GetiTunesAPPPathDir();
-                Trace.WriteLine("<GetiTunesDirName> iTunes Path: " + apth);
-                if (!string.IsNullOrEmpty(apth))
+                string iTunesDir = ZALRELIN.iTunesApp.iTunesAppHelper.GetiTunesAPPPathDir();
+                Trace.WriteLine("<GetiTunesDirName> iTunes Path: " + iTunesDir);
+                if (!string.IsNullOrEmpty(iTunesDir))
                 {
-                    apth = Path.GetFileName(apth);
-                    Trace.WriteLine("<GetiTunesDirName> iTunes Path: " + apth);
+                    iTunesDir = Path.GetFileName(iTunesDir);
+                    Trace.WriteLine("<GetiTunesDirName> iTunes Path: " + iTunesDir);
                     // Keeps only the first and last underscore-separated parts, so a folder named
                     // "a_b_c" gives "a_c". Names with fewer than three parts fall through to the
                     // directory scan below.
-                    string[] dirs = apth.Split(new char[] { '_' }, StringSplitOptions.RemoveEmptyEntries);
+                    string[] dirs = iTunesDir.Split(new char[] { '_' }, StringSplitOptions.RemoveEmptyEntries);
                     if (dirs != null && dirs.Length > 2)
                     {
                         ret = string.Format("{0}_{1}", dirs[0], dirs[dirs.Length - 1]);
