@@ -130,7 +130,7 @@ namespace ZALRELIN.Device.BlackBerry
                 if (preVideoArry.Length > 0)
                 {
                     VideoFolder myFolder = null;
-                    int deal = 0;
+                    int videoId = 0;
                     // 遍历手机中的视频，显示到界面上
                     foreach (var item in preVideoArry)
                     {
@@ -153,8 +153,8 @@ namespace ZALRELIN.Device.BlackBerry
                         {
                             // Ids start at 1 and increase only for accepted files, e.g. a skipped
                             // ".txt" between two videos gives them ids 1 and 2.
-                            deal++;
-                            Video myItem = new Video(myFolder, deal, item);
+                            videoId++;
+                            Video myItem = new Video(myFolder, videoId, item);
                             myFolder.Items.Add(myItem);
                         }
                         #endregion
