@@ -713,7 +713,7 @@ namespace TunesGo.DeviceRes.Photo
                 }
             }          
 
-            PhotoPage pagee = resPages.ActivePage as PhotoPage;
+            PhotoPage photoPage = resPages.ActivePage as PhotoPage;
             int allowNumber;
             Dictionary<String, List<IPhoto>> multiAlbums = new Dictionary<string, List<IPhoto>>();
             // The whole count is submitted, and only allowNumber photos are taken, in album order.
@@ -761,7 +761,7 @@ namespace TunesGo.DeviceRes.Photo
                         // Remembers the chosen folder as the default for the next export.
                         TGConfig.AppConfig.WorkingDirectory.ExportImageDiretory = dir;
 
-                        pagee.DoExportAlburmListOnPC(TGConfig.AppConfig.WorkingDirectory.ExportImageDiretory, multiAlbums, true);
+                        photoPage.DoExportAlburmListOnPC(TGConfig.AppConfig.WorkingDirectory.ExportImageDiretory, multiAlbums, true);
                     }
                 }
             }
