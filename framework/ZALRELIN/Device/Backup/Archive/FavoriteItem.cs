@@ -40,11 +40,11 @@ namespace ZALRELIN.Device.Backup.Archive
                     return this.folder;
                 }
                 PhotoFolderList folders = (PhotoFolderList)this.album.Device.PhotoManager.Folders;
-                foreach (IPhotoFolder held in folders)
+                foreach (IPhotoFolder photoFolder in folders)
                 {
-                    if (held.Items.Find(this.Record.MediaId) != null)
+                    if (photoFolder.Items.Find(this.Record.MediaId) != null)
                     {
-                        return held;
+                        return photoFolder;
                     }
                 }
                 return folders.FindItem(this.Record.FolderId);
