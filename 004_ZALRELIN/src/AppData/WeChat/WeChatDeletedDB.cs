@@ -370,10 +370,10 @@ namespace ZALRELIN.AppData.WeChat
             {
                 List<FtsContact> lstones = new List<FtsContact>();
                 string sqlstr = "select UsrName as username, NickName as alias from recoverid_name_archivefile";
-                var fftss = this.helper.ExecuteDataList<FtsContact>(sqlstr);
-                if (fftss != null && fftss.Count > 0)
+                var ftsContacts = this.helper.ExecuteDataList<FtsContact>(sqlstr);
+                if (ftsContacts != null && ftsContacts.Count > 0)
                 {
-                    foreach (FtsContact item in fftss)
+                    foreach (FtsContact item in ftsContacts)
                     {
                         if (item != null)
                         {
