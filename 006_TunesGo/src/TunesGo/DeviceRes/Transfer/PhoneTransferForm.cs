@@ -189,13 +189,13 @@ namespace TunesGo.DeviceRes.Transfer
         {
             get { return instance; }
         }
-        public PhoneTransferForm(IMobileDevice sourceDevice, TransferStep setp)
+        public PhoneTransferForm(IMobileDevice sourceDevice, TransferStep step)
         {
             this.sourceDevice = sourceDevice;
             InitializeComponent();
             // The last constructed form becomes the static Instance.
             instance = this;
-            CurrentStep = setp;
+            CurrentStep = step;
             DeviceManager.DeviceRemoved += new ZALRELIN.Device.DeviceListChangedEventHandler(DeviceManager_DeviceRemoved);
         }
 
