@@ -17,20 +17,20 @@ namespace ZALRELIN.Device.Quavilor
 
         #region Constructors
 
-        public FavoriteItem(Favorite parent, int foderId, int photoId, int order)
+        public FavoriteItem(Favorite parent, int folderId, int photoId, int order)
         {
             Record = new ItemRecord()
             {
-                id = new FavoriteItemId(photoId, foderId),
-                folderid = foderId,
+                id = new FavoriteItemId(photoId, folderId),
+                folderid = folderId,
                 mediaId = photoId,
                 order = order,
             };
             this.parent = parent;
         }
 
-        public FavoriteItem(Favorite parent, int foderId, int photoId)
-            :this(parent, foderId, photoId, 0)
+        public FavoriteItem(Favorite parent, int folderId, int photoId)
+            :this(parent, folderId, photoId, 0)
         {
         }
 
