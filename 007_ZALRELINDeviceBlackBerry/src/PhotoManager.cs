@@ -594,12 +594,12 @@ namespace ZALRELIN.Device.BlackBerry
         Favorite parent;
 
         ///////////////////////////////////////////////////////////////////////
-        public FavoriteItem(Favorite parent, int foderId, int photoId, int order)
+        public FavoriteItem(Favorite parent, int folderId, int photoId, int order)
         {
             Record = new FavoriteItem.ItemRecord()
             {
-                id = new FavoriteItem.FavoriteItemId(photoId, foderId),
-                folderid = foderId,
+                id = new FavoriteItem.FavoriteItemId(photoId, folderId),
+                folderid = folderId,
                 mediaId = photoId,
                 order = order,
             };
@@ -609,7 +609,7 @@ namespace ZALRELIN.Device.BlackBerry
         }
 
         ///////////////////////////////////////////////////////////////////////
-        public FavoriteItem(Favorite parent, int foderId, int photoId) : this(parent, foderId, photoId, 0)
+        public FavoriteItem(Favorite parent, int folderId, int photoId) : this(parent, folderId, photoId, 0)
         {
         }
 
