@@ -47,7 +47,7 @@ internal class FavoriteItem : DataItem<FavoriteItem.ItemRecord>, IFavoriteItem
 		Record.order			= order;
 	}
 
-	public FavoriteItem( FavoriteFolder parent, Guid forderId, Guid photoId, bool isNewAdded) : this( parent, forderId, photoId, 0, isNewAdded)
+	public FavoriteItem( FavoriteFolder parent, Guid folderId, Guid photoId, bool isNewAdded) : this( parent, folderId, photoId, 0, isNewAdded)
 	{
 	}
 	
