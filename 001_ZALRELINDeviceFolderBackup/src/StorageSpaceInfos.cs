@@ -26,11 +26,11 @@ namespace ZALRELIN.Device.FolderBackup
             externalCard = new StorageSpaceInfo(StoreMedium.CF, string.Empty, StorageMountState.DonotNeed);
         }
 
-        void OnMousetedChanged()
+        void OnMountedChanged()
         {
-            EventHandler mousetedChanged = MountedChanged;
-            if (mousetedChanged != null)
-                mousetedChanged(this, EventArgs.Empty);
+            EventHandler mountedChanged = MountedChanged;
+            if (mountedChanged != null)
+                mountedChanged(this, EventArgs.Empty);
         }
 
         internal void Reset()

@@ -25,7 +25,7 @@ namespace ZALRELIN.Device.Quavilor
             this.externalCard = new StorageSpaceInfo(StoreMedium.Card, "ExternalCard");
         }
 
-        private void OnMousetedChanged()
+        private void OnMountedChanged()
         {
             if (this.MountedChanged != null)
             {

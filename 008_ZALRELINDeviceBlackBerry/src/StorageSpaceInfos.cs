@@ -28,7 +28,7 @@ namespace ZALRELIN.Device.BlackBerry
         /// <summary>
         /// Nothing in this class calls this method, so MountedChanged is never raised from here.
         /// </summary>
-        private void OnMousetedChanged()
+        private void OnMountedChanged()
         {
             if (MountedChanged != null)
             {
