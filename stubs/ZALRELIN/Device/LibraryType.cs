@@ -13,7 +13,6 @@ namespace ZALRELIN.Device
 		Movie = TVShows,
 		TVShowLibrary = TVShows,
 		iTunes = 3,
-		iTuners = iTunes,
 		iTunesHasOpened = 4,
 		iTunesCommon = 5,
 		BigSur = 6,

@@ -545,9 +545,9 @@ namespace TunesGo.ToolBox
                 
                 this.SafeInvoke(new MethodInvoker(() =>
                 {
-                    // Library types other than iTuners get a count-only message. The size text is
-                    // shown only for the iTuners library or when hasBeyond1015System is off.
-                    if (Global.hasBeyond1015System && LibraryMgrHelper.libraryType!= LibraryType.iTuners)
+                    // Library types other than iTunes get a count-only message. The size text is
+                    // shown only for the iTunes library or when hasBeyond1015System is off.
+                    if (Global.hasBeyond1015System && LibraryMgrHelper.libraryType!= LibraryType.iTunes)
                     {
                         string title = totalTasks == 1 ? "INF_SelectedOneItemInfoForNoiTunes" : "INF_SelectedItemInfoForNoiTunes";
                         labInfo.Text = string.Format(ML.GetText(title, "{0} items selected"),totalTasks);
