@@ -203,7 +203,7 @@ namespace ZALRELIN.Device.BlackBerry
 				{
 					smsItem.SendState = SmsSendState.Sent;
 				}
-				//#8054  1020 attach text还在 content，但没文件
+				//1020 attach text还在 content，但没文件
 				smsItem.Content = oldSms.Content;
 
 				if(oldSms.imgAttachId != -1 ||  oldSms.fileAttachId != -1)
