@@ -547,14 +547,14 @@ namespace ZALRELIN.UI.ID3Match
                 if (String.IsNullOrEmpty(lastAlbumTag.Album_genre))
                     lastAlbumTag.Album_genre = g_album.Genre(GnDataLevel.kDataLevel_1);
 
-                GnTrackEnumerator westenum = g_album.TracksMatched.GetEnumerator();
+                GnTrackEnumerator matchedTrackEnum = g_album.TracksMatched.GetEnumerator();
                 bool bMatchedAlbum = false;
 
                 // 先从专辑查找Track
-                while (westenum.hasNext())
+                while (matchedTrackEnum.hasNext())
                 {
                     MediaID3Info lastTrackTag = lastAlbumTag.Copy();
-                    GnTrack curTrack = westenum.next();
+                    GnTrack curTrack = matchedTrackEnum.next();
                     string artistName = GetString(curTrack.Artist.Name.Display);
                     // The check is against the incoming tag's artist, so the artist fills only
                     // when the caller had none, even if an earlier track in this loop already set
