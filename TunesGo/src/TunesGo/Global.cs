@@ -484,7 +484,7 @@ namespace TunesGo
                 if (c[i] == 12288) 
                     c[i] = (char)32;
                 else if (c[i] == 215)
-                    c[i] = (char)'*';
+                    c[i] = '*';
                 else if (c[i] > 65280 && c[i] < 65375)
                     c[i] = (char)(c[i] - 65248);
             }

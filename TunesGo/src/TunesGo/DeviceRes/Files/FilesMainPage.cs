@@ -305,7 +305,7 @@ namespace TunesGo.DeviceRes.Files
                             // Two cards are shown as "SD Card(1)" and "SD Card(2)"; a single card
                             // gets no suffix. DevicePathToFolderPath must produce the same names.
                             string suffix = isExCardRootPathEmpty ? string.Empty : "(1)";
-                            FolderTreeNode node = new FolderTreeNode(ML.GetText("INF_SD_Place", "SD Card") + suffix, device.StorageInfos.Card.RootPath, DateTime.Now, (FileAttribute)FileAttribute.Readable, "", "");
+                            FolderTreeNode node = new FolderTreeNode(ML.GetText("INF_SD_Place", "SD Card") + suffix, device.StorageInfos.Card.RootPath, DateTime.Now, FileAttribute.Readable, "", "");
                             node.HasChildren = true;
                             node.ImageIndex = 6;
 
@@ -319,7 +319,7 @@ namespace TunesGo.DeviceRes.Files
                         if (!isExCardRootPathEmpty)
                         {
                             string suffix = isCardRootPathEmpty ? string.Empty : "(2)";
-                            FolderTreeNode node = new FolderTreeNode(ML.GetText("INF_SD_Place", "SD Card") + suffix, device.StorageInfos.ExternalCard.RootPath, DateTime.Now, (FileAttribute)FileAttribute.Readable, "", "");
+                            FolderTreeNode node = new FolderTreeNode(ML.GetText("INF_SD_Place", "SD Card") + suffix, device.StorageInfos.ExternalCard.RootPath, DateTime.Now, FileAttribute.Readable, "", "");
                             node.HasChildren = true;
                             node.ImageIndex = 6;
 
@@ -376,7 +376,7 @@ namespace TunesGo.DeviceRes.Files
                     }
                     // A disabled node with no text or image that serves as a visual gap above
                     // Marks; the mouse handlers suppress its hot highlight.
-                    emptyNode = new FolderTreeNode(string.Empty, string.Empty, DateTime.Now, (FileAttribute)FileAttribute.None, "", "");
+                    emptyNode = new FolderTreeNode(string.Empty, string.Empty, DateTime.Now, FileAttribute.None, "", "");
                     emptyNode.ImageIndex = -1;
                     emptyNode.Enabled = false;
                     this.tvFolders.Nodes.Add(emptyNode);

@@ -469,7 +469,7 @@ namespace ZALRELIN.UI.ID3Match
             }
             // Unlike the other sources, nothing here is caught; an HTTP or parse failure goes up
             // to OnWork's handler and ends the whole search.
-            JArray array = (JArray)((JObject)JObject.Parse(HttpHelper.Instance.Get(url))).SelectToken("responseData.results");
+            JArray array = (JArray)JObject.Parse(HttpHelper.Instance.Get(url)).SelectToken("responseData.results");
             if (array == null)
             {
                 return false;
