@@ -255,25 +255,25 @@ namespace ZALRELIN.Device.BlackBerry
 		{
 			try
 			{
-				BB10SmsAttachRecord sshAttach = new BB10SmsAttachRecord();
-				sshAttach.AddedTime = sshAttach.ModifiedTime = ownerTime;
-				sshAttach.Thumbnail = null;
+				BB10SmsAttachRecord attach = new BB10SmsAttachRecord();
+				attach.AddedTime = attach.ModifiedTime = ownerTime;
+				attach.Thumbnail = null;
 				if(string.IsNullOrEmpty(oldAttach.name))
 				{
-					sshAttach.Extension = Path.GetExtension(oldAttach.Path);
-					sshAttach.FileName = Path.GetFileName(oldAttach.Path);
-					sshAttach.Title = Path.GetFileNameWithoutExtension(oldAttach.Path);
+					attach.Extension = Path.GetExtension(oldAttach.Path);
+					attach.FileName = Path.GetFileName(oldAttach.Path);
+					attach.Title = Path.GetFileNameWithoutExtension(oldAttach.Path);
 				}
 				else
 				{
-					sshAttach.Extension = Path.GetExtension(oldAttach.name);
-					sshAttach.FileName = Path.GetFileName(oldAttach.name);
-					sshAttach.Title = Path.GetFileNameWithoutExtension(oldAttach.name);
+					attach.Extension = Path.GetExtension(oldAttach.name);
+					attach.FileName = Path.GetFileName(oldAttach.name);
+					attach.Title = Path.GetFileNameWithoutExtension(oldAttach.name);
 				}
-				sshAttach.StoreMedium = StoreMedium.BB;
-				sshAttach.Id = oldAttach.attachId;
-				sshAttach.MimeType = sshAttach.Type = oldAttach.ContentType;
-				sshAttach.MediaType = GetAttachType(oldAttach.ContentType);
+				attach.StoreMedium = StoreMedium.BB;
+				attach.Id = oldAttach.attachId;
+				attach.MimeType = attach.Type = oldAttach.ContentType;
+				attach.MediaType = GetAttachType(oldAttach.ContentType);
 				if(kind == VersionKind.V10_2 || kind == VersionKind.V10_2_1)
 				{
 					//路径转换
@@ -299,18 +299,18 @@ namespace ZALRELIN.Device.BlackBerry
 					}
 					if (File.Exists(attachPath))
 					{
-						string tAttach = Path.Combine(Path.GetDirectoryName(attachPath), sshAttach.FileName);
+						string tAttach = Path.Combine(Path.GetDirectoryName(attachPath), attach.FileName);
 						if (attachPath != tAttach)
 						{
 							File.Copy(attachPath, tAttach, true);
-							sshAttach.Path = tAttach;
+							attach.Path = tAttach;
 						}
 						else
 						{
-							sshAttach.Path = attachPath;
+							attach.Path = attachPath;
 						}
-						sshAttach.Size = oldAttach.TotalSize;
-						return sshAttach;
+						attach.Size = oldAttach.TotalSize;
+						return attach;
 					}
 				}
 				else
@@ -336,7 +336,7 @@ namespace ZALRELIN.Device.BlackBerry
 						string tFileName = Path.Combine(rootDir, fileName);
 						if (File.Exists(tFileName))
 						{
-							pathName = Path.Combine(rootDir, sshAttach.FileName);
+							pathName = Path.Combine(rootDir, attach.FileName);
 							if (tFileName != pathName)
 							{
 								File.Copy(tFileName, pathName, true);
@@ -349,9 +349,9 @@ namespace ZALRELIN.Device.BlackBerry
 					}
 					if (File.Exists(pathName))
 					{
-						sshAttach.Path = pathName;
-						sshAttach.Size = oldAttach.TotalSize;
-						return sshAttach;
+						attach.Path = pathName;
+						attach.Size = oldAttach.TotalSize;
+						return attach;
 					}
 				}
 			}
@@ -473,18 +473,18 @@ namespace ZALRELIN.Device.BlackBerry
 					{
 						return null;
 					}
-					BB10SmsAttachRecord sshAttach = new BB10SmsAttachRecord();
-					sshAttach.AddedTime = sshAttach.ModifiedTime = smsItem.Time;
-					sshAttach.Extension = Path.GetExtension(path);
-					sshAttach.FileName = Path.GetFileName(path);
-					sshAttach.Id = smsItem.Id;
-					sshAttach.MediaType = MediaType.Picture;
-					sshAttach.Path = path;
-					sshAttach.Size = new FileInfo(path).Length;
-					sshAttach.StoreMedium = StoreMedium.BB;
-					sshAttach.Thumbnail = null;
-					sshAttach.Title = Path.GetFileNameWithoutExtension(path);
-					smsItem.Attachments = new BB10SmsAttachRecord[] { sshAttach };
+					BB10SmsAttachRecord attach = new BB10SmsAttachRecord();
+					attach.AddedTime = attach.ModifiedTime = smsItem.Time;
+					attach.Extension = Path.GetExtension(path);
+					attach.FileName = Path.GetFileName(path);
+					attach.Id = smsItem.Id;
+					attach.MediaType = MediaType.Picture;
+					attach.Path = path;
+					attach.Size = new FileInfo(path).Length;
+					attach.StoreMedium = StoreMedium.BB;
+					attach.Thumbnail = null;
+					attach.Title = Path.GetFileNameWithoutExtension(path);
+					smsItem.Attachments = new BB10SmsAttachRecord[] { attach };
 					smsItem.SmsType = SmsType.MMS;
 				}
 				else
