@@ -134,11 +134,11 @@ namespace ZALRELIN.Device.BlackBerry
             if (!string.IsNullOrEmpty(password))
             {
                 Trace.WriteLine("<MT_BB> start Get SecretKey ....");
-                int sk = this.linkHelper.GetCloudKey(bb10File.BlackBerryId, password,bb10File.DevicePin, ref secKey);
-                if (sk != 0)
+                int retValue = this.linkHelper.GetCloudKey(bb10File.BlackBerryId, password,bb10File.DevicePin, ref secKey);
+                if (retValue != 0)
                 {
-                    Trace.WriteLine("<MT_BB> Get SecretKey Failed！, retValue: " + sk);
-                    return sk;
+                    Trace.WriteLine("<MT_BB> Get SecretKey Failed！, retValue: " + retValue);
+                    return retValue;
                 }
                 // The callback fires only after a successful key fetch, before any unpacking
                 // starts.
