@@ -211,7 +211,7 @@ namespace ZALRELIN.Device.BlackBerry
             // The count goes up before the job is queued, so the wait loop in DoDecrypt cannot see
             // zero before the job starts.
             Interlocked.Increment(ref this.lockCount);
-            ThreadPool.QueueUserWorkItem((object ojb) =>
+            ThreadPool.QueueUserWorkItem((object state) =>
             {
                 bool isAppTar = true;
                 string appTarInputFilePath = Path.Combine(filePath, "app.tar");
@@ -250,7 +250,7 @@ namespace ZALRELIN.Device.BlackBerry
         private void DecryptMediaFile(string filePath, string secretKey)
         {
             Interlocked.Increment(ref this.lockCount);
-            ThreadPool.QueueUserWorkItem((object ojb) =>
+            ThreadPool.QueueUserWorkItem((object state) =>
                 {
                     string mediaTarInputFilePath = Path.Combine(filePath, "media.tar");
                     // Only the media worker checks for cancel before decrypting; the other two
@@ -286,7 +286,7 @@ namespace ZALRELIN.Device.BlackBerry
         private void DecryptSettingFile(string filePath, string secretKey)
         {
             Interlocked.Increment(ref this.lockCount);
-            ThreadPool.QueueUserWorkItem((object ojb) =>
+            ThreadPool.QueueUserWorkItem((object state) =>
                 {
                     string settingsTarInputFilePath = Path.Combine(filePath, "settings.tar");
                     Trace.WriteLine("<MT_BB> start decrypt settings...");
