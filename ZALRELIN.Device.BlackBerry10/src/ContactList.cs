@@ -12,7 +12,7 @@ namespace ZALRELIN.Device.BlackBerry
         private ContactManager owner;
         private BlackBerry10Device device;
         private SyncState syncState = SyncState.None;
-        private static int rainid;
+        private static int randomId;
 
         internal ContactList(ContactManager owner, BlackBerry10Device device)
         {
@@ -129,8 +129,8 @@ namespace ZALRELIN.Device.BlackBerry
             Contact item = new Contact(owner);
             // The next id is drawn from a Random seeded with the previous id. The field is static,
             // so every list shares one sequence, and uniqueness is not checked.
-            rainid = (new Random(rainid)).Next();
-            item.Id = rainid; //由于CID和Serverid都可能变化，所以需要有一个自己的ID
+            randomId = (new Random(randomId)).Next();
+            item.Id = randomId; //由于CID和Serverid都可能变化，所以需要有一个自己的ID
 
             this.Add(item);
             return item;
