@@ -97,8 +97,8 @@ namespace ZALRELIN.Device.BlackBerry
         {
             // Seeding with a new Guid hash keeps records made in quick succession from getting the
             // same sequence, which a clock-based seed can do.
-            Random rmd = new Random(Guid.NewGuid().GetHashCode());
-            this.id = rmd.Next();
+            Random random = new Random(Guid.NewGuid().GetHashCode());
+            this.id = random.Next();
         }
     }
 }
