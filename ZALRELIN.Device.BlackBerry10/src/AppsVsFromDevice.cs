@@ -324,18 +324,18 @@ namespace ZALRELIN.Device.BlackBerry
         /// Drops every character below code 16, such as control bytes that may come with the
         /// registry value, then trims the whitespace.
         /// </summary>
-        private static string DeleteUnVisibleChar(string surStr)  
+        private static string DeleteUnVisibleChar(string text)  
         {  
-            StringBuilder sbAfText = new StringBuilder(surStr.Length);  
-            for(int i = 0; i < surStr.Length; i++)  
+            StringBuilder visibleText = new StringBuilder(text.Length);  
+            for(int i = 0; i < text.Length; i++)  
             {  
                 // Characters 16 to 31 are kept, so only codes 0 to 15 are removed.
-                if (surStr[i] >= 16)  
+                if (text[i] >= 16)  
                 {  
-                    sbAfText.Append(surStr[i].ToString());  
+                    visibleText.Append(text[i].ToString());  
                 }  
             }  
-            return sbAfText.ToString().Trim();  
+            return visibleText.ToString().Trim();  
         }
         
         public void GetBB7Files()
