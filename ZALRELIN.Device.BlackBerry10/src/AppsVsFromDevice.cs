@@ -637,8 +637,7 @@ namespace ZALRELIN.Device.BlackBerry
             string wrtPath = string.Empty;
             if (!OSUtils.IsWindows)
             {
-                wrtPath = Configuration.BaseConfig.MyAppDataPath;
-                return wrtPath;
+                return Configuration.BaseConfig.MyAppDataPath;
                 
             }
             try
