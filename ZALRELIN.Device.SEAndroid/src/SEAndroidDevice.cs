@@ -282,12 +282,12 @@ namespace ZALRELIN.Device.SEAndroid
                                         zerocount = 0;
                                     }
                                     device.StorageInfos.Reset();
-                                    long totalAvaiTemp = device.StorageInfos.ExternalCard.Total + device.StorageInfos.Card.Total + device.StorageInfos.Memory.Total;
-                                    long totalUnavaiTemp = device.StorageInfos.ExternalCard.Available + device.StorageInfos.Card.Available + device.StorageInfos.Memory.Available;
+                                    long totalCapacity = device.StorageInfos.ExternalCard.Total + device.StorageInfos.Card.Total + device.StorageInfos.Memory.Total;
+                                    long totalAvailable = device.StorageInfos.ExternalCard.Available + device.StorageInfos.Card.Available + device.StorageInfos.Memory.Available;
                                     // Used share of total capacity, scaled into the 95 points left
                                     // after the clear phase. Example: total 200, available 50
                                     // gives ceil(75) * 0.95 = 71, reported as 76.
-                                    int per = (int)((Math.Ceiling((double)((totalAvaiTemp - totalUnavaiTemp) * 100.0f / totalAvaiTemp))) * ((100.0f - phase1Per) / 100));
+                                    int per = (int)((Math.Ceiling((double)((totalCapacity - totalAvailable) * 100.0f / totalCapacity))) * ((100.0f - phase1Per) / 100));
                                     OnProgress(per + phase1Per);
                                     continue;
                                 }
