@@ -30,22 +30,22 @@ namespace ZALRELIN.Device.FolderBackup
             if (File.Exists(appsList))
             {
                 Dictionary<string, List<string>> dic = null;
-                using (FileStream qc = new FileStream(appsList, FileMode.Open))
+                using (FileStream stream = new FileStream(appsList, FileMode.Open))
                 {
                     BinaryFormatter bf = new BinaryFormatter();
                     // The binder limits which types the formatter may build from the file to
                     // strings and generic collections.
                     bf.Binder = new AppListBinder();
-                    dic = (Dictionary<string, List<string>>)bf.Deserialize(qc);
+                    dic = (Dictionary<string, List<string>>)bf.Deserialize(stream);
                 }
-                foreach (KeyValuePair<string, List<string>> va in dic)
+                foreach (KeyValuePair<string, List<string>> pair in dic)
                 {
                     // Only the file name part of the key is kept, so the app folder always
                     // resolves inside the backup folder wherever the key pointed when it was
                     // saved.
-                    string name = Path.GetFileName(va.Key);
+                    string name = Path.GetFileName(pair.Key);
                     string baseFolder = Path.Combine(owner.Device.Path, name);
-                    List<string> properties = va.Value;
+                    List<string> properties = pair.Value;
                     // Each value must hold package name, version and version code in that order; a
                     // shorter list aborts the whole load.
                     if (properties.Count < 3)
