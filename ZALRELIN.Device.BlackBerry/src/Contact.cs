@@ -618,7 +618,7 @@ namespace ZALRELIN.Device.BlackBerry
 			/// </summary>
 			public virtual T Add()
 			{
-				T item = (T)Activator.CreateInstance<T>();
+				T item = Activator.CreateInstance<T>();
 				this.Add(item);
 
 				return item;
@@ -691,7 +691,7 @@ namespace ZALRELIN.Device.BlackBerry
 			{
 				foreach (IContactGroupProperty item in this)
 				{
-					if (((IContactGroupProperty)item).GroupId == groupid)
+					if (item.GroupId == groupid)
 						return true;
 				}
 				return false;
@@ -716,7 +716,7 @@ namespace ZALRELIN.Device.BlackBerry
 			public TI Add(string name)
 			{
 				TI item = ((PropertyList<T, TI>)this).Add();
-				((INamedProperty)item).Name = name;
+				item.Name = name;
 
 				return item;
 			}
@@ -729,10 +729,9 @@ namespace ZALRELIN.Device.BlackBerry
 			{
 				foreach (TI item in this)
 				{
-					INamedProperty item2 = (INamedProperty)item;
-					if (item2.Name == name)
+					if (item.Name == name)
 					{
-						return (TI)item;
+						return item;
 					}
 				}
 				return null;
@@ -762,7 +761,7 @@ namespace ZALRELIN.Device.BlackBerry
 			public TI Add(string name, string value)
 			{
 				TI item = ((INamedPropertyList<TI>)this).Add(name);
-				((IContactNormalProperty)item).Value = value;
+				item.Value = value;
 				return item;
 			}
 
