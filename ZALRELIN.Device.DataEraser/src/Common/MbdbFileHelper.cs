@@ -47,9 +47,9 @@ namespace ZALRELIN.Device.DataEraser.Common
         /// Takes the manifest path directly; returns false when the manifest or backup folder is
         /// absent or when record is null.
         /// </summary>
-        public static bool SetNewFileMbdb(string backupDir, Version iosVersion, string mainfestdb, string destFile, MBFileRecord record)
+        public static bool SetNewFileMbdb(string backupDir, Version iosVersion, string manifestdb, string destFile, MBFileRecord record)
         {
-            if (!File.Exists(mainfestdb))
+            if (!File.Exists(manifestdb))
                 return false;
             if (!string.IsNullOrEmpty(backupDir) && Directory.Exists(backupDir) && !string.IsNullOrEmpty(destFile))
             {
@@ -68,7 +68,7 @@ namespace ZALRELIN.Device.DataEraser.Common
                     // A record with no hash so far is updated without the flag set, matching
                     // UpdateRecord, which skips binary manifests when the old hash is empty.
                     record.UpdateFileInfo(fileConsumer, !string.IsNullOrEmpty(oldHash));
-                    return UpdateRecord(mainfestdb, record.Key, oldHash, record);
+                    return UpdateRecord(manifestdb, record.Key, oldHash, record);
                 }
             }
             return false;
@@ -210,11 +210,11 @@ namespace ZALRELIN.Device.DataEraser.Common
             return dictionary;
         }
 
-        private static Dictionary<string, MBFileRecord> SearchFilesFromDB(string mainfestdb, SearchRole[] conditions)
+        private static Dictionary<string, MBFileRecord> SearchFilesFromDB(string manifestdb, SearchRole[] conditions)
         {
             Dictionary<string, MBFileRecord> dictionary = new Dictionary<string, MBFileRecord>();
 
-            if (File.Exists(mainfestdb))
+            if (File.Exists(manifestdb))
             {
                 string domainExpression = string.Empty;
                 string pathExpression = string.Empty;
@@ -278,7 +278,7 @@ namespace ZALRELIN.Device.DataEraser.Common
 
                 try
                 {
-                    using (SqliteHelper db = new SqliteHelper(mainfestdb))
+                    using (SqliteHelper db = new SqliteHelper(manifestdb))
                     {
                         using (SQLiteDataReader reader = db.ExecuteReader(commandText, parameters.ToArray()))
                         {
@@ -330,18 +330,18 @@ namespace ZALRELIN.Device.DataEraser.Common
             return UpdateRecordFromDB(manifestdb, filedId, record);
         }
 
-        private static bool UpdateRecordFromMbdb(string mainfestdb, string srcHash, MBFileRecord record)
+        private static bool UpdateRecordFromMbdb(string manifestdb, string srcHash, MBFileRecord record)
         {
             if (string.IsNullOrEmpty(srcHash))
             {
                 return true;
             }
 
-            if (!string.IsNullOrEmpty(mainfestdb) && File.Exists(mainfestdb) && record != null)
+            if (!string.IsNullOrEmpty(manifestdb) && File.Exists(manifestdb) && record != null)
             {
                 if (!string.IsNullOrEmpty(record.DataHash))
                 {
-                    using (FileStream stream = new FileStream(mainfestdb, FileMode.Open, FileAccess.ReadWrite))
+                    using (FileStream stream = new FileStream(manifestdb, FileMode.Open, FileAccess.ReadWrite))
                     {
                         byte[] buffer = new byte[stream.Length];
                         stream.Read(buffer, 0, buffer.Length);
