@@ -31,7 +31,7 @@ namespace ZALRELIN.Device.DataEraser.FullWipe
                 {
                     // Each app gets an equal share of the 0.5 weight. For example, 10 apps give
                     // 0.05 each, and skipped system or active apps do not add theirs.
-                    double workday = 0.5 / owner.AndroidDevice.AppManager.Applications.Count;
+                    double perAppWeight = 0.5 / owner.AndroidDevice.AppManager.Applications.Count;
                     // Walks the list backwards so deleting entries does not shift the indexes
                     // still to visit.
                     for (int i = owner.AndroidDevice.AppManager.Applications.Count - 1; i >= 0; i--)
@@ -46,7 +46,7 @@ namespace ZALRELIN.Device.DataEraser.FullWipe
                         if (!app.IsSystem && !app.AppAttributes.HasFlag(AppAttributes.Active))
                         {
                             app.Delete();
-                            ExecuteTask(app.Save(null, null),workday);
+                            ExecuteTask(app.Save(null, null),perAppWeight);
                         }
                     }
                 }
