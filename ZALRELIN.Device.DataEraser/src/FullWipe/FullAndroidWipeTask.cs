@@ -12,7 +12,7 @@ namespace ZALRELIN.Device.DataEraser.FullWipe
 	internal class FullAndroidWipeTask : EraserTask
 	{
 		/// <summary>
-		/// Milliseconds, equal to the 180000 passed to the app and media waits.
+		/// Milliseconds; the longest wait for each app, media and photo wipe task.
 		/// </summary>
 		public const int WaitWipeOutTime = 180000;
 
@@ -173,7 +173,7 @@ namespace ZALRELIN.Device.DataEraser.FullWipe
             this.task = new WipeAppTask(this.owner, null, null);
             this.task.ProgressChanged += new ProgressChangedEventHandler(this.OnStepTaskProgressChanged);
             this.task.Start();
-            ((BaseAsyncTask)this.task).WaitDone(180000);
+            ((BaseAsyncTask)this.task).WaitDone(WaitWipeOutTime);
             if (base.IsCancelled)
             {
                 Loger.WriteLine("WipeApp Canceled", LogLevel.Error);
@@ -195,14 +195,14 @@ namespace ZALRELIN.Device.DataEraser.FullWipe
                 // skipped.
                 IAsyncTask reverTask = task.PrepareSave(PurposeOfPrepareSave.Wipe, null, null);
                 reverTask.ProgressChanged += new ProgressChangedEventHandler(this.OnStepTaskProgressChanged);
-                reverTask.WaitDone(180000);
+                reverTask.WaitDone(WaitWipeOutTime);
             }
             task = device.VideoManager;
             if (task != null && !base.IsCancelled)
             {
                 IAsyncTask reverTask = task.PrepareSave(PurposeOfPrepareSave.Wipe, null, null);
                 reverTask.ProgressChanged += new ProgressChangedEventHandler(this.OnStepTaskProgressChanged);
-                reverTask.WaitDone(180000);
+                reverTask.WaitDone(WaitWipeOutTime);
             }
             base.OnStepChanged(this.CurrentStep.ToString(), this.CurrentStep, TaskCompletedStatus.Normal);
             return true;
@@ -219,7 +219,7 @@ namespace ZALRELIN.Device.DataEraser.FullWipe
             {
                 IAsyncTask reverTask = task.PrepareSave(PurposeOfPrepareSave.Wipe, null, null);
                 reverTask.ProgressChanged += new ProgressChangedEventHandler(this.OnStepTaskProgressChanged);
-                reverTask.WaitDone(180000);
+                reverTask.WaitDone(WaitWipeOutTime);
             }
             base.OnStepChanged(this.CurrentStep.ToString(), this.CurrentStep, TaskCompletedStatus.Normal);
             return true;
