@@ -193,16 +193,16 @@ namespace ZALRELIN.Device.DataEraser.FullWipe
             {
                 // Music and then video are wiped, each waiting at most 180 s; a missing manager is
                 // skipped.
-                IAsyncTask reverTask = task.PrepareSave(PurposeOfPrepareSave.Wipe, null, null);
-                reverTask.ProgressChanged += new ProgressChangedEventHandler(this.OnStepTaskProgressChanged);
-                reverTask.WaitDone(WaitWipeOutTime);
+                IAsyncTask prepareTask = task.PrepareSave(PurposeOfPrepareSave.Wipe, null, null);
+                prepareTask.ProgressChanged += new ProgressChangedEventHandler(this.OnStepTaskProgressChanged);
+                prepareTask.WaitDone(WaitWipeOutTime);
             }
             task = device.VideoManager;
             if (task != null && !base.IsCancelled)
             {
-                IAsyncTask reverTask = task.PrepareSave(PurposeOfPrepareSave.Wipe, null, null);
-                reverTask.ProgressChanged += new ProgressChangedEventHandler(this.OnStepTaskProgressChanged);
-                reverTask.WaitDone(WaitWipeOutTime);
+                IAsyncTask prepareTask = task.PrepareSave(PurposeOfPrepareSave.Wipe, null, null);
+                prepareTask.ProgressChanged += new ProgressChangedEventHandler(this.OnStepTaskProgressChanged);
+                prepareTask.WaitDone(WaitWipeOutTime);
             }
             base.OnStepChanged(this.CurrentStep.ToString(), this.CurrentStep, TaskCompletedStatus.Normal);
             return true;
@@ -217,9 +217,9 @@ namespace ZALRELIN.Device.DataEraser.FullWipe
             IMobilePrepareSaveSync task = this.owner.AndroidDevice.PhotoManager;
             if (task != null && !base.IsCancelled)
             {
-                IAsyncTask reverTask = task.PrepareSave(PurposeOfPrepareSave.Wipe, null, null);
-                reverTask.ProgressChanged += new ProgressChangedEventHandler(this.OnStepTaskProgressChanged);
-                reverTask.WaitDone(WaitWipeOutTime);
+                IAsyncTask prepareTask = task.PrepareSave(PurposeOfPrepareSave.Wipe, null, null);
+                prepareTask.ProgressChanged += new ProgressChangedEventHandler(this.OnStepTaskProgressChanged);
+                prepareTask.WaitDone(WaitWipeOutTime);
             }
             base.OnStepChanged(this.CurrentStep.ToString(), this.CurrentStep, TaskCompletedStatus.Normal);
             return true;
