@@ -109,7 +109,7 @@ namespace ZALRELIN.Device.DataEraser.PrivateData
         bool BackupVoiceMemoDB(string backupdir)
         {
             string devpath = "/Recordings/CloudRecordings.db";
-            string fileNameInStatue = "d772584b01fa324f5e88f2775869130f56a46e02";
+            string backupFileName = "d772584b01fa324f5e88f2775869130f56a46e02";
             findCategory = PrivateCategory.VoiceMemo;
 
             if (major >= 12)
@@ -124,7 +124,7 @@ namespace ZALRELIN.Device.DataEraser.PrivateData
             else
             {
                 devpath = "/Recordings/Recordings.db";
-                fileNameInStatue = "303e04f2a5b473c5ca2127d65365db4c3e055c05";
+                backupFileName = "303e04f2a5b473c5ca2127d65365db4c3e055c05";
 
                 if (major >= 10)
                 {
@@ -136,7 +136,7 @@ namespace ZALRELIN.Device.DataEraser.PrivateData
                 }
             }
 
-            if (this.ExportDevDB(devpath, backupdir, fileNameInStatue))
+            if (this.ExportDevDB(devpath, backupdir, backupFileName))
             {
                 var datatask = new ExportVoiceMemoDataTask(device);
                 datatask.Start();
@@ -145,7 +145,7 @@ namespace ZALRELIN.Device.DataEraser.PrivateData
 
                 if (this.findHandle != null)
                 {
-                    this.findHandle(findCategory, Path.Combine(backupdir, fileNameInStatue));
+                    this.findHandle(findCategory, Path.Combine(backupdir, backupFileName));
                 }
                 return true;
             }
