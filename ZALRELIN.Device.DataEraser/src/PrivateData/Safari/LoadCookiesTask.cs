@@ -98,7 +98,7 @@ namespace ZALRELIN.Device.DataEraser.PrivateData.Safari
                             Interlocked.Read(ref LoadCookiesTask.cookieCount);
                             // Ceiling, so rounding can't leave the result just under 100, e.g. 3
                             // pages give 33.33 each and all three done give 100.
-                            double d = Math.Ceiling((double)(perProgress * (total - LoadCookiesTask.cookieCount)));
+                            double d = Math.Ceiling(perProgress * (total - LoadCookiesTask.cookieCount));
                             if (d > ((double)100))
                             {
                                 d = 100;
