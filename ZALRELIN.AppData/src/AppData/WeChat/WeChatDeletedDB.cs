@@ -218,11 +218,11 @@ namespace ZALRELIN.AppData.WeChat
             }
             else if (chatid.Contains("@"))
             {
-                var tmpasit = chatid.LastIndexOf("@");
-                var tmpwechatid = chatid.Substring(0, tmpasit);
-                if (chatid.Length > tmpasit)
+                var atIndex = chatid.LastIndexOf("@");
+                var tmpwechatid = chatid.Substring(0, atIndex);
+                if (chatid.Length > atIndex)
                 {
-                    for (int i = tmpasit + 1; i < chatid.Length; i++)
+                    for (int i = atIndex + 1; i < chatid.Length; i++)
                     {
                         if (chatid[i] == 'c' || chatid[i] == 'h' || chatid[i] == 'a' || chatid[i] == 't' || chatid[i] == 'r' || chatid[i] == 'm')
                         {
