@@ -167,8 +167,8 @@ namespace ZALRELIN.AppData.DeletedData
                 GetScanDeletedDBDir(Path.GetDirectoryName(Path.GetFullPath(srcdbpath)),string.Empty, out inputdir, out outputdir);
                 if (Directory.Exists(inputdir) && Directory.Exists(outputdir))
                 {
-                    string deskdb = Path.Combine(inputdir, "WCDB_Contact.sqlite");
-                    File.Copy(srcdbpath, deskdb,true);
+                    string contactdb = Path.Combine(inputdir, "WCDB_Contact.sqlite");
+                    File.Copy(srcdbpath, contactdb,true);
                     // Logging is initialised before Init so that Init's own failures can be
                     // logged.
                     WSDBRecoveryInitLog(IOSConfig.LogPath);
