@@ -78,9 +78,9 @@ namespace ZALRELIN.AppData.WeChat
                                 break;
                             }
 
-                            var owerobj = new Data.WeChatContactItem(owner.Owner, record);
-                            owner.ListAdd(owerobj);
-                            owerobj.AcceptChanges();
+                            var contactItem = new Data.WeChatContactItem(owner.Owner, record);
+                            owner.ListAdd(contactItem);
+                            contactItem.AcceptChanges();
                         }
                         success = true;
                     }
