@@ -213,32 +213,32 @@ namespace ZALRELIN.AppData.WeChat
                         {
                             break;
                         }
-                        var newnMessess = new Data.WeChatMsgItem(newThread, chatmsg);
-                        if (string.IsNullOrEmpty(newnMessess.Sender))
+                        var newMessage = new Data.WeChatMsgItem(newThread, chatmsg);
+                        if (string.IsNullOrEmpty(newMessage.Sender))
                         {
                             // In a one-to-one chat an unknown sender is taken to be the other
                             // party. In group chats it is marked "UnKnown".
                             if (newThread.ThreadType == ZALRELIN.Device.SocialApp.SocialAppWeChatThreadType.Singal)
                             {
-                                newnMessess.Sender = newThread.ChatId;
+                                newMessage.Sender = newThread.ChatId;
                             }
                             else
                             {
-                                newnMessess.Sender = "UnKnown";
+                                newMessage.Sender = "UnKnown";
                             }
                         }
                         //设置Sender的名称，来源于联系人名字
-                        if (string.IsNullOrEmpty(newnMessess.SenderName))
+                        if (string.IsNullOrEmpty(newMessage.SenderName))
                         {
                             ////设置发送者的联系人姓名，需要先读取联系人
-                            newnMessess.SenderName = GetContactAlias(newnMessess.Sender, true);
-                            if (string.IsNullOrEmpty(newnMessess.SenderName))
+                            newMessage.SenderName = GetContactAlias(newMessage.Sender, true);
+                            if (string.IsNullOrEmpty(newMessage.SenderName))
                             {
-                                newnMessess.SenderName = newnMessess.Sender;
+                                newMessage.SenderName = newMessage.Sender;
                             }
                         }
-                        newThread.WeChatMsgItems.ListAdd(newnMessess);
-                        newnMessess.AcceptChanges();
+                        newThread.WeChatMsgItems.ListAdd(newMessage);
+                        newMessage.AcceptChanges();
                     }
 
                     owner.ListAdd(newThread);
@@ -285,14 +285,14 @@ namespace ZALRELIN.AppData.WeChat
                                 pos = 0;
                             }
                         }
-                        var newnMessess = new Data.WeChatMsgItem(exthread, chatmsg);
+                        var newMessage = new Data.WeChatMsgItem(exthread, chatmsg);
                         // Merged recovered messages get an empty sender and are not resolved
                         // against contacts.
-                        newnMessess.Sender = string.Empty;
+                        newMessage.Sender = string.Empty;
 
                         // The message is inserted at pos, which is before the found item, not
                         // after it.
-                        exthread.WeChatMsgItems.Insert(pos, newnMessess);
+                        exthread.WeChatMsgItems.Insert(pos, newMessage);
                     }
                     exthread.AcceptChanges();
                 }
