@@ -132,8 +132,7 @@ namespace ZALRELIN.AppData.WeChat
 			string hashID = string.Format ("Chat_{0}", ZALRELIN.Common.HashHelper.ComputeMD5 (chatid, System.Text.Encoding.UTF8, false));
 
 			string sql = "select MAX(MesLocalID) from " + hashID;
-			int id = msghelper.ExecuteIntScalar (sql);
-			return id;
+			return msghelper.ExecuteIntScalar (sql);
 		}
 
 		public int GetWeChatMsgTotalCount()
@@ -160,9 +159,7 @@ namespace ZALRELIN.AppData.WeChat
 			string sql = "select count(*) from SessionAbstract " +
 				" where UsrName != 'weixin'" +
 				"and UsrName != 'newsapp' and UsrName not like 'gh\\_%' escape '\\'";
-			int msgCount = chathelper.ExecuteIntScalar (sql);
-
-			return msgCount;
+			return chathelper.ExecuteIntScalar (sql);
 		}
 
 		public int GetWeChatChatMsgCount(string wechatid)
@@ -174,8 +171,7 @@ namespace ZALRELIN.AppData.WeChat
 				if (msghelper.TableExists (hashID)) {
 					try {
 						string sql = "select count(*) from " + hashID;
-						int msgCount = msghelper.ExecuteIntScalar (sql);
-						return msgCount;
+						return msghelper.ExecuteIntScalar (sql);
 					} catch (Exception e) {
 						Loger.WriteLine (string.Format("GetWeChatChatMsgCount {0} failed: {1}", hashID, e), LogLevel.Error);
 						return 0;
