@@ -619,8 +619,8 @@ namespace ZALRELIN.AppData.WeChat
 			chathelper.ExecuteNonQuery("delete from SessionAbstract");
 			// Every table whose name starts with "Chat" is dropped, including ChatExt2_ tables;
 			// quotes inside names are doubled so the quoted identifier stays valid.
-			List<string> dorpTableList = msghelper.ExecuteList<string>("select name from sqlite_master where type = 'table' and name like 'Chat%'");
-			foreach (string  table in dorpTableList)
+			List<string> chatTables = msghelper.ExecuteList<string>("select name from sqlite_master where type = 'table' and name like 'Chat%'");
+			foreach (string  table in chatTables)
 			{
 				msghelper.ExecuteNonQuery("drop table \"" + table.Replace("\"", "\"\"") + "\"");
 			}
