@@ -49,11 +49,11 @@ namespace ZALRELIN.AppData.WeChat
 
                 if (!string.IsNullOrEmpty(wechatmsgdbpath) && !string.IsNullOrEmpty(wechatmsgdbpath))
                 {
-                    FileInfo fii = new FileInfo(wechatthreaddbPath);
+                    FileInfo threadDbInfo = new FileInfo(wechatthreaddbPath);
                     FileInfo ffit = new FileInfo(wechatmsgdbpath);
                     // Success needs the session database to exist and be at least 1024 bytes;
                     // smaller files are treated as having no usable data.
-                    success = fii.Exists && fii.Length >= 1024;
+                    success = threadDbInfo.Exists && threadDbInfo.Length >= 1024;
                 }
             }
             else
