@@ -50,7 +50,6 @@ namespace ZALRELIN.AppData.WeChat
                 if (!string.IsNullOrEmpty(wechatmsgdbpath) && !string.IsNullOrEmpty(wechatmsgdbpath))
                 {
                     FileInfo threadDbInfo = new FileInfo(wechatthreaddbPath);
-                    FileInfo ffit = new FileInfo(wechatmsgdbpath);
                     // Success needs the session database to exist and be at least 1024 bytes;
                     // smaller files are treated as having no usable data.
                     success = threadDbInfo.Exists && threadDbInfo.Length >= 1024;
