@@ -245,8 +245,7 @@ namespace ZALRELIN.AppData.WeChat
 
         internal AsyncTask GetSaveTask(SyncItemCompletedHandler completed, object userState)
         {
-            AsyncTask task = null;
-            return task;
+            return null;
 
         }
         #region IFileMedia Members
