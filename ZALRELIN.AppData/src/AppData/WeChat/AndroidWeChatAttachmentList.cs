@@ -64,8 +64,7 @@ namespace ZALRELIN.AppData.WeChat
         }
         internal AsyncTask GetSaveTask(SyncCompletedHandler allCompleted, SyncItemCompletedHandler itemCallback, object userState)
         {
-            AsyncTask task = null;
-            return task;
+            return null;
         }
         #endregion
 
