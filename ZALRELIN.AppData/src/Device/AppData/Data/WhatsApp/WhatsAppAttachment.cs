@@ -76,8 +76,7 @@ namespace ZALRELIN.Device.AppData.Data.WhatsApp
 
             else if (this.record.thumbnaildata != null)
             {
-                IAsyncTask task = this.record.thumbnaildata.GetThumbnail(storage, new System.Drawing.Size(100, 100), completed, userState);
-                return task;
+                return this.record.thumbnaildata.GetThumbnail(storage, new System.Drawing.Size(100, 100), completed, userState);
             }
             else
             {
