@@ -1066,7 +1066,7 @@ LIMIT 1;");
             // Values after a year from now are rejected as bogus along with those past
             // DateTime.MaxValue, so a timestamp stored in microseconds, about 1000 times larger,
             // yields MinValue rather than a far-future date.
-            if (ms <= MaxUnixMilliseconds && ms <= (double)DateTime.UtcNow.AddYears(1).Subtract(UnixEpoch).TotalMilliseconds)
+            if (ms <= MaxUnixMilliseconds && ms <= DateTime.UtcNow.AddYears(1).Subtract(UnixEpoch).TotalMilliseconds)
             {
                 try
                 {
