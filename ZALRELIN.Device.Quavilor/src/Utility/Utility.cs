@@ -32,10 +32,10 @@ namespace ZALRELIN.Device.Quavilor.Utility
             {
                 // The cleaned copy goes to the temp folder under the source's file name, so two
                 // sources with the same name reuse one path.
-                string wBPath = Path.Combine(Path.GetTempPath(), Path.GetFileName(xmlPath));
-                if (File.Exists(wBPath))
+                string cleanedXmlPath = Path.Combine(Path.GetTempPath(), Path.GetFileName(xmlPath));
+                if (File.Exists(cleanedXmlPath))
                 {
-                    File.Delete(wBPath);
+                    File.Delete(cleanedXmlPath);
                 }
                 try
                 {
@@ -51,7 +51,7 @@ namespace ZALRELIN.Device.Quavilor.Utility
                         Regex regex = new Regex(@"[\uD800-\uDBFF](?![\uDC00-\uDFFF])|(?<![\uD800-\uDBFF])[\uDC00-\uDFFF]|[^\u0009\u000A\u000D\u0020-\uFFFD]");
                         Decoder decoder = Encoding.UTF8.GetDecoder();
                         char[] chars = new char[Encoding.UTF8.GetMaxCharCount(0x10000)];
-                        using (FileStream stream = File.Create(wBPath))
+                        using (FileStream stream = File.Create(cleanedXmlPath))
                         {
                             using (FileStream stream2 = File.OpenRead(xmlPath))
                             {
@@ -67,7 +67,7 @@ namespace ZALRELIN.Device.Quavilor.Utility
                         // No resolver, so external DTDs and entities are never fetched while
                         // loading.
                         document.XmlResolver = null;
-                        document.Load(wBPath);
+                        document.Load(cleanedXmlPath);
                         XmlElement documentElement = document.DocumentElement;
                         Type type = typeof(T);
                         // If T itself derives from ParseBase, it is built directly from the root's
@@ -138,9 +138,9 @@ namespace ZALRELIN.Device.Quavilor.Utility
                 }
                 finally
                 {
-                    if (File.Exists(wBPath))
+                    if (File.Exists(cleanedXmlPath))
                     {
-                        File.Delete(wBPath);
+                        File.Delete(cleanedXmlPath);
                     }
                 }
             }
