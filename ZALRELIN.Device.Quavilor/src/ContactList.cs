@@ -208,26 +208,26 @@ namespace ZALRELIN.Device.Quavilor
             if(item.Address != null)
             {
                 List<ContactRecord.AddressPropertyRecord> adds = new List<ContactRecord.AddressPropertyRecord>();
-                foreach(Addresses tn in item.Address.Datas)
+                foreach(Addresses address in item.Address.Datas)
                 {
                     ContactRecord.AddressPropertyRecord a = new ContactRecord.AddressPropertyRecord();
                     // The extended address part fills Address, ExtendedData and Value, and the
                     // region fills both City and Province.
-                    a.Address = tn.AddrExt;
-                    a.City = tn.AddrRegion;
-                    a.Country = tn.AddrCountry;
-                    a.ExtendedData = tn.AddrExt;
-                    a.LabelName = tn.Type;
-                    a.Name = tn.Type;
-                    a.POBox = tn.AddrPobox;
-                    a.PostalCode = tn.AddrPostalCode;
-                    a.Province = tn.AddrRegion;
-                    a.Street = tn.AddrStreet;
+                    a.Address = address.AddrExt;
+                    a.City = address.AddrRegion;
+                    a.Country = address.AddrCountry;
+                    a.ExtendedData = address.AddrExt;
+                    a.LabelName = address.Type;
+                    a.Name = address.Type;
+                    a.POBox = address.AddrPobox;
+                    a.PostalCode = address.AddrPostalCode;
+                    a.Province = address.AddrRegion;
+                    a.Street = address.AddrStreet;
                     // An empty street falls back to Address, which already holds the extended
                     // part, so both branches give the same value.
                     if(string.IsNullOrEmpty(a.Street))
-                        a.Street = !string.IsNullOrEmpty(a.Address)?a.Address:tn.AddrExt;
-                    a.Value = tn.AddrExt;
+                        a.Street = !string.IsNullOrEmpty(a.Address)?a.Address:address.AddrExt;
+                    a.Value = address.AddrExt;
                     adds.Add(a);
                 }
                 record.Addresses = adds.ToArray();
