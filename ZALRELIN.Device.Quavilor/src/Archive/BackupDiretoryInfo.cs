@@ -13,7 +13,7 @@ namespace ZALRELIN.Device.Quavilor.Archive
         /// <summary>
         /// Segment count of the start path, used to limit recursion depth.
         /// </summary>
-        private int basciDept = 0;
+        private int baseDepth = 0;
         string filePath = "";
         List<IBackupFileInfo> backups = new List<IBackupFileInfo>();
 
@@ -29,7 +29,7 @@ namespace ZALRELIN.Device.Quavilor.Archive
         public BackupDiretoryInfo(string backupPath, List<IBackupFileInfo> files)
         {
             this.filePath = backupPath;
-            basciDept = this.filePath.Split(Path.DirectorySeparatorChar).Length;
+            baseDepth = this.filePath.Split(Path.DirectorySeparatorChar).Length;
             this.backups = files;
         }
 
@@ -121,7 +121,7 @@ namespace ZALRELIN.Device.Quavilor.Archive
                 }
                 // Stops three levels below the start folder, e.g. start "C:\a" has 2 segments and
                 // "C:\a\b\c\d" has 5.
-                if (directoryPath.Split(Path.DirectorySeparatorChar).Length - basciDept == 3)//只要遍历当前目录以及子目录的内容
+                if (directoryPath.Split(Path.DirectorySeparatorChar).Length - baseDepth == 3)//只要遍历当前目录以及子目录的内容
                 {
                     return;
                 }
