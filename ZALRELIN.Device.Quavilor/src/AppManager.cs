@@ -10,11 +10,11 @@ namespace ZALRELIN.Device.Quavilor
     /// </summary>
     internal class AppManager : IAppManager, IMobileResManager, IMediaCapacitability, IAppListTrans
     {
-        private IxdeRo device;
+        private QuavilorBackupDevice device;
         private AppItemList appItemList;
         private static readonly string[] supportFileExtensions = { "apk" };
 
-        public AppManager(IxdeRo device)
+        public AppManager(QuavilorBackupDevice device)
         {
             this.device = device;
 
@@ -49,7 +49,7 @@ namespace ZALRELIN.Device.Quavilor
 
         #region IMobileResManager Members
 
-        public IxdeRo Device
+        public QuavilorBackupDevice Device
         {
             get { return this.device; }
         }

@@ -14,12 +14,12 @@ namespace ZALRELIN.Device.Quavilor
     /// </summary>
     internal class BackupConnection : VirtualDeviceConnection
     {
-        private IxdeRo device;
+        private QuavilorBackupDevice device;
         private string path;
         private BatchInfomationItem batchInfo;
         private KiesVersion kiesVersion;
 
-        public BackupConnection(IxdeRo device, string path)
+        public BackupConnection(QuavilorBackupDevice device, string path)
             : base(null, DeviceConnectionMode.SerialDebug | DeviceConnectionMode.USB)
         {
             this.device = device;

@@ -9,10 +9,10 @@ namespace ZALRELIN.Device.Quavilor
     /// </summary>
     internal class CalllogManager : ICallManager, IMobileResManager
     {
-        private IxdeRo device;
+        private QuavilorBackupDevice device;
         private CallItemList callList;
 
-        public CalllogManager(IxdeRo device)
+        public CalllogManager(QuavilorBackupDevice device)
         {
             this.device = device;
             this.callList = new CallItemList(this);
@@ -44,7 +44,7 @@ namespace ZALRELIN.Device.Quavilor
 
         #region IMobileResManager Members
 
-        public IxdeRo Device
+        public QuavilorBackupDevice Device
         {
             get { return this.device; }
         }

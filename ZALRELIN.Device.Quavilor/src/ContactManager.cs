@@ -9,7 +9,7 @@ namespace ZALRELIN.Device.Quavilor
     /// </summary>
     internal class ContactManager : IContactManager, IMobileResManager, IMobileReadSync
     {
-        private IxdeRo device;
+        private QuavilorBackupDevice device;
         private ContactList contactList;
         private ContactGroupList groupList;
         private ContactAccountList accountList;
@@ -17,7 +17,7 @@ namespace ZALRELIN.Device.Quavilor
         private SyncState syncState;
         private int syncVersion;
 
-        public ContactManager(IxdeRo device)
+        public ContactManager(QuavilorBackupDevice device)
         {
             this.device = device;
             this.contactList = new ContactList(this);
@@ -108,7 +108,7 @@ namespace ZALRELIN.Device.Quavilor
 
         #region IMobileResManager Members
 
-        public IxdeRo Device
+        public QuavilorBackupDevice Device
         {
             get { return this.device; }
         }

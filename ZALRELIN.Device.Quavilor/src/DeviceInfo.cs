@@ -11,7 +11,7 @@ namespace ZALRELIN.Device.Quavilor
     {
         #region private field
 
-        private IxdeRo device;
+        private QuavilorBackupDevice device;
         protected DeviceInfoDictionary dict = new DeviceInfoDictionary();
 
         private DeviceNodeInfo deviceNode = null;
@@ -20,7 +20,7 @@ namespace ZALRELIN.Device.Quavilor
 
         #region Construct
 
-        public DeviceInfo(IxdeRo device)
+        public DeviceInfo(QuavilorBackupDevice device)
         {
             this.device = device;
 

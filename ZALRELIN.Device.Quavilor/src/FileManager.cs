@@ -13,11 +13,11 @@ namespace ZALRELIN.Device.Quavilor
     /// </summary>
     internal class FileManager
     {
-        private IxdeRo device;
+        private QuavilorBackupDevice device;
         private String filePath;
         private String decryptPath;
         private Object syncObj = new Object();
-        public FileManager(IxdeRo device, String path)
+        public FileManager(QuavilorBackupDevice device, String path)
         {
             this.device = device;
             filePath = path;

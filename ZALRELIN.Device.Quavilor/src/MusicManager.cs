@@ -10,7 +10,7 @@ namespace ZALRELIN.Device.Quavilor
 {
     internal class MusicManager : ReadSync, IMusicManager
     {
-        private IxdeRo device;
+        private QuavilorBackupDevice device;
         private MusicList musicList;
         private Playlists playlists;
 
@@ -18,7 +18,7 @@ namespace ZALRELIN.Device.Quavilor
 
         private Stream musicFileStream = null;
 
-        public MusicManager(IxdeRo device)
+        public MusicManager(QuavilorBackupDevice device)
         {
             this.device = device;
             this.musicList = new MusicList(this);
@@ -26,7 +26,7 @@ namespace ZALRELIN.Device.Quavilor
         }
 
         #region MusicMSMTPManager Members
-        public IxdeRo Device { get { return device; } }
+        public QuavilorBackupDevice Device { get { return device; } }
         public IPlaylists Playlists
         {
             get { return playlists; }

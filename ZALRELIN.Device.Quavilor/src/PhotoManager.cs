@@ -14,12 +14,12 @@ namespace ZALRELIN.Device.Quavilor
     /// </summary>
     internal class PhotoManager : ReadSync, IPhotoManager, IFavoriteManager,IMediaCapacitability
     {
-        IxdeRo device;
+        QuavilorBackupDevice device;
 
         PhotoFolderList folderList;
 
         FavoriteFolders favorites;
-        public PhotoManager(IxdeRo device)
+        public PhotoManager(QuavilorBackupDevice device)
         {
             this.device = device;
             this.folderList = new PhotoFolderList(this);
@@ -133,7 +133,7 @@ namespace ZALRELIN.Device.Quavilor
             get { return null; }
         }
 
-        public IxdeRo Device
+        public QuavilorBackupDevice Device
         {
             get { return this.device; }
         }

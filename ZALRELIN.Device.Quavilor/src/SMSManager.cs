@@ -11,7 +11,7 @@ namespace ZALRELIN.Device.Quavilor
     /// </summary>
     class SMSManager : ISmsManager
     {
-        private IxdeRo device;
+        private QuavilorBackupDevice device;
 
         private SmsThreadList threads;
 
@@ -33,7 +33,7 @@ namespace ZALRELIN.Device.Quavilor
         /// </summary>
         private object syncObj = new object();
 
-        public SMSManager(IxdeRo device)
+        public SMSManager(QuavilorBackupDevice device)
         {
             this.device = device;
 
@@ -85,7 +85,7 @@ namespace ZALRELIN.Device.Quavilor
         }
 
         #region Properties
-        public IxdeRo Device
+        public QuavilorBackupDevice Device
         {
             get { return device; }
         }

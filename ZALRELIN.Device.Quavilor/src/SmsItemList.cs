@@ -133,7 +133,7 @@ namespace ZALRELIN.Device.Quavilor
 
             private SyncCompletedHandler complete;
 
-            private IxdeRo device;
+            private QuavilorBackupDevice device;
 
             private SmsThread thread;
 

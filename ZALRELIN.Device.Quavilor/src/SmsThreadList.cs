@@ -144,7 +144,7 @@ namespace ZALRELIN.Device.Quavilor
         {
             private SmsThreadList threadList;
 
-            private IxdeRo device;
+            private QuavilorBackupDevice device;
 
             public LoadThreasAsyncTask(SmsThreadList thread, SyncCompletedHandler callback, Object userState)
                 : base(callback, userState)

@@ -8,13 +8,13 @@ namespace ZALRELIN.Device.Quavilor
     /// </summary>
     internal class StorageSpaceInfos : IStorageSpaceInfos
     {
-        private IxdeRo device;
+        private QuavilorBackupDevice device;
         private StorageSpaceInfo memory;
         private StorageSpaceInfo card;
         private StorageSpaceInfo externalCard;
         private int syncVersion;
 
-        public StorageSpaceInfos(IxdeRo device)
+        public StorageSpaceInfos(QuavilorBackupDevice device)
         {
             this.device = device;
             this.memory = new StorageSpaceInfo(StoreMedium.Memory, "Phone");

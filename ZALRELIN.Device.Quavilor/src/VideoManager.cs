@@ -10,7 +10,7 @@ namespace ZALRELIN.Device.Quavilor
     /// </summary>
     internal class VideoManager : ReadWriteSync, IVideoManager
     {
-        private IxdeRo device;
+        private QuavilorBackupDevice device;
         private VideoFolderList folders;
         private List<string> supportExt;
         /// <summary>
@@ -20,7 +20,7 @@ namespace ZALRELIN.Device.Quavilor
         private static string[] supportFileExtensions = new string[] { 
             "*", "mp4", "3gp", "m4v", "mov", "m4p" };
 
-        public VideoManager(IxdeRo device)
+        public VideoManager(QuavilorBackupDevice device)
         {
             this.device = device;
             this.folders = new VideoFolderList(this);
@@ -90,7 +90,7 @@ namespace ZALRELIN.Device.Quavilor
             return true;
         }
 
-        public IxdeRo Device
+        public QuavilorBackupDevice Device
         {
             get
             {

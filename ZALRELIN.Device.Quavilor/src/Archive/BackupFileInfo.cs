@@ -10,7 +10,7 @@ namespace ZALRELIN.Device.Quavilor.Archive
         /// <summary>
         /// Created on first use of Device and released by Delete.
         /// </summary>
-        IxdeRo device;
+        QuavilorBackupDevice device;
         DateTime creationTime;
         DirectoryInfo tempDirInfo;
 
@@ -107,11 +107,11 @@ namespace ZALRELIN.Device.Quavilor.Archive
                     {
                         // Single contact backups are opened from the cache copy, not the source
                         // file.
-                        device = new IxdeRo(tempDirInfo.FullName);
+                        device = new QuavilorBackupDevice(tempDirInfo.FullName);
                     }
                     else
                     {
-                        device = new IxdeRo(FullName);
+                        device = new QuavilorBackupDevice(FullName);
                     }
                 }
                 return device;

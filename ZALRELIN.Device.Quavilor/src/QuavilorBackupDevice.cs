@@ -8,7 +8,7 @@ namespace ZALRELIN.Device.Quavilor
     /// Presents a backup file as a connected device. Managers are created lazily on first access
     /// and then reused, so each property returns the same instance every time.
     /// </summary>
-    class IxdeRo : IMobileDevice
+    class QuavilorBackupDevice : IMobileDevice
     {
         BackupConnection connection;
 
@@ -36,7 +36,7 @@ namespace ZALRELIN.Device.Quavilor
         /// The connection, decrypter and file manager all receive the same path, so they always
         /// refer to one backup file.
         /// </summary>
-        public IxdeRo(String path)
+        public QuavilorBackupDevice(String path)
         {            
             connection = new BackupConnection(this, path);
             decrypter = new KiesDecrypter(path);
