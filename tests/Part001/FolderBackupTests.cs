@@ -165,6 +165,16 @@ namespace ZALRELIN.Tests.Part001
         }
 
         [Fact]
+        public void PlaylistIndexWithAForeignTypeFailsToLoad()
+        {
+            string path = MakeBackup();
+            string error = null;
+            Serialize(Path.Combine(path, "PlayList.dat"), new Hashtable());
+            Assert.False(Connect(path).MusicManager.Playlists.Load((s, e) => error = e.ErrorText, null).WaitDone());
+            Assert.StartsWith("Unexpected type in playlist", error);
+        }
+
+        [Fact]
         public void CalendarEventWithoutRepeatEndFailsToLoad()
         {
             string path = MakeBackup();
