@@ -18,11 +18,10 @@ namespace ZALRELIN.Device.Quavilor
         {
             this.device = device;
             this.memory = new StorageSpaceInfo(StoreMedium.Memory, "Phone");
-            // The card entry is built with StoreMedium.ExternalCard but the backup path as its
-            // root, and the external card entry is built with StoreMedium.Card;
-            // Util.GetStoreMedium compares paths against these roots.
-            this.card = new StorageSpaceInfo(StoreMedium.ExternalCard, this.device.BackupFilePath);
-            this.externalCard = new StorageSpaceInfo(StoreMedium.Card, "ExternalCard");
+            // The card entry has the backup path as its root; Util.GetStoreMedium compares paths
+            // against these roots.
+            this.card = new StorageSpaceInfo(StoreMedium.Card, this.device.BackupFilePath);
+            this.externalCard = new StorageSpaceInfo(StoreMedium.ExternalCard, "ExternalCard");
         }
 
         private void OnMountedChanged()

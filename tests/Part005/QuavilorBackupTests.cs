@@ -349,6 +349,15 @@ namespace ZALRELIN.Tests.Part005
         }
 
         [Fact]
+        public void TheCardEntriesAreOfTheirOwnMedia()
+        {
+            History(null);
+            IStorageSpaceInfos storage = Open().StorageInfos;
+            Assert.Equal(StoreMedium.Card, storage.Card.StoreMedium);
+            Assert.Equal(StoreMedium.ExternalCard, storage.ExternalCard.StoreMedium);
+        }
+
+        [Fact]
         public void AppsTakeTheirNamesFromTheHistory()
         {
             History(null);
