@@ -23,9 +23,8 @@ namespace ZALRELIN.Device.Quavilor
         }
 
         /// <summary>
-        /// Reads contacts first, then groups, then sync accounts. Any exception is only traced, and
-        /// the method still returns true, so a failed parse leaves the list partly filled rather
-        /// than failing the load.
+        /// Reads contacts first, then groups, then sync accounts. Any exception is traced and fails
+        /// the load, leaving the list partly filled.
         /// </summary>
         protected override bool OnLoad(AsyncTask task, object userState)
         {
@@ -87,6 +86,7 @@ namespace ZALRELIN.Device.Quavilor
             catch(System.Exception exc)
             {
                 System.Diagnostics.Trace.WriteLine("Conatact load failed" + exc.Message);
+                return false;
             }
 
             return true;
@@ -325,7 +325,7 @@ namespace ZALRELIN.Device.Quavilor
                     ContactRecord.DatePropertyRecord day = new ContactRecord.DatePropertyRecord();
                     day.Name = "Birthday";
                     // DateTime.Parse throws on text it cannot read; the exception reaches OnLoad's
-                    // catch, which stops loading the remaining items.
+                    // catch, which stops loading the remaining items and fails the load.
                     day.Value = DateTime.Parse(item.Birthday).ToLocalTime();
                     // A birthday whose date is DateTime.MinValue is dropped; event and anniversary
                     // dates are kept without this check.

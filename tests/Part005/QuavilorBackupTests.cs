@@ -256,6 +256,14 @@ namespace ZALRELIN.Tests.Part005
         }
 
         [Fact]
+        public void AContactWhoseBirthdayCannotBeReadFailsTheLoad()
+        {
+            History(null);
+            Write("Contacts.spb", PhoneBook(false).Replace("1990-05-17", "someday"));
+            Assert.False(Open().ContactManager.Load(null, null).WaitDone(20000));
+        }
+
+        [Fact]
         public void DeletingABackupNeverOpenedRemovesItsFolder()
         {
             History(null);
