@@ -9,7 +9,7 @@ namespace ZALRELIN.Device.FolderBackup
 
 		#region 变量
 		private MusicManager owner;
-		private long maxId;
+		internal long maxId;
 		#endregion
 
 		internal MusicList(MusicManager owner)
@@ -26,7 +26,7 @@ namespace ZALRELIN.Device.FolderBackup
 		{
 			// New items go under Music on the card root, joined with '/'.
 			var path = Util.PathCombile(owner.Device.StorageInfos.Card.RootPath, Util.PathCombile(musicFolder, destFileName));
-			// maxId is never raised by loading, so ids given here can repeat ids from OnLoad.
+			// Loading raises maxId to the last loaded id, so ids given here follow the loaded ones.
 			Music item = new Music(owner, ++maxId, path, MediaCategoryType.Audio);
 			Add(item);
 

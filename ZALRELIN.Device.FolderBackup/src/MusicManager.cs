@@ -85,6 +85,7 @@ namespace ZALRELIN.Device.FolderBackup
                         music.AcceptChanges();
 
                     }
+                    musicList.maxId = i - 1;
                 }
             }
 

@@ -129,6 +129,28 @@ namespace ZALRELIN.Tests.Part001
         }
 
         [Fact]
+        public void ATrackAddedAfterLoadingGetsAnIdNoLoadedTrackHas()
+        {
+            IMobileDevice device = Connect(MakeBackup());
+            Assert.True(device.MusicManager.Load(null, null).WaitDone());
+            IAudio song = Assert.Single(device.MusicManager.Musics.Cast<IAudio>());
+
+            // A track is added once its file is on the card (the card root is a relative folder).
+            string card = device.StorageInfos.Card.RootPath;
+            bool made = !Directory.Exists(card);
+            Directory.CreateDirectory(Path.Combine(card, "Music"));
+            File.WriteAllText(Path.Combine(card, "Music", "new.mp3"), "mp3");
+            try
+            {
+                Assert.NotEqual(song.Id, device.MusicManager.Musics.Add("new.mp3").Id);
+            }
+            finally
+            {
+                if (made) Directory.Delete(card, true); else File.Delete(Path.Combine(card, "Music", "new.mp3"));
+            }
+        }
+
+        [Fact]
         public void BackupFoldersListAsFolders()
         {
             string path = MakeBackup();
