@@ -5,6 +5,7 @@ using Xunit;
 using ZALRELIN.Device;
 using ZALRELIN.Device.DataEraser;
 using ZALRELIN.Device.DataEraser.Common;
+using ZALRELIN.Device.DataEraser.CustomWipe;
 using ZALRELIN.Device.DataEraser.PrivateData;
 using ZALRELIN.Device.IOS.Protocols;
 using ZALRELIN.Device.iTunesBackup;
@@ -76,6 +77,25 @@ namespace ZALRELIN.Tests.Part002
                     Assert.Equal(new FileInfo(file).Length, record.FileLength);
                     Assert.Equal(ZALRELIN.Common.HashHelper.ComputeFileSHA1(file, true), record.DataHash);
                 }
+            }
+        }
+
+        [Fact]
+        public void ABackupFileLyingFlatInTheFolderKeepsItsRecord()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "p002-flat-" + System.Guid.NewGuid().ToString("N"));
+            MBFileRecord record = new MBFileRecord { Key = "3d0d7e5fb2ce288813306e4d4636395e047a3d28" };
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(Path.Combine(folder, record.Key), "db");
+            try
+            {
+                EraserData data = new EraserData(folder, record);
+                Assert.Equal(Path.Combine(folder, record.Key), data.FilePath);
+                Assert.Same(record, data.EraserRecord);
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
             }
         }
 

@@ -59,10 +59,10 @@ namespace ZALRELIN.Device.DataEraser.CustomWipe
                         filePath = string.Empty;
                         return false;
                     }
-
-                    this.record = record;
-                    result = true;
                 }
+
+                this.record = record;
+                result = true;
             }
 
             return result;
