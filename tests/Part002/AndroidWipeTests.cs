@@ -31,5 +31,23 @@ namespace ZALRELIN.Tests.Part002
                 ((IMobileDevice)android.Phone).Connection.RemoveService(typeof(IWipeManager));
             }
         }
+
+        [Fact]
+        public void ACancelAsTheMediaStepBeginsSkipsTheStepsLeft()
+        {
+            using (StandInAndroid android = new StandInAndroid())
+            {
+                IWipeManager manager = DataEraserManager.GetWipeManager(android.Phone, Path.Combine(android.Folder, "Eraser"));
+                List<WipePrivatedStep> steps = new List<WipePrivatedStep>();
+                FullAndroidWipeTask wipe = new FullAndroidWipeTask((WipeDevice)manager, FullWipeCategory.All, null, null);
+                wipe.EraserStep += (oldStep, newStep) => { steps.Add(newStep); wipe.Cancel(); };
+                wipe.Start();
+
+                Assert.False(wipe.WaitDone());
+                Assert.Equal(new[] { WipePrivatedStep.Media }, steps.ToArray());
+                Assert.Equal(new[] { 2, 1, 1, 1, 1, 1 }, android.Counts());
+                ((IMobileDevice)android.Phone).Connection.RemoveService(typeof(IWipeManager));
+            }
+        }
     }
 }

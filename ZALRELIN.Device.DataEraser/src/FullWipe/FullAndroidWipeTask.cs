@@ -31,15 +31,15 @@ namespace ZALRELIN.Device.DataEraser.FullWipe
 		}
 
 		/// <summary>
-		/// Does nothing before the first sub task is created, so a cancel during prepare, media or
-		/// photos is not recorded.
+		/// Records the cancel, so the steps not yet begun are skipped, and cancels the running sub
+		/// task once one has been created.
 		/// </summary>
 		public override void Cancel()
 		{
+			base.IsCancelled = true;
 			if (this.task != null)
 			{
 				Loger.WriteLine("FullAndroidWipeTask Cacel", LogLevel.Free);
-				base.IsCancelled = true;
 				this.task.Cancel();
 			}
 		}
