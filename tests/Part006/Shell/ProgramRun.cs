@@ -184,6 +184,18 @@ namespace ZALRELIN.Tests.Part006
             return DORLAVIO.Reg.WSProductReg.Registered;
         }
 
+        /// <summary>Runs an automatic update check (every day, no check stored yet) and gives the last-check time it stores.</summary>
+        public string AutoUpdateCheck()
+        {
+            return On(() =>
+            {
+                Syromex.LiveUpdate.LiveUpdate.SetUpdatePeriod(1);
+                Syromex.LiveUpdate.LiveUpdate.iniConfig.WriteValue("HTTP", "UpdateUrl", "http://localhost/{0}");
+                Syromex.LiveUpdate.LiveUpdate.CheckAppUpdate(Program.MainForm, Syromex.LiveUpdate.CheckUpdateMethod.cumAuto, "1", "");
+                return Syromex.LiveUpdate.LiveUpdate.iniConfig.ReadValue("System", "LastUpdateTime", null);
+            });
+        }
+
         /// <summary>The program's log: logs/&lt;program name&gt;.log in its data folder.</summary>
         public string LogFile()
         {

@@ -172,6 +172,15 @@ namespace ZALRELIN.Tests.Part006
         }
 
         [Fact]
+        public void AnAutomaticUpdateCheckRunsWhenNoCheckIsStoredYet()
+        {
+            using (ProgramRun run = new ProgramRun())
+            {
+                Assert.NotNull(run.Probe.AutoUpdateCheck());
+            }
+        }
+
+        [Fact]
         public void PreferencesShowItsSettingsInEnglish()
         {
             using (ProgramRun run = new ProgramRun())

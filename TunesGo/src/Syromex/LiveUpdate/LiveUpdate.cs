@@ -53,12 +53,12 @@ namespace Syromex.LiveUpdate
         private static void CheckUpdate(IWin32Window owner, CheckUpdateMethod method, string productId, string version, string email)
         {
             int period = 0;
-            DateTime lastUpdate = DateTime.Now;
+            DateTime lastUpdate = DateTime.MinValue;
             bool shouldUpdate = false;
 
-            // For automatic checks a missing last-check time defaults to now, so the elapsed days
-            // are 0 and nothing runs until a time has been written; a period of 0 or less turns
-            // automatic checks off.
+            // For automatic checks a missing last-check time defaults to the earliest date, so the
+            // first automatic check with a positive period runs at once; a period of 0 or less
+            // turns automatic checks off.
             if (method == CheckUpdateMethod.cumAuto)
             {
                 period = iniConfig.ReadInt(UpdateConsts.SSystemSec, UpdateConsts.SUpdatePeriod, 0);
@@ -112,7 +112,7 @@ namespace Syromex.LiveUpdate
         public static void WAFCheckUpdate(IWin32Window owner, CheckUpdateMethod method)
         {
             int period = 0;
-            // Unlike CheckUpdate, a missing last-check time defaults to a date far in the past, so
+            // As in CheckUpdate, a missing last-check time defaults to a date far in the past, so
             // the first automatic check with a positive period runs at once.
             DateTime lastUpdate = DateTime.Parse("1983-01-30", System.Globalization.CultureInfo.InvariantCulture.DateTimeFormat);
             bool shouldUpdate = false;
@@ -165,9 +165,9 @@ namespace Syromex.LiveUpdate
             if (method == CheckUpdateMethod.cumAuto)
             {
                 period = iniConfig.ReadInt(UpdateConsts.SSystemSec, UpdateConsts.SUpdatePeriod, 0);
-                // Same default-to-now rule as CheckUpdate: with no stored time the external
-                // updater is not launched automatically.
-                lastUpdate = iniConfig.ReadDateTime(UpdateConsts.SSystemSec, UpdateConsts.SLastUpdateTime, DateTime.Now);
+                // Same rule as CheckUpdate: with no stored time the external updater is launched
+                // at the first automatic check.
+                lastUpdate = iniConfig.ReadDateTime(UpdateConsts.SSystemSec, UpdateConsts.SLastUpdateTime, lastUpdate);
                 TimeSpan ts = DateTime.Now - lastUpdate;
                 shouldUpdate = period > 0 && ts.Days >= period;
             }
