@@ -146,9 +146,8 @@ namespace TunesGo.DeviceRes.GifMaker
                 foreach(string ss in pictures)
                    array.Add(new NSString(ss));
                 Data.Add(new NSString("content"), array);                                                                         
-                // For video the destination path is the literal "photo", not outputGifFileName, so
-                // OutGifFileName stays null.
-                Data.Add(new NSString("dstPath"), new NSString("photo"));
+                outputGifFileName = Path.Combine(gifOutPutPath, string.Format("{0}_{1}.gif", Application.ProductName, DateTime.Now.ToString("yyyyMMddHHmmss")));
+                Data.Add(new NSString("dstPath"), new NSString(outputGifFileName));
                 Data.Add(new NSString("DelayTime"), new NSNumber(0.25));
             }
             else
