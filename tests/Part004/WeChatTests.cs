@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using System.Text;
 using Xunit;
@@ -68,6 +69,21 @@ namespace ZALRELIN.Tests.Part004
                 // Text messages carry no attachment.
                 Assert.All(thread.WeChatMsgItems, m => Assert.Empty(m.WeChatAttachments));
             }
+        }
+
+        [Fact]
+        public void AndroidFindsAMessageAddedToAThreadByItsServerId()
+        {
+            AndroidWeChatThread thread = new AndroidWeChatThread(new AndroidWeChatManager(null, null, null));
+            ISocialAppWeChatMsgItemList items = thread.WeChatMsgItems;
+            items.Add("wxid_bob", 1, 0, 11, new DateTime(2017, 7, 14), "hi", 3, 1, 0, "wxid_bob");
+            AndroidWeChatMsgItem second = (AndroidWeChatMsgItem)items.Add("wxid_bob", 1, 0, 12, new DateTime(2017, 7, 14), "hello", 2, 1, 1, null);
+
+            Assert.Same(second, items.Find(12));
+            Assert.Null(items.Find(13));
+            // Disposing the thread disposes its messages, which drop their attachment lists.
+            thread.Dispose();
+            Assert.Null(second.WeChatAttachments);
         }
 
         /// <summary>Where an iOS 10 backup keeps the app's file: by the SHA-1 of its domain and path.</summary>

@@ -54,13 +54,13 @@ namespace ZALRELIN.AppData.WeChat
             return this.Find(servierid);
         }
 
-        public WeChatMsgItem Find(long servierid)
+        public AndroidWeChatMsgItem Find(long servierid)
         {
             using (IEnumerator<ISocialAppWeChatMsgItem> e = this.GetEnumerator())
             {
                 while (e.MoveNext())
                 {
-                    WeChatMsgItem item = (WeChatMsgItem)e.Current;
+                    AndroidWeChatMsgItem item = (AndroidWeChatMsgItem)e.Current;
                     // First match by ServerId. Duplicate server ids return only the earliest added
                     // item.
                     if (item.ServerId == servierid)
@@ -151,7 +151,7 @@ namespace ZALRELIN.AppData.WeChat
         {
             try
             {
-                foreach (WeChatMsgItem item in this)
+                foreach (AndroidWeChatMsgItem item in this)
                 {
                     item.Dispose();
                 }
