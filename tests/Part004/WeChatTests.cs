@@ -3,6 +3,7 @@ using System.Linq;
 using System.Text;
 using Xunit;
 using ZALRELIN.AppData.Common;
+using ZALRELIN.AppData.Data;
 using ZALRELIN.AppData.WeChat;
 using ZALRELIN.Common;
 using ZALRELIN.Device.AppData;
@@ -84,6 +85,29 @@ namespace ZALRELIN.Tests.Part004
             // Disposing the thread disposes its messages, which drop their attachment lists.
             thread.Dispose();
             Assert.Null(second.WeChatAttachments);
+        }
+
+        [Fact]
+        public void IosForcedThreadLoadReadsTheAccountsDatabases()
+        {
+            using (AppFolder folder = new AppFolder())
+            {
+                folder.File("4cdbfaba117c3a12ae120d4cb37b969f50299c56", Encoding.UTF8.GetBytes(
+                    "<?xml version=\"1.0\" encoding=\"UTF-8\"?><plist version=\"1.0\"><dict><key>$objects</key><array>" +
+                    "<string>$null</string><string>wxid_me</string></array></dict></plist>"));
+                string account = HashHelper.ComputeMD5("wxid_me", Encoding.UTF8, false);
+                string bob = "Chat_" + HashHelper.ComputeMD5("wxid_bob", Encoding.UTF8, false);
+                folder.Db(BackupFile("Documents/" + account + "/DB/MM.sqlite"),
+                    "create table " + bob + "(TableVer integer, MesLocalID integer, MesSvrID integer, CreateTime integer, Message text, Status integer, ImgStatus integer, Type integer, Des integer)",
+                    "insert into " + bob + " values(1, 1, 11, 1500000000, 'hi from Bob', 4, 1, 1, 1)");
+                folder.Db(BackupFile("Documents/" + account + "/session/session.db"),
+                    "create table SessionAbstract(UsrName text, CreateTime integer, unreadcount integer, ConStrRes1 text, ConStrRes2 blob)",
+                    "insert into SessionAbstract values('wxid_bob', 1500000000, 0, '', null)");
+
+                WeChatThreadList threads = new WeChatManager(folder.Path).Threads;
+                Assert.True(threads.GetLoadTask(true, null, null).WaitDone());
+                Assert.Equal("wxid_bob", Assert.Single(threads).ChatId);
+            }
         }
 
         /// <summary>Where an iOS 10 backup keeps the app's file: by the SHA-1 of its domain and path.</summary>

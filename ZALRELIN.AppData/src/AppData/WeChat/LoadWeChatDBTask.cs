@@ -36,28 +36,21 @@ namespace ZALRELIN.AppData.WeChat
         protected override bool OnWork(object workUserState)
         {
             bool success = false;
-            // When forceReload is true, no paths are resolved and the task still reports success,
-            // so callers then read null paths.
-            if (!forceReload)//注意停止线程可能无数据
-            {
-                this.StepCount = 1;
+            // The paths are resolved on every run, forceReload or not, since the callers open the
+            // databases at these paths.
+            this.StepCount = 1;
 
-                this.wechatRootPath = owner.BackupPath;
-                // The result of ReloadDBFile is not used here; success depends only on the file
-                // checks below.
-                ReloadDBFile();
+            this.wechatRootPath = owner.BackupPath;
+            // The result of ReloadDBFile is not used here; success depends only on the file
+            // checks below.
+            ReloadDBFile();
 
-                if (!string.IsNullOrEmpty(wechatmsgdbpath) && !string.IsNullOrEmpty(wechatmsgdbpath))
-                {
-                    FileInfo threadDbInfo = new FileInfo(wechatthreaddbPath);
-                    // Success needs the session database to exist and be at least 1024 bytes;
-                    // smaller files are treated as having no usable data.
-                    success = threadDbInfo.Exists && threadDbInfo.Length >= 1024;
-                }
-            }
-            else
+            if (!string.IsNullOrEmpty(wechatmsgdbpath) && !string.IsNullOrEmpty(wechatmsgdbpath))
             {
-                success = true;
+                FileInfo threadDbInfo = new FileInfo(wechatthreaddbPath);
+                // Success needs the session database to exist and be at least 1024 bytes;
+                // smaller files are treated as having no usable data.
+                success = threadDbInfo.Exists && threadDbInfo.Length >= 1024;
             }
 
             return success;
