@@ -110,6 +110,24 @@ namespace ZALRELIN.Tests.Part004
             }
         }
 
+        [Fact]
+        public void IosDeletedContactsAreAllAdded()
+        {
+            using (AppFolder folder = new AppFolder())
+            {
+                string deleted = folder.Db("deleted.db",
+                    "create table Friend(userName text, type integer, certificationFlag integer, imgStatus integer, encodeUserName text, dbContactLocal blob, dbContactOther blob, dbContactRemark blob, dbContactHeadImage blob, dbContactProfile blob, dbContactSocial blob, dbContactChatRoom blob, dbContactBrand blob, isDelete integer)",
+                    "insert into Friend values('wxid_bob', 3, 0, 0, null, null, null, null, null, null, null, null, null, 1)",
+                    "insert into Friend values('wxid_carol', 3, 0, 0, null, null, null, null, null, null, null, null, null, 1)");
+                WeChatManager manager = new WeChatManager(folder.Path);
+                LoadWeChatDeletedContactTask task = new LoadWeChatDeletedContactTask((WeChatThreadList)((ISocialAppWeChatManager)manager).Threads, deleted, null, null);
+                task.Start();
+
+                Assert.True(task.WaitDone());
+                Assert.Equal(new[] { "wxid_bob", "wxid_carol" }, manager.Contacts.Cast<ISocialAppWeChatContactItem>().Select(c => c.WeChatId));
+            }
+        }
+
         /// <summary>Where an iOS 10 backup keeps the app's file: by the SHA-1 of its domain and path.</summary>
         private static string BackupFile(string relativePath)
         {

@@ -42,7 +42,7 @@ namespace ZALRELIN.AppData.WeChat
                             // level type 4, or when the matched contact has no alias.
                             if (contact == null || item.leveltype != 4 || string.IsNullOrEmpty(contact.Alias))
                             {
-                                owner.Owner.Contacts.Add(item.username, item.alias);
+                                owner.Owner.Contacts.Add(item);
                             }
                         }
                     }
