@@ -36,6 +36,24 @@ namespace ZALRELIN.Tests.Part004
         }
 
         [Fact]
+        public void KikReadsTheAccountFromTheAppFoldersPreferences()
+        {
+            using (AppFolder folder = new AppFolder())
+            {
+                folder.Db(@"databases/kikDatabase.db",
+                    "create table chatMetaInfTable(_id integer primary key, bin_id text, sort_order integer)",
+                    "create table messagesTable(_id integer primary key, body text, partner_jid text, was_me integer, read_state integer, uid text, timestamp integer, bin_id text, sys_msg text, stat_msg text, stat_user_jid text, content_id text, app_id text)",
+                    "create table KIKcontactsTable(_id integer primary key, jid text, display_name text, local_name text, user_name text, is_group integer)");
+                folder.File(@"shared_prefs/me.KikPreferences.xml", System.Text.Encoding.UTF8.GetBytes(
+                    "<map><string name=\"user_profile_username\">me_x</string></map>"));
+
+                KikManager manager = new KikManager(folder.Path);
+                Assert.True(manager.Threads.Load(null, null).WaitDone());
+                Assert.Equal("me_x", ((KikAccount)manager.Account).UserName);
+            }
+        }
+
+        [Fact]
         public void LineLoadsThreadsWithTheirMessagesNewestThreadFirst()
         {
             using (AppFolder folder = new AppFolder())

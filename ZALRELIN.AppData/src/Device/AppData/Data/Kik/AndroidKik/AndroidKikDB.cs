@@ -991,10 +991,11 @@ namespace ZALRELIN.Device.AppData.Data.Kik.AndroidKik
         private static string ResolveAppRoot(string sourcePath, string resolvedDbPath)
         {
             string dbRoot = ResolveDbRoot(sourcePath, resolvedDbPath);
-            if (!string.IsNullOrEmpty(dbRoot))
+            if (!string.IsNullOrEmpty(dbRoot) && !Directory.Exists(Path.Combine(dbRoot, "shared_prefs")))
             {
                 // The app root is taken as the parent of the database root. This matches a
-                // "databases" folder sitting next to "shared_prefs".
+                // "databases" folder sitting next to "shared_prefs". A database root that holds
+                // "shared_prefs" itself is the app folder, taken below.
                 DirectoryInfo parent = Directory.GetParent(dbRoot);
                 if (parent != null)
                 {
