@@ -1,7 +1,9 @@
+using System;
 using System.Linq;
 using System.Text;
 using Xunit;
 using ZALRELIN.AppData.Common;
+using ZALRELIN.AppData.Data;
 using ZALRELIN.AppData.WeChat;
 using ZALRELIN.Common;
 using ZALRELIN.Device.AppData;
@@ -67,6 +69,62 @@ namespace ZALRELIN.Tests.Part004
                 Assert.Equal("wxid_bob", thread.WeChatMsgItems.First().Sender);
                 // Text messages carry no attachment.
                 Assert.All(thread.WeChatMsgItems, m => Assert.Empty(m.WeChatAttachments));
+            }
+        }
+
+        [Fact]
+        public void AndroidFindsAMessageAddedToAThreadByItsServerId()
+        {
+            AndroidWeChatThread thread = new AndroidWeChatThread(new AndroidWeChatManager(null, null, null));
+            ISocialAppWeChatMsgItemList items = thread.WeChatMsgItems;
+            items.Add("wxid_bob", 1, 0, 11, new DateTime(2017, 7, 14), "hi", 3, 1, 0, "wxid_bob");
+            AndroidWeChatMsgItem second = (AndroidWeChatMsgItem)items.Add("wxid_bob", 1, 0, 12, new DateTime(2017, 7, 14), "hello", 2, 1, 1, null);
+
+            Assert.Same(second, items.Find(12));
+            Assert.Null(items.Find(13));
+            // Disposing the thread disposes its messages, which drop their attachment lists.
+            thread.Dispose();
+            Assert.Null(second.WeChatAttachments);
+        }
+
+        [Fact]
+        public void IosForcedThreadLoadReadsTheAccountsDatabases()
+        {
+            using (AppFolder folder = new AppFolder())
+            {
+                folder.File("4cdbfaba117c3a12ae120d4cb37b969f50299c56", Encoding.UTF8.GetBytes(
+                    "<?xml version=\"1.0\" encoding=\"UTF-8\"?><plist version=\"1.0\"><dict><key>$objects</key><array>" +
+                    "<string>$null</string><string>wxid_me</string></array></dict></plist>"));
+                string account = HashHelper.ComputeMD5("wxid_me", Encoding.UTF8, false);
+                string bob = "Chat_" + HashHelper.ComputeMD5("wxid_bob", Encoding.UTF8, false);
+                folder.Db(BackupFile("Documents/" + account + "/DB/MM.sqlite"),
+                    "create table " + bob + "(TableVer integer, MesLocalID integer, MesSvrID integer, CreateTime integer, Message text, Status integer, ImgStatus integer, Type integer, Des integer)",
+                    "insert into " + bob + " values(1, 1, 11, 1500000000, 'hi from Bob', 4, 1, 1, 1)");
+                folder.Db(BackupFile("Documents/" + account + "/session/session.db"),
+                    "create table SessionAbstract(UsrName text, CreateTime integer, unreadcount integer, ConStrRes1 text, ConStrRes2 blob)",
+                    "insert into SessionAbstract values('wxid_bob', 1500000000, 0, '', null)");
+
+                WeChatThreadList threads = new WeChatManager(folder.Path).Threads;
+                Assert.True(threads.GetLoadTask(true, null, null).WaitDone());
+                Assert.Equal("wxid_bob", Assert.Single(threads).ChatId);
+            }
+        }
+
+        [Fact]
+        public void IosDeletedContactsAreAllAdded()
+        {
+            using (AppFolder folder = new AppFolder())
+            {
+                string deleted = folder.Db("deleted.db",
+                    "create table Friend(userName text, type integer, certificationFlag integer, imgStatus integer, encodeUserName text, dbContactLocal blob, dbContactOther blob, dbContactRemark blob, dbContactHeadImage blob, dbContactProfile blob, dbContactSocial blob, dbContactChatRoom blob, dbContactBrand blob, isDelete integer)",
+                    "insert into Friend values('wxid_bob', 3, 0, 0, null, null, null, null, null, null, null, null, null, 1)",
+                    "insert into Friend values('wxid_carol', 3, 0, 0, null, null, null, null, null, null, null, null, null, 1)");
+                WeChatManager manager = new WeChatManager(folder.Path);
+                LoadWeChatDeletedContactTask task = new LoadWeChatDeletedContactTask((WeChatThreadList)((ISocialAppWeChatManager)manager).Threads, deleted, null, null);
+                task.Start();
+
+                Assert.True(task.WaitDone());
+                Assert.Equal(new[] { "wxid_bob", "wxid_carol" }, manager.Contacts.Cast<ISocialAppWeChatContactItem>().Select(c => c.WeChatId));
             }
         }
 
