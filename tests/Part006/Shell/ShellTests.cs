@@ -3,9 +3,11 @@ using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Xunit;
+using ZALRELIN.Device;
 using ZALRELIN.UI.Main;
 
 namespace ZALRELIN.Tests.Part006
@@ -39,6 +41,21 @@ namespace ZALRELIN.Tests.Part006
                 run.Probe.Click(null, "Details");
                 ProgramRun.Assert(() => run.Probe.IsOpen("DeviceDetailForm"), "the details open");
                 Assert.Contains("Stand-in iPhone", run.Probe.Texts("DeviceDetailForm"));
+            }
+        }
+
+        [Fact]
+        public void AStorageLoadThatFailsLetsTheNextLookLoadAgain()
+        {
+            using (AppsFiles.PageHost host = new AppsFiles.PageHost())
+            {
+                TunesGo.DeviceInfo.StorageControl bar = host.Show(new TunesGo.DeviceInfo.StorageControl());
+                DORLAVIO.Ctrls.GLabel label = new DORLAVIO.Ctrls.GLabel();
+                // A load was started and ends failed, as when the phone is pulled out during it.
+                typeof(TunesGo.DeviceInfo.StorageControl).GetField("loading", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(bar, true);
+                AppsFiles.PageHost.Call(bar, "LoadStorageCompletedHandler", null, new SyncCompletedEventArgs(null, SyncResult.Failed, -1, "unplugged"));
+                bar.LoadStorageInfo(host.Phone, label);
+                Assert.True(AppsFiles.PageHost.Pump(() => label.Text.EndsWith("/16.00GB")), label.Text);
             }
         }
 

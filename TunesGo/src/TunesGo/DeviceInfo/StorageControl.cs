@@ -36,8 +36,8 @@ namespace TunesGo.DeviceInfo
             {
                 // The load completes on a worker thread; the bar and label are set on the UI thread.
                 SafeInvoke(new MethodInvoker(UpdateUIData));
-                loading = false;
             }
+            loading = false;
         }
         public void LoadStorageInfo(IMobileDevice device, GLabel lblSpace, bool ShowExtendCard = false, bool reLoadStorage = false)
         {
