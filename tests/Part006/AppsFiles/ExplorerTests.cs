@@ -128,6 +128,22 @@ namespace ZALRELIN.Tests.Part006.AppsFiles
         }
 
         [Fact]
+        public void TypingWhileASearchRunsStopsIt()
+        {
+            using (PageHost host = new PageHost())
+            {
+                FilesMainPage page = ShowPage(host);
+                PageHost.Call(page, "DoSearch", "beach");
+                IAsyncTask search = PageHost.Get<IAsyncTask>(page, "task");
+                // A new key cancels the search and the UI thread waits for it to end, handling no messages meanwhile.
+                search.Cancel();
+                Assert.True(System.Threading.Tasks.Task.Run(() => search.WaitDone()).Wait(5000), "the search ends");
+                PageHost.Call(page, "CancelSearch", false);
+                Assert.False(PageHost.Get<bool>(page, "isSearching"));
+            }
+        }
+
+        [Fact]
         public void ImportsAPcFile()
         {
             using (PageHost host = new PageHost())

@@ -2660,8 +2660,8 @@ namespace TunesGo.DeviceRes.Files
             }
         }
         /// <summary>
-        /// Blocks until the search task has really stopped, so no more page results arrive after
-        /// isSearching is cleared.
+        /// Blocks until the search task has really stopped, so no more page results are read after
+        /// isSearching is cleared; pages it posted before that find the flag cleared and are dropped.
         /// </summary>
         public void CancelSearch(bool showSearchResult)
         {
@@ -2684,7 +2684,7 @@ namespace TunesGo.DeviceRes.Files
         /// </summary>
         public void SyncCompletedHandler(object sender, SyncCompletedEventArgs e)
         {
-            this.SafeInvoke(new SyncCompletedHandler((object obj, SyncCompletedEventArgs args) =>
+            this.SafeBeginInvoke(new SyncCompletedHandler((object obj, SyncCompletedEventArgs args) =>
             {
                 if (e.Result == SyncResult.Canceled)
                 {
@@ -2734,7 +2734,7 @@ namespace TunesGo.DeviceRes.Files
                         }
                     }
                 }
-                this.SafeInvoke(new SafePageRead(OnsyncPageRead), sender, fileList);
+                this.SafeBeginInvoke(new SafePageRead(OnsyncPageRead), sender, fileList);
             }
         }
         private delegate void SafePageRead(object sender, List<IDeviceFileInfo> items);
