@@ -908,7 +908,7 @@ namespace TunesGo
                 // is the parent folder of the database file.
                 if (currentLibraryPath.StartsWith("file://localhost/"))
                 {
-                    currentLibraryPath = currentLibraryPath.Replace("file://localhost/", "");
+                    currentLibraryPath = currentLibraryPath.Replace("file://localhost/", "/");
                 }
                 currentLibraryPath = Path.GetDirectoryName(HttpHelper.UrlDecode(currentLibraryPath));
             }

@@ -60,6 +60,29 @@ namespace ZALRELIN.Tests.Part006.Toolbox
         }
 
         [Fact]
+        public void TheMusicFolderOfAMacLibraryIsItsFullPath()
+        {
+            // The library's XML keeps its music folder as a Mac file URL.
+            string xml = Path.Combine(Directory.CreateDirectory(Path.Combine(root, "iTunes")).FullName, "iTunes Library.xml");
+            File.WriteAllText(xml, "<?xml version=\"1.0\" encoding=\"UTF-8\"?><plist version=\"1.0\"><dict><key>Music Folder</key><string>file://localhost"
+                + root + "/iTunes/iTunes%20Media/</string></dict></plist>");
+            FieldInfo xmlPath = typeof(Global).GetField("_iTunesMusicPath", BindingFlags.NonPublic | BindingFlags.Static);
+            FieldInfo mediaPath = typeof(iTunesLibraryHelper).GetField("_ItunesMediaPath", BindingFlags.NonPublic | BindingFlags.Static);
+            object oldXml = xmlPath.GetValue(null), oldMedia = mediaPath.GetValue(null);
+            try
+            {
+                xmlPath.SetValue(null, xml);
+                mediaPath.SetValue(null, null);
+                Assert.Equal(Path.Combine(root, "iTunes", "iTunes Media"), iTunesLibraryHelper.ItunesMediaPath.TrimEnd('/'));
+            }
+            finally
+            {
+                xmlPath.SetValue(null, oldXml);
+                mediaPath.SetValue(null, oldMedia);
+            }
+        }
+
+        [Fact]
         public void ASongThatFailsToExportLeavesTheOthersExportedAndANewTrackIsListedInTheLibrarysLists()
         {
             // The stand-in library, with its master list and its Music list, and a phone with two songs, one of them with its file removed.

@@ -226,7 +226,7 @@ namespace TunesGo.DeviceRes.MediaCommon
 
 					if (mediapath.StartsWith("file://localhost/"))
 					{
-                        mediapath = mediapath.Replace("file://localhost/", "");
+                        mediapath = mediapath.Replace("file://localhost/", "/");
 					}
                 }
 
