@@ -60,6 +60,23 @@ namespace ZALRELIN.Tests.Part006.Toolbox
         }
 
         [Fact]
+        public void ALoadedLibraryIsUsableAgainOnceITunesQuits()
+        {
+            UseLibrary(Directory.CreateDirectory(Path.Combine(root, "iTunes")).FullName, "");
+            // iTunes runs for a while (a process of that name), and the state is read meanwhile.
+            string iTunes = Path.Combine(root, "iTunes", "iTunes");
+            File.Copy("/bin/sleep", iTunes);
+            using (System.Diagnostics.Process running = System.Diagnostics.Process.Start(iTunes, "30"))
+            {
+                Assert.True(SpinWait.SpinUntil(() => iTunesLibraryHelper.LoadState == LoadState.isRunning, 5000));
+                running.Kill();
+                running.WaitForExit();
+            }
+            iTunesLibraryHelper.LoadLibrary();
+            Assert.Equal(LoadState.Success, iTunesLibraryHelper.LoadState);
+        }
+
+        [Fact]
         public void TheMusicFolderOfAMacLibraryIsItsFullPath()
         {
             // The library's XML keeps its music folder as a Mac file URL.

@@ -69,10 +69,10 @@ namespace TunesGo.DeviceRes.MediaCommon
 				}
 				else
 				{
-					// A running iTunes overrides the stored state permanently, because the field
-					// itself is overwritten and not only the returned value.
+					// A running iTunes is reported as such; the stored state is kept for when it
+					// quits.
 					if (IsiTunesStart())
-						libraryLoadState = LoadState.isRunning;
+						return LoadState.isRunning;
 
 					return libraryLoadState;
 				}
