@@ -39,6 +39,28 @@ namespace ZALRELIN.Tests.Part006.Toolbox
             }
         }
 
+        [Fact]
+        public void AnUntickedTileStaysUntickedWhenItsStatsReload()
+        {
+            IMobileDevice[] phones = ToolboxPhones.Phones(root, "From", "To");
+            ToolboxPhones.AddSong(phones[0], "song.mp3");
+            using (TransferPage page = new TransferPage(phones[0], phones[1]))
+            using (MusicTransferItem tile = new MusicTransferItem())
+            {
+                tile.CreateControl();
+                tile.LoadStat(phones[0], phones[1], true);
+                Assert.True(Media.MediaPhone.Pump(() => page.SelectedToltalCount == 1));
+                // Unticked, then its stats reloaded, then ticked again: the page counts its song once.
+                AppsFiles.PageHost.Call(tile, "imgSelectedIcon_Click", tile, EventArgs.Empty);
+                Assert.Equal(0, page.SelectedToltalCount);
+                tile.LoadStat(phones[0], phones[1], true);
+                Assert.True(Media.MediaPhone.Pump(() => tile.SourceState == UpdateState.Loaded));
+                Assert.False(tile.IsSelected);
+                AppsFiles.PageHost.Call(tile, "imgSelectedIcon_Click", tile, EventArgs.Empty);
+                Assert.Equal(1, page.SelectedToltalCount);
+            }
+        }
+
         // An erase before keeps the Android phone's camera folder. Back onto the iPhone, an Android phone's folders
         // become albums of its library, each with the photo it had, beside the iPhone's own album.
         [Fact]

@@ -495,13 +495,12 @@ namespace TunesGo.DeviceRes.Transfer
 			SourceState = UpdateState.Loaded;
 			if (TransferPage.Instance != null)
 			{
-				IsSelected = true;//set all items of transfer page fot default is been checked.
-
 				// Keyed by Title, so each tile adds its count to the page total only once, even
 				// when stats reload. A later reload with a different count does not update the
-				// page total.
+				// page total, nor tick again a tile the user unticked.
 				if (!AddTotalDic.ContainsKey(Title))
 				{
+					IsSelected = true;//set all items of transfer page fot default is been checked.
 					AddTotalDic.Add(Title, sourceManager);
 					TransferPage.Instance.SelectedToltalCount += TotalCount;
 					TransferPage.Instance.CalculateTotalSize();
