@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using DORLAVIO.Ctrls;
 using Syromex.Multimedia;
@@ -93,6 +94,49 @@ namespace ZALRELIN.Tests.Part006.Toolbox
                     Assert.True(told);
                     Assert.False(held);
                 }
+            });
+        }
+
+        // Load from PC, then Load from Device with the phone's song list cancelled: the song to save stays the PC file,
+        // so Save to Device names the ringtone after it (it reads the phone song's title only for a song picked there).
+        [Fact]
+        public void ACancelledPickOfAPhoneSongKeepsThePCFileToSave()
+        {
+            IMobileDevice phone = ToolboxPhones.Phones(root, "Phone")[0];
+            string song = Path.Combine(root, "song.mp3");
+            using (Process ffmpeg = Process.Start(new ProcessStartInfo("ffmpeg", "-v error -f lavfi -i sine=frequency=440:duration=5 \"" + song + "\"") { UseShellExecute = false }))
+            {
+                ffmpeg.WaitForExit();
+            }
+            MediaPhone.Sta(() =>
+            {
+                MediaPhone.CurrentDevice.SetValue(null, phone);
+                using (RingtoneMakerForm form = new RingtoneMakerForm())
+                using (Timer answer = new Timer { Interval = 50, Enabled = true })
+                {
+                    answer.Tick += delegate
+                    {
+                        foreach (Form open in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+                        {
+                            FileDialog files = open.GetType().GetField("owner", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(open) as FileDialog;
+                            if (files != null)
+                            {
+                                PageHost.Get<ComboBox>(files, "fileNameComboBox").Text = song;
+                                PageHost.Get<Button>(files, "openSaveButton").PerformClick();
+                            }
+                            else if (open is SelectAudioForm)
+                            {
+                                open.DialogResult = DialogResult.Cancel;
+                            }
+                        }
+                    };
+                    form.Show();
+                    PageHost.Call(form, "btnLoadPC_Click", null, EventArgs.Empty);
+                    Assert.True(PageHost.Pump(() => PageHost.Get<GButton>(form, "btnSave2Dev").Enabled));
+                    PageHost.Call(form, "btnLoadDevice_Click", null, EventArgs.Empty);
+                    Assert.True(PageHost.Get<bool>(form, "isFromPC"));
+                }
+                MediaPhone.CurrentDevice.SetValue(null, null);
             });
         }
     }

@@ -207,7 +207,6 @@ namespace TunesGo.ToolBox.RingtoneMaker
         {
             System.Diagnostics.Trace.WriteLine("<TG_RT> select music form pc...");
             GACollectHelper.CollectDataByPlatfrom("Tools","Ringtone_addmusic","FromPC",MainForm.CurrentDevice);
-            this.isFromPC = true;
             using (OpenFileDialog openFileDialog = new OpenFileDialog())
             {
                 openFileDialog.InitialDirectory = TGConfig.AppConfig.WorkingDirectory.RingtoneSelectDirectory;
@@ -217,6 +216,7 @@ namespace TunesGo.ToolBox.RingtoneMaker
 
                 if (openFileDialog.ShowDialog(this) == DialogResult.OK)
                 {
+                    this.isFromPC = true;
                     TGConfig.AppConfig.WorkingDirectory.RingtoneSelectDirectory = Global.GetDirectoryName(openFileDialog.FileName);
                     this.SetUIStatusWhenLoading(Path.GetFileName(openFileDialog.FileName));
                     this.StartLoadWaveform(openFileDialog.FileName);
@@ -227,7 +227,6 @@ namespace TunesGo.ToolBox.RingtoneMaker
         private void btnLoadDevice_Click(object sender, EventArgs e)
         {
             System.Diagnostics.Trace.WriteLine("<TG_RT> select music from device...");
-            this.isFromPC = false;
             GACollectHelper.CollectDataByPlatfrom("Tools","Ringtone_addmusic","FromDevice",MainForm.CurrentDevice);
             if (!this.TryConnectDevice())
                 return;
@@ -242,6 +241,7 @@ namespace TunesGo.ToolBox.RingtoneMaker
                 {
                     if ((selectAudioForm.ShowDialog(this) == DialogResult.OK) && (selectAudioForm.SelectedMusic != null))
                     {
+                        this.isFromPC = false;
                         this.StartLoadWaveform(selectAudioForm.SelectedMusic);
                     }
                 }
