@@ -243,6 +243,25 @@ namespace ZALRELIN.Tests.Part006.Toolbox
             }
         }
 
+        // The restore task of older backups: a video folder that cannot be made on the phone (a file holds its name) fails
+        // alone, and the next folder's video still comes.
+        [Fact]
+        public void AVideoFolderThatCannotBeMadeLeavesTheNextFoldersVideoToCome()
+        {
+            IMobileDevice[] phones = ToolboxPhones.Phones(root, "Old", "New");
+            ToolboxPhones.AddVideo(phones[0], "Movies", "a.mp4");
+            ToolboxPhones.AddVideo(phones[0], "Clips", "b.mp4");
+            string blocked = ((ArchiveDevice)phones[1]).GetLocalPath("/sdcard/Movies");
+            Directory.CreateDirectory(Path.GetDirectoryName(blocked));
+            File.WriteAllText(blocked, "not a folder");
+            VideoBackupRestoreItem videos = new VideoBackupRestoreItem { Title = "Videos {0}", CurTransferType = TransferType.Restore };
+            BackupRestoreTask restore = new BackupRestoreTask(phones[0], phones[1], new List<BackupRestoreItem> { videos });
+            restore.Start();
+            Assert.True(restore.WaitDone());
+            Assert.Equal(1, videos.TransferedFileCount);
+            Assert.Equal("b.mp4", Path.GetFileName(Directory.GetFiles(((ArchiveDevice)phones[1]).GetLocalPath("/sdcard"), "*.mp4", SearchOption.AllDirectories).Single()));
+        }
+
         // The restore task of older backups (RestorePage's), from a source not loaded yet, brings a calendar with its events.
         [Fact]
         public void RestoreFromASourceNotLoadedYetBringsTheCalendarsEvents()

@@ -147,9 +147,8 @@ namespace TunesGo.ToolBox.BackupAndRestore
                                     }
                                     isCopySuccess = false;
                                     curTask = null;
-                                    // If the folder save fails, the loop over folders ends, so
-                                    // later folders are not transferred.
-                                    break;
+                                    // Skips only this folder; its items are counted as failed
+                                    // below and later folders are still transferred.
                                 }
 
                             }
