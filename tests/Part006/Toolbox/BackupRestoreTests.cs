@@ -311,6 +311,31 @@ namespace ZALRELIN.Tests.Part006.Toolbox
             }
         }
 
+        // Restore, then Cancel with "Are you sure to cancel?" answered No: the restore goes on, and its end shows it complete.
+        [Fact]
+        public void CancelAnsweredNoLeavesTheRestoreToEndComplete()
+        {
+            IMobileDevice[] phones = ToolboxPhones.Phones(root, "Old", "New");
+            MediaPhone.Sta(() =>
+            {
+                using (PageHost host = new PageHost())
+                using (RestoreForm form = new RestoreForm(phones[1], RestoreStep.SelectBackupFile))
+                {
+                    host.Answer(f => f.GetType() == typeof(Form), DialogResult.No);
+                    Restore2018Page page = new Restore2018Page(phones[0], phones[1]);
+                    form.Controls.Add(page);
+                    form.Show();
+                    form.CurrentRestoreStep = RestoreStep.Restoring;
+                    PageHost.Get<GButton>(page, "btnRestore").PerformClick();
+                    Assert.Equal(RestoreStep.Restoring, form.CurrentRestoreStep);
+                    // The restore's task ends as it does when everything was copied.
+                    PageHost.Call(page, "OnTransferCompleted", null, new SyncCompletedEventArgs(null, SyncResult.Successed, 0, ""));
+                    Assert.True(PageHost.Pump(() => form.CurrentRestoreStep == RestoreStep.RestoreFinished));
+                    Assert.Equal("Restore complete.", PageHost.Get<GLabel>(page, "lblRestoreContentMessage").Text);
+                }
+            });
+        }
+
         /// <summary>A restore page slow to give its count, as on a busy machine, counting the kinds that told it they were loaded.</summary>
         private class SlowCountPage : BackupRestoreInterface
         {

@@ -588,16 +588,16 @@ namespace TunesGo.ToolBox.BackupAndRestore.Restore
     }
 
     /// <summary>
-    /// isCancel is set before the question, so it stays true even if the user answers No. An
-    /// offline phone is cancelled without asking.
+    /// isCancel is set only once the cancel is confirmed, so answering No leaves the restore to
+    /// finish as complete. An offline phone is cancelled without asking.
     /// </summary>
     public bool CancelAll()
     {
-      isCancel = true;
       if (this.destDevice.Connection.IsOnline && MsgBox.ShowQuestion(this, ML.GetText("INF_CancelScanning", "Are you sure to cancel?")) != DialogResult.Yes)
       {
         return false;
       }
+      isCancel = true;
       if (this.backupGrandpaTask != null)
         this.backupGrandpaTask.CancelAll();
       this.sourceDevice.Dispose();
