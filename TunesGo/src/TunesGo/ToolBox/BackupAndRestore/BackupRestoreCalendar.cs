@@ -273,10 +273,17 @@ namespace TunesGo.ToolBox.BackupAndRestore
                         if (supportItemSync)
                         {
                             IAsyncTask task = destCalendar.Save(null, null);
-                            // Inside a transaction the save is left pending and completed by
-                            // Commit; outside one it is awaited so destCalendar.Id is set before
-                            // being read below.
-                            if (!tranStarted && task != null)
+                            // Inside a transaction the save is completed by Commit, so the open
+                            // batch is committed first and a new transaction begun; the save is
+                            // then awaited so destCalendar.Id is set before being read below.
+                            if (tranStarted)
+                            {
+                                curTask = tranSync.Commit(null, null);
+                                curTask.WaitDone();
+                                curTask = null;
+                                tranStarted = tranSync.BeginTransaction();
+                            }
+                            if (task != null)
                             {
                                 task.WaitDone();
                                 task = null;
