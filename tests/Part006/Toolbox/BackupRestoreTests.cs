@@ -243,6 +243,25 @@ namespace ZALRELIN.Tests.Part006.Toolbox
             }
         }
 
+        // The restore task of older backups: a video folder that cannot be made on the phone (a file holds its name) fails
+        // alone, and the next folder's video still comes.
+        [Fact]
+        public void AVideoFolderThatCannotBeMadeLeavesTheNextFoldersVideoToCome()
+        {
+            IMobileDevice[] phones = ToolboxPhones.Phones(root, "Old", "New");
+            ToolboxPhones.AddVideo(phones[0], "Movies", "a.mp4");
+            ToolboxPhones.AddVideo(phones[0], "Clips", "b.mp4");
+            string blocked = ((ArchiveDevice)phones[1]).GetLocalPath("/sdcard/Movies");
+            Directory.CreateDirectory(Path.GetDirectoryName(blocked));
+            File.WriteAllText(blocked, "not a folder");
+            VideoBackupRestoreItem videos = new VideoBackupRestoreItem { Title = "Videos {0}", CurTransferType = TransferType.Restore };
+            BackupRestoreTask restore = new BackupRestoreTask(phones[0], phones[1], new List<BackupRestoreItem> { videos });
+            restore.Start();
+            Assert.True(restore.WaitDone());
+            Assert.Equal(1, videos.TransferedFileCount);
+            Assert.Equal("b.mp4", Path.GetFileName(Directory.GetFiles(((ArchiveDevice)phones[1]).GetLocalPath("/sdcard"), "*.mp4", SearchOption.AllDirectories).Single()));
+        }
+
         // The restore task of older backups (RestorePage's), from a source not loaded yet, brings a calendar with its events.
         [Fact]
         public void RestoreFromASourceNotLoadedYetBringsTheCalendarsEvents()
@@ -290,6 +309,31 @@ namespace ZALRELIN.Tests.Part006.Toolbox
                     Assert.Same(row.BackupInfo.Device, RestoreForm.Instance.SourceDevice);
                 }
             }
+        }
+
+        // Restore, then Cancel with "Are you sure to cancel?" answered No: the restore goes on, and its end shows it complete.
+        [Fact]
+        public void CancelAnsweredNoLeavesTheRestoreToEndComplete()
+        {
+            IMobileDevice[] phones = ToolboxPhones.Phones(root, "Old", "New");
+            MediaPhone.Sta(() =>
+            {
+                using (PageHost host = new PageHost())
+                using (RestoreForm form = new RestoreForm(phones[1], RestoreStep.SelectBackupFile))
+                {
+                    host.Answer(f => f.GetType() == typeof(Form), DialogResult.No);
+                    Restore2018Page page = new Restore2018Page(phones[0], phones[1]);
+                    form.Controls.Add(page);
+                    form.Show();
+                    form.CurrentRestoreStep = RestoreStep.Restoring;
+                    PageHost.Get<GButton>(page, "btnRestore").PerformClick();
+                    Assert.Equal(RestoreStep.Restoring, form.CurrentRestoreStep);
+                    // The restore's task ends as it does when everything was copied.
+                    PageHost.Call(page, "OnTransferCompleted", null, new SyncCompletedEventArgs(null, SyncResult.Successed, 0, ""));
+                    Assert.True(PageHost.Pump(() => form.CurrentRestoreStep == RestoreStep.RestoreFinished));
+                    Assert.Equal("Restore complete.", PageHost.Get<GLabel>(page, "lblRestoreContentMessage").Text);
+                }
+            });
         }
 
         /// <summary>A restore page slow to give its count, as on a busy machine, counting the kinds that told it they were loaded.</summary>
