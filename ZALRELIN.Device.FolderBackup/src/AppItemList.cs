@@ -114,7 +114,7 @@ namespace ZALRELIN.Device.FolderBackup
             }
         }
 
-        sealed class AppListBinder : SerializationBinder
+        internal sealed class AppListBinder : SerializationBinder
         {
             /// <summary>
             /// Returning null leaves the formatter to resolve the allowed type itself; anything

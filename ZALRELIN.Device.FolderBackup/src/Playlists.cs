@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.IO;
 using ZALRELIN.Device.Base;
@@ -29,7 +28,7 @@ namespace ZALRELIN.Device.FolderBackup
                     BinaryFormatter bf = new BinaryFormatter();
                     // The binder limits which types the formatter may build from the file to
                     // strings and generic collections.
-                    bf.Binder = new PlaylistBinder();
+                    bf.Binder = new AppItemList.AppListBinder();
                     Dictionary<string, List<string>> playlists = (Dictionary<string, List<string>>)bf.Deserialize(stream);
                     foreach (KeyValuePair<string, List<string>> kv in playlists)
                     {
@@ -89,24 +88,5 @@ namespace ZALRELIN.Device.FolderBackup
         }
 
         public override MobileSyncSupports SyncSupports { get { return MobileSyncSupports.List; } }
-
-        sealed class PlaylistBinder : SerializationBinder
-        {
-            /// <summary>
-            /// Returning null leaves the formatter to resolve the allowed type itself; anything
-            /// else throws and stops deserialization.
-            /// </summary>
-            public override Type BindToType(string assemblyName, string typeName)
-            {
-                if (assemblyName != null && assemblyName.StartsWith("mscorlib", StringComparison.Ordinal)
-                    && typeName != null
-                    && (typeName.StartsWith("System.String", StringComparison.Ordinal)
-                        || typeName.StartsWith("System.Collections.Generic.", StringComparison.Ordinal)))
-                {
-                    return null;
-                }
-                throw new SerializationException("Unexpected type in playlist: " + typeName);
-            }
-        }
     }
 }

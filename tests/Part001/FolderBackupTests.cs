@@ -193,7 +193,7 @@ namespace ZALRELIN.Tests.Part001
             string error = null;
             Serialize(Path.Combine(path, "PlayList.dat"), new Hashtable());
             Assert.False(Connect(path).MusicManager.Playlists.Load((s, e) => error = e.ErrorText, null).WaitDone());
-            Assert.StartsWith("Unexpected type in playlist", error);
+            Assert.StartsWith("Unexpected type in", error);
         }
 
         [Fact]

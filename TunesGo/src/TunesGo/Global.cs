@@ -905,10 +905,11 @@ namespace TunesGo
 
                 currentLibraryPath = plist["Database Location"] as string;
                 // Strips the file URL prefix and decodes the percent escapes. The library folder
-                // is the parent folder of the database file.
+                // is the parent folder of the database file. Where paths start at "/", the slash
+                // after localhost is the root and stays.
                 if (currentLibraryPath.StartsWith("file://localhost/"))
                 {
-                    currentLibraryPath = currentLibraryPath.Replace("file://localhost/", "/");
+                    currentLibraryPath = currentLibraryPath.Replace("file://localhost/", Path.DirectorySeparatorChar == '/' ? "/" : "");
                 }
                 currentLibraryPath = Path.GetDirectoryName(HttpHelper.UrlDecode(currentLibraryPath));
             }

@@ -224,9 +224,11 @@ namespace TunesGo.DeviceRes.MediaCommon
 						}
 					}
 
+					// A Windows URL goes on with the drive (file://localhost/C:/...); where paths
+					// start at "/", the slash after localhost is the root and stays.
 					if (mediapath.StartsWith("file://localhost/"))
 					{
-                        mediapath = mediapath.Replace("file://localhost/", "/");
+                        mediapath = mediapath.Replace("file://localhost/", Path.DirectorySeparatorChar == '/' ? "/" : "");
 					}
                 }
 
