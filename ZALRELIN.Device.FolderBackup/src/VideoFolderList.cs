@@ -9,7 +9,7 @@ namespace ZALRELIN.Device.FolderBackup
     internal class VideoFolderList : DataItemList<VideoFolder, IVideoFolder>, IVideoFolderList
     {
         VideoManager owner;
-        long maxId = 0;
+        internal long maxId = 0;
 
         public VideoFolderList(VideoManager owner)
         {
@@ -19,8 +19,7 @@ namespace ZALRELIN.Device.FolderBackup
         public IVideoFolder Add(string path, MediaFolderCategory category)
         {
             path = Util.PathRepaceDirectorySeperatorChars(path);
-            // Ids come from this list's own counter, which can collide with the 0-based ids given
-            // out by the load.
+            // Ids come from this list's own counter, which the load raises past the ids it gives.
             VideoFolder folder = new VideoFolder(owner, ++maxId, path, category);
             this.Add(folder);
             return folder;

@@ -9,7 +9,7 @@ namespace ZALRELIN.Device.FolderBackup
     internal class VideoList : ObjectKeyMediaList<Video, IVideo>, IVideoList
     {
         VideoFolder folder;
-        long maxId = 0;
+        internal long maxId = 0;
 
         public VideoList(VideoFolder folder)
         {

@@ -58,7 +58,7 @@ namespace ZALRELIN.Device.FolderBackup
                         catch (ArgumentException)
                         { }
                         // Folder and video ids are numbered from 0 on each load. The Add methods
-                        // of the lists use their own counters, which start at 1.
+                        // of the lists use their own counters, raised past these ids below.
                         VideoFolder folder = new VideoFolder(this, folderId++,
                             path, mediaCategory);
                         folders.ListAdd(folder);
@@ -77,6 +77,9 @@ namespace ZALRELIN.Device.FolderBackup
                         }
                         folder.AcceptChanges();
                     }
+                    folders.maxId = folderId;
+                    foreach (VideoFolder folder in folders)
+                        folder.Items.maxId = videoId;
                 }
             }
             return true;

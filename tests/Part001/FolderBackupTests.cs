@@ -151,6 +151,18 @@ namespace ZALRELIN.Tests.Part001
         }
 
         [Fact]
+        public void AVideoFolderAddedAfterLoadingGetsAnIdNoLoadedFolderHas()
+        {
+            string path = MakeBackup();
+            File.WriteAllText(Path.Combine(path, "AndroidMovie.dat"), "<Movies><Folder subPath=\"/DCIM\"/><Folder subPath=\"/Movies\"/></Movies>");
+            IVideoManager videos = Connect(path).VideoManager;
+            Assert.True(videos.Load(null, null).WaitDone());
+            object[] loaded = videos.Folders.Cast<IVideoFolder>().Select(f => f.Id).ToArray();
+
+            Assert.DoesNotContain(videos.Folders.Add("Card/Clips", MediaFolderCategory.Movie).Id, loaded);
+        }
+
+        [Fact]
         public void BackupFoldersListAsFolders()
         {
             string path = MakeBackup();
