@@ -81,6 +81,25 @@ namespace ZALRELIN.Tests.Part002
         }
 
         [Fact]
+        public void ACancelBeforeThePrivateBackupOrEraseBeginsStopsIt()
+        {
+            using (StandInIPhone iphone = new StandInIPhone())
+            {
+                WipeDevice wipe = (WipeDevice)DataEraserManager.GetWipeManager(iphone.Phone, iphone.WorkDir);
+                string folder = wipe.BackupDirectoryInfo.FullName;
+                CustomPrivateBackupTask backup = new CustomPrivateBackupTask(wipe, folder, Loaded, null, null, null);
+                backup.Cancel();
+                Assert.False(backup.WaitDone());
+
+                BackUpAndLoad(iphone, new List<PrivateCategory>());
+                EraserPrivateTask erase = new EraserPrivateTask(wipe, PrivateCategory.Messages, wipe.SmsManager.Threads.Cast<ISmsThread>().ToArray(), folder, null, null);
+                erase.Cancel();
+                Assert.False(erase.WaitDone());
+                Assert.Equal(2, StandInIPhone.Count(wipe.BackupDirectoryInfo.SMSDBFullPath, "select count(*) from chat"));
+            }
+        }
+
+        [Fact]
         public void ABackupFileLyingFlatInTheFolderKeepsItsRecord()
         {
             string folder = Path.Combine(Path.GetTempPath(), "p002-flat-" + System.Guid.NewGuid().ToString("N"));

@@ -54,6 +54,7 @@ namespace ZALRELIN.Device.DataEraser.PrivateData
 
         public override void Cancel()
         {
+            base.IsCancelled = true;
             if (backupTask != null)
             {
                 backupTask.Cancel();

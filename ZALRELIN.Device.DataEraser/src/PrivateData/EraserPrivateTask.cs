@@ -30,11 +30,12 @@ namespace ZALRELIN.Device.DataEraser.PrivateData
         }
 
         /// <summary>
-        /// Forwards cancel to the running erase task. Before any step has started, there is nothing
-        /// to cancel.
+        /// Records the cancel, so an erase step not yet begun is skipped, and forwards it to the
+        /// running erase task.
         /// </summary>
         public override void Cancel()
         {
+            base.IsCancelled = true;
             if (eraserTask != null)
             {
                 eraserTask.Cancel();
