@@ -88,6 +88,19 @@ namespace ZALRELIN.Tests.Part004
         }
 
         [Fact]
+        public void AndroidThreadListDisposeReachesTheAttachmentsOfItsMessages()
+        {
+            AndroidWeChatThreadList threads = new AndroidWeChatThreadList(new AndroidWeChatManager(null, null, null));
+            AndroidWeChatThread thread = threads.Add("wxid_bob", new DateTime(2017, 7, 14), null, null);
+            AndroidWeChatMsgItem msg = (AndroidWeChatMsgItem)thread.WeChatMsgItems.Add("wxid_bob", 1, 0, 11, new DateTime(2017, 7, 14), "hi", 3, 1, 0, null);
+            AndroidWeChatAttachment file = new AndroidWeChatAttachment(msg);
+            msg.WeChatAttachments.Add(file);
+
+            threads.Dispose();
+            Assert.Null(file.Record);
+        }
+
+        [Fact]
         public void IosForcedThreadLoadReadsTheAccountsDatabases()
         {
             using (AppFolder folder = new AppFolder())

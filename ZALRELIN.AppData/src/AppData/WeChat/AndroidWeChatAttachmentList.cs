@@ -99,14 +99,14 @@ namespace ZALRELIN.AppData.WeChat
         }
 
         /// <summary>
-        /// Each element is cast to WeChatAttachment. A cast or dispose failure stops the loop and
-        /// is only traced, so later items stay undisposed.
+        /// Each element is cast to AndroidWeChatAttachment. A dispose failure stops the loop and is
+        /// only traced, so later items stay undisposed.
         /// </summary>
         public void Dispose()
         {
             try
             {
-                foreach (WeChatAttachment file in this)
+                foreach (AndroidWeChatAttachment file in this)
                 {
                     file.Dispose();
                 }

@@ -239,7 +239,7 @@ namespace ZALRELIN.AppData.WeChat
             {
                 // An exception from one thread ends the loop, and the threads after it are not
                 // disposed.
-                foreach (WeChatThread thread in this)
+                foreach (AndroidWeChatThread thread in this)
                 {
                     thread.Dispose();
                 }
