@@ -906,10 +906,10 @@ namespace TunesGo
                 currentLibraryPath = plist["Database Location"] as string;
                 // Strips the file URL prefix and decodes the percent escapes. The library folder
                 // is the parent folder of the database file. Where paths start at "/", the slash
-                // after localhost is the root and stays.
-                if (currentLibraryPath.StartsWith("file://localhost/"))
+                // after localhost (or after "file://") is the root and stays.
+                if (currentLibraryPath.StartsWith("file://localhost/") || currentLibraryPath.StartsWith("file:///"))
                 {
-                    currentLibraryPath = currentLibraryPath.Replace("file://localhost/", Path.DirectorySeparatorChar == '/' ? "/" : "");
+                    currentLibraryPath = currentLibraryPath.Replace("file://localhost/", "file:///").Replace("file:///", Path.DirectorySeparatorChar == '/' ? "/" : "");
                 }
                 currentLibraryPath = Path.GetDirectoryName(HttpHelper.UrlDecode(currentLibraryPath));
             }

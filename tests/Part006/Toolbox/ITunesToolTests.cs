@@ -76,12 +76,14 @@ namespace ZALRELIN.Tests.Part006.Toolbox
             Assert.Equal(LoadState.Success, iTunesLibraryHelper.LoadState);
         }
 
-        [Fact]
-        public void TheMusicFolderOfAMacLibraryIsItsFullPath()
+        [Theory]
+        [InlineData("file://localhost")]
+        [InlineData("file://")]
+        public void TheMusicFolderOfAMacLibraryIsItsFullPath(string url)
         {
-            // The library's XML keeps its music folder as a Mac file URL.
+            // The library's XML keeps its music folder as a Mac file URL, with or without the host.
             string xml = Path.Combine(Directory.CreateDirectory(Path.Combine(root, "iTunes")).FullName, "iTunes Library.xml");
-            File.WriteAllText(xml, "<?xml version=\"1.0\" encoding=\"UTF-8\"?><plist version=\"1.0\"><dict><key>Music Folder</key><string>file://localhost"
+            File.WriteAllText(xml, "<?xml version=\"1.0\" encoding=\"UTF-8\"?><plist version=\"1.0\"><dict><key>Music Folder</key><string>" + url
                 + root + "/iTunes/iTunes%20Media/</string></dict></plist>");
             FieldInfo xmlPath = typeof(Global).GetField("_iTunesMusicPath", BindingFlags.NonPublic | BindingFlags.Static);
             FieldInfo mediaPath = typeof(iTunesLibraryHelper).GetField("_ItunesMediaPath", BindingFlags.NonPublic | BindingFlags.Static);

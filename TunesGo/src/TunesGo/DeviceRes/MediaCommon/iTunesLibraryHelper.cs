@@ -225,10 +225,10 @@ namespace TunesGo.DeviceRes.MediaCommon
 					}
 
 					// A Windows URL goes on with the drive (file://localhost/C:/...); where paths
-					// start at "/", the slash after localhost is the root and stays.
-					if (mediapath.StartsWith("file://localhost/"))
+					// start at "/", the slash after localhost (or after "file://") is the root and stays.
+					if (mediapath.StartsWith("file://localhost/") || mediapath.StartsWith("file:///"))
 					{
-                        mediapath = mediapath.Replace("file://localhost/", Path.DirectorySeparatorChar == '/' ? "/" : "");
+                        mediapath = mediapath.Replace("file://localhost/", "file:///").Replace("file:///", Path.DirectorySeparatorChar == '/' ? "/" : "");
 					}
                 }
 
