@@ -108,6 +108,7 @@ namespace ZALRELIN.Tests.Part006.Toolbox
             {
                 ffmpeg.WaitForExit();
             }
+            TunesGo.TGConfig.AppConfig.WorkingDirectory.RingtoneSelectDirectory = root; // the PC file dialog opens Open only in a folder that exists
             MediaPhone.Sta(() =>
             {
                 MediaPhone.CurrentDevice.SetValue(null, phone);
