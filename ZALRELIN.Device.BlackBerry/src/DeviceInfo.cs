@@ -102,6 +102,8 @@ namespace ZALRELIN.Device.BlackBerry
         private bool OnLoadWork(AsyncTask task, object userState)
         {
             InitDeviceInfo();
+            SyncState = SyncState.Loaded;
+            SyncVersion++;
 
             // The Loaded event is raised on the task's thread once the fields are set.
             OnLoad(task.GetCompletedEventArgs(true));

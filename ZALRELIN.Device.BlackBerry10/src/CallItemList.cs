@@ -27,8 +27,8 @@ namespace ZALRELIN.Device.BlackBerry
 
         public IAsyncTask Load(SyncCompletedHandler callback, object userState)
         {
-            // When the device does not allow loading, a bare AsyncTask comes back, no load runs
-            // and the state is left unchanged.
+            // When the device does not allow loading, an empty started AsyncTask comes back,
+            // reporting to callback; no load runs and the state is left unchanged.
             if (owner.Device.AllowLoadData)
             {
                 // The state is set before the task starts; CalllogDBLoadTask sets it to Loaded
@@ -40,7 +40,7 @@ namespace ZALRELIN.Device.BlackBerry
             }
             else
             {
-                return new AsyncTask();
+                return new AsyncTask(callback, userState).Start(ExpectTaskState.Running);
             }
         }
 

@@ -45,9 +45,9 @@ namespace ZALRELIN.Device.BlackBerry
                 task.Start();
                 return task;
             }
-            // When loading is not allowed, an empty AsyncTask comes back and the state does not
-            // change.
-            return new AsyncTask();
+            // When loading is not allowed, an empty started AsyncTask comes back, reporting to
+            // completed, and the state does not change.
+            return new AsyncTask(completed, userState).Start(ExpectTaskState.Running);
         }
         #endregion
 

@@ -70,6 +70,8 @@ namespace ZALRELIN.Device.BlackBerry
         private bool OnLoadWork(AsyncTask task, object userState)
         {
             InitDeviceInfo();
+            SyncState = SyncState.Loaded;
+            SyncVersion++;
             OnLoad(task.GetCompletedEventArgs(true));
             return true;
         }

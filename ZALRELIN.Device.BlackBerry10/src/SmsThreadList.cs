@@ -48,13 +48,13 @@ namespace ZALRELIN.Device.BlackBerry
 		{
 			if (owner.Device.AllowLoadData)
 			{
-				// The completion handler goes to SmsLoadTask only when loading is allowed; the
-				// empty AsyncTask returned otherwise is given no handler.
+				// The completion handler goes to SmsLoadTask when loading is allowed; otherwise
+				// the empty AsyncTask returned calls it once started, loading nothing.
 				return new SmsLoadTask(owner, completed, userState);
 			}
 			else
 			{
-				return new AsyncTask();
+				return new AsyncTask(completed, userState);
 			}
 		}
 

@@ -26,6 +26,7 @@ namespace ZALRELIN.Device.FolderBackup
 
         protected override bool OnLoad(AsyncTask task, object userState)
         {
+            base.ListClear();
             ContactsDataSet dataContext = owner.DataContext;
             if (dataContext != null)
             {

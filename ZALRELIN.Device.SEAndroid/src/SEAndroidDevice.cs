@@ -301,11 +301,11 @@ namespace ZALRELIN.Device.SEAndroid
                                     System.Threading.Thread.Sleep(5000);
                                 }
                             }
-                            // A failure reported by the device still leaves bOK true, so the later
-                            // categories still run.
+                            // A failure reported by the device fails the wipe, so the later
+                            // categories do not run.
                             if (IsWipeFailed)
                             {
-                                bOK = true;
+                                bOK = false;
                             }
                         }
                     }

@@ -60,6 +60,16 @@ namespace ZALRELIN.Tests.Part001
         }
 
         [Fact]
+        public void ContactsLoadedTwiceKeepOneGroup()
+        {
+            IContactManager contacts = Connect(MakeBackup()).ContactManager;
+            Assert.True(contacts.Load(null, null).WaitDone());
+            Assert.True(contacts.Load(null, null).WaitDone());
+
+            Assert.Single(contacts.Groups.Cast<IContactGroup>());
+        }
+
+        [Fact]
         public void ReadsMessagesCallsAndCalendar()
         {
             IMobileDevice device = Connect(MakeBackup());

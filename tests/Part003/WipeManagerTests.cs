@@ -51,5 +51,20 @@ namespace ZALRELIN.Tests.Part003
                 wipeDevice.Dispose();
             }
         }
+
+        [Fact]
+        public void CardWipeThePhoneReportsFailedFails()
+        {
+            using (StandInAndroid android = new StandInAndroid())
+            {
+                SEAndroidDevice wipeDevice = new SEAndroidDevice(android.Phone);
+                IWipeManager manager = (IWipeManager)((IMobileDevice)android.Phone).Connection.GetService(typeof(IWipeManager));
+                var packets = android.Phone.Session.PacketDispatcher;
+                packets.AddHandler("/msg/body[@ns='storageinfo']", (s, e) => { if (e.InnerText == "clearfinish") packets.Send("storageinfo", "failed"); });
+
+                Assert.False(manager.FullWipe(WipeLevel.High, WipeCategory.MemCard, null, null, null).WaitDone(30000));
+                wipeDevice.Dispose();
+            }
+        }
     }
 }

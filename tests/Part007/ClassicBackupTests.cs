@@ -85,6 +85,7 @@ namespace ZALRELIN.Tests.Part007
             var device = (BlackBerryDevice)info.Device;
             Assert.True(device.Connect());
             Assert.Equal("Bold 9900", device.DeviceInfo.DisplayName);
+            Assert.Equal(SyncState.Loaded, device.DeviceInfo.SyncState);
             Assert.False(info.IsEncryption);
 
             Assert.True(device.ContactManager.Load(null, null).WaitDone());

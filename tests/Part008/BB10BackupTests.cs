@@ -227,6 +227,21 @@ namespace ZALRELIN.Tests.Part008
         }
 
         [Fact]
+        public void ABackupNotUnpackedReportsEachLoadDoneAndItsInfoLoaded()
+        {
+            IMobileDevice device = DecryptHelper.ParseBB10Packet(WriteBbb("z10.bbb", "10.3.1.2726")).Device;
+            int done = 0;
+            SyncCompletedHandler count = (s, e) => done++;
+
+            Assert.True(device.SmsManager.Threads.Load(count, null).WaitDone());
+            Assert.True(device.ContactManager.Load(count, null).WaitDone());
+            Assert.True(((IMobileReadSync)device.CallManager.CallLog).Load(count, null).WaitDone());
+            Assert.True(device.DeviceInfo.Load(count, null).WaitDone());
+            Assert.Equal(4, done);
+            Assert.Equal(SyncState.Loaded, device.DeviceInfo.SyncState);
+        }
+
+        [Fact]
         public void BackupNeedingAKeyReportsTheRefusalAndNothingIsDecrypted()
         {
             var info = (BB10BackupFileInfo)DecryptHelper.ParseBB10Packet(WriteBbb("z10.bbb", "10.3.1.2726"));
