@@ -60,7 +60,7 @@ namespace ZALRELIN.Device.Quavilor
 
         public System.IO.Stream Open(FileStreamAccess mode, FileOptions options)
         {
-            return File.Open(Path, FileMode.Open);
+            return File.Open(Path, FileMode.Open, (mode & FileStreamAccess.ForWrite) == FileStreamAccess.ForWrite ? FileAccess.ReadWrite : FileAccess.Read);
         }
 
         public IAsyncTask Get(IFileConsumer storage, SyncCompletedHandler completed, object userState)

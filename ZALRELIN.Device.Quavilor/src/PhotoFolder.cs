@@ -75,9 +75,9 @@ namespace ZALRELIN.Device.Quavilor
         private PhotoManager owner;
         private MediaAttributes attributes = MediaAttributes.None;
         /// <summary>
-        /// Never assigned, so Path is always empty and a lookup by a non-empty path never matches.
+        /// The path the folder was added with; set by PhotoFolderList.Add.
         /// </summary>
-        private string path = "";
+        internal string path = "";
         #endregion
 
         #region Properties

@@ -28,6 +28,7 @@ namespace ZALRELIN.Device.Quavilor
             // Title is the last path segment, so "C:\b\Photo\Camera" becomes "Camera"; a path
             // ending in a separator gives an empty title.
             PhotoFolder folder = new PhotoFolder(this.photoManager, ++maxid, Path.GetFileName(path), category, MediaAttributes.Renamable);
+            folder.path = path;
             Add(folder);
             return folder;
         }

@@ -85,6 +85,10 @@ namespace ZALRELIN.Device.Quavilor
                 // rijndael Padding mode does't true.
                 if(crytoEx is CryptographicException)
                     GetXMLWithNoPadding(_filePath);
+                // A header that is not XML leaves the header empty (a plain file); a file that
+                // cannot be read is passed on to the caller as a failed load.
+                else if (!(crytoEx is InvalidOperationException))
+                    throw;
             } 
             finally 
             { 

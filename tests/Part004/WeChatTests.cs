@@ -73,6 +73,23 @@ namespace ZALRELIN.Tests.Part004
         }
 
         [Fact]
+        public void IosChatsAreReadAgainByASecondReadOnTheSameDatabase()
+        {
+            using (AppFolder folder = new AppFolder())
+            {
+                string bob = "Chat_" + HashHelper.ComputeMD5("wxid_bob", Encoding.UTF8, false);
+                string msg = folder.Db("MM.sqlite", "create table " + bob + "(TableVer integer, MesLocalID integer, MesSvrID integer, CreateTime integer, Message text, Status integer, ImgStatus integer, Type integer, Des integer)");
+                string chat = folder.Db("session.db", "create table SessionAbstract(UsrName text, CreateTime integer, unreadcount integer, ConStrRes1 text, ConStrRes2 blob)",
+                    "insert into SessionAbstract values('wxid_bob', 1500000000, 0, '', null)");
+                using (WeChatMessage messages = new WeChatMessage(msg, chat, folder.File("contact.sqlite", null), "me", false))
+                {
+                    Assert.Single(messages.GetItems());
+                    Assert.Single(messages.GetItems());
+                }
+            }
+        }
+
+        [Fact]
         public void AndroidFindsAMessageAddedToAThreadByItsServerId()
         {
             AndroidWeChatThread thread = new AndroidWeChatThread(new AndroidWeChatManager(null, null, null));

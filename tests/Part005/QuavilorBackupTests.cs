@@ -340,6 +340,27 @@ namespace ZALRELIN.Tests.Part005
         }
 
         [Fact]
+        public void APhotoOpenedForReadingIsNotWritableAndItsFolderIsFoundByItsPath()
+        {
+            History(null);
+            Write(Path.Combine("Photo", "Camera", "IMG_1.JPG"), "jpeg");
+
+            IPhotoManager photos = Open().PhotoManager;
+            Load(photos);
+            IPhotoFolder camera = photos.Folders.Find(Path.Combine(bak, "Photo", "Camera"));
+            using (Stream s = camera.Items.Cast<IPhoto>().Single().Open(FileStreamAccess.Read, FileOptions.None))
+            {
+                Assert.False(s.CanWrite);
+            }
+        }
+
+        [Fact]
+        public void AMissingContainerFailsToInitialize()
+        {
+            Assert.Throws<FileNotFoundException>(() => new StreamCrypto(Path.Combine(bak, "none.spb")).Initialize());
+        }
+
+        [Fact]
         public void MusicAndVideosLoadFromTheirFolders()
         {
             History(null);

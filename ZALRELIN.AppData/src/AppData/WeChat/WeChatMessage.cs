@@ -487,12 +487,13 @@ namespace ZALRELIN.AppData.WeChat
 		}
 
 		/// <summary>
-		/// Sessions come first, newest first, then contacts not already listed. chatsDict is never
-		/// cleared, so a second call on the same object returns only chats not seen before.
+		/// Sessions come first, newest first, then contacts not already listed. chatsDict is
+		/// cleared first, so a second call on the same object returns every chat again.
 		/// </summary>
 		public IList<BaseWeChatChatRecord> GetItems()
 		{
 			List<BaseWeChatChatRecord> list = new List<BaseWeChatChatRecord>();
+			chatsDict.Clear();
 			string sql = "select UsrName as username, " +
 				"CreateTime as lmodifytime, " + "unreadcount, " +
 				"ConStrRes1 as strres, " + "ConStrRes2 as byres from SessionAbstract order by CreateTime desc";
