@@ -76,6 +76,27 @@ namespace ZALRELIN.Tests.Part006.Toolbox
             Assert.Equal(LoadState.Success, iTunesLibraryHelper.LoadState);
         }
 
+        [Fact]
+        public void ASaveThatCannotWriteTheLibraryOrItsCopyReportsFailure()
+        {
+            // By the time of saving, the live library's folder is gone, and then the program's copy of it is a folder.
+            string library = Directory.CreateDirectory(Path.Combine(root, "iTunes")).FullName;
+            UseLibrary(library, "");
+            string copy = iTunesLibraryHelper.Library.LibFilePath;
+            Directory.Delete(library, true);
+            Assert.False(iTunesLibraryHelper.Save());
+            File.Delete(copy);
+            Directory.CreateDirectory(copy);
+            try
+            {
+                Assert.False(iTunesLibraryHelper.Save());
+            }
+            finally
+            {
+                Directory.Delete(copy);
+            }
+        }
+
         [Theory]
         [InlineData("file://localhost")]
         [InlineData("file://")]

@@ -552,6 +552,7 @@ namespace TunesGo.DeviceRes.MediaCommon
                 catch (Exception exception)
                 {
                     Loger.Write(exception);
+                    return false;
                 }
                 Loger.WriteLine("==>>iTunesLibrary save end");
                 isSaveing = false;
@@ -560,12 +561,13 @@ namespace TunesGo.DeviceRes.MediaCommon
             {
                 Loger.WriteLine("iTunesLibraryHelper save Except:", ex);
                 GC.Collect();
+                return false;
             }
             finally
             {
                 GC.Collect();
-                // The finally block clears the busy flag even when saving throws; the method still
-                // returns true in that case.
+                // The finally block clears the busy flag even when saving throws; the method then
+                // returns false.
                 isSaveing = false;
                 LockItunesItl();
             }

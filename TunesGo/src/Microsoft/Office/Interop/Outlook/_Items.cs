@@ -27,5 +27,9 @@ namespace Microsoft.Office.Interop.Outlook
         /// </summary>
         [DispId(0xce)]
         bool IncludeRecurrences {[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(0xce)] get;[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(0xce)][param: In] set;}
+        [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(100)][return: MarshalAs(UnmanagedType.Interface)]
+        Items Restrict([In, MarshalAs(UnmanagedType.BStr)] string Filter);
+        [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(97)]
+        void Sort([In, MarshalAs(UnmanagedType.BStr)] string Property, [In, Optional, MarshalAs(UnmanagedType.Struct)] object Descending);
     }
 }

@@ -1673,9 +1673,12 @@ namespace TunesGo.DeviceRes.Information.Contact
             // Each folder becomes a key. Add throws if the same folder object is met twice.
             allCalendars.Add(folder, new List<AppointmentItem>());
             var items = folder.Items;
-            // IncludeRecurrences is set on this Items collection before the loop so that recurring
-            // appointments are listed as separate occurrences.
+            // Sorted by start with IncludeRecurrences set, recurring appointments are listed as
+            // separate occurrences; a series with no end date would repeat forever, so only what
+            // starts within the next 365 days is taken.
+            items.Sort("[Start]");
             items.IncludeRecurrences = true;
+            items = items.Restrict("[Start] < '" + DateTime.Now.AddDays(365).ToString("g") + "'");
             foreach (AppointmentItem item in items)
             {
                 allCalendars[folder].Add(item);
