@@ -52,17 +52,20 @@ namespace ZALRELIN.Tests.Part006.Media
             }
         }
 
-        [Fact]
-        public void TwoPhonePhotosAreBothCopiedForTheGif()
+        // Two photos of one name, from two albums, are both kept.
+        [Theory]
+        [InlineData("a.png", "b.png", "aEx.png", "bEx.png")]
+        [InlineData("a.png", "a.png", "a (2)Ex.png", "aEx.png")]
+        public void TwoPhonePhotosAreBothCopiedForTheGif(string first, string second, string firstCopy, string secondCopy)
         {
             using (MediaPhone phone = new MediaPhone())
             {
-                // An album of its own, so no thumbnail cached by another run stands in for the phone's copy.
-                IPhotoFolder album = phone.Device.PhotoManager.Folders.Add("Camera " + Guid.NewGuid().ToString("N"), MediaFolderCategory.Camera);
-                Assert.True(album.Save().WaitDone());
                 List<PhotoPage.PhotoItem> items = new List<PhotoPage.PhotoItem>();
-                foreach (string name in new[] { "a.png", "b.png" })
+                foreach (string name in new[] { first, second })
                 {
+                    // An album of its own, so no thumbnail cached by another run stands in for the phone's copy.
+                    IPhotoFolder album = phone.Device.PhotoManager.Folders.Add("Camera " + Guid.NewGuid().ToString("N"), MediaFolderCategory.Camera);
+                    Assert.True(album.Save().WaitDone());
                     IPhoto photo = album.Items.Add(name);
                     Assert.True(photo.Put(new FileProvider(Picture(phone, name, 16, Color.Red, ImageFormat.Png)), null, null).WaitDone());
                     items.Add(new PhotoPage.PhotoItem(photo, string.Empty, string.Empty, MediaFolderCategory.Camera));
@@ -76,7 +79,7 @@ namespace ZALRELIN.Tests.Part006.Media
                     Assert.True(done.WaitOne(30000));
                 }
                 // Each copied picture is kept upright under a name ending in "Ex".
-                Assert.Equal(new[] { "aEx.png", "bEx.png" }, Array.ConvertAll(Directory.GetFiles(load.ExportFolder), Path.GetFileName).OrderBy(n => n));
+                Assert.Equal(new[] { firstCopy, secondCopy }, Array.ConvertAll(Directory.GetFiles(load.ExportFolder), Path.GetFileName).OrderBy(n => n));
             }
         }
 

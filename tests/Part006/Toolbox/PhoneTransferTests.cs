@@ -61,6 +61,19 @@ namespace ZALRELIN.Tests.Part006.Toolbox
             }
         }
 
+        [Fact]
+        public void APlaylistSongNoLongerOnTheSourcePhoneFailsThePlaylistTransfer()
+        {
+            IMobileDevice[] phones = ToolboxPhones.Phones(root, "From", "To");
+            Assert.True(phones[0].MusicManager.Musics.Remove(ToolboxPhones.AddSong(phones[0], "song.mp3", "Road")));
+            Assert.True(phones[0].MusicManager.Save(null, null, null).WaitDone());
+            PlaylistTransferItem item = new PlaylistTransferItem();
+            item.CreateControl();
+            TransferPlayListTask task = new TransferPlayListTask(phones[0], phones[1], item);
+            task.Start();
+            Assert.False(task.WaitDone());
+        }
+
         // An erase before keeps the Android phone's camera folder. Back onto the iPhone, an Android phone's folders
         // become albums of its library, each with the photo it had, beside the iPhone's own album.
         [Fact]

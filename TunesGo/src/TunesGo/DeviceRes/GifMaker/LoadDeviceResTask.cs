@@ -192,6 +192,12 @@ namespace TunesGo.DeviceRes.GifMaker
                         destFile = Path.Combine(temOutputRes,
                         Path.GetFileName(sourceFile));
                     }
+                    // A photo named as one copied before (from another album) is copied as "name (n)",
+                    // so neither overwrites the other nor is taken for a repeated callback.
+                    if (File.Exists(destFile) || File.Exists(Path.ChangeExtension(destFile, null) + "Ex" + Path.GetExtension(destFile)))
+                    {
+                        destFile = Path.ChangeExtension(destFile, null) + " (" + index + ")" + Path.GetExtension(destFile);
+                    }
                     ProgressChanged(this, new ProgressChangedEventArgs(index * 100 / items.Count, null));
 
                     String thumbnaiCachePath = TGConfig.AppConfig.WorkingDirectory.ThumbnailCachePath;
@@ -244,6 +250,10 @@ namespace TunesGo.DeviceRes.GifMaker
             catch (Exception ex)
             {
                 Loger.WriteLine("ExportPhotoForm ExportNext Exception:", ex);
+                if (this.Completed != null)
+                {
+                    Completed(this, new SyncCompletedEventArgs(null, SyncResult.Failed, 0, ex.Message));
+                }
             }
         }
         /// <summary>

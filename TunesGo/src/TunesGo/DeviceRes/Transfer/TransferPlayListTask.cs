@@ -175,6 +175,7 @@ namespace TunesGo.DeviceRes.Transfer
             catch (Exception ex)
             {
                 Loger.WriteLine(ex.Message, LogLevel.Error);
+                return false;
             }
             finally
             {

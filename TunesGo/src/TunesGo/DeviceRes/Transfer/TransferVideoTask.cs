@@ -56,7 +56,7 @@ namespace TunesGo.DeviceRes.Transfer
         {
             // Copies every video folder of the source into the destination, reusing a matching
             // folder or creating one, and skips files already present with the same name and size.
-            // Returns false only when cancelled.
+            // Returns false when cancelled or when an error stops the copy.
             IVideoManager soucreMovieManager = sourceDevice.VideoManager;
             IVideoManager destMovieManager = destDevice.VideoManager;
 
@@ -266,6 +266,7 @@ namespace TunesGo.DeviceRes.Transfer
             catch (Exception e)
             {
                 Loger.WriteLine(e.Message, LogLevel.Error);
+                return false;
             }
             finally
             {
