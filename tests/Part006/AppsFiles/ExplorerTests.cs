@@ -1,7 +1,10 @@
+using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using DORLAVIO.Ctrls;
 using TunesGo.DeviceRes.Files;
@@ -169,6 +172,87 @@ namespace ZALRELIN.Tests.Part006.AppsFiles
                 WaitTask(page, "exportFileTask");
 
                 Assert.Equal("notes", File.ReadAllText(Path.Combine(folder, "notes.txt")));
+            }
+        }
+
+        [Fact]
+        public void SortsBySizeAndByType()
+        {
+            using (PageHost host = new PageHost())
+            {
+                File.WriteAllText(host.Phone.GetLocalPath("/sdcard/song.mp3"), "0123456789");
+                FilesMainPage page = ShowPage(host);
+                // After the two folders: notes.txt is the smaller file, song.mp3 the type first in order.
+                PageHost.Call(page, "lvFiles_ColumnClick", List(page), new ColumnClickEventArgs(1));
+                Assert.Equal(new[] { "notes.txt", "song.mp3" }, Rows(page).Skip(2));
+                PageHost.Call(page, "lvFiles_ColumnClick", List(page), new ColumnClickEventArgs(2));
+                Assert.Equal(new[] { "song.mp3", "notes.txt" }, Rows(page).Skip(2));
+            }
+        }
+
+        [Fact]
+        public void TaskEndsUpdateThePageOnTheUiThread()
+        {
+            using (PageHost host = new PageHost())
+            {
+                FilesMainPage page = ShowPage(host);
+                // A failed load, told on the helper's thread, hides the loading mask.
+                PageHost.Call(page, "ShowShadowWindow", true);
+                Thread hiddenOn = null;
+                PageHost.Get<Control>(page, "loadingMask").VisibleChanged += delegate { hiddenOn = Thread.CurrentThread; };
+                System.Threading.Tasks.Task load = System.Threading.Tasks.Task.Run(() => PageHost.Call(page, "SyncCompleted", null, new SyncCompletedEventArgs(null, SyncResult.Failed, -1, "no storage")));
+                Assert.True(PageHost.Pump(() => load.IsCompleted && hiddenOn != null));
+                Assert.Equal(Thread.CurrentThread, hiddenOn);
+
+                // A cut to the PC takes the file off the list.
+                DirOrFileItem row = Row(page, "notes.txt");
+                row.Selected = true;
+                Thread removedOn = null;
+                row.ParentChanged += delegate { removedOn = Thread.CurrentThread; };
+                PageHost.Call(page, "CreateCopyList", false, false);
+                string folder = Directory.CreateDirectory(Path.Combine(host.Root, "export")).FullName;
+                PageHost.Call(page, "PasteToPC", folder, true);
+                Assert.True(PageHost.Pump(() => removedOn != null));
+                Assert.Equal(Thread.CurrentThread, removedOn);
+                Assert.Equal("notes", File.ReadAllText(Path.Combine(folder, "notes.txt")));
+                Assert.False(host.Phone.FileManager.Exists("/sdcard/notes.txt"));
+            }
+        }
+
+        [Fact]
+        public void OpensNoFileWhoseCopyFailed()
+        {
+            using (PageHost host = new PageHost())
+            {
+                FilesMainPage page = ShowPage(host);
+                Row(page, "notes.txt").Selected = true;
+                File.Delete(host.Phone.GetLocalPath("/sdcard/notes.txt"));
+                StringWriter log = new StringWriter();
+                TextWriterTraceListener listener = new TextWriterTraceListener(log);
+                Trace.Listeners.Add(listener);
+                try
+                {
+                    PageHost.Call(page, "tsmOpen_Click", null, EventArgs.Empty);
+                    WaitTask(page, "exportFileTask");
+                    PageHost.Get<IAsyncTask>(page, "exportFileTask").WaitDone();
+                }
+                finally
+                {
+                    Trace.Listeners.Remove(listener);
+                }
+                // A launch of the missing copy would fail, and the task would log that.
+                Assert.DoesNotContain("ExportFileTask completed handler failed", log.ToString());
+            }
+        }
+
+        [Fact]
+        public void ClosingThePageStopsItsSearchTimer()
+        {
+            using (PageHost host = new PageHost())
+            {
+                FilesMainPage page = ShowPage(host);
+                page.Dispose();
+                Assert.False(PageHost.Get<System.Timers.Timer>(page, "runTimer").Enabled);
             }
         }
 

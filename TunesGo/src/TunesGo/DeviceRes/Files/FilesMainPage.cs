@@ -210,9 +210,9 @@ namespace TunesGo.DeviceRes.Files
             }
             else
             {
-                this.ShowShadowWindow(false);
+                this.SafeBeginInvoke(new MethodInvoker(() => { this.ShowShadowWindow(false); }));
             }
-            this.UseWaitCursor = false;
+            this.SafeBeginInvoke(new MethodInvoker(() => { this.UseWaitCursor = false; }));
         }
         /// <summary>
         /// userSate is the forereload flag passed to the loader. On a forced reload the current
@@ -2444,45 +2444,48 @@ namespace TunesGo.DeviceRes.Files
         {
             if (this.exportFileTask != null && this.exportFileTask.CutItems.Count > 0)
             {
-                if (this.needUpdateBufferNodeAfterCut != null)
+                SafeBeginInvoke(new MethodInvoker(() =>
                 {
-                    this.needUpdateBufferNodeAfterCut.DeleteBuffer(this.exportFileTask.CutItems);
-                    tvFolders.BeginUpdate();
-                    foreach (FolderTreeNode node in this.cutNodes)
+                    if (this.needUpdateBufferNodeAfterCut != null)
                     {
-                        node.Remove();
-                    }
-                    if (this.needUpdateBufferNodeAfterCut.Nodes.Count == 0)
-                    {
-                        this.needUpdateBufferNodeAfterCut.HasChildren = false;
-                    }
-                    this.tvFolders.SelectedNode = this.needUpdateBufferNodeAfterCut;
-                    tvFolders.EndUpdate();
-                    this.DeleteTreeNodeInStack(this.cutNodes);
-                }
-                try
-                {
-                    this.lvFiles.BeginUpdate();
-                    // Index i is stepped back after RemoveAt so the item that moves into slot i is
-                    // also checked.
-                    for (int i = 0; i < this.lvFiles.Items.Count; i++)
-                    {
-                        foreach (DirOrFile removeDirOrfile in this.exportFileTask.CutItems)
+                        this.needUpdateBufferNodeAfterCut.DeleteBuffer(this.exportFileTask.CutItems);
+                        tvFolders.BeginUpdate();
+                        foreach (FolderTreeNode node in this.cutNodes)
                         {
-                            DirOrFileItem dirOrFile = this.lvFiles.Items[i] as DirOrFileItem;
-                            if (string.Compare(removeDirOrfile.Path, dirOrFile.FullPath, true) == 0)
+                            node.Remove();
+                        }
+                        if (this.needUpdateBufferNodeAfterCut.Nodes.Count == 0)
+                        {
+                            this.needUpdateBufferNodeAfterCut.HasChildren = false;
+                        }
+                        this.tvFolders.SelectedNode = this.needUpdateBufferNodeAfterCut;
+                        tvFolders.EndUpdate();
+                        this.DeleteTreeNodeInStack(this.cutNodes);
+                    }
+                    try
+                    {
+                        this.lvFiles.BeginUpdate();
+                        // Index i is stepped back after RemoveAt so the item that moves into slot i is
+                        // also checked.
+                        for (int i = 0; i < this.lvFiles.Items.Count; i++)
+                        {
+                            foreach (DirOrFile removeDirOrfile in this.exportFileTask.CutItems)
                             {
-                                this.lvFiles.Items.RemoveAt(i);
-                                i--;
-                                break;
+                                DirOrFileItem dirOrFile = this.lvFiles.Items[i] as DirOrFileItem;
+                                if (string.Compare(removeDirOrfile.Path, dirOrFile.FullPath, true) == 0)
+                                {
+                                    this.lvFiles.Items.RemoveAt(i);
+                                    i--;
+                                    break;
+                                }
                             }
                         }
                     }
-                }
-                finally
-                {
-                    this.lvFiles.EndUpdate();
-                }
+                    finally
+                    {
+                        this.lvFiles.EndUpdate();
+                    }
+                }));
             }
             if (this.isMobileDeviceFileCut)
             {
@@ -2495,9 +2498,10 @@ namespace TunesGo.DeviceRes.Files
                     this.UseWaitCursor = false;
                     this.ShowTransferProgressWindow(false);
                 }));
-                // Runs on the task's completion thread; the temp file is opened with its default
-                // Windows application.
-                Process.Start(this.openFileName);
+                // Runs on the task's completion thread; the temp file, once exported, is opened
+                // with its default Windows application.
+                if (e.Result == SyncResult.Successful)
+                    Process.Start(this.openFileName);
             }
             else
             {
@@ -3964,8 +3968,7 @@ namespace TunesGo.DeviceRes.Files
                 this.sortOrder = sortOrder;
             }
             /// <summary>
-            /// Column indexes follow the designer order of Name, Size, Type, Modify time, while
-            /// case 1 compares TypeText and case 2 compares FileSize.
+            /// Column indexes follow the designer order of Name, Size, Type, Modify time.
             /// </summary>
             public int Compare(object x, object y)
             {
@@ -3978,10 +3981,10 @@ namespace TunesGo.DeviceRes.Files
                         result = string.Compare(itemXD.Text, itemYD.Text, true);
                         break;
                     case 1:
-                        result = string.Compare(itemXD.TypeText, itemYD.TypeText);
+                        result = (itemXD.FileSize).CompareTo(itemYD.FileSize);
                         break;
                     case 2:
-                        result = (itemXD.FileSize).CompareTo(itemYD.FileSize);
+                        result = string.Compare(itemXD.TypeText, itemYD.TypeText);
                         break;
                     case 3:
                         result = (itemXD.ModifyTime).CompareTo(itemYD.ModifyTime);
@@ -4001,6 +4004,7 @@ namespace TunesGo.DeviceRes.Files
             if (disposing && (this.components != null))
             {
                 this.components.Dispose();
+                this.runTimer.Dispose();
             }
             base.Dispose(disposing);
         }
